@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class Empty_PopupLoading : SYLayer
+{
+    public UISprite spriteLoadingBar;
+
+    public override void init()
+    {
+
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Layer with no behaviour of its own.
+/// </summary>
+public class RaidBG : SYLayer
+{
+	
+}
