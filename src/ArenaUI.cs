@@ -420,7 +420,7 @@ public class ArenaUI : SYLayer
 
 			// My own characters use a head icon from id and job. Others use their resource id plus
 			// "-ICON".
-			if (characterScript.CharacterType == SYCharacterScript.ECharacterType.Mine)
+			if (characterScript.CharacterType == Character_Type.User)
 			{
 				charaImg.spriteName = DefineIcon.GetCharaHeadIcon(characterScript.m_ID, characterScript.m_JOB);
 			}
@@ -498,7 +498,7 @@ public class ArenaUI : SYLayer
 			// mode this only happens on a reconnect, so the whole Arena layer is rebuilt instead
 			// of adding one character.
 			if (SYGameLogicProcess.Instance.Monsters.Count > 0 &&
-				SYGameLogicProcess.Instance.Monsters[0].CharacterType != SYCharacterScript.ECharacterType.Mine)
+				SYGameLogicProcess.Instance.Monsters[0].CharacterType != Character_Type.User)
 			{
 
 				// 나와 다른 팀에 (적군) 특정 플레이어가 추가되었을때 (들어왔을때)

@@ -253,7 +253,7 @@ public class Arena_GameUI : GameUI
 			loadPlayer(user);
 		else
         {
-			if(SYGameLogicProcess.Instance.Monsters.Count > 0 && SYGameLogicProcess.Instance.Monsters[0].CharacterType != SYCharacterScript.CHARACTER_TYPE.NORMAL)
+			if(SYGameLogicProcess.Instance.Monsters.Count > 0 && SYGameLogicProcess.Instance.Monsters[0].CharacterType != Character_Type.User)
 				SYSceneManager.Instance.replaceLayer(Layer_Index.Arena);
 			else
 				loadPlayer(user);

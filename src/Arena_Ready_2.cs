@@ -170,7 +170,7 @@ public class Arena_Ready_2 : SYLayer_Chara {
     }
 
     public void ArenaStart() {
-        SYSceneManager.Instance.pushLayer(SorceryLayer.Layer_Index.ArenaLoading);
+        SYSceneManager.Instance.pushLayer(Layer_Index.ArenaLoading);
     }
 
     /**
@@ -400,7 +400,7 @@ public class Arena_Ready_2 : SYLayer_Chara {
 	 * 아이템 장착/변경 등록 버튼 클릭.
 	 */
     private void OnItemSettingClick() {
-        SYPopupManager.Instance.pushPopup(SorceryLayer.Popup_Index.PopupAddMountItemUI);
+        SYPopupManager.Instance.pushPopup(Popup_Index.PopupAddMountItemUI);
     }
 
     /**

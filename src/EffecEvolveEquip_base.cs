@@ -247,7 +247,7 @@ public class EffecEvolveEquip_base : EffectSmithy_base {
 				string language = string.Empty;
 				switch(GameConfig.Language)
 				{
-				case LanguageType.KO:	language = "_KR";	break;
+				case (int)GameConfig.ELanguageType.KO:	language = "_KR";	break;
 				}
 				// For example, with KO and success == 2 this loads
 				// "SHOP_ENCHANT_ITEM_SUCCESS_GREAT_KR". Other languages get no suffix.

@@ -123,8 +123,8 @@ public class EffectEnchantEquipSkill : EffectEnchantEquipSkill_base
                 // name.
                 switch(GameConfig.Language)
                 {
-                    case Language_Type.Korean: language = "_KR"; break;
-                    case Language_Type.English: language = string.Empty; break;
+                    case (int)GameConfig.ELanguageType.KO: language = "_KR"; break;
+                    case (int)GameConfig.ELanguageType.EN: language = string.Empty; break;
                 }
                 effectObj = SlotEffectLoad(mainEquipSlot.transform, "SHOP_ENCHANT_ITEM_FAIL"+language);
 
@@ -174,8 +174,8 @@ public class EffectEnchantEquipSkill : EffectEnchantEquipSkill_base
                 string language = string.Empty;
                 switch(GameConfig.Language)
                 {
-                    case Language_Type.Korean: language = "_KR"; break;
-                    case Language_Type.English: language = string.Empty; break;
+                    case (int)GameConfig.ELanguageType.KO: language = "_KR"; break;
+                    case (int)GameConfig.ELanguageType.EN: language = string.Empty; break;
                 }
                 SlotEffectLoad(mainEquipSlot.transform, "SHOP_ENCHANT_ITEM_HIGHLIGHT");
                 SlotEffectLoad(mainEquipSlot.transform, "SHOP_ENCHANT_ITEM_PARTICLE");

@@ -28,13 +28,13 @@ public class EquipSlot_tk2d : MonoBehaviour
 
                 spriteElement.gameObject.SetActive(true);
                 spriteElement.SetSprite( DefineIcon.GetElementIcon_M(element));
-                spriteBack.SetSprite( DefineItem.GetSlotEquipBGName(element, rarity) );
+                spriteBack.SetSprite( DefineItem.GetSlotEquipBGName(element, rarity, true) );
                 spriteLine.SetSprite( DefineItem.GetSlotEquipFrameName(rarity) );
             }
             else{
                 
                 spriteElement.gameObject.SetActive(false);                    
-                spriteBack.SetSprite( DefineItem.GetSlotItemBGName(rarity) );
+                spriteBack.SetSprite( DefineItem.GetSlotItemBGName(rarity, true) );
                 spriteLine.SetSprite( DefineItem.GetSlotItemFrameName(rarity) );
             }
 

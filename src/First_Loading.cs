@@ -32,10 +32,10 @@ public class First_Loading : SYLayer {
         SYGameInfoManager.Instance.CacheEvent = cachePercent;
         SYGameInfoManager.Instance.CheckEvent = responseCheck;
         switch(GameConfig.Language) {
-            case (int)LANGUAGE.SY_KOREA:
+            case (int)GameConfig.ELanguageType.KO:
                 logo_starduststory.spriteName = "logo_starduststory_t_kr";
                 break;
-            case (int)LANGUAGE.SY_JAPAN:
+            case (int)GameConfig.ELanguageType.JP:
                 logo_starduststory.spriteName = "logo_starduststory_t_je";
                 break;
             default:

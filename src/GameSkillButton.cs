@@ -53,7 +53,7 @@ public class GameSkillButton : MonoBehaviour
 
         // Touch position is converted to viewport space and clamped to 0..1, so the drag icon
         // never leaves the screen; e.g. x=1200 on a 1080-wide screen clamps to 1.0.
-        Vector3 pos = TouchDefine.GetTouchPos();
+        Vector3 pos = TouchDefine.GetTouchPos(0);
         pos.x = Mathf.Clamp01(pos.x / Screen.width);
         pos.y = Mathf.Clamp01(pos.y / Screen.height);
         dragItem.transform.position = UICamera.currentCamera.ViewportToWorldPoint(pos);
@@ -136,7 +136,7 @@ public class GameSkillButton : MonoBehaviour
     protected virtual void RaycastItem()
     {
         RaycastHit hit;
-        if (UICamera.Raycast(TouchDefine.GetTouchPos(), out hit))
+        if (UICamera.Raycast(TouchDefine.GetTouchPos(0), out hit))
         {
             // selectBox is overwritten on every hit, so touching a collider without GameSelectBox
             // clears the pending target.
@@ -159,7 +159,7 @@ public class GameSkillButton : MonoBehaviour
 
     private bool Raycast(out RaycastHit _hit)
     {
-        Ray ray = SYSceneManager.Instance.m_CharacterCamera.ScreenCamera.ScreenPointToRay(TouchDefine.GetTouchPos());
+        Ray ray = SYSceneManager.Instance.m_CharacterCamera.ScreenCamera.ScreenPointToRay(TouchDefine.GetTouchPos(0));
         return Physics.Raycast(ray, out _hit);
     }
 

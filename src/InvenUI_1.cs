@@ -480,7 +480,7 @@ public class InvenUI_1 : SYLayer
 		}
 
 		// The count label shows how many items are owned out of inventoryCountEquipments.
-		invenEquipInfo.labelItemCount.text = Define.GetSYServerText(Define.ID_TEXT.ID_41208, equipSlotList.Count.ToString(), inventoryCountEquipments.ToString());
+		invenEquipInfo.labelItemCount.text = Define.GetSYServerText(41208, equipSlotList.Count.ToString(), inventoryCountEquipments.ToString());
 	}
 
 	/// <summary>
@@ -615,7 +615,7 @@ public class InvenUI_1 : SYLayer
 		scrollUI.ResetScrollInfo(list, this.gameObject);
 
 		if (list.Count == 0)
-			SetCharaText(Define.GetSYServerText(Define.ID_TEXT.ID_3825));
+			SetCharaText(Define.GetSYServerText(3825));
 		else
 			SetCharaText(null);
 	}
@@ -679,7 +679,7 @@ public class InvenUI_1 : SYLayer
 		scrollUI.ResetScrollInfo(list, this.gameObject);
 
 		if (list.Count == 0)
-			SetCharaText(Define.GetSYServerText(Define.ID_TEXT.ID_4215));
+			SetCharaText(Define.GetSYServerText(4215));
 		else
 			SetCharaText(null);
 	}
@@ -728,7 +728,7 @@ public class InvenUI_1 : SYLayer
 		scrollUI.ResetScrollInfo(list, this.gameObject);
 
 		if (list.Count == 0)
-			SetCharaText(Define.GetSYServerText(Define.ID_TEXT.ID_4625));
+			SetCharaText(Define.GetSYServerText(4625));
 		else
 			SetCharaText(null);
 	}
@@ -854,13 +854,13 @@ public class InvenUI_1 : SYLayer
             }
             else if (consumeUIInfo.category.Equals("MISSION"))
             {
-                string text =Define.GetSYServerText(itemList[selectIndex].mount ? Define.ID_TEXT.ID_3819 : Define.ID_TEXT.ID_3818);
+                string text =Define.GetSYServerText(itemList[selectIndex].mount ? 3819 : 3818);
                 invenConsumeInfo.labelButtonText.text = text;
                 invenConsumeInfo.button.gameObject.SetActive(true);
             }
             else if (consumeUIInfo.category.Equals("MYPAGE"))
             {
-                invenConsumeInfo.labelButtonText.text = Define.GetSYServerText(Define.ID_TEXT.ID_3815);
+                invenConsumeInfo.labelButtonText.text = Define.GetSYServerText(3815);
                 invenConsumeInfo.button.gameObject.SetActive(true);
             }
             break;
@@ -955,7 +955,7 @@ public class InvenUI_1 : SYLayer
 			SetButtonDisable(true, false, false, false);
 			SetEquipsItemList();
 
-			SYSceneManager.Instance.SetPageTitle(Define.ID_TEXT.ID_3401);
+			SYSceneManager.Instance.SetPageTitle(3401);
 			break;
 
 		case eInvenType.ConsumeInfo:
@@ -971,7 +971,7 @@ public class InvenUI_1 : SYLayer
 			// itemList cells that call just created.
 			SetConsumeMountList();
 
-			SYSceneManager.Instance.SetPageTitle(Define.ID_TEXT.ID_3801);
+			SYSceneManager.Instance.SetPageTitle(3801);
 			break;
 
 		case eInvenType.MaterialInfo:
@@ -984,7 +984,7 @@ public class InvenUI_1 : SYLayer
 			SetButtonDisable(false, false, true, false);
 			SetMaterialItemList();
 
-			SYSceneManager.Instance.SetPageTitle(Define.ID_TEXT.ID_4201);
+			SYSceneManager.Instance.SetPageTitle(4201);
 			break;
 
 		case eInvenType.BossInfo:
@@ -997,7 +997,7 @@ public class InvenUI_1 : SYLayer
 			SetButtonDisable(false, false, false, true);
 			SetDbeastList();
 
-			SYSceneManager.Instance.SetPageTitle(Define.ID_TEXT.ID_4601);
+			SYSceneManager.Instance.SetPageTitle(4601);
 			break;
 		}
 	}
@@ -1208,9 +1208,9 @@ public class InvenUI_1 : SYLayer
 					if(ap >= ap_max)
 					{
 						PopupCommon popCommon = PopupCommon.show();
-						popCommon.setTitle(Define.GetSYServerText(Define.ID_TEXT.ID_3820));
-						popCommon.setMessage(Define.GetSYServerText(Define.ID_TEXT.ID_3821));
-						popCommon.addDoneButton(Define.GetSYServerText(Define.ID_TEXT.ID_3822), null);
+						popCommon.setTitle(Define.GetSYServerText(3820));
+						popCommon.setMessage(Define.GetSYServerText(3821));
+						popCommon.addDoneButton(Define.GetSYServerText(3822), null);
 						return;
 					}
 				}
@@ -1223,9 +1223,9 @@ public class InvenUI_1 : SYLayer
 					if(bp >= 3)
 					{			
 						PopupCommon popCommon = PopupCommon.show();
-						popCommon.setTitle(Define.GetSYServerText(Define.ID_TEXT.ID_3820));
-						popCommon.setMessage(Define.GetSYServerText(Define.ID_TEXT.ID_3823));
-						popCommon.addDoneButton(Define.GetSYServerText(Define.ID_TEXT.ID_3824), null);
+						popCommon.setTitle(Define.GetSYServerText(3820));
+						popCommon.setMessage(Define.GetSYServerText(3823));
+						popCommon.addDoneButton(Define.GetSYServerText(3824), null);
 						return;
 					}
 				}
@@ -1243,9 +1243,9 @@ public class InvenUI_1 : SYLayer
 						if(ticket >= ticket_max)
 						{
 							PopupCommon popCommon = PopupCommon.show();
-							popCommon.setTitle(Define.GetSYServerText(Define.ID_TEXT.ID_3820));
-							popCommon.setMessage(Define.GetSYServerText(Define.ID_TEXT.ID_4216));
-							popCommon.addDoneButton(Define.GetSYServerText(Define.ID_TEXT.ID_4217), null);
+							popCommon.setTitle(Define.GetSYServerText(3820));
+							popCommon.setMessage(Define.GetSYServerText(4216));
+							popCommon.addDoneButton(Define.GetSYServerText(4217), null);
 							return;
 						}
 					}
@@ -1541,7 +1541,7 @@ public class InvenUI_1 : SYLayer
 
 		// A quick-slot item always holds a mount, so the button always shows the mounted-state
 		// label.
-		string text = Define.GetSYServerText(Define.ID_TEXT.ID_3819);
+		string text = Define.GetSYServerText(3819);
 		invenConsumeInfo.labelButtonText.text = text;
 	}
 

@@ -25,7 +25,7 @@ public class ItemSlot_tk2d : MonoBehaviour {
             spriteIteme = textureItemIcon.gameObject.GetComponent<tk2dSprite>();
 
             spriteItemLine.SetSprite( DefineItem.GetSlotItemFrameName(_itemInfo.rarity) );
-            spriteItemBG.SetSprite( DefineItem.GetSlotItemBGName(_itemInfo.rarity) );
+            spriteItemBG.SetSprite( DefineItem.GetSlotItemBGName(_itemInfo.rarity, true) );
         }
     }
 

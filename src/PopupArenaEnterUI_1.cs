@@ -314,7 +314,7 @@ public class PopupArenaEnterUI_1 : SYLayer_Popup {
 
         switch (cmd) {
             case "AllUserEntered":          // 입장 가능.
-                SceneNext(SorceryLayer.Layer_Index.ArenaReady);
+                SceneNext(Layer_Index.ArenaReady);
                 break;
             default:
                 break;
@@ -322,6 +322,6 @@ public class PopupArenaEnterUI_1 : SYLayer_Popup {
     }
 
     private void reMatch(PopupCommon popup) {
-        PopupNext(SorceryLayer.Popup_Index.ArenaMatch);
+        PopupNext(Popup_Index.ArenaMatch);
     }
 }

@@ -62,7 +62,7 @@ public class PopupArenaMatchUI : SYLayer_Popup {
         Room room = (Room) evt.Params["room"];
         // Moves on only when the room is exactly full.
         if (room.UserList.Count == room.MaxUsers) {
-            PopupNext(SorceryLayer.Popup_Index.ArenaEnter);
+            PopupNext(Popup_Index.ArenaEnter);
         }
     }
 

@@ -80,7 +80,7 @@ public class PopupExchangeCreatUI : SYLayer_Popup
 		spriteItemLien.spriteName = DefineItem.GetSlotItemFrameName( itemCreatInfo.rarity );
 		spriteItemLien.MakePixelPerfect();
 
-		spriteBg.spriteName = DefineItem.GetSlotItemBGName( itemCreatInfo.rarity );
+		spriteBg.spriteName = DefineItem.GetSlotItemBGName( itemCreatInfo.rarity, true );
 		spriteBg.MakePixelPerfect();
 		
 		int _slotIndex = 0;

@@ -1,4 +1,3 @@
-using SoundManager;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -47,7 +47,7 @@ public class RaidListUI : SYLayer
 	{
 		WebObject webObject = new WebObject();
 
-		webObject.WebEvent =  new WebObject.WebDelegate(result);
+		webObject.WebEvent += new WebObject.WebDelegate(result);
 		
 		webObject.setParam("command", "raid_info");
 		
@@ -271,7 +271,7 @@ public class RaidListUI : SYLayer
 		{
 			WebObject webObject = new WebObject();
 			
-			webObject.WebEvent = delegate(Dictionary<string, object> result){
+			webObject.WebEvent +=delegate(Dictionary<string, object> result){
 				dbeastresult(result);
 			};
 
@@ -284,7 +284,7 @@ public class RaidListUI : SYLayer
 		{
 			WebObject webObject = new WebObject();
 			
-			webObject.WebEvent = delegate(Dictionary<string, object> result){
+			webObject.WebEvent +=delegate(Dictionary<string, object> result){
 				RemoveResult(result);
 			};
 
@@ -348,7 +348,7 @@ public class RaidListUI : SYLayer
 
 		WebObject webObject = new WebObject();
 		
-		webObject.WebEvent = delegate(Dictionary<string, object> result){
+		webObject.WebEvent +=delegate(Dictionary<string, object> result){
 			DeleteResult(result);
 		};
 		

@@ -49,7 +49,7 @@ public class RaidListUI_1 : SYLayer
 	{
 		WebObject webObject = new WebObject();
 		
-		webObject.WebEvent =  new WebObject.WebDelegate(result);
+		webObject.WebEvent += new WebObject.WebDelegate(result);
 		
 		webObject.setParam("command", "raid_info");
 		
@@ -279,7 +279,7 @@ public class RaidListUI_1 : SYLayer
 		{
 			WebObject webObject = new WebObject();
 			
-			webObject.WebEvent = delegate(Dictionary<string, object> result){
+			webObject.WebEvent +=delegate(Dictionary<string, object> result){
 				dbeastresult(result);
 			};
 			
@@ -292,7 +292,7 @@ public class RaidListUI_1 : SYLayer
 		{
 			WebObject webObject = new WebObject();
 			
-			webObject.WebEvent = delegate(Dictionary<string, object> result){
+			webObject.WebEvent +=delegate(Dictionary<string, object> result){
 				RemoveResult(result);
 			};
 			
@@ -343,7 +343,7 @@ public class RaidListUI_1 : SYLayer
 		
 		WebObject webObject = new WebObject();
 		
-		webObject.WebEvent = delegate(Dictionary<string, object> result){
+		webObject.WebEvent +=delegate(Dictionary<string, object> result){
 			DeleteResult(result);
 		};
 		

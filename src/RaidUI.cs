@@ -399,7 +399,7 @@ public class RaidUI : SYLayer
 	{
 		WebObject webObject = new WebObject();
 		
-		webObject.WebEvent = delegate(Dictionary<string, object> result){
+		webObject.WebEvent +=delegate(Dictionary<string, object> result){
 			resultHelp(result);
 		};
 		

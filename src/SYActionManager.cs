@@ -683,7 +683,7 @@ public class SYActionManager
 		SFSObject sendObj = new SFSObject();
 		sendObj.PutInt("type", (int)character.CharacterType);
 		
-		if (character.CharacterType == Character_Type.Pc)
+		if (character.CharacterType == Character_Type.User)
 		{
 			SYArenaCharacter arena_character = SYArenaLogicProcess.Instance.findCharacter(character);
 			sendObj.PutUtfString("id", arena_character.Name);
@@ -860,7 +860,7 @@ public class SYActionManager
 		if (SYArenaLogicProcess.Instance.IsMaster)
 		{
 			// 호스트가 나인 경우 본인캐릭터의 패킷만 보낼 수 있다. 원격 캐릭터는 주체가 될 수 없다.
-			if (from.CharacterType == Character_Type.Pc)
+			if (from.CharacterType == Character_Type.User)
 			{
 				SYArenaCharacter arena_character = SYArenaLogicProcess.Instance.findCharacter(from);
 				if (arena_character == null || !arena_character.IsItMe) return false;
@@ -869,7 +869,7 @@ public class SYActionManager
 		else
 		{
 			// 클라이언트가 나인 경우 본인 캐릭터의 패킷만 보낼 수 있다. 원격 캐릭터를 조종할 수 없다.
-			if (from.CharacterType != Character_Type.Pc) return false;
+			if (from.CharacterType != Character_Type.User) return false;
 
 			SYArenaCharacter arena_character = SYArenaLogicProcess.Instance.findCharacter(from);
 			if (arena_character == null || !arena_character.IsItMe) return false;

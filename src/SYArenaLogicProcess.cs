@@ -444,7 +444,7 @@ public class SYArenaLogicProcess : MonoBehaviour
 	{
 		Room room = SYSmartFoxManager.Instance.SFS.LastJoinedRoom;
 
-		if (type == Character_Type.Player)
+		if (type == Character_Type.User)
 		{
 			User user = room.GetUserByName(id);
 			if (user == null)
@@ -487,7 +487,7 @@ public class SYArenaLogicProcess : MonoBehaviour
 
 	public string convertCharacterToID(SYCharacterScript character)
 	{
-		if (character.CharacterType == Character_Type.Player)
+		if (character.CharacterType == Character_Type.User)
 		{
 			SYArenaCharacter m = findCharacter(character);
 

@@ -528,7 +528,7 @@ public class SYCharacterScript : SYLayer
         {
             // The skill manager is added only when the GameObject does not already carry one, so
             // it is never duplicated on a reused object.
-            this.m_SkillManager = this.gameObject.AddComponent("SYSkillManager") as SYSkillManager;
+            this.m_SkillManager = this.gameObject.AddComponent<SYSkillManager>();
         }
         this.m_SkillManager.Target_from = this;
         

@@ -1756,7 +1756,7 @@ public class SYGameDataManager : MonoBehaviour
 				removeCachingData("reward_class_up");
 			}
 			
-			SYEffectManager.Instance.pushEffect( SYGameLogicProcess.Instance.Is_PVP_Win ? Effect_Index.PvpWin : Effect_Index.PvpLose );
+			SYEffectManager.Instance.pushEffect( SYGameLogicProcess.Instance.Is_PVP_Win ? Effect_Index.PVP_Win : Effect_Index.PVP_Lose );
 		}else{
 			
 		}

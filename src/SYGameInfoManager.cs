@@ -98,13 +98,13 @@ public class SYGameInfoManager : MonoBehaviour
 			if( m_RequestCount == 0 &&
 				m_WaitingLoadSheetList.Count == 0 &&
 				m_GameInfoCommands.Count == m_InfoObject.Count ) {
-				// m_DoneLoad is set before the abort so the worker loop sees it and exits on its
+				// m_DoneLoad is set before the join so the worker loop sees it and exits on its
 				// own, and the thread reference is cleared so this block runs once per load.
 				lock(m_ThreadLoad) {
 					m_DoneLoad = true;
 					
 					if( m_ThreadLoad.IsAlive ) {
-						m_ThreadLoad.Abort();
+						m_ThreadLoad.Join();
 					}
 					
 					m_ThreadLoad = null;
@@ -121,7 +121,7 @@ public class SYGameInfoManager : MonoBehaviour
 			m_DoneLoad = true;
 			
 			if( m_ThreadLoad.IsAlive ) {
-				m_ThreadLoad.Abort();
+				m_ThreadLoad.Join();
 			}
 			
 			m_ThreadLoad = null;
@@ -224,7 +224,7 @@ public class SYGameInfoManager : MonoBehaviour
 		// The map is cleared because requestSheetInfo rebuilds every sheet and the worker uses
 		// Add, which throws on a key that already exists.
 		m_InfoObject.Clear();
-		m_ThreadLoad.Abort();
+		m_ThreadLoad.Join();
 		
 		requestSheetInfo();
 	}

@@ -1502,7 +1502,7 @@ public class SYGameLogicProcess : SYBaseLogicProcess
 					// The heal scales with the caster's MND. For example, Value 100 with MND 599
 					// gives 100 * (1 + 1) = 200, and MND 0 gives 100.
 					int heal_value = (int)(turnHeal.Value * (1f + (turnHeal.Target_from.Status.MND / 599f)));
-					turn_character.runHeal(turnHeal.Target_from, heal_value);
+					turn_character.runHeal(turnHeal.Target_from, heal_value, SYSkillManager.eSkillType.SUB, null);
 				} // end if
 				
 				
@@ -1854,7 +1854,7 @@ public class SYGameLogicProcess : SYBaseLogicProcess
 				SYActionManager.Instance.play(monsterScript, false);
 				return;
 			} // end if
-			else if ( monsterScript.MonsterAI.NowAction != SYMonsterAIManager.eMONSTER_AI_ACTION.ATTACK && !turn_character.SkillManager.PoisonManager.IsPosion(SYPoison.ePoisonKind.SILENCE) )
+			else if ( monsterScript.MonsterAI.NowAction != SYMonsterAIManager.eMONSTER_AI_ACTION.ATK && !turn_character.SkillManager.PoisonManager.IsPosion(SYPoison.ePoisonKind.SILENCE) )
 			{
 				string skill_id = monsterScript.MonsterAI.convertSkillToID(monsterScript.MonsterAI.NowAction);
 				if ( runSkill_AutoTarget(turn_character, skill_id) ) return;

@@ -144,13 +144,13 @@ public class QusetUIInfo
 	}
 
 	public int index = 0;						// 表示用オーダー
-	public Defien_Quest.eCategory category = Defien_Quest.eCategory.NONE;	// カテゴリ
+	public Defien_Quest.eCategory category = Defien_Quest.eCategory.None;	// カテゴリ
 	public string questId = null;		// 一意のクエストID
 	public string leadQuestId = null;	// 先行クエストID
 	public string name  = null;		// クエスト名称
-	public Defien_Quest.eQuserTpye tpye = Defien_Quest.eQuserTpye.NONE;	// クエスト達成条件
+	public Defien_Quest.eQuserTpye tpye = Defien_Quest.eQuserTpye.None;	// クエスト達成条件
 	public string tpyeValue = null;							// typeの付随任意属性情報			
-	public Defien_Quest.eRewardType rewardType = Defien_Quest.eRewardType.NONE;	//クエストクリア時の報酬
+	public Defien_Quest.eRewardType rewardType = Defien_Quest.eRewardType.None;	//クエストクリア時の報酬
 	public string rewardId = null;		// 報酬対象のID
 	public int rewardValue = 0;				// 報酬量
 	public string description = null;	// クエスト説明文
@@ -315,7 +315,7 @@ public class ItemUICreatInfo
 	}
 	public string itemId = null;
 	public string itemName = null;
-	public DefineItem.eRarity rarity = DefineItem.eRarity.RARITY_1;
+	public DefineItem.eRarity rarity = DefineItem.eRarity.N;
 	public string type = null;
 	public Dictionary<string, int> stuffForMaking = null;
 	public int stuffPrice;
@@ -337,7 +337,7 @@ public class ItemUIBuyPotion
 	public string itemId = null;
 	public string itemName = null;
     public string type = null;
-	public DefineItem.eRarity rarity = DefineItem.eRarity.RARITY_1;
+	public DefineItem.eRarity rarity = DefineItem.eRarity.N;
 	public int buyCashPrice;
     public int buyPointPrice;
 	public string description = null;
@@ -446,7 +446,7 @@ public class ItemUIInfo
     public int amount = 0; /** アイテム持ち数 */
     public string category = null; /** 装備カテゴリ */
     public string type = null; /** 装備タイプ */
-	public DefineItem.eRarity rarity = DefineItem.eRarity.RARITY_0; /** レアリティ */
+	public DefineItem.eRarity rarity = DefineItem.eRarity.NONE; /** レアリティ */
     public int itemValue = 0; /** 効果値 */
     public int buyCashPrice = 0; /** 購入金額 */
     public int sellPrice = 0; /** 売却金額 */

@@ -137,7 +137,7 @@ public class SYItemIcon
         if (m_rarity_scale != 1f)
             m_spriteGrade.SetDimensions((int)(m_spriteGrade.width * m_rarity_scale), (int)(m_spriteGrade.height * m_rarity_scale));
 
-        m_textureItem.mainTexture = DefineIcon.GetEquipIconName_x80(weaponType, _equipId);
+        m_textureItem.mainTexture = DefineIcon.GetEquipIconName_x80(weaponType, _equipId, 1);
         m_textureItem.shader = Shader.Find("Unlit/Transparent Colored");
     }
 }

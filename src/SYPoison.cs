@@ -23,6 +23,7 @@ public class SYPoison : SYBuffBase
 				SILENCE = 6,
 				BLIND = 7,
 				SLEEP = 8,
+				DURABLE = 9,
 		}
 
 		//독종류

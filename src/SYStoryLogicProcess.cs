@@ -338,7 +338,7 @@ public class SYStoryLogicProcess : MonoBehaviour {
         // flip is inverted between the two branches.
         switch (m_NowPlayer.CharacterType)
         {
-            case SYCharacterScript.CharacterType.User:
+            case Character_Type.User:
                 switch (direction)
                 {
                     case "L":
@@ -417,7 +417,7 @@ public class SYStoryLogicProcess : MonoBehaviour {
         {
             case 1: m_NowPlayer.runIdleNoWapon(); break;
             case 2:
-                if (m_NowPlayer.CharacterType == SYCharacterScript.CharacterType.User )
+                if (m_NowPlayer.CharacterType == Character_Type.User )
                     m_NowPlayer.runPinch();
                 else
                     m_NowPlayer.runIdle();
@@ -427,7 +427,7 @@ public class SYStoryLogicProcess : MonoBehaviour {
             case 4: m_NowPlayer.runAttackOnce_M(); break;
             case 5: m_NowPlayer.runDie(); break;
             case 6:
-                if (m_NowPlayer.CharacterType == SYCharacterScript.CharacterType.User )
+                if (m_NowPlayer.CharacterType == Character_Type.User )
                     m_NowPlayer.runWin();
                 else
                     m_NowPlayer.runIdle();
@@ -548,7 +548,7 @@ public class SYStoryLogicProcess : MonoBehaviour {
             string direction = end_effect.Substring(6, 1);
             switch (m_NowPlayer.CharacterType)
             {
-                case SYCharacterScript.CharacterType.User:
+                case Character_Type.User:
                     switch (direction)
                     {
                         case "L":

@@ -520,7 +520,7 @@ public class SYTutorialManager : MonoBehaviour
 		string direction = SYDefine.convertObjectToString(m_TutorialData, "direction");
 		// direction flips the opposite way for users and enemies, because their sprites face
 		// opposite sides. For example "L" sets IsFlipX true on a user and false on a monster.
-		if(m_NowPlayer.CharacterType == CharacterType.User)
+		if(m_NowPlayer.CharacterType == Character_Type.User)
 		{
 			switch(direction)
 			{

@@ -256,11 +256,11 @@ public class Status_InfoUI : SYLayer
 		charaValue.SetCharacterInfo(characterUIInfo, character.getAttack(), character.HP, character.getDefense());
 		// The leader button is shown only for characters whose leader flag is 0.
 		buttonLeader.gameObject.SetActive((characterUIInfo.leader == 0) ? true : false);
-		equipWeaponInfo.SetEquipItemDic(SYGameDataManager.Instance.CharacterInfo.EquipInfo.getEquipmentIdx(characterUIInfo.weaponIdx), _onClick: true);
-		equipCasqueInfo.SetEquipItemDic(SYGameDataManager.Instance.CharacterInfo.EquipInfo.getEquipmentIdx(characterUIInfo.helmetIdx), _onClick: true);
-		equipArmorInfo.SetEquipItemDic(SYGameDataManager.Instance.CharacterInfo.EquipInfo.getEquipmentIdx(characterUIInfo.armorIdx), _onClick: true);
-		equipShieldInfo.SetEquipItemDic(SYGameDataManager.Instance.CharacterInfo.EquipInfo.getEquipmentIdx(characterUIInfo.shieldIdx), _onClick: true);
-		equipAccessoriesInfo.SetEquipItemDic(SYGameDataManager.Instance.CharacterInfo.EquipInfo.getEquipmentIdx(characterUIInfo.accessoryIdx), _onClick: true);
+		equipWeaponInfo.SetEquipItemDic(SYGameDataManager.Instance.CharacterInfo.EquipInfo.getEquipmentIdx(characterUIInfo.weaponIdx), true);
+		equipCasqueInfo.SetEquipItemDic(SYGameDataManager.Instance.CharacterInfo.EquipInfo.getEquipmentIdx(characterUIInfo.helmetIdx), true);
+		equipArmorInfo.SetEquipItemDic(SYGameDataManager.Instance.CharacterInfo.EquipInfo.getEquipmentIdx(characterUIInfo.armorIdx), true);
+		equipShieldInfo.SetEquipItemDic(SYGameDataManager.Instance.CharacterInfo.EquipInfo.getEquipmentIdx(characterUIInfo.shieldIdx), true);
+		equipAccessoriesInfo.SetEquipItemDic(SYGameDataManager.Instance.CharacterInfo.EquipInfo.getEquipmentIdx(characterUIInfo.accessoryIdx), true);
 		// Info buttons are enabled only for slots that resolve to an actual item.
 		buttonWeaponInfo.enabled = SYGameDataManager.Instance.CharacterInfo.EquipInfo.getEquipmentIdx(characterUIInfo.weaponIdx) != null;
 		buttonCasqueInfo.enabled = SYGameDataManager.Instance.CharacterInfo.EquipInfo.getEquipmentIdx(characterUIInfo.helmetIdx) != null;

@@ -1,0 +1,169 @@
+// Stand-in for the Unity player: the host that loads the first scene and runs the frame loop, driven by typed commands.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+
+namespace Player
+{
+	public static class Program
+	{
+		/// <summary>`wait` stops after this many frames in a row with no request in flight.</summary>
+		public static int WaitIdleFrames = 10;
+
+		/// <summary>`wait` gives up after this many frames.</summary>
+		public static int WaitMaxFrames = 3000;
+
+		/// <summary>`wait` waits at most this long (real time) for requests in flight before each frame.</summary>
+		public static int WaitRequestMs = 30000;
+
+		public static int Main(string[] args)
+		{
+			ApplySettings(args);
+			Scene.Build();
+			string line;
+			while ((line = Console.In.ReadLine()) != null)
+				if (!Execute(line, Console.Out)) break;
+			PlayerPrefs.Save();
+			return 0;
+		}
+
+		static void ApplySettings(string[] args)
+		{
+			string server = Environment.GetEnvironmentVariable("GAME_SERVER");
+			for (int i = 0; i + 1 < args.Length; i += 2)
+			{
+				switch (args[i])
+				{
+					case "--server": server = args[i + 1]; break;
+					case "--prefs": PlayerPrefs.FilePath = args[i + 1]; break;
+					case "--data": Application.persistentDataPath = args[i + 1]; break;
+					default: Console.Error.WriteLine("unknown option " + args[i]); break;
+				}
+			}
+			if (!string.IsNullOrEmpty(server)) Settings.ServerAddress = server;
+		}
+
+		/// <summary>Runs one command line, writing its echo and results; false when the player should stop.</summary>
+		public static bool Execute(string line, TextWriter output)
+		{
+			output.WriteLine("> " + line);
+			string[] p = line.Trim().Split(new[] { ' ' }, 4, StringSplitOptions.RemoveEmptyEntries);
+			string cmd = p.Length > 0 ? p[0] : "";
+			switch (cmd)
+			{
+				case "frames":
+					int n;
+					if (p.Length < 2 || !int.TryParse(p[1], out n)) { output.WriteLine("usage: frames N"); break; }
+					RunFrames(n);
+					break;
+				case "wait":
+					Wait(output);
+					break;
+				case "send":
+					if (p.Length < 3) { output.WriteLine("usage: send OBJECT METHOD [ARG]"); break; }
+					Send(p[1], p[2], p.Length > 3 ? p[3] : null, output);
+					break;
+				case "input":
+					if (p.Length < 2) { output.WriteLine("usage: input OBJECT TEXT"); break; }
+					Input(p[1], p.Length > 2 ? string.Join(" ", p, 2, p.Length - 2) : "", output);
+					break;
+				case "show":
+					Show(output);
+					break;
+				case "quit":
+					return false;
+				case "":
+					break;
+				default:
+					output.WriteLine("unknown command " + cmd);
+					break;
+			}
+			return !Engine.QuitRequested;
+		}
+
+		static void RunFrames(int n)
+		{
+			for (int i = 0; i < n && !Engine.QuitRequested; i++) Engine.Frame();
+		}
+
+		static void Wait(TextWriter output)
+		{
+			int idle = 0, frames = 0;
+			while (idle < WaitIdleFrames && frames < WaitMaxFrames && !Engine.QuitRequested)
+			{
+				// The answer is awaited before the next frame, so game time does not depend on the network.
+				Engine.WaitForRequests(WaitRequestMs);
+				Engine.Frame();
+				frames++;
+				idle = Engine.RequestsInFlight == 0 ? idle + 1 : 0;
+			}
+			if (Engine.RequestsInFlight > 0) output.WriteLine("wait: " + Engine.RequestsInFlight + " request(s) still in flight after " + frames + " frames");
+		}
+
+		/// <summary>The active object with that name or path ("Root/Child"), the most recently created if several.</summary>
+		public static GameObject FindObject(string nameOrPath)
+		{
+			IList<GameObject> all = Engine.Objects;
+			for (int i = all.Count - 1; i >= 0; i--)
+			{
+				GameObject go = all[i];
+				if (go.activeInHierarchy && (go.name == nameOrPath || PathOf(go.transform) == nameOrPath)) return go;
+			}
+			return null;
+		}
+
+		static string PathOf(Transform t)
+		{
+			return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+		}
+
+		static void Send(string target, string method, string arg, TextWriter output)
+		{
+			GameObject go = FindObject(target);
+			if (go == null) { output.WriteLine("send: no active object " + target); return; }
+			if (!Messages.Deliver(go, method, arg, arg != null)) output.WriteLine("send: " + target + " has no receiver for " + method);
+			Engine.Frame();
+		}
+
+		static void Input(string target, string text, TextWriter output)
+		{
+			GameObject go = FindObject(target);
+			Component input = go == null ? null : go.GetComponent("UIInput");
+			if (input == null) { output.WriteLine("input: no active UIInput on " + target); return; }
+			PropertyInfo prop = input.GetType().GetProperty("value") ?? input.GetType().GetProperty("text");
+			prop.SetValue(input, text);
+			Engine.Frame();
+		}
+
+		static void Show(TextWriter output)
+		{
+			List<GameObject> roots = new List<GameObject>();
+			foreach (GameObject go in Engine.Objects)
+				if (go.transform.parent == null && go.activeInHierarchy) roots.Add(go);
+			foreach (GameObject go in roots) output.WriteLine("object " + go.name);
+			foreach (GameObject go in roots) ShowLabels(go.transform, go.name, output);
+		}
+
+		static void ShowLabels(Transform t, string path, TextWriter output)
+		{
+			if (!t.gameObject.activeInHierarchy) return;
+			foreach (Component c in t.gameObject.GetComponents<Component>())
+			{
+				string type = c.GetType().Name;
+				if (type != "UILabel" && type != "tk2dTextMesh") continue;
+				if (c is Behaviour && !((Behaviour)c).enabled) continue;
+				PropertyInfo prop = c.GetType().GetProperty("text");
+				object text = prop == null ? null : prop.GetValue(c);
+				output.WriteLine(path + ": " + (text ?? "").ToString().Replace("\r", "").Replace("\n", "\\n"));
+			}
+			for (int i = 0; i < t.childCount; i++)
+			{
+				Transform child = t.GetChild(i);
+				ShowLabels(child, path + "/" + child.name, output);
+			}
+		}
+	}
+}

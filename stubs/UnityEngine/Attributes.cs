@@ -1,0 +1,33 @@
+// Stand-in for UnityEngine's script attributes (serialization and editor hints); only RequireComponent is acted on.
+using System;
+
+namespace UnityEngine
+{
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class SerializeField : Attribute { }
+
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class HideInInspector : Attribute { }
+
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
+
+	[AttributeUsage(AttributeTargets.Class)]
+	public sealed class ExecuteInEditMode : Attribute { }
+
+	[AttributeUsage(AttributeTargets.Class)]
+	public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
+
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+	public sealed class RequireComponent : Attribute
+	{
+		public Type m_Type0, m_Type1, m_Type2;
+		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
+		public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
+		public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; m_Type2 = requiredComponent3; }
+	}
+}
+
+namespace UnityEngine.SceneManagement
+{
+}
