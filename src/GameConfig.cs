@@ -41,28 +41,35 @@ public class GameConfig
 		public string SmartFoxHost;
 		public int SmartFoxPort;
 
-		// The server's version (state 6 reply) is sent with the following requests.
+		// The version a state 6 reply names becomes the client's version.
 		public void setVersion(string version)
 		{
 			ClientVersion = version;
 		}
 	}
 
-	public const string SettingsFile = "GameConfig.json";
+	private const string SettingsFile = "GameConfig.json";
 
 	private static ServerInfo s_ServerInfo = null;
 	private static int s_Language = (int)ELanguageType.JP;
 
+	// The settings hold one set of addresses, used whatever the server type.
 	public static eServerType ServerType = eServerType.RealServer;
 	public static eMarketType Market = eMarketType.GooglePlay;
 	public static string OS = "android";
 
+	// Read from the settings; the language screen sets the player's choice.
 	public static int Language
 	{
 		get
 		{
 			getServerInfo();
 			return s_Language;
+		}
+		set
+		{
+			getServerInfo();
+			s_Language = value;
 		}
 	}
 

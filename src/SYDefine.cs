@@ -105,7 +105,7 @@ public class SYDefine
 		return dic[key];
 	}
 
-	// Missing key or null gives 0; numbers given as text are parsed.
+	// Missing key, null or "" gives 0; numbers given as text are parsed; fractions are cut.
 	public static int convertObjectToInt(Dictionary<string, object> dic, string key)
 	{
 		return convertObjectToInt(getValue(dic, key));
@@ -113,48 +113,29 @@ public class SYDefine
 
 	public static int convertObjectToInt(object value)
 	{
-		if (value == null)
+		return (int)convertObjectToDouble(value);
+	}
+
+	static double convertObjectToDouble(object value)
+	{
+		if (value == null || value.Equals(string.Empty))
 			return 0;
-		if (value is string)
-		{
-			string text = (string)value;
-			if (text.Length == 0)
-				return 0;
-			return (int)double.Parse(text, CultureInfo.InvariantCulture);
-		}
-		return Convert.ToInt32(value, CultureInfo.InvariantCulture);
+		return Convert.ToDouble(value, CultureInfo.InvariantCulture);
 	}
 
 	public static float convertObjectToFloat(Dictionary<string, object> dic, string key)
 	{
-		object value = getValue(dic, key);
-		if (value == null)
-			return 0;
-		if (value is string)
-		{
-			string text = (string)value;
-			if (text.Length == 0)
-				return 0;
-			return float.Parse(text, CultureInfo.InvariantCulture);
-		}
-		return Convert.ToSingle(value, CultureInfo.InvariantCulture);
+		return (float)convertObjectToDouble(getValue(dic, key));
 	}
 
 	// true, "true" or a number other than 0 (also as text) give true.
 	public static bool convertObjectToBool(Dictionary<string, object> dic, string key)
 	{
 		object value = getValue(dic, key);
-		if (value == null)
-			return false;
-		if (value is bool)
-			return (bool)value;
-		if (value is string)
-		{
-			bool result;
-			if (bool.TryParse((string)value, out result))
-				return result;
-		}
-		return convertObjectToInt(value) != 0;
+		bool result;
+		if (value is string && bool.TryParse((string)value, out result))
+			return result;
+		return convertObjectToDouble(value) != 0;
 	}
 
 	// Missing key or null gives "".

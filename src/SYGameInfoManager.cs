@@ -19,7 +19,7 @@ public class SYGameInfoManager : MonoBehaviour
 	public bool IsHidePromotionCode { get{ return m_IsHidePromotionCode; } }
 	
 	private Thread m_ThreadLoad;
-	private bool m_DoneLoad;
+	private volatile bool m_DoneLoad;
 	private bool m_ErrorLoad;
 	
 	private Dictionary<string, object> m_InfoObject = new Dictionary<string, object>();
@@ -98,15 +98,10 @@ public class SYGameInfoManager : MonoBehaviour
 			if( m_RequestCount == 0 &&
 				m_WaitingLoadSheetList.Count == 0 &&
 				m_GameInfoCommands.Count == m_InfoObject.Count ) {
-				// m_DoneLoad is set before the join so the worker loop sees it and exits on its
-				// own, and the thread reference is cleared so this block runs once per load.
+				// m_DoneLoad is set so the worker loop sees it and exits on its own, and the
+				// thread reference is cleared so this block runs once per load.
 				lock(m_ThreadLoad) {
 					m_DoneLoad = true;
-					
-					if( m_ThreadLoad.IsAlive ) {
-						m_ThreadLoad.Join();
-					}
-					
 					m_ThreadLoad = null;
 				}
 				
@@ -119,11 +114,6 @@ public class SYGameInfoManager : MonoBehaviour
 	{
 		if( m_ThreadLoad != null ) {
 			m_DoneLoad = true;
-			
-			if( m_ThreadLoad.IsAlive ) {
-				m_ThreadLoad.Join();
-			}
-			
 			m_ThreadLoad = null;
 		}
 		restoreLanguage();
@@ -224,7 +214,6 @@ public class SYGameInfoManager : MonoBehaviour
 		// The map is cleared because requestSheetInfo rebuilds every sheet and the worker uses
 		// Add, which throws on a key that already exists.
 		m_InfoObject.Clear();
-		m_ThreadLoad.Join();
 		
 		requestSheetInfo();
 	}

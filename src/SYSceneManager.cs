@@ -161,6 +161,7 @@ public class SYSceneManager : MonoBehaviour {
 		case Layer_Index.Main:
 			ui = load("ui_main", "MainUI");
 			bg = load("ui_main", "MainBG");
+			top = true;
 			break;
 		case Layer_Index.Info:
 			ui = load("ui_status", "Status_InfoUI");

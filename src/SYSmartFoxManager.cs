@@ -99,6 +99,7 @@ public class SYSmartFoxManager : MonoBehaviour
 		m_sfs.AddEventListener(SFSEvent.LOGIN_ERROR, OnLoginError);
 		m_sfs.AddEventListener(SFSEvent.ROOM_JOIN, OnJoinRoom);
 		m_sfs.AddEventListener(SFSEvent.ROOM_JOIN_ERROR, OnJoinRoomError);
+		m_sfs.AddEventListener(SFSEvent.ROOM_CREATION_ERROR, OnJoinRoomError);
 		m_sfs.AddEventListener(SFSEvent.USER_ENTER_ROOM, OnUserEnterRoom);
 		m_sfs.AddEventListener(SFSEvent.USER_EXIT_ROOM, OnUserExitRoom);
 		m_sfs.AddEventListener(SFSEvent.USER_COUNT_CHANGE, OnUserCountChange);
@@ -162,12 +163,13 @@ public class SYSmartFoxManager : MonoBehaviour
 	//===============================================
 	//- SmartFox 이벤트
 	//===============================================
+	/// <summary>
+	/// The user name is the player's user id: the screens compare user names and the room's
+	/// "master" with SYMainManager.Instance.userid.
+	/// </summary>
 	private void OnConnection(BaseEvent evt)
 	{
-		if ((bool)evt.Params["success"])
-			m_sfs.Send(new LoginRequest(SYMainManager.Instance.userid, string.Empty, m_zoneName));
-		else
-			OnConnectionLost(evt);
+		m_sfs.Send(new LoginRequest(SYMainManager.Instance.userid, string.Empty, m_zoneName));
 	}
 
 	private void OnConnectionLost(BaseEvent evt)
@@ -193,7 +195,7 @@ public class SYSmartFoxManager : MonoBehaviour
 
 	/// <summary>
 	/// While matching (no room joined yet) a failed join falls back to a room of our own; a
-	/// second failure ends the connection. Failed joins on the arena map are left to the screen.
+	/// failure after that (also a refused room creation) ends the connection. Failed joins on the arena map are left to the screen.
 	/// </summary>
 	private void OnJoinRoomError(BaseEvent evt)
 	{

@@ -56,7 +56,7 @@ public class StoryUI : GameUI
 		{
 			GameObject prefab = SYResourceManager.loadAssetGameObject("spine_character", "CHARACTER");
 			SYUserScript npc = SYSceneManager.Instance.m_CharacterLayer.addChild(prefab, 0).GetComponent<SYUserScript>();
-			npc.initNPC(character_id, SYDefine.convertObjectToString(_storyData, "job"), 1);
+			npc.initNPC(character_id, string.Empty, 1);
 			player = npc;
 		}
 

@@ -6,7 +6,7 @@ using UnityEngine;
 public class DownloadManager : MonoBehaviour
 {
 	// The bundles the asset address serves, by name (the ".assetBundle" file is this name plus the extension).
-	public static readonly string[] BundleNames = {
+	static readonly string[] BundleNames = {
 		"bg_game", "common", "character", "effect_battle", "spine_character", "spine_monster", "spine_npc",
 		"effect_common", "popup", "ui_characterSelect", "ui_common", "ui_etc", "ui_game", "ui_guild", "ui_inven",
 		"ui_main", "ui_position", "ui_quest", "ui_smithy", "ui_status", "ui_story", "ui_tutorial", "ui_worldmap",

@@ -20,9 +20,11 @@ public class JSONObject
 	public bool useInt;
 	public bool b;
 
-	// An empty value (NULL) that becomes an ARRAY on Add or an OBJECT on AddField.
+	// An empty list (printed "[]", as callers send it) that becomes an OBJECT on its first AddField.
 	public JSONObject()
 	{
+		type = Type.ARRAY;
+		list = new List<JSONObject>();
 	}
 
 	// Parses JSON text; empty or malformed text leaves a NULL value, as the original library does not throw.
@@ -117,17 +119,17 @@ public class JSONObject
 		AddField(name, new JSONObject { type = Type.NUMBER, n = value, i = value, useInt = true });
 	}
 
-	// Appends a named field; a NULL value becomes an OBJECT first.
+	// Appends a named field; a NULL value or an empty list becomes an OBJECT first.
 	public void AddField(string name, JSONObject value)
 	{
-		if (type == Type.NULL)
+		if (type == Type.NULL || (type == Type.ARRAY && list.Count == 0))
 		{
 			type = Type.OBJECT;
 			list = new List<JSONObject>();
 			keys = new List<string>();
 		}
 		keys.Add(name);
-		list.Add(value ?? new JSONObject());
+		list.Add(value ?? new JSONObject { type = Type.NULL, list = null });
 	}
 
 	// Compact JSON text of the value ("null" for a NULL value).

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
-using System.Text;
 using UnityEngine;
 
 namespace Player
@@ -26,7 +25,10 @@ namespace Player
 			string line;
 			while ((line = Console.In.ReadLine()) != null)
 				if (!Execute(line, Console.Out)) break;
+			Engine.Quit();
 			PlayerPrefs.Save();
+			// As Unity's player, the process ends even if game threads still run.
+			Environment.Exit(0);
 			return 0;
 		}
 
@@ -50,6 +52,12 @@ namespace Player
 		public static bool Execute(string line, TextWriter output)
 		{
 			output.WriteLine("> " + line);
+			try { return Run(line, output); }
+			catch (Exception e) { output.WriteLine("error: " + e.Message); return !Engine.QuitRequested; }
+		}
+
+		static bool Run(string line, TextWriter output)
+		{
 			string[] p = line.Trim().Split(new[] { ' ' }, 4, StringSplitOptions.RemoveEmptyEntries);
 			string cmd = p.Length > 0 ? p[0] : "";
 			switch (cmd)
@@ -103,14 +111,15 @@ namespace Player
 			if (Engine.RequestsInFlight > 0) output.WriteLine("wait: " + Engine.RequestsInFlight + " request(s) still in flight after " + frames + " frames");
 		}
 
-		/// <summary>The active object with that name or path ("Root/Child"), the most recently created if several.</summary>
+		/// <summary>The active object with that name (an instance may be named without its "(Clone)") or path ("Root/Child"),
+		/// the most recently created if several.</summary>
 		public static GameObject FindObject(string nameOrPath)
 		{
 			IList<GameObject> all = Engine.Objects;
 			for (int i = all.Count - 1; i >= 0; i--)
 			{
 				GameObject go = all[i];
-				if (go.activeInHierarchy && (go.name == nameOrPath || PathOf(go.transform) == nameOrPath)) return go;
+				if (go.activeInHierarchy && (go.name == nameOrPath || go.name == nameOrPath + "(Clone)" || PathOf(go.transform) == nameOrPath)) return go;
 			}
 			return null;
 		}
@@ -120,12 +129,34 @@ namespace Player
 			return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
 		}
 
+		// What a tap does: the method is sent to the object. Without ARG a handler taking a GameObject gets the object
+		// itself (as NGUI passes the tapped object); ARG is converted to the handler's parameter (an object's name for a GameObject).
 		static void Send(string target, string method, string arg, TextWriter output)
 		{
 			GameObject go = FindObject(target);
 			if (go == null) { output.WriteLine("send: no active object " + target); return; }
-			if (!Messages.Deliver(go, method, arg, arg != null)) output.WriteLine("send: " + target + " has no receiver for " + method);
+			Type param = null;
+			bool noArgHandler = false;
+			foreach (Component c in go.GetComponents<MonoBehaviour>())
+			{
+				noArgHandler |= Messages.FindMethod(c.GetType(), method, 0) != null;
+				MethodInfo m = Messages.FindMethod(c.GetType(), method, 1);
+				if (m != null && param == null) param = m.GetParameters()[0].ParameterType;
+			}
+			bool received;
+			if (arg == null && (noArgHandler || param == null)) received = Messages.Deliver(go, method, null, false);
+			else received = Messages.Deliver(go, method, Convert(arg, param, go), true);
+			if (!received) output.WriteLine("send: " + target + " has no receiver for " + method);
 			Engine.Frame();
+		}
+
+		static object Convert(string arg, Type type, GameObject self)
+		{
+			if (type == null || type == typeof(string)) return arg;
+			if (type.IsAssignableFrom(typeof(GameObject))) return arg == null ? self : FindObject(arg);
+			if (arg == null) return null;
+			if (type.IsEnum) return Enum.Parse(type, arg);
+			return System.Convert.ChangeType(arg, type, System.Globalization.CultureInfo.InvariantCulture);
 		}
 
 		static void Input(string target, string text, TextWriter output)
@@ -143,7 +174,11 @@ namespace Player
 			List<GameObject> roots = new List<GameObject>();
 			foreach (GameObject go in Engine.Objects)
 				if (go.transform.parent == null && go.activeInHierarchy) roots.Add(go);
-			foreach (GameObject go in roots) output.WriteLine("object " + go.name);
+			if (SYSceneManager.Instance != null) output.WriteLine("screen " + SYSceneManager.Instance.nowLayerIndex);
+			if (SYPopupManager.Instance != null)
+				foreach (SYLayer layer in new[] { SYPopupManager.Instance.m_PopupLayer, SYPopupManager.Instance.m_tk2dUIPopupLayer })
+					for (int i = 0; i < layer.transform.childCount; i++)
+						if (layer.transform.GetChild(i).gameObject.activeInHierarchy) output.WriteLine("popup " + layer.transform.GetChild(i).name);
 			foreach (GameObject go in roots) ShowLabels(go.transform, go.name, output);
 		}
 

@@ -125,6 +125,11 @@ namespace Sfs2X
 
 		private void CreateRoom(ServerUser user, CreateRoomRequest request)
 		{
+			if (m_rooms.Exists(r => r.Name == request.Settings.Name))
+			{
+				user.Client.OnRoomCreationError("Room name already in use: " + request.Settings.Name);
+				return;
+			}
 			ServerRoom room = NewRoom(request.Settings.Name, request.Settings.GroupId, request.Settings.MaxUsers, null);
 			ResetLobby(room);
 			foreach (ServerUser u in m_users) u.Client.OnRoomAdd(Data(room, false));
@@ -138,9 +143,10 @@ namespace Sfs2X
 			return room;
 		}
 
-		/// <summary>A lobby (the arena room) starts over: no one entered, countdown and team names set.</summary>
+		/// <summary>A lobby (the arena room) starts over: no one entered, countdown and team names set, no map points.</summary>
 		private void ResetLobby(ServerRoom room)
 		{
+			m_rooms.RemoveAll(r => r.Lobby == room);
 			room.Entered.Clear();
 			room.Ready.Clear();
 			room.Dead.Clear();
@@ -163,7 +169,7 @@ namespace Sfs2X
 				ServerRoom lobby = user.Rooms.Find(r => r.Lobby == null && r.Started && ((string)request.Id).StartsWith(r.Name + "_"));
 				if (lobby != null)
 				{
-					room = NewRoom((string)request.Id, lobby.GroupId, lobby.MaxUsers, lobby);
+					room = NewRoom((string)request.Id, lobby.GroupId + "_point", lobby.MaxUsers, lobby);
 					room.Vars["room_idx"] = room.Name.Substring(lobby.Name.Length + 1);
 					room.Vars["team_flag"] = -1;
 					foreach (ServerUser u in m_users) u.Client.OnRoomAdd(Data(room, false));

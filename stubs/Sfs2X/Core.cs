@@ -22,6 +22,7 @@ namespace Sfs2X.Core
 		public const string ROOM_ADD = "roomAdd";
 		public const string ROOM_JOIN = "roomJoin";
 		public const string ROOM_JOIN_ERROR = "roomJoinError";
+		public const string ROOM_CREATION_ERROR = "roomCreationError";
 		public const string USER_ENTER_ROOM = "userEnterRoom";
 		public const string USER_EXIT_ROOM = "userExitRoom";
 		public const string USER_COUNT_CHANGE = "userCountChange";

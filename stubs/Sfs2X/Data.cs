@@ -6,7 +6,6 @@ namespace Sfs2X.Entities.Data
 {
 	public interface ISFSObject
 	{
-		bool ContainsKey(string key);
 		ISFSArray GetSFSArray(string key);
 		string GetUtfString(string key);
 	}

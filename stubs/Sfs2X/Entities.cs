@@ -28,7 +28,7 @@ namespace Sfs2X.Entities
 		List<RoomVariable> GetVariables();
 	}
 
-	public class SFSUser : User
+	internal class SFSUser : User
 	{
 		private readonly Dictionary<string, UserVariable> m_vars = new Dictionary<string, UserVariable>();
 
@@ -49,7 +49,7 @@ namespace Sfs2X.Entities
 		public void SetVariable(UserVariable variable) { m_vars[variable.Name] = variable; }
 	}
 
-	public class SFSRoom : Room
+	internal class SFSRoom : Room
 	{
 		private readonly Dictionary<string, RoomVariable> m_vars = new Dictionary<string, RoomVariable>();
 		private readonly List<User> m_users = new List<User>();
@@ -92,7 +92,7 @@ namespace Sfs2X.Entities.Managers
 	}
 
 	/// <summary>The users this client knows: itself and those in its joined rooms.</summary>
-	public class SFSUserManager : IUserManager
+	internal class SFSUserManager : IUserManager
 	{
 		private readonly List<User> m_users = new List<User>();
 

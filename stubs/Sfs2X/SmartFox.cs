@@ -134,6 +134,11 @@ namespace Sfs2X
 			Post(() => new SFSEvent(SFSEvent.ROOM_JOIN_ERROR, new Hashtable { { "errorMessage", message } }));
 		}
 
+		internal void OnRoomCreationError(string message)
+		{
+			Post(() => new SFSEvent(SFSEvent.ROOM_CREATION_ERROR, new Hashtable { { "errorMessage", message } }));
+		}
+
 		internal void OnUserEnterRoom(int roomId, UserData data)
 		{
 			Post(() =>

@@ -66,9 +66,13 @@ namespace UnityEngine
 			List<GameObject> all = new List<GameObject>();
 			Collect(root, all);
 			foreach (GameObject g in all) { g.m_isAsset = false; Engine.RegisterObject(g); }
+			List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 			foreach (GameObject g in all)
-				foreach (Component c in g.m_components.ToArray())
-					if (!c.m_destroyed && !g.m_destroyed) Engine.ComponentAdded(c);
+				foreach (Component c in g.m_components)
+					if (c is MonoBehaviour) behaviours.Add((MonoBehaviour)c);
+			Engine.Register(behaviours);
+			foreach (MonoBehaviour mb in behaviours)
+				if (!mb.m_awoken && !mb.m_destroyed && mb.gameObject.activeInHierarchy) Engine.Wake(mb);
 		}
 
 		static void Collect(GameObject g, List<GameObject> all)
@@ -106,6 +110,7 @@ namespace UnityEngine
 			if (map.TryGetValue(v, out done)) return done;
 			Type vt = v.GetType();
 			if (v is Object || vt.IsValueType || v is string || v is Delegate) return v;
+			if (vt.IsArray && vt.GetArrayRank() > 1) return ((Array)v).Clone();
 			if (vt.IsArray)
 			{
 				Array a = (Array)v;

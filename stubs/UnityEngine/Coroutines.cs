@@ -29,6 +29,7 @@ namespace UnityEngine
 		internal object m_wait;          // what the routine waits on
 		internal int m_waitFrame;        // yield null: resume in a later frame
 		internal float m_waitUntil;      // WaitForSeconds
+		internal Coroutine m_caller;     // set when started by `yield return <IEnumerator>`: part of the caller
 	}
 
 	internal static class Coroutines
@@ -36,7 +37,7 @@ namespace UnityEngine
 		static List<Coroutine> s_running = new List<Coroutine>();
 		internal static void Reset() { s_running.Clear(); }
 
-		internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName, Coroutine caller = null)
 		{
 			if (routine == null) return null;
 			if (!owner.gameObject.activeInHierarchy)
@@ -44,7 +45,7 @@ namespace UnityEngine
 				Console.Error.WriteLine("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			Coroutine c = new Coroutine { m_owner = owner, m_routine = routine, m_methodName = methodName };
+			Coroutine c = new Coroutine { m_owner = owner, m_routine = routine, m_methodName = methodName, m_caller = caller };
 			s_running.Add(c);
 			Step(c);
 			return c;
@@ -54,6 +55,10 @@ namespace UnityEngine
 		{
 			foreach (Coroutine c in s_running.ToArray())
 				if (c.m_owner == (object)owner && match(c)) Finish(c);
+			// a nested routine is part of its caller: it stops with it
+			foreach (Coroutine c in s_running.ToArray())
+				for (Coroutine p = c.m_caller; p != null; p = p.m_caller)
+					if (p.m_done) { Finish(c); break; }
 		}
 
 		internal static void StopAll(MonoBehaviour owner)
@@ -96,7 +101,7 @@ namespace UnityEngine
 				if (y is WaitForSeconds) c.m_waitUntil = Time.time + ((WaitForSeconds)y).m_seconds;
 				else if (y is IEnumerator)
 				{
-					Coroutine nested = Start(c.m_owner, (IEnumerator)y, null);
+					Coroutine nested = Start(c.m_owner, (IEnumerator)y, null, c);
 					c.m_wait = nested;
 					if (nested == null) return;
 				}

@@ -1,4 +1,4 @@
-// Host side of the engine stand-in (not a Unity API): the frame loop, the object registry and lifecycle calls,
+// Stand-in for the Unity engine's own loop (the host side, not a Unity API): frame loop, object registry and lifecycle calls,
 // driven by the player (stubs/Player) and by tests.
 using System;
 using System.Collections;
@@ -56,7 +56,15 @@ namespace UnityEngine
 			Input.EndFrame();
 		}
 
-		/// <summary>Drops every object (no callbacks), coroutine, timer, cached prefab, input and time: a clean start.</summary>
+		/// <summary>What Unity does when the application quits: OnApplicationQuit on the behaviours of active objects.</summary>
+		public static void Quit()
+		{
+			foreach (MonoBehaviour mb in s_behaviours.ToArray())
+				if (!mb.m_destroyed && mb.gameObject.activeInHierarchy) CallLifecycle(mb, "OnApplicationQuit");
+		}
+
+		/// <summary>Drops every object (no callbacks), coroutine, cached prefab, input, time and PlayerPrefs value
+		/// (the file is left as it is): a clean start.</summary>
 		public static void Reset()
 		{
 			foreach (GameObject go in s_objects)
@@ -69,6 +77,7 @@ namespace UnityEngine
 			s_destroyQueue.Clear();
 			Coroutines.Reset();
 			Prefabs.Clear();
+			PlayerPrefs.Clear();
 			Time.Reset();
 			Input.Reset();
 			Random.ResetSeed();
@@ -114,7 +123,9 @@ namespace UnityEngine
 			Wake(mb);
 		}
 
-		static void Wake(MonoBehaviour mb)
+		internal static void Register(List<MonoBehaviour> behaviours) { s_behaviours.AddRange(behaviours); }
+
+		internal static void Wake(MonoBehaviour mb)
 		{
 			if (!mb.m_awoken)
 			{
@@ -226,17 +237,18 @@ namespace UnityEngine
 			return r;
 		}
 
-		// An active live object by name, or by path from a root ("A/B/C", a leading '/' allowed).
+		// An active live object by name, or by path "A/B/C" (A anywhere; with a leading '/', A is a root).
 		internal static GameObject FindGameObject(string name)
 		{
 			if (name.Contains("/"))
 			{
+				bool fromRoot = name.StartsWith("/");
 				string path = name.TrimStart('/');
 				int slash = path.IndexOf('/');
 				string rootName = slash < 0 ? path : path.Substring(0, slash);
 				foreach (GameObject go in s_objects)
 				{
-					if (go.m_destroyed || (object)go.transform.m_parent != null || go.name != rootName) continue;
+					if (go.m_destroyed || go.name != rootName || (fromRoot && (object)go.transform.m_parent != null)) continue;
 					Transform t = slash < 0 ? go.transform : go.transform.Find(path.Substring(slash + 1));
 					if ((object)t != null && t.gameObject.activeInHierarchy) return t.gameObject;
 				}

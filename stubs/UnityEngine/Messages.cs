@@ -11,18 +11,38 @@ namespace UnityEngine
 	internal static class Messages
 	{
 		const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-		static readonly Dictionary<string, MethodInfo> s_cache = new Dictionary<string, MethodInfo>();
+		static readonly Dictionary<(Type, string, int), MethodInfo> s_cache = new Dictionary<(Type, string, int), MethodInfo>();
+		static readonly Dictionary<(Type, string, Type), MethodInfo> s_argCache = new Dictionary<(Type, string, Type), MethodInfo>();
 
 		// A method of that name with that many parameters, declared on the type or a base class, any visibility.
 		internal static MethodInfo FindMethod(Type type, string name, int argCount)
 		{
-			string key = type.FullName + ":" + name + ":" + argCount;
+			(Type, string, int) key = (type, name, argCount);
 			MethodInfo found;
 			if (s_cache.TryGetValue(key, out found)) return found;
 			for (Type t = type; t != null && t != typeof(object) && found == null; t = t.BaseType)
 				foreach (MethodInfo m in t.GetMethods(Flags))
 					if (m.Name == name && m.GetParameters().Length == argCount && !m.IsGenericMethodDefinition) { found = m; break; }
 			s_cache[key] = found;
+			return found;
+		}
+
+		// A one-parameter method of that name whose parameter accepts the value (null: any reference type).
+		static MethodInfo FindMethodFor(Type type, string name, object value)
+		{
+			(Type, string, Type) key = (type, name, value == null ? null : value.GetType());
+			MethodInfo found;
+			if (s_argCache.TryGetValue(key, out found)) return found;
+			for (Type t = type; t != null && t != typeof(object) && found == null; t = t.BaseType)
+				foreach (MethodInfo m in t.GetMethods(Flags))
+				{
+					if (m.Name != name || m.IsGenericMethodDefinition) continue;
+					ParameterInfo[] ps = m.GetParameters();
+					if (ps.Length != 1) continue;
+					Type pt = ps[0].ParameterType;
+					if (value == null ? !pt.IsValueType : pt.IsInstanceOfType(value)) { found = m; break; }
+				}
+			s_argCache[key] = found;
 			return found;
 		}
 
@@ -37,10 +57,8 @@ namespace UnityEngine
 				object[] args = new object[0];
 				if (hasValue)
 				{
-					m = FindMethod(c.GetType(), name, 1);
-					if (m != null && (value == null ? !m.GetParameters()[0].ParameterType.IsValueType : m.GetParameters()[0].ParameterType.IsInstanceOfType(value)))
-						args = new object[] { value };
-					else m = null;
+					m = FindMethodFor(c.GetType(), name, value);
+					if (m != null) args = new object[] { value };
 				}
 				if (m == null) m = FindMethod(c.GetType(), name, 0);
 				if (m == null) continue;

@@ -35,6 +35,9 @@ namespace UnityEngine
 			}
 		}
 
+		// Engine.Reset: start empty, without reading the file (set FilePath to read it again).
+		internal static void Clear() { s_values = new Dictionary<string, object>(); }
+
 		static T Get<T>(string key, T defaultValue)
 		{
 			object v;

@@ -6,10 +6,40 @@ namespace UnityEngine
 	internal static class PrefabTable
 	{
 		// asset name (last path segment) -> class name. Without an entry the class is the one named like the asset,
-		// or, if none is, the one named like the asset without a trailing "_<digits>".
+		// or, if none is, the one named like the asset without its trailing "_<digits>" parts.
 		internal static readonly Dictionary<string, string> Classes = new Dictionary<string, string>
 		{
 			{ "PopupSellItemUI_2", "PopupSellItemUI" },
+			{ "LogoUI", "EffectLogo" },
+			{ "ResultUI_Jobtk2d", "BattleResultUI_tk2d" },
+			{ "PVP_RESULT", "s_PVP_RESULT" },
+			{ "CHARACTER", "SYUserScript" },
+			{ "Character_Element", "Character_Element_Script" },
+			{ "tk2dNumerFontdata", "tk2dFontData" },
+			// the main screen: a layer that the top bar (TopUserInfoUI) is shown with
+			{ "MainUI", "SYLayer" },
+			// popup backdrops: a sprite on a panel of its own
+			{ "sprite_black", "UIPanel" },
+			{ "PopupMainBlurBG", "UIPanel" },
+			{ "PopupShopBlurBG", "UIPanel" },
+			{ "PopupGuildBlurBG", "UIPanel" },
+		};
+
+		// class (or a base class) -> the component its objects always carry beside it: every layer is an NGUI panel.
+		internal static readonly Dictionary<string, string> With = new Dictionary<string, string>
+		{
+			{ "SYLayer", "UIPanel" },
+		};
+
+		// "Class.field" of component or GameObject type that the prefab leaves empty (the code fills it when needed).
+		internal static readonly HashSet<string> Empty = new HashSet<string>
+		{
+			"SYPopupManager.spriteBlack",
+		};
+
+		// "Class.field" -> how many elements that serialized list or array holds in the prefab.
+		internal static readonly Dictionary<string, int> Counts = new Dictionary<string, int>
+		{
 		};
 	}
 }

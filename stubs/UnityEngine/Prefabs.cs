@@ -28,14 +28,15 @@ namespace UnityEngine
 				if (isPrefab) o = Build(name);
 				else
 				{
-					o = (Object)Activator.CreateInstance(type, true);
+					o = (Object)(type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+						? Activator.CreateInstance(type, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type));
 					o.name = name;
 				}
 				s_cache[key] = o;
 			}
 			if (!typeof(Component).IsAssignableFrom(type)) return o;
 			GameObject go = (GameObject)o;
-			return go.GetComponent(type) ?? Fill(go.AddComponent(type), 0);
+			return go.GetComponent(type) ?? Add(go, type, 0);
 		}
 
 		internal static Type ClassFor(string assetName)
@@ -43,7 +44,7 @@ namespace UnityEngine
 			string cls;
 			if (PrefabTable.Classes.TryGetValue(assetName, out cls)) return Engine.FindGameType(cls);
 			Type t = Engine.FindGameType(assetName);
-			if (t == null) t = Engine.FindGameType(Regex.Replace(assetName, "_[0-9]+$", ""));
+			if (t == null) t = Engine.FindGameType(Regex.Replace(assetName, "(_[0-9]+)+$", ""));
 			return t != null && typeof(Component).IsAssignableFrom(t) && !t.IsAbstract ? t : null;
 		}
 
@@ -51,8 +52,22 @@ namespace UnityEngine
 		{
 			GameObject go = new GameObject(name, true);
 			Type t = ClassFor(name);
-			if (t != null) Fill(go.AddComponent(t), 0);
+			if (t != null) Add(go, t, 0);
 			return go;
+		}
+
+		// The component, filled, with the components its class always comes with in the project (PrefabTable.With).
+		static Component Add(GameObject go, Type t, int depth)
+		{
+			Component c = Fill(go.AddComponent(t), depth);
+			for (Type b = t; b != null; b = b.BaseType)
+			{
+				string with;
+				if (!PrefabTable.With.TryGetValue(b.Name, out with)) continue;
+				Type wt = Engine.FindGameType(with);
+				if (go.GetComponent(wt) == null) Add(go, wt, depth);
+			}
+			return c;
 		}
 
 		internal static bool IsSerialized(FieldInfo f)
@@ -78,23 +93,37 @@ namespace UnityEngine
 				{
 					if (!IsSerialized(f) || f.GetValue(c) != null) continue;
 					Type ft = f.FieldType;
-					if (ft.IsArray) { f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0)); continue; }
-					if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) { f.SetValue(c, Activator.CreateInstance(ft)); continue; }
+					int count;
+					PrefabTable.Counts.TryGetValue(t.Name + "." + f.Name, out count);
+					if (ft.IsArray && ft.GetArrayRank() == 1) { f.SetValue(c, Items(c, f.Name, ft.GetElementType(), count, Array.CreateInstance(ft.GetElementType(), count), depth)); continue; }
+					if (ft.IsArray) { f.SetValue(c, Array.CreateInstance(ft.GetElementType(), new int[ft.GetArrayRank()])); continue; }
+					if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) { f.SetValue(c, Items(c, f.Name, ft.GetGenericArguments()[0], count, (IList)Activator.CreateInstance(ft), depth)); continue; }
 					if (ft == typeof(string)) { f.SetValue(c, ""); continue; }
 					if (ft.IsClass && ft.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null) { f.SetValue(c, Activator.CreateInstance(ft)); continue; }
-					if (depth >= MaxDepth) continue;
+					if (depth >= MaxDepth || PrefabTable.Empty.Contains(t.Name + "." + f.Name)) continue;
 					if (ft == typeof(GameObject)) { f.SetValue(c, Child(c, f.Name).gameObject); continue; }
 					if (!typeof(Component).IsAssignableFrom(ft)) continue;
 					Type ct = Concrete(ft);
 					if (ct == null) continue;
 					Transform child = Child(c, f.Name);
 					if (ct == typeof(Transform)) { f.SetValue(c, child); continue; }
-					Component made = child.gameObject.AddComponent(ct);
-					f.SetValue(c, made);
-					Fill(made, depth + 1);
+					f.SetValue(c, Add(child.gameObject, ct, depth + 1));
 				}
 			}
 			return c;
+		}
+
+		// The elements of a serialized list the project's prefab holds (PrefabTable.Counts): child objects "<field><i>".
+		static IList Items(Component owner, string field, Type et, int count, IList list, int depth)
+		{
+			for (int i = 0; i < count; i++)
+			{
+				Transform child = Child(owner, field + i);
+				object item = et == typeof(GameObject) ? child.gameObject : et == typeof(Transform) ? child
+					: typeof(Component).IsAssignableFrom(et) ? Add(child.gameObject, Concrete(et), depth + 1) : Activator.CreateInstance(et);
+				if (list.IsFixedSize) list[i] = item; else list.Add(item);
+			}
+			return list;
 		}
 
 		static Transform Child(Component owner, string name)

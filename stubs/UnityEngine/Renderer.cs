@@ -20,6 +20,7 @@ namespace UnityEngine
 
 	public class Material : Object
 	{
+		internal Material() { }
 		public Material(Shader shader) { this.shader = shader; }
 
 		public Shader shader { get; set; }
@@ -35,6 +36,7 @@ namespace UnityEngine
 
 	public class Texture2D : Texture
 	{
+		internal Texture2D() : this(2, 2) { }
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
 
 		// A blank placeholder has no pixels to encode.
