@@ -10,7 +10,7 @@ namespace Player
 	public static class Program
 	{
 		/// <summary>`wait` stops after this many frames in a row with no request in flight.</summary>
-		public static int WaitIdleFrames = 10;
+		public static int WaitIdleFrames = 30;
 
 		/// <summary>`wait` gives up after this many frames.</summary>
 		public static int WaitMaxFrames = 3000;
@@ -100,10 +100,14 @@ namespace Player
 		static void Wait(TextWriter output)
 		{
 			int idle = 0, frames = 0;
+			System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
 			while (idle < WaitIdleFrames && frames < WaitMaxFrames && !Engine.QuitRequested)
 			{
-				// The answer is awaited before the next frame, so game time does not depend on the network.
+				// The answer is awaited before the next frame, so game time does not depend on the network; frames run no
+				// faster than real time, so work the game does on its own threads (sheet decoding) keeps pace as on a device.
 				Engine.WaitForRequests(WaitRequestMs);
+				int ahead = (int)(frames * Engine.FrameTime * 1000 - clock.ElapsedMilliseconds);
+				if (ahead > 0) System.Threading.Thread.Sleep(ahead);
 				Engine.Frame();
 				frames++;
 				idle = Engine.RequestsInFlight == 0 ? idle + 1 : 0;
@@ -192,6 +196,7 @@ namespace Player
 				if (c is Behaviour && !((Behaviour)c).enabled) continue;
 				PropertyInfo prop = c.GetType().GetProperty("text");
 				object text = prop == null ? null : prop.GetValue(c);
+				if (text == null || text.ToString().Length == 0) continue;
 				output.WriteLine(path + ": " + (text ?? "").ToString().Replace("\r", "").Replace("\n", "\\n"));
 			}
 			for (int i = 0; i < t.childCount; i++)

@@ -40,6 +40,7 @@ namespace UnityEngine
 		// "Class.field" -> how many elements that serialized list or array holds in the prefab.
 		internal static readonly Dictionary<string, int> Counts = new Dictionary<string, int>
 		{
+			{ "PopupLoginBonusUI.dayUIInfoList", 31 },
 		};
 	}
 }

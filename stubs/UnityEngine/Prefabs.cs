@@ -83,54 +83,66 @@ namespace UnityEngine
 			return t.IsAbstract ? null : t;
 		}
 
-		// Serialized fields of Component/GameObject type: a child object named after the field; null lists/arrays: empty;
-		// null strings: ""; null [Serializable] classes: a new instance (as Unity's deserializer leaves them).
+		// Serialized fields of Component/GameObject type: a child object named after the field; null lists/arrays: empty,
+		// or the elements the prefab holds (PrefabTable.Counts); null strings: ""; null [Serializable] classes: a new
+		// instance (as Unity's deserializer leaves them).
 		static Component Fill(Component c, int depth)
 		{
-			for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
-			{
-				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				{
-					if (!IsSerialized(f) || f.GetValue(c) != null) continue;
-					Type ft = f.FieldType;
-					int count;
-					PrefabTable.Counts.TryGetValue(t.Name + "." + f.Name, out count);
-					if (ft.IsArray && ft.GetArrayRank() == 1) { f.SetValue(c, Items(c, f.Name, ft.GetElementType(), count, Array.CreateInstance(ft.GetElementType(), count), depth)); continue; }
-					if (ft.IsArray) { f.SetValue(c, Array.CreateInstance(ft.GetElementType(), new int[ft.GetArrayRank()])); continue; }
-					if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) { f.SetValue(c, Items(c, f.Name, ft.GetGenericArguments()[0], count, (IList)Activator.CreateInstance(ft), depth)); continue; }
-					if (ft == typeof(string)) { f.SetValue(c, ""); continue; }
-					if (ft.IsClass && ft.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null) { f.SetValue(c, Activator.CreateInstance(ft)); continue; }
-					if (depth >= MaxDepth || PrefabTable.Empty.Contains(t.Name + "." + f.Name)) continue;
-					if (ft == typeof(GameObject)) { f.SetValue(c, Child(c, f.Name).gameObject); continue; }
-					if (!typeof(Component).IsAssignableFrom(ft)) continue;
-					Type ct = Concrete(ft);
-					if (ct == null) continue;
-					Transform child = Child(c, f.Name);
-					if (ct == typeof(Transform)) { f.SetValue(c, child); continue; }
-					f.SetValue(c, Add(child.gameObject, ct, depth + 1));
-				}
-			}
+			Fill(c, c.transform, depth);
 			return c;
 		}
 
-		// The elements of a serialized list the project's prefab holds (PrefabTable.Counts): child objects "<field><i>".
-		static IList Items(Component owner, string field, Type et, int count, IList list, int depth)
+		// The fields of a component, or of a [Serializable] element of a list, whose objects go under owner.
+		static void Fill(object o, Transform owner, int depth)
+		{
+			for (Type t = o.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Component) && t != typeof(object); t = t.BaseType)
+			{
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (!IsSerialized(f)) continue;
+					Type ft = f.FieldType;
+					object v = f.GetValue(o);
+					int count;
+					PrefabTable.Counts.TryGetValue(t.Name + "." + f.Name, out count);
+					if (v is IList && ((IList)v).Count == 0 && !((IList)v).IsFixedSize && count > 0) { Items(owner, f.Name, ft.GetGenericArguments()[0], count, (IList)v, depth); continue; }
+					if (v != null) continue;
+					if (ft.IsArray && ft.GetArrayRank() == 1) { f.SetValue(o, Items(owner, f.Name, ft.GetElementType(), count, Array.CreateInstance(ft.GetElementType(), count), depth)); continue; }
+					if (ft.IsArray) { f.SetValue(o, Array.CreateInstance(ft.GetElementType(), new int[ft.GetArrayRank()])); continue; }
+					if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) { f.SetValue(o, Items(owner, f.Name, ft.GetGenericArguments()[0], count, (IList)Activator.CreateInstance(ft), depth)); continue; }
+					if (ft == typeof(string)) { f.SetValue(o, ""); continue; }
+					if (ft.IsClass && ft.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null) { f.SetValue(o, Activator.CreateInstance(ft)); continue; }
+					if (depth >= MaxDepth || PrefabTable.Empty.Contains(t.Name + "." + f.Name)) continue;
+					if (ft == typeof(GameObject)) { f.SetValue(o, Child(owner, f.Name).gameObject); continue; }
+					if (!typeof(Component).IsAssignableFrom(ft)) continue;
+					Type ct = Concrete(ft);
+					if (ct == null) continue;
+					Transform child = Child(owner, f.Name);
+					if (ct == typeof(Transform)) { f.SetValue(o, child); continue; }
+					f.SetValue(o, Add(child.gameObject, ct, depth + 1));
+				}
+			}
+		}
+
+		// The elements of a serialized list the project's prefab holds (PrefabTable.Counts): child objects "<field><i>",
+		// holding the element's component, or the objects of a plain element's fields.
+		static IList Items(Transform owner, string field, Type et, int count, IList list, int depth)
 		{
 			for (int i = 0; i < count; i++)
 			{
 				Transform child = Child(owner, field + i);
 				object item = et == typeof(GameObject) ? child.gameObject : et == typeof(Transform) ? child
-					: typeof(Component).IsAssignableFrom(et) ? Add(child.gameObject, Concrete(et), depth + 1) : Activator.CreateInstance(et);
+					: typeof(Component).IsAssignableFrom(et) ? (object)Add(child.gameObject, Concrete(et), depth + 1) : Activator.CreateInstance(et);
+				if (!(item is Object)) Fill(item, child, depth + 1);
 				if (list.IsFixedSize) list[i] = item; else list.Add(item);
 			}
 			return list;
 		}
 
-		static Transform Child(Component owner, string name)
+		static Transform Child(Transform owner, string name)
 		{
 			GameObject g = new GameObject(name, true);
-			g.transform.m_parent = owner.transform;
-			owner.transform.m_children.Add(g.transform);
+			g.transform.m_parent = owner;
+			owner.m_children.Add(g.transform);
 			return g.transform;
 		}
 	}
