@@ -51,6 +51,7 @@ public class GameConfig
 	private const string SettingsFile = "GameConfig.json";
 
 	private static ServerInfo s_ServerInfo = null;
+	private static string s_Address = null;
 	private static int s_Language = (int)ELanguageType.JP;
 
 	// The settings hold one set of addresses, used whatever the server type.
@@ -75,8 +76,10 @@ public class GameConfig
 
 	public static ServerInfo getServerInfo()
 	{
-		if (s_ServerInfo == null)
+		// Loaded again only when the player is pointed at another server address.
+		if (s_ServerInfo == null || s_Address != Player.Settings.ServerAddress)
 		{
+			s_Address = Player.Settings.ServerAddress;
 			s_ServerInfo = load(Path.Combine(AppContext.BaseDirectory, SettingsFile));
 		}
 		return s_ServerInfo;

@@ -248,7 +248,9 @@ public class SYGameInfoManager : MonoBehaviour
 				webObject.setParam("command", command);
 				SYGameInfoConnector.Instance.request(webObject);
 			}  else {
-				m_WaitingLoadSheetList.Add( new Dictionary<string, string> { { "command", command }, { "data", cache } } );
+				lock( m_WaitingLoadSheetList ) {
+					m_WaitingLoadSheetList.Add( new Dictionary<string, string> { { "command", command }, { "data", cache } } );
+				}
 				--m_RequestCount;
 				
 				if( progressEvent != null ) {

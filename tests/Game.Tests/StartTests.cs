@@ -1,0 +1,88 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	// The start as the player runs it: the first scene, the typed commands, the server stand-in in-process.
+	public class StartTests : IDisposable
+	{
+		readonly string m_Dir = Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N"));
+		GameServer m_Server;
+
+		void Launch(int port)
+		{
+			Engine.Reset();
+			Directory.CreateDirectory(m_Dir);
+			PlayerPrefs.FilePath = Path.Combine(m_Dir, "prefs.json");
+			Application.persistentDataPath = m_Dir;
+			Player.Settings.ServerAddress = "http://127.0.0.1:" + port + "/";
+			Player.Scene.Build();
+		}
+
+		static void Run(params string[] lines)
+		{
+			foreach (string line in lines)
+				Player.Program.Execute(line, TextWriter.Null);
+		}
+
+		static bool HasPopup<T>() where T : Component
+		{
+			return SYPopupManager.Instance.m_PopupLayer.GetComponentInChildren<T>() != null;
+		}
+
+		public void Dispose()
+		{
+			if (m_Server != null) m_Server.Stop();
+			Engine.Reset();
+		}
+
+		// Launch, language, logo, sheets, terms, touch to start, account check, login: the main screen with the player's
+		// data from login and the login bonus popup. A second launch on the same prefs takes the sheets from the cache
+		// and shows no terms popup.
+		[Fact]
+		public void LaunchReachesTheMainScreenWithTheLoginData()
+		{
+			m_Server = GameServer.Start(0, null);
+			Launch(m_Server.Port);
+			Run("frames 5", "send LanguageUI btnEN", "frames 100", "wait");
+			Assert.Equal(Layer_Index.First_Loading, SYSceneManager.Instance.nowLayerIndex);
+			Assert.True(HasPopup<TermsUI>());
+			Run("frames 30", "send TermsUI OnOkClick", "frames 20", "send First_Loading OnClick", "wait");
+
+			Assert.Equal(Layer_Index.Main, SYSceneManager.Instance.nowLayerIndex);
+			Assert.Equal("5000", SYGameDataManager.Instance.getUserInfo("gold"));
+			Assert.Equal(3, SYGameDataManager.Instance.CharacterInfo.getCharacterList().Count);
+			Assert.True(HasPopup<PopupLoginBonusUI>());
+			Assert.False(string.IsNullOrEmpty(PlayerPrefs.GetString("SHEET_text_list")));
+
+			Launch(m_Server.Port);
+			Run("frames 5", "send LanguageUI btnEN", "frames 100", "wait");
+			Assert.Equal(Layer_Index.First_Loading, SYSceneManager.Instance.nowLayerIndex);
+			Assert.False(HasPopup<TermsUI>());
+			Assert.NotNull(SYGameInfoManager.Instance.getData("text_list"));
+		}
+
+		// With no server, the first request shows the retry popup and the queue waits; Retry sends it again once the
+		// server is there, and the start goes on.
+		[Fact]
+		public void RequestWithoutServerShowsRetryAndRetrySendsAgain()
+		{
+			System.Net.Sockets.TcpListener free = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+			free.Start();
+			int port = ((System.Net.IPEndPoint)free.LocalEndpoint).Port;
+			free.Stop();
+			Launch(port);
+			Run("frames 5", "send LanguageUI btnEN", "frames 100", "wait");
+			Assert.True(HasPopup<PopupCommon>());
+			Assert.Null(SYGameInfoManager.Instance.getData("text_list"));
+
+			m_Server = GameServer.Start(port, null);
+			SYPopupManager.Instance.m_PopupLayer.GetComponentInChildren<PopupCommon>().SendMessage("OnButtonDone");
+			Run("frames 20", "wait");
+			Assert.Equal(Layer_Index.First_Loading, SYSceneManager.Instance.nowLayerIndex);
+			Assert.True(HasPopup<TermsUI>());
+		}
+	}
+}
