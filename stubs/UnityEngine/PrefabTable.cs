@@ -37,6 +37,15 @@ namespace UnityEngine
 			"SYPopupManager.spriteBlack",
 		};
 
+		// "Class.field" of an input or slider -> the method of that class its onChange list calls (set in the inspector).
+		internal static readonly Dictionary<string, string> OnChange = new Dictionary<string, string>
+		{
+			{ "CharacterSelectUI.inputName", "OnInputChange" },
+			{ "PopupChangeMachinesCodeInpuntUI.inputCode", "OnInputChange" },
+			{ "PopupOptionUI.sliderBgm", "OnValueChangeBGM" },
+			{ "PopupOptionUI.sliderEffect", "OnValueChangeEFFECT" },
+		};
+
 		// "Class.field" -> how many elements that serialized list or array holds in the prefab.
 		internal static readonly Dictionary<string, int> Counts = new Dictionary<string, int>
 		{

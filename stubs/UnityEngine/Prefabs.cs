@@ -118,7 +118,11 @@ namespace UnityEngine
 					if (ct == null) continue;
 					Transform child = Child(owner, f.Name);
 					if (ct == typeof(Transform)) { f.SetValue(o, child); continue; }
-					f.SetValue(o, Add(child.gameObject, ct, depth + 1));
+					Component made = Add(child.gameObject, ct, depth + 1);
+					f.SetValue(o, made);
+					string handler;
+					if (PrefabTable.OnChange.TryGetValue(t.Name + "." + f.Name, out handler))
+						((IList)ct.GetField("onChange").GetValue(made)).Add(Activator.CreateInstance(Engine.FindGameType("EventDelegate"), o, handler));
 				}
 			}
 		}
