@@ -50,6 +50,11 @@ namespace UnityEngine
 		internal static readonly Dictionary<string, int> Counts = new Dictionary<string, int>
 		{
 			{ "PopupLoginBonusUI.dayUIInfoList", 31 },
+			{ "PopupArenaEnterUI.spriteCharaList", 10 },
+			{ "PopupArenaEnterUI_1.spriteCharaList", 10 },
+			{ "Arena_Ready.playerInfoList", 10 },
+			{ "Arena_Ready_2.playerInfoList", 10 },
+			{ "PopupLibratBounusUI.spriteAtkrangeList", 7 },
 		};
 	}
 }
