@@ -14,6 +14,8 @@ namespace UnityEngine
 			{ "ResultUI_Jobtk2d", "BattleResultUI_tk2d" },
 			{ "PVP_RESULT", "s_PVP_RESULT" },
 			{ "CHARACTER", "SYUserScript" },
+			// the smithy screen of the current menu (PopupMenuUI_1) is the _1 version
+			{ "SmithyUI", "SmithyUI_1" },
 			{ "Character_Element", "Character_Element_Script" },
 			{ "tk2dNumerFontdata", "tk2dFontData" },
 			// the main screen: a layer that the top bar (TopUserInfoUI) is shown with
