@@ -166,10 +166,9 @@ namespace Player
 		static void Input(string target, string text, TextWriter output)
 		{
 			GameObject go = FindObject(target);
-			Component input = go == null ? null : go.GetComponent("UIInput");
+			UIInput input = go == null ? null : go.GetComponent<UIInput>();
 			if (input == null) { output.WriteLine("input: no active UIInput on " + target); return; }
-			PropertyInfo prop = input.GetType().GetProperty("value") ?? input.GetType().GetProperty("text");
-			prop.SetValue(input, text);
+			input.value = text;
 			Engine.Frame();
 		}
 
@@ -191,13 +190,9 @@ namespace Player
 			if (!t.gameObject.activeInHierarchy) return;
 			foreach (Component c in t.gameObject.GetComponents<Component>())
 			{
-				string type = c.GetType().Name;
-				if (type != "UILabel" && type != "tk2dTextMesh") continue;
-				if (c is Behaviour && !((Behaviour)c).enabled) continue;
-				PropertyInfo prop = c.GetType().GetProperty("text");
-				object text = prop == null ? null : prop.GetValue(c);
-				if (text == null || text.ToString().Length == 0) continue;
-				output.WriteLine(path + ": " + (text ?? "").ToString().Replace("\r", "").Replace("\n", "\\n"));
+				string text = c is UILabel ? ((UILabel)c).text : c is tk2dTextMesh ? ((tk2dTextMesh)c).text : null;
+				if (string.IsNullOrEmpty(text) || !((Behaviour)c).enabled) continue;
+				output.WriteLine(path + ": " + text.Replace("\r", "").Replace("\n", "\\n"));
 			}
 			for (int i = 0; i < t.childCount; i++)
 			{
