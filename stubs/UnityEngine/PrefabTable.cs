@@ -18,8 +18,6 @@ namespace UnityEngine
 			{ "SmithyUI", "SmithyUI_1" },
 			{ "Character_Element", "Character_Element_Script" },
 			{ "tk2dNumerFontdata", "tk2dFontData" },
-			// the main screen: a layer that the top bar (TopUserInfoUI) is shown with
-			{ "MainUI", "SYLayer" },
 			// popup backdrops: a sprite on a panel of its own
 			{ "sprite_black", "UIPanel" },
 			{ "PopupMainBlurBG", "UIPanel" },
