@@ -81,6 +81,19 @@ namespace Player
 				case "show":
 					Show(output);
 					break;
+				case "key":
+					// A key pressed for one frame (Escape is the Android back key).
+					if (p.Length < 2) { output.WriteLine("usage: key KEYCODE"); break; }
+					UnityEngine.Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), p[1]));
+					Engine.Frame();
+					break;
+				case "pause":
+				case "resume":
+					// As the Unity player does when the app goes to the background and back.
+					foreach (GameObject go in Engine.Objects)
+						go.SendMessage("OnApplicationPause", cmd == "pause", SendMessageOptions.DontRequireReceiver);
+					Engine.Frame();
+					break;
 				case "quit":
 					return false;
 				case "":
