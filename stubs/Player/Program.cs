@@ -180,8 +180,11 @@ namespace Player
 		{
 			GameObject go = FindObject(target);
 			UIInput input = go == null ? null : go.GetComponent<UIInput>();
-			if (input == null) { output.WriteLine("input: no active UIInput on " + target); return; }
-			input.value = text;
+			UIProgressBar slider = go == null ? null : go.GetComponent<UIProgressBar>();
+			if (input == null && slider == null) { output.WriteLine("input: no active UIInput or UISlider on " + target); return; }
+			// A slider takes the typed value (0 to 1) as a drag to it would.
+			if (slider != null) slider.value = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
+			else input.value = text;
 			Engine.Frame();
 		}
 
@@ -195,6 +198,10 @@ namespace Player
 				foreach (SYLayer layer in new[] { SYPopupManager.Instance.m_PopupLayer, SYPopupManager.Instance.m_tk2dUIPopupLayer })
 					for (int i = 0; i < layer.transform.childCount; i++)
 						if (layer.transform.GetChild(i).gameObject.activeInHierarchy) output.WriteLine("popup " + layer.transform.GetChild(i).name);
+			foreach (GameObject go in Engine.Objects)
+				foreach (UniWebView web in go.GetComponents<UniWebView>())
+					if (go.activeInHierarchy) output.WriteLine("webview " + web.url);
+			if (GUIUtility.systemCopyBuffer != "") output.WriteLine("clipboard " + GUIUtility.systemCopyBuffer);
 			foreach (GameObject go in roots) ShowLabels(go.transform, go.name, output);
 		}
 

@@ -23,12 +23,16 @@ namespace UnityEngine
 			{ "PopupMainBlurBG", "UIPanel" },
 			{ "PopupShopBlurBG", "UIPanel" },
 			{ "PopupGuildBlurBG", "UIPanel" },
+			// a page of the serial screen's banner scroll
+			{ "ItemBanner", "ItemSerialBannerList" },
 		};
 
 		// class (or a base class) -> the component its objects always carry beside it: every layer is an NGUI panel.
 		internal static readonly Dictionary<string, string> With = new Dictionary<string, string>
 		{
 			{ "SYLayer", "UIPanel" },
+			// a scroll page: ScrollUI.AddDragItem sizes it by its collider
+			{ "ItemSerialBannerList", "BoxCollider" },
 		};
 
 		// "Class.field" of component or GameObject type that the prefab leaves empty (the code fills it when needed).
@@ -55,6 +59,7 @@ namespace UnityEngine
 			{ "Arena_Ready.playerInfoList", 10 },
 			{ "Arena_Ready_2.playerInfoList", 10 },
 			{ "PopupLibratBounusUI.spriteAtkrangeList", 7 },
+			{ "ItemSerialBannerList.serialBannerList", 2 },
 		};
 	}
 }

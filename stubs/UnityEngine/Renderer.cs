@@ -39,8 +39,9 @@ namespace UnityEngine
 		internal Texture2D() : this(2, 2) { }
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
 
-		// A blank placeholder has no pixels to encode.
-		public byte[] EncodeToPNG() { return new byte[0]; }
-		public byte[] EncodeToJPG() { return new byte[0]; }
+		// The image bytes it was loaded from (WWW.texture); a blank placeholder has no pixels to encode.
+		internal byte[] m_image = new byte[0];
+		public byte[] EncodeToPNG() { return m_image; }
+		public byte[] EncodeToJPG() { return m_image; }
 	}
 }

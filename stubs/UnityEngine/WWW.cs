@@ -87,7 +87,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (m_texture == null) m_texture = new Texture2D(2, 2) { name = url };
+				if (m_texture == null) m_texture = new Texture2D(2, 2) { name = url, m_image = bytes };
 				return m_texture;
 			}
 		}
