@@ -3,9 +3,9 @@ using System.IO;
 using System.Text.Json;
 
 /// <summary>
-/// Build settings: language, market, OS and the server addresses. The addresses come from
-/// GameConfig.json next to the program; the player's server address, when given, replaces the
-/// scheme://host:port part of the three URLs.
+/// Build settings: language, market, OS and the server addresses. The addresses of each server
+/// type come from GameConfig.json next to the program; the player's server address, when given,
+/// replaces the scheme://host:port part of the three URLs.
 /// </summary>
 public class GameConfig
 {
@@ -52,9 +52,10 @@ public class GameConfig
 
 	private static ServerInfo s_ServerInfo = null;
 	private static string s_Address = null;
+	private static eServerType s_ServerType;
 	private static int s_Language = (int)ELanguageType.JP;
 
-	// The settings hold one set of addresses, used whatever the server type.
+	// The server choice screen sets it; its addresses are read on the next getServerInfo.
 	public static eServerType ServerType = eServerType.RealServer;
 	public static eMarketType Market = eMarketType.GooglePlay;
 	public static string OS = "android";
@@ -76,10 +77,11 @@ public class GameConfig
 
 	public static ServerInfo getServerInfo()
 	{
-		// Loaded again only when the player is pointed at another server address.
-		if (s_ServerInfo == null || s_Address != Player.Settings.ServerAddress)
+		// Loaded again only when the player is pointed at another server address or type.
+		if (s_ServerInfo == null || s_Address != Player.Settings.ServerAddress || s_ServerType != ServerType)
 		{
 			s_Address = Player.Settings.ServerAddress;
+			s_ServerType = ServerType;
 			s_ServerInfo = load(Path.Combine(AppContext.BaseDirectory, SettingsFile));
 		}
 		return s_ServerInfo;
@@ -93,9 +95,10 @@ public class GameConfig
 			JsonElement root = doc.RootElement;
 			s_Language = root.GetProperty("Language").GetInt32();
 			info.ClientVersion = root.GetProperty("ClientVersion").GetString();
-			info.WebURL = root.GetProperty("WebURL").GetString();
-			info.InfoURL = root.GetProperty("InfoURL").GetString();
-			info.PageURL = root.GetProperty("PageURL").GetString();
+			JsonElement server = root.GetProperty("Servers").GetProperty(ServerType.ToString());
+			info.WebURL = server.GetProperty("WebURL").GetString();
+			info.InfoURL = server.GetProperty("InfoURL").GetString();
+			info.PageURL = server.GetProperty("PageURL").GetString();
 			info.SmartFoxHost = root.GetProperty("SmartFoxHost").GetString();
 			info.SmartFoxPort = root.GetProperty("SmartFoxPort").GetInt32();
 		}

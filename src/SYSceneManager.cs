@@ -40,7 +40,7 @@ public class SYSceneManager : MonoBehaviour {
 		s_instance = this;
 		DontDestroyOnLoad(this);
 
-		pushLayer(Layer_Index.LanguageUI);
+		pushLayer(Layer_Index.ChoiceServerUI);
 	}
 
 	public void pushLayer(Layer_Index index)

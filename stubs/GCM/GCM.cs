@@ -1,4 +1,5 @@
-// Stand-in for the GCM push notification plugin: keeps the callbacks and notifications it is given; there is no network, so registration never yields an id.
+// Stand-in for the GCM push notification plugin: keeps the callbacks and notifications it is given; there is no network,
+// so registering yields a made-up registration id at once.
 using System;
 using System.Collections.Generic;
 
@@ -12,6 +13,7 @@ public static class GCM
 	private static string[] s_senderIds;
 	private static bool s_notificationsEnabled;
 	private static string s_toast;
+	private static string s_registrationId = string.Empty;
 	private static readonly List<string> s_localNotifications = new List<string>();
 
 	public static void Initialize()
@@ -43,16 +45,18 @@ public static class GCM
 		s_deleteMessagesCallback = callback;
 	}
 
-	// The sender ids are kept; no server is asked, so the registered callback is never called.
+	// The sender ids are kept; no server is asked: the id is made from the first sender id and handed to the registered callback.
 	public static void Register(string[] senderIds)
 	{
 		s_senderIds = senderIds;
+		s_registrationId = "gcm-" + senderIds[0];
+		if (s_registeredCallback != null) s_registeredCallback(s_registrationId);
 	}
 
-	// Empty until registered, which never happens here.
+	// Empty until registered.
 	public static string GetRegistrationId()
 	{
-		return string.Empty;
+		return s_registrationId;
 	}
 
 	// Nothing is shown; the message is kept.
@@ -69,6 +73,12 @@ public static class GCM
 	public static void setLocalNotification(string title, string message, string tickerText, int secondsFromNow)
 	{
 		s_localNotifications.Add(message);
+	}
+
+	// The local notifications set and not yet cancelled (the player's `show` prints them).
+	public static IList<string> LocalNotifications
+	{
+		get { return s_localNotifications; }
 	}
 
 	public static void cancelAllNotification()

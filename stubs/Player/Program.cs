@@ -185,6 +185,7 @@ namespace Player
 			Engine.Frame();
 		}
 
+		// The screen, its popups, GCM's pending local notifications, then the labels.
 		static void Show(TextWriter output)
 		{
 			List<GameObject> roots = new List<GameObject>();
@@ -195,6 +196,7 @@ namespace Player
 				foreach (SYLayer layer in new[] { SYPopupManager.Instance.m_PopupLayer, SYPopupManager.Instance.m_tk2dUIPopupLayer })
 					for (int i = 0; i < layer.transform.childCount; i++)
 						if (layer.transform.GetChild(i).gameObject.activeInHierarchy) output.WriteLine("popup " + layer.transform.GetChild(i).name);
+			foreach (string message in GCM.LocalNotifications) output.WriteLine("notification " + message);
 			foreach (GameObject go in roots) ShowLabels(go.transform, go.name, output);
 		}
 

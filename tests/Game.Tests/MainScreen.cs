@@ -32,10 +32,10 @@ namespace Game.Tests
 			Player.Scene.Build();
 		}
 
-		// From launch through the start screens, the terms (first launch only) and login to the main screen.
+		// From launch through the server choice (the real server), the start screens, the terms (first launch only) and login to the main screen.
 		public void ToMainScreen()
 		{
-			Run("frames 5", "send LanguageUI btnEN", "frames 100", "wait", "frames 30");
+			Run("frames 5", "send ChoiceServerUI btnReal", "send LanguageUI btnEN", "frames 100", "wait", "frames 30");
 			if (Player.Program.FindObject("TermsUI") != null) Run("send TermsUI OnOkClick", "frames 20");
 			Run("send First_Loading OnClick", "wait");
 		}

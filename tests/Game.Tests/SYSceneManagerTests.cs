@@ -29,31 +29,31 @@ namespace Game.Tests
 			return go.AddComponent<SYLayer>();
 		}
 
-		// Start shows the language screen; a push keeps its data in the history, pop returns to the
+		// Start shows the server choice screen; a push keeps its data in the history, pop returns to the
 		// screen below and drops the popped entry, replace swaps the top, and the first screen stays.
 		[Fact]
 		public void PushPopAndReplaceMoveThroughTheHistory()
 		{
 			SYSceneManager manager = BuildScene();
-			Assert.Equal(Layer_Index.LanguageUI, manager.nowLayerIndex);
-			Assert.NotNull(manager.NowLayer_UI.GetComponent<LanguageUI>());
+			Assert.Equal(Layer_Index.ChoiceServerUI, manager.nowLayerIndex);
+			Assert.NotNull(manager.NowLayer_UI.GetComponent<ChoiceServerUI>());
 
 			Dictionary<string, object> data = new Dictionary<string, object> { { "key", "value" } };
-			manager.pushLayer(Layer_Index.ChoiceServerUI, data);
+			manager.pushLayer(Layer_Index.LanguageUI, data);
+			Assert.Equal(Layer_Index.LanguageUI, manager.nowLayerIndex);
+			Assert.NotNull(manager.NowLayer_UI.GetComponent<LanguageUI>());
+			Assert.Equal(1, manager.m_MainLayer.transform.childCount);
+			Assert.Same(data, manager.getHistoryData(Layer_Index.LanguageUI));
+
+			manager.popLayer();
 			Assert.Equal(Layer_Index.ChoiceServerUI, manager.nowLayerIndex);
 			Assert.NotNull(manager.NowLayer_UI.GetComponent<ChoiceServerUI>());
 			Assert.Equal(1, manager.m_MainLayer.transform.childCount);
-			Assert.Same(data, manager.getHistoryData(Layer_Index.ChoiceServerUI));
+			Assert.Null(manager.getHistoryData(Layer_Index.LanguageUI));
 
+			manager.replaceLayer(Layer_Index.LanguageUI);
 			manager.popLayer();
 			Assert.Equal(Layer_Index.LanguageUI, manager.nowLayerIndex);
-			Assert.NotNull(manager.NowLayer_UI.GetComponent<LanguageUI>());
-			Assert.Equal(1, manager.m_MainLayer.transform.childCount);
-			Assert.Null(manager.getHistoryData(Layer_Index.ChoiceServerUI));
-
-			manager.replaceLayer(Layer_Index.ChoiceServerUI);
-			manager.popLayer();
-			Assert.Equal(Layer_Index.ChoiceServerUI, manager.nowLayerIndex);
 		}
 
 		// Pushing a screen that is already in the history goes back to it: the screens above leave

@@ -38,7 +38,7 @@ namespace Game.Tests
 			Engine.Reset();
 		}
 
-		// Launch, language, logo, sheets, terms, touch to start, account check, login: the main screen with the player's
+		// Launch, server choice, language, logo, sheets, terms, touch to start, account check, login: the main screen with the player's
 		// data from login and the login bonus popup. A second launch on the same prefs takes the sheets from the cache
 		// and shows no terms popup.
 		[Fact]
@@ -46,7 +46,7 @@ namespace Game.Tests
 		{
 			m_Server = GameServer.Start(0, null);
 			Launch(m_Server.Port);
-			Run("frames 5", "send LanguageUI btnEN", "frames 100", "wait");
+			Run("frames 5", "send ChoiceServerUI btnReal", "send LanguageUI btnEN", "frames 100", "wait");
 			Assert.Equal(Layer_Index.First_Loading, SYSceneManager.Instance.nowLayerIndex);
 			Assert.True(HasPopup<TermsUI>());
 			Run("frames 30", "send TermsUI OnOkClick", "frames 20", "send First_Loading OnClick", "wait");
@@ -58,7 +58,7 @@ namespace Game.Tests
 			Assert.False(string.IsNullOrEmpty(PlayerPrefs.GetString("SHEET_text_list")));
 
 			Launch(m_Server.Port);
-			Run("frames 5", "send LanguageUI btnEN", "frames 100", "wait");
+			Run("frames 5", "send ChoiceServerUI btnReal", "send LanguageUI btnEN", "frames 100", "wait");
 			Assert.Equal(Layer_Index.First_Loading, SYSceneManager.Instance.nowLayerIndex);
 			Assert.False(HasPopup<TermsUI>());
 			Assert.NotNull(SYGameInfoManager.Instance.getData("text_list"));
@@ -74,7 +74,7 @@ namespace Game.Tests
 			int port = ((System.Net.IPEndPoint)free.LocalEndpoint).Port;
 			free.Stop();
 			Launch(port);
-			Run("frames 5", "send LanguageUI btnEN", "frames 100", "wait");
+			Run("frames 5", "send ChoiceServerUI btnReal", "send LanguageUI btnEN", "frames 100", "wait");
 			Assert.True(HasPopup<PopupCommon>());
 			Assert.Null(SYGameInfoManager.Instance.getData("text_list"));
 
