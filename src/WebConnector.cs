@@ -200,7 +200,7 @@ public class WebConnector : MonoBehaviour {
 				Dictionary<string,object> dic_result = SYDefine.JsonToDictionary(json_result);
 				obj.setResult(dic_result);
 				
-				// Messages and notices take priority; while they show, the result is parked in
+				// Messages, then notices, take priority; while they show, the result is parked in
 				// waitingWebObject and endEvent completes it later.
 				if(checkEvent(obj)==false && checkResult(obj))
 				{
@@ -277,6 +277,8 @@ public class WebConnector : MonoBehaviour {
 				if(messageList.Count>0)return false;
 			}
 			messageList = SYDefine.convertObjectToArray(result,"message");
+			// The same reply's notices show after its messages.
+			if(result.ContainsKey("notice")) noticeList = SYDefine.convertObjectToArray(result,"notice");
 			if(messageList.Count>0)
 			{
 				waitingWebObject = obj;
@@ -342,7 +344,7 @@ public class WebConnector : MonoBehaviour {
 	{
 		if(messageList.Count==0)
 		{
-			endEvent();
+			nextNotice();
 			return;
 		}
 
