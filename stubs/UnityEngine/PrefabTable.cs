@@ -29,6 +29,9 @@ namespace UnityEngine
 		internal static readonly Dictionary<string, string> With = new Dictionary<string, string>
 		{
 			{ "SYLayer", "UIPanel" },
+			// a texture sprite is a tk2d sprite, drawn by the mesh renderer every tk2d sprite requires
+			{ "tk2dSpriteFromTexture", "tk2dSprite" },
+			{ "tk2dBaseSprite", "MeshRenderer" },
 		};
 
 		// "Class.field" of component or GameObject type that the prefab leaves empty (the code fills it when needed).
@@ -55,6 +58,7 @@ namespace UnityEngine
 			{ "Arena_Ready.playerInfoList", 10 },
 			{ "Arena_Ready_2.playerInfoList", 10 },
 			{ "PopupLibratBounusUI.spriteAtkrangeList", 7 },
+			{ "CharacterSelectUI.characterSelectInfo", 4 },
 		};
 	}
 }
