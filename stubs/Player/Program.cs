@@ -188,6 +188,7 @@ namespace Player
 			Engine.Frame();
 		}
 
+		// The screen, its popups, GCM's pending local notifications, then the labels.
 		static void Show(TextWriter output)
 		{
 			List<GameObject> roots = new List<GameObject>();
@@ -202,6 +203,7 @@ namespace Player
 				foreach (UniWebView web in go.GetComponents<UniWebView>())
 					if (go.activeInHierarchy) output.WriteLine("webview " + web.url);
 			if (GUIUtility.systemCopyBuffer != "") output.WriteLine("clipboard " + GUIUtility.systemCopyBuffer);
+			foreach (string message in GCM.LocalNotifications) output.WriteLine("notification " + message);
 			foreach (GameObject go in roots) ShowLabels(go.transform, go.name, output);
 		}
 

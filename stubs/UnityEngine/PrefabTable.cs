@@ -33,6 +33,9 @@ namespace UnityEngine
 			{ "SYLayer", "UIPanel" },
 			// a scroll page: ScrollUI.AddDragItem sizes it by its collider
 			{ "ItemSerialBannerList", "BoxCollider" },
+			// a texture sprite is a tk2d sprite, drawn by the mesh renderer every tk2d sprite requires
+			{ "tk2dSpriteFromTexture", "tk2dSprite" },
+			{ "tk2dBaseSprite", "MeshRenderer" },
 		};
 
 		// "Class.field" of component or GameObject type that the prefab leaves empty (the code fills it when needed).
@@ -60,6 +63,7 @@ namespace UnityEngine
 			{ "Arena_Ready_2.playerInfoList", 10 },
 			{ "PopupLibratBounusUI.spriteAtkrangeList", 7 },
 			{ "ItemSerialBannerList.serialBannerList", 2 },
+			{ "CharacterSelectUI.characterSelectInfo", 4 },
 		};
 	}
 }
