@@ -242,7 +242,6 @@ public class SYSceneManager : MonoBehaviour {
 			break;
 		case Layer_Index.Pvp:
 			ui = load("ui_game", "PvpUI");
-			tk2d = load("ui_game", "PvpUI_tk2d");
 			bg = load("ui_main", "MainBG");
 			top = true;
 			break;

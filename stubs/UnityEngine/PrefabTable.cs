@@ -13,11 +13,22 @@ namespace UnityEngine
 			{ "LogoUI", "EffectLogo" },
 			{ "ResultUI_Jobtk2d", "BattleResultUI_tk2d" },
 			{ "PVP_RESULT", "s_PVP_RESULT" },
+			{ "PVP_MAIN_ITEM", "s_PVP_MAIN_ITEM" },
+			{ "PVP_RANKING_POPUP", "s_PVP_RANKING_POPUP" },
+			{ "PVP_RANKING_POPUP_ITEM", "s_PVP_RANKING_POPUP_ITEM" },
+			{ "PVP_RANK_BONUS_POPUP", "s_PVP_RANK_BONUS_POPUP" },
+			{ "PVP_RANK_BONUS_POPUP_ITEM", "s_PVP_RANK_BONUS_POPUP_ITEM" },
+			{ "PVP_RESULT_BONUS_POPUP", "s_PVP_RESULT_BONUS_POPUP" },
+			{ "PVP_RESULT_BONUS_POPUP_ITEM", "s_PVP_RESULT_BONUS_POPUP_ITEM" },
 			{ "CHARACTER", "SYUserScript" },
 			// the smithy screen of the current menu (PopupMenuUI_1) is the _1 version
 			{ "SmithyUI", "SmithyUI_1" },
+			// the mock battle screen of the current menu is the v2 one (pvp_v2_info); PvpUI is the old one
+			{ "PvpUI", "s_PVP_MAIN" },
 			{ "Character_Element", "Character_Element_Script" },
 			{ "tk2dNumerFontdata", "tk2dFontData" },
+			// one digit of a battle damage number
+			{ "sprite_Damage", "tk2dSprite" },
 			// popup backdrops: a sprite on a panel of its own
 			{ "sprite_black", "UIPanel" },
 			{ "PopupMainBlurBG", "UIPanel" },
@@ -29,6 +40,9 @@ namespace UnityEngine
 		internal static readonly Dictionary<string, string> With = new Dictionary<string, string>
 		{
 			{ "SYLayer", "UIPanel" },
+			// a battle character and its body (shaken when hit) move by the SYObjectMove beside them
+			{ "SYCharacterScript", "SYObjectMove" },
+			{ "SkeletonAnimation", "SYObjectMove" },
 		};
 
 		// "Class.field" of component or GameObject type that the prefab leaves empty (the code fills it when needed).
@@ -55,6 +69,22 @@ namespace UnityEngine
 			{ "Arena_Ready.playerInfoList", 10 },
 			{ "Arena_Ready_2.playerInfoList", 10 },
 			{ "PopupLibratBounusUI.spriteAtkrangeList", 7 },
+			// the job result screen after a pvp battle: one slot per party member
+			{ "ResultUI_Job.characterInfoList", 5 },
+			{ "BattleResultUI_tk2d.tranList", 5 },
+			// the formation screen: the 4x3 grid of places, and six characters a page in its list
+			{ "MainUI_Position.dragUISlotList", 12 },
+			{ "MainUI_Position_tk2d.dragUISlotList", 12 },
+			{ "ItemSlotCharacterList.slotCharaList", 6 },
+			{ "ItemSlotCharacterList_tk2d.tranCharaLsit", 6 },
+		};
+
+		// "Class.field" of a number -> the value the prefab sets in the inspector.
+		internal static readonly Dictionary<string, float> Numbers = new Dictionary<string, float>
+		{
+			// the row size of the scroll lists (the pvp opponents, ranking and reward lists)
+			{ "ScrollableAreaUIInfo.scrollItemWidth", 200 },
+			{ "ScrollableAreaUIInfo.scrollItemHeight", 100 },
 		};
 	}
 }

@@ -84,8 +84,8 @@ namespace UnityEngine
 		}
 
 		// Serialized fields of Component/GameObject type: a child object named after the field; null lists/arrays: empty,
-		// or the elements the prefab holds (PrefabTable.Counts); null strings: ""; null [Serializable] classes: a new
-		// instance (as Unity's deserializer leaves them).
+		// or the elements the prefab holds (PrefabTable.Counts); null strings: ""; null curves: an empty curve; null [Serializable] classes: a new
+		// instance, its own fields filled the same way under a child named after the field (as the inspector sets them).
 		static Component Fill(Component c, int depth)
 		{
 			Fill(c, c.transform, depth);
@@ -104,13 +104,16 @@ namespace UnityEngine
 					object v = f.GetValue(o);
 					int count;
 					PrefabTable.Counts.TryGetValue(t.Name + "." + f.Name, out count);
+					float number;
+					if (PrefabTable.Numbers.TryGetValue(t.Name + "." + f.Name, out number)) { f.SetValue(o, Convert.ChangeType(number, ft)); continue; }
 					if (v is IList && ((IList)v).Count == 0 && !((IList)v).IsFixedSize && count > 0) { Items(owner, f.Name, ft.GetGenericArguments()[0], count, (IList)v, depth); continue; }
 					if (v != null) continue;
 					if (ft.IsArray && ft.GetArrayRank() == 1) { f.SetValue(o, Items(owner, f.Name, ft.GetElementType(), count, Array.CreateInstance(ft.GetElementType(), count), depth)); continue; }
 					if (ft.IsArray) { f.SetValue(o, Array.CreateInstance(ft.GetElementType(), new int[ft.GetArrayRank()])); continue; }
 					if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) { f.SetValue(o, Items(owner, f.Name, ft.GetGenericArguments()[0], count, (IList)Activator.CreateInstance(ft), depth)); continue; }
 					if (ft == typeof(string)) { f.SetValue(o, ""); continue; }
-					if (ft.IsClass && ft.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null) { f.SetValue(o, Activator.CreateInstance(ft)); continue; }
+					if (ft == typeof(AnimationCurve)) { f.SetValue(o, new AnimationCurve()); continue; }
+					if (ft.IsClass && ft.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null) { object s = Activator.CreateInstance(ft); if (depth < MaxDepth) Fill(s, Child(owner, f.Name), depth + 1); f.SetValue(o, s); continue; }
 					if (depth >= MaxDepth || PrefabTable.Empty.Contains(t.Name + "." + f.Name)) continue;
 					if (ft == typeof(GameObject)) { f.SetValue(o, Child(owner, f.Name).gameObject); continue; }
 					if (!typeof(Component).IsAssignableFrom(ft)) continue;
