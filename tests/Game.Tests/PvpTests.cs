@@ -18,12 +18,12 @@ namespace Game.Tests
 			m_Game = game;
 		}
 
-		// A fresh launch (no pvp caches), then menu -> MockBattle: s_PVP_MAIN with the opponents from pvp_v2_info.
+		// A fresh launch (no pvp caches), the login bonus closed, then menu -> MockBattle: s_PVP_MAIN with the opponents from pvp_v2_info.
 		internal static void ToPvp(MainScreen game)
 		{
 			game.Launch();
 			game.ToMainScreen();
-			game.Run("send TopUserInfoUI OnMenuClick", "frames 30", "send PopupMenuUI_1 OnMockBattleClick", "frames 60", "wait", "frames 5");
+			game.Run("frames 60", "send PopupLoginBonusUI OnClick", "frames 30", "send TopUserInfoUI OnMenuClick", "frames 30", "send PopupMenuUI_1 OnMockBattleClick", "frames 60", "wait", "frames 5");
 		}
 
 		static List<string> Labels<T>(string field) where T : Component
@@ -36,7 +36,7 @@ namespace Game.Tests
 		void PlayBattle()
 		{
 			ToPvp(m_Game);
-			m_Game.Run("send PVP_MAIN_ITEM onBtnBattle", "wait", "frames 100", "send Pvp_BattleUI OnSkipClick", "frames 300", "wait");
+			m_Game.Run("send PVP_MAIN_ITEM onBtnBattle", "wait", "frames 100", "send Pvp_BattleUI OnSkipClick", "frames 400", "wait", "frames 100");
 		}
 
 		[Fact]
