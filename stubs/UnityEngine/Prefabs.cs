@@ -84,8 +84,9 @@ namespace UnityEngine
 		}
 
 		// Serialized fields of Component/GameObject type: a child object named after the field; null lists/arrays: empty,
-		// or the elements the prefab holds (PrefabTable.Counts); null strings: ""; null curves: an empty curve; null [Serializable] classes: a new
-		// instance, its own fields filled the same way under a child named after the field (as the inspector sets them).
+		// or the elements the prefab holds (PrefabTable.Counts); null strings: ""; null curves: an empty curve; null
+		// [Serializable] classes: a new instance, its own fields filled the same way under a child named after the field
+		// (as the inspector sets them); numbers the prefab sets: their value (PrefabTable.Numbers).
 		static Component Fill(Component c, int depth)
 		{
 			Fill(c, c.transform, depth);
