@@ -64,8 +64,9 @@ public class SYPopupManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Handles the back key. The screen's own action runs only when no pop-up stack exists and the
-    /// effect manager reports that it closed nothing. A tutorial blocks the back key entirely.
+    /// Handles the back key. An open pop-up is cancelled (the top one); otherwise the screen's own
+    /// action runs when the effect manager reports that it closed nothing. A tutorial blocks the
+    /// back key entirely.
     /// </summary>
     void CheckBack()
     {
@@ -73,8 +74,11 @@ public class SYPopupManager : MonoBehaviour
         if (SYTutorialManager.Instance.IsTutorial)
             return;
 
-        // The left side short-circuits, so EffectClose is called only when no pop-up list exists.
-        if (m_now_layer_PopupList == null && SYEffectManager.Instance.EffectClose() == true)
+        if (m_now_layer_PopupList != null && m_now_layer_PopupList.Count > 0)
+        {
+            m_now_layer_PopupList[m_now_layer_PopupList.Count - 1].GetComponent<SYLayer_Popup>().OnCancelClick();
+        }
+        else if (SYEffectManager.Instance.EffectClose() == true)
         {
             switch (SYSceneManager.Instance.nowLayerIndex)
             {
@@ -577,7 +581,8 @@ public class SYPopupManager : MonoBehaviour
 
     /// <summary>
     /// Closes a specific pop-up, which need not be on top. Unlike close(), emptying the stack here
-    /// destroys the backdrop but keeps the list non-null and the layer active.
+    /// destroys the backdrop and clears the pop-up type but keeps the list non-null and the layer
+    /// active.
     /// </summary>
     public void close(SYLayer_Popup popup)
     {
@@ -591,6 +596,7 @@ public class SYPopupManager : MonoBehaviour
         if (m_now_layer_PopupList.Count == 0)
         {
             closeBackground();
+            m_now_popup_index = Popup_Index.None;
         }
         else
         {

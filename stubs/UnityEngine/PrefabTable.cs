@@ -29,6 +29,9 @@ namespace UnityEngine
 		internal static readonly Dictionary<string, string> With = new Dictionary<string, string>
 		{
 			{ "SYLayer", "UIPanel" },
+			// scroll list and map items are tapped and laid out through their collider
+			{ "ScrollUIItem", "BoxCollider" },
+			{ "ScrollMapItem", "BoxCollider" },
 		};
 
 		// "Class.field" of component or GameObject type that the prefab leaves empty (the code fills it when needed).
@@ -55,6 +58,9 @@ namespace UnityEngine
 			{ "Arena_Ready.playerInfoList", 10 },
 			{ "Arena_Ready_2.playerInfoList", 10 },
 			{ "PopupLibratBounusUI.spriteAtkrangeList", 7 },
+			{ "MissionWorldMap.missionButtonList", 10 },
+			{ "MissionWorldMap.spriteRoadList", 9 },
+			{ "MissionWorldMap.spriteEffectList", 10 },
 		};
 	}
 }
