@@ -64,9 +64,9 @@ public class SYPopupManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Handles the back key. An open pop-up is cancelled (the top one); otherwise the screen's own
-    /// action runs when the effect manager reports that it closed nothing. A tutorial blocks the
-    /// back key entirely.
+    /// Handles the back key. The top open pop-up gets OnCancelClick, as from its cancel button (one
+    /// without that handler stays); otherwise the screen's own action runs when the effect manager
+    /// reports that it closed nothing. A tutorial blocks the back key entirely.
     /// </summary>
     void CheckBack()
     {
@@ -76,7 +76,7 @@ public class SYPopupManager : MonoBehaviour
 
         if (m_now_layer_PopupList != null && m_now_layer_PopupList.Count > 0)
         {
-            m_now_layer_PopupList[m_now_layer_PopupList.Count - 1].GetComponent<SYLayer_Popup>().OnCancelClick();
+            m_now_layer_PopupList[m_now_layer_PopupList.Count - 1].SendMessage("OnCancelClick", SendMessageOptions.DontRequireReceiver);
         }
         else if (SYEffectManager.Instance.EffectClose() == true)
         {
