@@ -78,4 +78,9 @@ public class PopupArenaMatchUI : SYLayer_Popup {
         base.OnCancelClick();
         SYSmartFoxManager.Instance.Disconnect();
     }
+
+    // The back key cancels through OnCancelClick; it leaves the arena server as the cancel button does.
+    public override void OnCancelClick() {
+        onBtnCancel();
+    }
 }
