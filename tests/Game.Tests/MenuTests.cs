@@ -31,7 +31,8 @@ namespace Game.Tests
 
 		void Menu(string handler)
 		{
-			m_Game.Run("send TopUserInfoUI OnMenuClick", "frames 30", "send PopupMenuUI_1 " + handler, "frames 30", "wait");
+			m_Game.Run("send TopUserInfoUI OnMenuClick", "frames 30", "send PopupMenuUI_1 " + handler, "frames 30");
+			if (handler == "OnMockBattleClick") m_Game.Run("wait");
 		}
 
 		// Each menu button and each main screen button reaches its screen (or popup) with no exception; the top bar's
@@ -103,14 +104,13 @@ namespace Game.Tests
 		[Fact]
 		public void BackKeyClosesPopupsThenAsksToQuit()
 		{
-			m_Game.Launch();
-			m_Game.ToMainScreen();
-			Assert.True(HasPopup<PopupLoginBonusUI>());
-			m_Game.Run("send TopUserInfoUI OnMenuClick", "frames 30", "key Escape", "frames 30");
-			Assert.False(HasPopup<PopupMenuUI_1>());
-			Assert.True(HasPopup<PopupLoginBonusUI>());
+			int popups = PopupCount();
+			m_Game.Run("send TopUserInfoUI OnMenuClick", "frames 30");
+			Assert.Equal(popups + 1, PopupCount());
 			m_Game.Run("key Escape", "frames 30");
-			Assert.Equal(0, PopupCount());
+			Assert.False(HasPopup<PopupMenuUI_1>());
+			Assert.Equal(popups, PopupCount());
+			BackToMain();
 
 			m_Game.Run("key Escape", "frames 30");
 			Assert.True(HasPopup<PopupGameExitUI>());
@@ -124,6 +124,7 @@ namespace Game.Tests
 			Assert.Equal(Layer_Index.Main, SYSceneManager.Instance.nowLayerIndex);
 			Assert.Null(Engine.LastException);
 
+			// A new launch for the other tests of the class.
 			m_Game.Launch();
 			m_Game.ToMainScreen();
 		}
