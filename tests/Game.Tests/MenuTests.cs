@@ -59,7 +59,7 @@ namespace Game.Tests
 				if (screens[i] == Layer_Index.Status)
 					Assert.Equal(SYGameDataManager.Instance.CharacterInfo.getCharacterList().Count,
 						SYSceneManager.Instance.m_MainLayer.GetComponentsInChildren<ItemStatusInfoUI>().Length);
-				while (PopupCount() > 0) m_Game.Run("key Escape", "frames 30");
+				for (int k = 0; k < 3 && PopupCount() > 0; k++) m_Game.Run("key Escape", "frames 30");
 				m_Game.Run("send TopUserInfoUI OnLogoClick", "frames 30");
 				Assert.Equal(Layer_Index.Main, SYSceneManager.Instance.nowLayerIndex);
 			}
