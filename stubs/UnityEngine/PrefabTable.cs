@@ -50,6 +50,9 @@ namespace UnityEngine
 			// a battle character and its body (shaken when hit) move by the SYObjectMove beside them
 			{ "SYCharacterScript", "SYObjectMove" },
 			{ "SkeletonAnimation", "SYObjectMove" },
+			// scroll list and map items are tapped and laid out through their collider
+			{ "ScrollUIItem", "BoxCollider" },
+			{ "ScrollMapItem", "BoxCollider" },
 		};
 
 		// "Class.field" of component or GameObject type that the prefab leaves empty (the code fills it when needed).
@@ -86,6 +89,9 @@ namespace UnityEngine
 			{ "MainUI_Position_tk2d.dragUISlotList", 12 },
 			{ "ItemSlotCharacterList.slotCharaList", 6 },
 			{ "ItemSlotCharacterList_tk2d.tranCharaLsit", 6 },
+			{ "MissionWorldMap.missionButtonList", 10 },
+			{ "MissionWorldMap.spriteRoadList", 9 },
+			{ "MissionWorldMap.spriteEffectList", 10 },
 		};
 
 		// "Class.field" of a number -> the value the prefab sets in the inspector.

@@ -74,11 +74,11 @@ namespace Game.Tests
 
 			Assert.Equal(Layer_Index.PvpRankResult, SYSceneManager.Instance.nowLayerIndex);
 			s_PVP_RESULT result = SYSceneManager.Instance.NowLayer_UI.GetComponent<s_PVP_RESULT>();
-			Assert.Equal("Take point +130", result.m_labelTakePoint.text);
+			Assert.Equal("+130 pt", result.m_labelTakePoint.text);
 			Assert.Equal("Soldier", result.m_labelMyGrade.text);
-			Assert.Equal("Count 200", result.m_labelItemCountDaily.text);
-			Assert.Equal("Count 10", result.m_labelItemCountGrade.text);
-			Assert.Equal("Count 100", result.m_labelItemCountStraight.text);
+			Assert.Equal("x200", result.m_labelItemCountDaily.text);
+			Assert.Equal("x10", result.m_labelItemCountGrade.text);
+			Assert.Equal("x100", result.m_labelItemCountStraight.text);
 			Assert.Equal("5300", SYGameDataManager.Instance.getUserInfo("gold"));
 			Assert.Equal("110", SYGameDataManager.Instance.getUserInfo("cash"));
 			Assert.Equal("4", SYGameDataManager.Instance.getPvpTicket()["ticket"].ToString());
@@ -86,7 +86,7 @@ namespace Game.Tests
 			// A tap goes back to the PvP screen, which asks for the opponents again.
 			m_Game.Run("send PVP_RESULT OnClick", "frames 30", "wait");
 			Assert.Equal(Layer_Index.Pvp, SYSceneManager.Instance.nowLayerIndex);
-			Assert.Equal("Player point 130", SYSceneManager.Instance.NowLayer_UI.GetComponent<s_PVP_MAIN>().m_labelMyTotalExp.text);
+			Assert.Equal("130 pt", SYSceneManager.Instance.NowLayer_UI.GetComponent<s_PVP_MAIN>().m_labelMyTotalExp.text);
 			Assert.Null(Engine.LastException);
 		}
 
