@@ -29,6 +29,8 @@ namespace UnityEngine
 		internal static readonly Dictionary<string, string> With = new Dictionary<string, string>
 		{
 			{ "SYLayer", "UIPanel" },
+			// every scroll list row is tapped through its collider
+			{ "ScrollUIItem", "BoxCollider" },
 		};
 
 		// "Class.field" of component or GameObject type that the prefab leaves empty (the code fills it when needed).
@@ -46,6 +48,14 @@ namespace UnityEngine
 			{ "PopupOptionUI.sliderEffect", "OnValueChangeEFFECT" },
 		};
 
+		// "Class.field" -> the number the prefab sets on that serialized field.
+		internal static readonly Dictionary<string, float> Values = new Dictionary<string, float>
+		{
+			// scroll lists: the stride of one row (0 would leave every list without rows)
+			{ "ScrollableAreaUIInfo.scrollItemWidth", 100 },
+			{ "ScrollableAreaUIInfo.scrollItemHeight", 100 },
+		};
+
 		// "Class.field" -> how many elements that serialized list or array holds in the prefab.
 		internal static readonly Dictionary<string, int> Counts = new Dictionary<string, int>
 		{
@@ -55,6 +65,11 @@ namespace UnityEngine
 			{ "Arena_Ready.playerInfoList", 10 },
 			{ "Arena_Ready_2.playerInfoList", 10 },
 			{ "PopupLibratBounusUI.spriteAtkrangeList", 7 },
+			// inventory grid rows: five slots each; five quick slots for mounted consumables
+			{ "ItemEquipSlotList.itemList", 5 },
+			{ "ItemItemSlotList.itemList", 5 },
+			{ "ItemDbeastSlotList.dbeastList", 5 },
+			{ "InvenItemInfo.consumeItemList", 5 },
 		};
 	}
 }

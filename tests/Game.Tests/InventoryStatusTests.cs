@@ -1,0 +1,80 @@
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	// Inventory, status, info, formation and AP/BP recovery, each from the main screen as the README's typed commands run them.
+	public class InventoryStatusTests : IClassFixture<MainScreen>
+	{
+		readonly MainScreen m_Game;
+
+		// Each test starts on a fresh launch (the login data again) with the login bonus popup closed.
+		public InventoryStatusTests(MainScreen game)
+		{
+			m_Game = game;
+			m_Game.Launch();
+			m_Game.ToMainScreen();
+			m_Game.Run("send PopupLoginBonusUI OnClick", "frames 30");
+		}
+
+		// The text of the last active label whose path ends with the given one.
+		static string Label(string path)
+		{
+			string text = null;
+			foreach (GameObject go in Engine.Objects)
+				if (go.activeInHierarchy && PathOf(go.transform).EndsWith("/" + path) && go.GetComponent<UILabel>() != null)
+					text = go.GetComponent<UILabel>().text;
+			return text;
+		}
+
+		static string PathOf(Transform t)
+		{
+			return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+		}
+
+		static bool HasPopup<T>() where T : Component
+		{
+			return SYPopupManager.Instance.m_PopupLayer.GetComponentInChildren<T>() != null;
+		}
+
+		void Inventory()
+		{
+			m_Game.Run("send TopUserInfoUI OnMenuClick", "frames 30", "send PopupMenuUI_1 OnInvenClick", "frames 30", "wait");
+			Assert.Equal(Layer_Index.Inven, SYSceneManager.Instance.nowLayerIndex);
+		}
+
+		// Consumables tab, the AP potion used: AP refilled, one potion fewer; used again at full AP it is refused
+		// before any request.
+		[Fact]
+		public void ItemUseRefillsApAndIsRefusedAtFullAp()
+		{
+			Inventory();
+			m_Game.Run("send InvenUI_1 OnConsumeClick OnClick", "send itemList1 OnClick", "send InvenUI_1 OnItemUseClick", "wait");
+			Assert.Equal("30", SYGameDataManager.Instance.getUserInfo("ap"));
+			Assert.Equal(2, SYGameDataManager.Instance.getItemCount("APP000001"));
+			Assert.Equal("2", Label("invenConsumeInfo/labelItemCount"));
+
+			m_Game.Run("send itemList1 OnClick", "send InvenUI_1 OnItemUseClick", "wait");
+			Assert.True(HasPopup<PopupCommon>());
+			Assert.Equal(2, SYGameDataManager.Instance.getItemCount("APP000001"));
+		}
+
+		// A battle item put on a quick slot (item_mount) and taken off again (item_unmount); the equipment tab's sort
+		// popup sets the sort shown.
+		[Fact]
+		public void ItemMountAndUnmountAndSort()
+		{
+			Inventory();
+			m_Game.Run("send InvenUI_1 OnSortClick", "frames 30", "send ItemSortButton OnClick", "frames 30");
+			Assert.Equal("Element", Label("InvenUI_1(Clone)/labelSortText"));
+
+			m_Game.Run("send InvenUI_1 OnConsumeClick OnClick", "send itemList3 OnClick", "send InvenUI_1 OnItemUseClick", "wait");
+			Assert.Equal("HPP000001", SYGameDataManager.Instance.getItemMountList()[0]);
+			Assert.Equal("5", Label("invenConsumeInfo/consumeItemList0/lebelItemCount"));
+
+			m_Game.Run("send itemList3 OnClick", "send InvenUI_1 OnItemUseClick", "wait");
+			Assert.Equal("", SYGameDataManager.Instance.getItemMountList()[0]);
+			Assert.Null(Label("invenConsumeInfo/consumeItemList0/lebelItemCount"));
+		}
+	}
+}
