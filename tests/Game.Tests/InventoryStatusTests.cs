@@ -76,5 +76,22 @@ namespace Game.Tests
 			Assert.Equal("", SYGameDataManager.Instance.getItemMountList()[0]);
 			Assert.Null(Label("invenConsumeInfo/consumeItemList0/lebelItemCount"));
 		}
+
+		// Menu → Status lists the three characters, one row each with its stats; a row's tap opens the Info screen
+		// on that character.
+		[Fact]
+		public void StatusListsTheCharactersAndARowOpensInfo()
+		{
+			m_Game.Run("send TopUserInfoUI OnMenuClick", "frames 30", "send PopupMenuUI_1 OnStatusClick", "frames 30", "wait");
+			Assert.Equal(Layer_Index.Status, SYSceneManager.Instance.nowLayerIndex);
+			ItemStatusInfoUI[] rows = Player.Program.FindObject("StatusUI").GetComponentsInChildren<ItemStatusInfoUI>();
+			Assert.Equal(new[] { "CHARA0001", "CHARA0002", "CHARA0003" }, System.Array.ConvertAll(rows, r => r.getId));
+			Assert.Equal("Priest", rows[1].labelName.text);
+			Assert.Equal("90", rows[1].labelHp.text);
+
+			m_Game.Run("send ItemStatusInfoUI OnCharacterInfoClick", "frames 30", "wait");
+			Assert.Equal(Layer_Index.Info, SYSceneManager.Instance.nowLayerIndex);
+			Assert.Equal("Thief", Label("charaInfo/labelCharaName"));
+		}
 	}
 }
