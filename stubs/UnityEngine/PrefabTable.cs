@@ -70,6 +70,9 @@ namespace UnityEngine
 			{ "ItemItemSlotList.itemList", 5 },
 			{ "ItemDbeastSlotList.dbeastList", 5 },
 			{ "InvenItemInfo.consumeItemList", 5 },
+			{ "PopupEquipInfoUI.spriteAtkrangeList", 7 },
+			// attack, defence, HP, STR, VIT, INT, MND, DEX, SPD
+			{ "PopupJobInfoUI.jobStatus", 9 },
 		};
 	}
 }

@@ -1,3 +1,5 @@
+using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -92,6 +94,73 @@ namespace Game.Tests
 			m_Game.Run("send ItemStatusInfoUI OnCharacterInfoClick", "frames 30", "wait");
 			Assert.Equal(Layer_Index.Info, SYSceneManager.Instance.nowLayerIndex);
 			Assert.Equal("Thief", Label("charaInfo/labelCharaName"));
+		}
+
+		// Menu → Status → the last row (the thief) → Info, its first-visit help popup closed.
+		void Info()
+		{
+			m_Game.Run("send TopUserInfoUI OnMenuClick", "frames 30", "send PopupMenuUI_1 OnStatusClick", "frames 30", "wait",
+				"send ItemStatusInfoUI OnCharacterInfoClick", "frames 30", "wait", "send PopupTutorial_Ex_01 OnClick", "frames 30");
+			Assert.Equal("Thief", Label("charaInfo/labelCharaName"));
+		}
+
+		static Dictionary<string, object> Mount(string characterId)
+		{
+			foreach (Dictionary<string, object> row in SYGameDataManager.Instance.CharacterInfo.EquipInfo.getEquipmentMountList())
+				if (row["character_id"].ToString() == characterId) return row;
+			return null;
+		}
+
+		// The weapon slot's popup takes the dagger off (equipment_unmount); best equip puts on the free armor and cap and
+		// the dagger again (equipment_mount, one request each). A piece another character wears opens without its button.
+		[Fact]
+		public void EquipmentUnmountAndBestEquip()
+		{
+			Info();
+			m_Game.Run("send Status_InfoUI OnWeaponInfoClick", "frames 30", "send PopupEquipInfoUI OnEquipClick", "wait", "frames 30");
+			Assert.Equal("0", Mount("CHARA0003")["weapon"].ToString());
+			Assert.Equal("10", Label("charaValue/labelAtk"));
+
+			m_Game.Run("send Status_InfoUI OnBestEquipClick", "wait", "frames 10");
+			Assert.Equal(new[] { "4", "5", "6" }, new[] { Mount("CHARA0003")["weapon"].ToString(), Mount("CHARA0003")["armor"].ToString(), Mount("CHARA0003")["helmet"].ToString() });
+			Assert.Equal("19", Label("charaValue/labelAtk"));
+			Assert.Equal("18", Label("charaValue/labelDef"));
+
+			m_Game.Run("send ItemEquipUI OnItemInfoClick", "frames 30");
+			Assert.Equal("Short Sword", Label("PopupEquipInfoUI(Clone)/labelEquipName"));
+			Assert.False(Player.Program.FindObject("PopupEquipInfoUI").GetComponent<PopupEquipInfoUI>().buttonEquip.activeSelf);
+		}
+
+		// The priest's job list: the mage job (owned) changes her job (character_job_change); the thief's locked mage job
+		// opens without the change button.
+		[Fact]
+		public void JobChange()
+		{
+			Info();
+			m_Game.Run("send Status_InfoUI OnJobClick", "send ItemJobUI OnJobInfoClick", "frames 30");
+			Assert.Equal("Mage", Label("PopupJobInfoUI(Clone)/labelJobName"));
+			Assert.False(Player.Program.FindObject("PopupJobInfoUI").GetComponent<PopupJobInfoUI>().buttonChange.gameObject.activeSelf);
+
+			m_Game.Run("send PopupJobInfoUI OnCancelClick", "frames 30", "send Status_InfoUI OnLeftClick", "send ItemJobUI OnJobInfoClick", "frames 30",
+				"send PopupJobInfoUI OnChangeClick", "wait", "frames 30");
+			Assert.Equal("MGC", SYGameDataManager.Instance.CharacterInfo.getCharacterData("CHARA0002")["job"].ToString());
+			Assert.StartsWith("Mage", Label("labelCharaJobInfo"));
+		}
+
+		// The priest made leader (character_leader_change): Info starts again from her as the first character; asking
+		// again for the leader she already is sends nothing.
+		[Fact]
+		public void LeaderChange()
+		{
+			Info();
+			m_Game.Run("send Status_InfoUI OnLeftClick", "send Status_InfoUI OnCharacterLeaderClick", "wait");
+			Assert.Equal("1", SYGameDataManager.Instance.CharacterInfo.getCharacterData("CHARA0002")["leader"].ToString());
+			Assert.Equal("0", SYGameDataManager.Instance.CharacterInfo.getCharacterData("CHARA0001")["leader"].ToString());
+			Assert.Equal("Priest", Label("charaInfo/labelCharaName"));
+
+			Assert.True(WebConnector.Instance.IsSendPacket);
+			m_Game.Run("send Status_InfoUI OnCharacterLeaderClick", "wait");
+			Assert.False(WebConnector.Instance.IsSendPacket);
 		}
 	}
 }
