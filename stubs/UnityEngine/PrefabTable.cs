@@ -31,6 +31,8 @@ namespace UnityEngine
 			{ "SYLayer", "UIPanel" },
 			// every scroll list row is tapped through its collider
 			{ "ScrollUIItem", "BoxCollider" },
+			// a 2D Toolkit sprite draws through the mesh renderer beside it
+			{ "tk2dSpriteFromTexture", "MeshRenderer" },
 		};
 
 		// "Class.field" of component or GameObject type that the prefab leaves empty (the code fills it when needed).
@@ -73,6 +75,11 @@ namespace UnityEngine
 			{ "PopupEquipInfoUI.spriteAtkrangeList", 7 },
 			// attack, defence, HP, STR, VIT, INT, MND, DEX, SPD
 			{ "PopupJobInfoUI.jobStatus", 9 },
+			// formation: six places to drop a character on, six characters a roster page
+			{ "MainUI_Position.dragUISlotList", 6 },
+			{ "MainUI_Position_tk2d.dragUISlotList", 6 },
+			{ "ItemSlotCharacterList.slotCharaList", 6 },
+			{ "ItemSlotCharacterList_tk2d.tranCharaLsit", 6 },
 		};
 	}
 }

@@ -162,5 +162,28 @@ namespace Game.Tests
 			m_Game.Run("send Status_InfoUI OnCharacterLeaderClick", "wait");
 			Assert.False(WebConnector.Instance.IsSendPacket);
 		}
+
+		// Smithy → job enchant → arrange opens the formation with the saved places (the three characters on places 1-3);
+		// pressing a placed character shows its stats; OK with the formation unchanged goes back without a request.
+		[Fact]
+		public void FormationShowsThePlacesAndOkWithoutChangeGoesBack()
+		{
+			m_Game.Run("send TopUserInfoUI OnMenuClick", "frames 30", "send PopupMenuUI_1 OnSmithClick", "frames 30", "wait",
+				"send PopupTutorial_Ex_03 OnClick", "frames 30", "send SmithyUI OnJobEnchantClick", "frames 30",
+				"send jobEnchantSelect OnArrangeClick", "frames 30", "wait");
+			Assert.Equal(Layer_Index.Position, SYSceneManager.Instance.nowLayerIndex);
+			MainUI_Position position = Player.Program.FindObject("MainUI_Position").GetComponent<MainUI_Position>();
+			Assert.Equal("CHARA0002", position.dragUISlotList[1].GetItem().GetComponent<SYUserScript>().m_ID);
+			Assert.Null(position.dragUISlotList[3].GetItem());
+
+			m_Game.Run("send dragUISlotList1 OnPress True", "send dragUISlotList1 OnPress False");
+			Assert.Equal("Priest", Label("MainUI_Position(Clone)/labelName"));
+			Assert.Equal("90", Label("MainUI_Position(Clone)/labelHp"));
+
+			_ = WebConnector.Instance.IsSendPacket;	// reading it clears the flag of the last reply
+			m_Game.Run("send MainUI_Position OnOkClick", "frames 30", "wait");
+			Assert.False(WebConnector.Instance.IsSendPacket);
+			Assert.Equal(Layer_Index.Smithy, SYSceneManager.Instance.nowLayerIndex);
+		}
 	}
 }
