@@ -185,5 +185,21 @@ namespace Game.Tests
 			Assert.False(WebConnector.Instance.IsSendPacket);
 			Assert.Equal(Layer_Index.Smithy, SYSceneManager.Instance.nowLayerIndex);
 		}
+
+		// The AP error popup, opened as a mission start short of AP opens it (ItemMissionInfo.OnMissionClick; the mission
+		// list itself is not reachable here yet): OK uses an AP potion (items_use), AP is refilled and the popup closes.
+		[Fact]
+		public void ApRecoveryUsesAPotion()
+		{
+			PopupAPBPErrorUI.show().APError();
+			m_Game.Run("frames 30");
+			Assert.True(HasPopup<PopupAPBPErrorUI>());
+
+			m_Game.Run("send PopupAPBPErrorUI OnOkClick", "wait", "frames 30");
+			Assert.Equal("30", SYGameDataManager.Instance.getUserInfo("ap"));
+			Assert.Equal(2, SYGameDataManager.Instance.getItemCount("APP000001"));
+			Assert.False(HasPopup<PopupAPBPErrorUI>());
+			Assert.Equal("30/30", Label("TopUserInfoUI(Clone)/labelAP"));
+		}
 	}
 }
