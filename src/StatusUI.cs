@@ -1,9 +1,10 @@
 using UnityEngine;
+using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
-/// Status screen (Layer_Index.Status): one ItemStatusInfoUI row for each of the player's
-/// characters, its spine model under the screen's tk2d part.
+/// Status screen: one ItemStatusInfoUI row per character of the player, each with its character
+/// model on the tk2d layer; a row's tap opens the Info screen.
 /// </summary>
 public class StatusUI : SYLayer
 {
@@ -13,16 +14,17 @@ public class StatusUI : SYLayer
 	{
 		Transform tk2dTran = ((GameObject)_dic["tk2dObj"]).transform;
 
-		foreach (Dictionary<string, object> data in SYGameDataManager.Instance.CharacterInfo.getCharacterList())
+		ArrayList characterList = SYGameDataManager.Instance.CharacterInfo.getCharacterList();
+		foreach (object obj in characterList)
 		{
-			CharacterUIInfo characterUIInfo = new CharacterUIInfo(data);
+			CharacterUIInfo info = new CharacterUIInfo((Dictionary<string, object>)obj);
 
-			GameObject unit = SYResourceManager.loadAssetResourcesGameObject("spine_character", "CHARACTER", tk2dTran);
-			SYUserScript user = unit.GetComponent<SYUserScript>();
-			user.initUI(characterUIInfo.id, characterUIInfo.jobId, characterUIInfo.level, SYGameDataManager.Instance.CharacterInfo);
+			GameObject chara = SYResourceManager.loadAssetResourcesGameObject("spine_character", "CHARACTER", tk2dTran);
+			SYUserScript user = chara.GetComponent<SYUserScript>();
+			user.initUI(info.id, info.jobId, info.level, SYGameDataManager.Instance.CharacterInfo);
 
 			GameObject item = SYResourceManager.loadAssetResourcesGameObject("ui_status", "ItemStatusInfoUI", tranList);
-			item.GetComponent<ItemStatusInfoUI>().SetCharacterInfo(characterUIInfo, user);
+			item.GetComponent<ItemStatusInfoUI>().SetCharacterInfo(info, user);
 		}
 	}
 }

@@ -92,12 +92,20 @@ namespace UnityEngine
 			{ "MissionWorldMap.missionButtonList", 10 },
 			{ "MissionWorldMap.spriteRoadList", 9 },
 			{ "MissionWorldMap.spriteEffectList", 10 },
+			// inventory grid rows: five slots each; five quick slots for mounted consumables
+			{ "ItemEquipSlotList.itemList", 5 },
+			{ "ItemItemSlotList.itemList", 5 },
+			{ "ItemDbeastSlotList.dbeastList", 5 },
+			{ "InvenItemInfo.consumeItemList", 5 },
+			{ "PopupEquipInfoUI.spriteAtkrangeList", 7 },
+			// attack, defence, HP, STR, VIT, INT, MND, DEX, SPD
+			{ "PopupJobInfoUI.jobStatus", 9 },
 		};
 
 		// "Class.field" of a number -> the value the prefab sets in the inspector.
 		internal static readonly Dictionary<string, float> Numbers = new Dictionary<string, float>
 		{
-			// the row size of the scroll lists (the pvp opponents, ranking and reward lists)
+			// the row stride of the scroll lists (0 would leave every list without rows)
 			{ "ScrollableAreaUIInfo.scrollItemWidth", 200 },
 			{ "ScrollableAreaUIInfo.scrollItemHeight", 100 },
 		};

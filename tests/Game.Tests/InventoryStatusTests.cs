@@ -1,0 +1,205 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	// Inventory, status, info, formation and AP/BP recovery, each from the main screen as the README's typed commands run them.
+	public class InventoryStatusTests : IClassFixture<MainScreen>
+	{
+		readonly MainScreen m_Game;
+
+		// Each test starts on a fresh launch (the login data again) with the login bonus popup closed.
+		public InventoryStatusTests(MainScreen game)
+		{
+			m_Game = game;
+			m_Game.Launch();
+			m_Game.ToMainScreen();
+			m_Game.Run("send PopupLoginBonusUI OnClick", "frames 30");
+		}
+
+		// The text of the last active label whose path ends with the given one.
+		static string Label(string path)
+		{
+			string text = null;
+			foreach (GameObject go in Engine.Objects)
+				if (go.activeInHierarchy && PathOf(go.transform).EndsWith("/" + path) && go.GetComponent<UILabel>() != null)
+					text = go.GetComponent<UILabel>().text;
+			return text;
+		}
+
+		static string PathOf(Transform t)
+		{
+			return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+		}
+
+		static bool HasPopup<T>() where T : Component
+		{
+			return SYPopupManager.Instance.m_PopupLayer.GetComponentInChildren<T>() != null;
+		}
+
+		void Inventory()
+		{
+			m_Game.Run("send TopUserInfoUI OnMenuClick", "frames 30", "send PopupMenuUI_1 OnInvenClick", "frames 30", "wait");
+			Assert.Equal(Layer_Index.Inven, SYSceneManager.Instance.nowLayerIndex);
+		}
+
+		// Consumables tab, the AP potion used: AP refilled, one potion fewer; used again at full AP it is refused
+		// before any request.
+		[Fact]
+		public void ItemUseRefillsApAndIsRefusedAtFullAp()
+		{
+			Inventory();
+			m_Game.Run("send InvenUI_1 OnConsumeClick OnClick", "send itemList1 OnClick", "send InvenUI_1 OnItemUseClick", "wait");
+			Assert.Equal("30", SYGameDataManager.Instance.getUserInfo("ap"));
+			Assert.Equal(2, SYGameDataManager.Instance.getItemCount("APP000001"));
+			Assert.Equal("2", Label("invenConsumeInfo/labelItemCount"));
+
+			m_Game.Run("send itemList1 OnClick", "send InvenUI_1 OnItemUseClick", "wait");
+			Assert.True(HasPopup<PopupCommon>());
+			Assert.Equal(2, SYGameDataManager.Instance.getItemCount("APP000001"));
+		}
+
+		// A battle item put on a quick slot (item_mount) and taken off again (item_unmount); the equipment tab's sort
+		// popup sets the sort shown.
+		[Fact]
+		public void ItemMountAndUnmountAndSort()
+		{
+			Inventory();
+			m_Game.Run("send InvenUI_1 OnSortClick", "frames 30", "send ItemSortButton OnClick", "frames 30");
+			Assert.Equal("Element", Label("InvenUI_1(Clone)/labelSortText"));
+
+			m_Game.Run("send InvenUI_1 OnConsumeClick OnClick", "send itemList3 OnClick", "send InvenUI_1 OnItemUseClick", "wait");
+			Assert.Equal("HPP000001", SYGameDataManager.Instance.getItemMountList()[0]);
+			Assert.Equal("5", Label("invenConsumeInfo/consumeItemList0/lebelItemCount"));
+
+			m_Game.Run("send itemList3 OnClick", "send InvenUI_1 OnItemUseClick", "wait");
+			Assert.Equal("", SYGameDataManager.Instance.getItemMountList()[0]);
+			Assert.Null(Label("invenConsumeInfo/consumeItemList0/lebelItemCount"));
+		}
+
+		// Menu → Status lists the three characters, one row each with its stats; a row's tap opens the Info screen
+		// on that character.
+		[Fact]
+		public void StatusListsTheCharactersAndARowOpensInfo()
+		{
+			m_Game.Run("send TopUserInfoUI OnMenuClick", "frames 30", "send PopupMenuUI_1 OnStatusClick", "frames 30", "wait");
+			Assert.Equal(Layer_Index.Status, SYSceneManager.Instance.nowLayerIndex);
+			ItemStatusInfoUI[] rows = Player.Program.FindObject("StatusUI").GetComponentsInChildren<ItemStatusInfoUI>();
+			Assert.Equal(new[] { "CHARA0001", "CHARA0002", "CHARA0003" }, System.Array.ConvertAll(rows, r => r.getId));
+			Assert.Equal("Priest", rows[1].labelName.text);
+			Assert.Equal("90", rows[1].labelHp.text);
+
+			m_Game.Run("send ItemStatusInfoUI OnCharacterInfoClick", "frames 30", "wait");
+			Assert.Equal(Layer_Index.Info, SYSceneManager.Instance.nowLayerIndex);
+			Assert.Equal("Thief", Label("charaInfo/labelCharaName"));
+		}
+
+		// Menu → Status → the last row (the thief) → Info, its first-visit help popup closed.
+		void Info()
+		{
+			m_Game.Run("send TopUserInfoUI OnMenuClick", "frames 30", "send PopupMenuUI_1 OnStatusClick", "frames 30", "wait",
+				"send ItemStatusInfoUI OnCharacterInfoClick", "frames 30", "wait", "send PopupTutorial_Ex_01 OnClick", "frames 30");
+			Assert.Equal("Thief", Label("charaInfo/labelCharaName"));
+		}
+
+		static Dictionary<string, object> Mount(string characterId)
+		{
+			foreach (Dictionary<string, object> row in SYGameDataManager.Instance.CharacterInfo.EquipInfo.getEquipmentMountList())
+				if (row["character_id"].ToString() == characterId) return row;
+			return null;
+		}
+
+		// The weapon slot's popup takes the dagger off (equipment_unmount); best equip puts on the free armor and cap and
+		// the dagger again (equipment_mount, one request each). A piece another character wears opens without its button.
+		[Fact]
+		public void EquipmentUnmountAndBestEquip()
+		{
+			Info();
+			m_Game.Run("send Status_InfoUI OnWeaponInfoClick", "frames 30", "send PopupEquipInfoUI OnEquipClick", "wait", "frames 30");
+			Assert.Equal("0", Mount("CHARA0003")["weapon"].ToString());
+			Assert.Equal("10", Label("charaValue/labelAtk"));
+
+			m_Game.Run("send Status_InfoUI OnBestEquipClick", "wait", "frames 10");
+			Assert.Equal(new[] { "4", "5", "6" }, new[] { Mount("CHARA0003")["weapon"].ToString(), Mount("CHARA0003")["armor"].ToString(), Mount("CHARA0003")["helmet"].ToString() });
+			Assert.Equal("19", Label("charaValue/labelAtk"));
+			Assert.Equal("18", Label("charaValue/labelDef"));
+
+			m_Game.Run("send ItemEquipUI OnItemInfoClick", "frames 30");
+			Assert.Equal("Short Sword", Label("PopupEquipInfoUI(Clone)/labelEquipName"));
+			Assert.False(Player.Program.FindObject("PopupEquipInfoUI").GetComponent<PopupEquipInfoUI>().buttonEquip.activeSelf);
+		}
+
+		// The priest's job list: the mage job (owned) changes her job (character_job_change); the thief's locked mage job
+		// opens without the change button.
+		[Fact]
+		public void JobChange()
+		{
+			Info();
+			m_Game.Run("send Status_InfoUI OnJobClick", "send ItemJobUI OnJobInfoClick", "frames 30");
+			Assert.Equal("Mage", Label("PopupJobInfoUI(Clone)/labelJobName"));
+			Assert.False(Player.Program.FindObject("PopupJobInfoUI").GetComponent<PopupJobInfoUI>().buttonChange.gameObject.activeSelf);
+
+			m_Game.Run("send PopupJobInfoUI OnCancelClick", "frames 30", "send Status_InfoUI OnLeftClick", "send ItemJobUI OnJobInfoClick", "frames 30",
+				"send PopupJobInfoUI OnChangeClick", "wait", "frames 30");
+			Assert.Equal("MGC", SYGameDataManager.Instance.CharacterInfo.getCharacterData("CHARA0002")["job"].ToString());
+			Assert.StartsWith("Mage", Label("labelCharaJobInfo"));
+		}
+
+		// The priest made leader (character_leader_change): Info starts again from her as the first character; asking
+		// again for the leader she already is sends nothing.
+		[Fact]
+		public void LeaderChange()
+		{
+			Info();
+			m_Game.Run("send Status_InfoUI OnLeftClick", "send Status_InfoUI OnCharacterLeaderClick", "wait");
+			Assert.Equal("1", SYGameDataManager.Instance.CharacterInfo.getCharacterData("CHARA0002")["leader"].ToString());
+			Assert.Equal("0", SYGameDataManager.Instance.CharacterInfo.getCharacterData("CHARA0001")["leader"].ToString());
+			Assert.Equal("Priest", Label("charaInfo/labelCharaName"));
+
+			Assert.True(WebConnector.Instance.IsSendPacket);
+			m_Game.Run("send Status_InfoUI OnCharacterLeaderClick", "wait");
+			Assert.False(WebConnector.Instance.IsSendPacket);
+		}
+
+		// Smithy → job enchant → arrange opens the formation with the saved places (the three characters on places 1-3);
+		// pressing a placed character shows its stats; OK with the formation unchanged goes back without a request.
+		[Fact]
+		public void FormationShowsThePlacesAndOkWithoutChangeGoesBack()
+		{
+			m_Game.Run("send TopUserInfoUI OnMenuClick", "frames 30", "send PopupMenuUI_1 OnSmithClick", "frames 30", "wait",
+				"send PopupTutorial_Ex_03 OnClick", "frames 30", "send SmithyUI OnJobEnchantClick", "frames 30",
+				"send jobEnchantSelect OnArrangeClick", "frames 30", "wait");
+			Assert.Equal(Layer_Index.Position, SYSceneManager.Instance.nowLayerIndex);
+			MainUI_Position position = Player.Program.FindObject("MainUI_Position").GetComponent<MainUI_Position>();
+			Assert.Equal("CHARA0002", position.dragUISlotList[1].GetItem().GetComponent<SYUserScript>().m_ID);
+			Assert.Null(position.dragUISlotList[3].GetItem());
+
+			m_Game.Run("send dragUISlotList1 OnPress True", "send dragUISlotList1 OnPress False");
+			Assert.Equal("Priest", Label("MainUI_Position(Clone)/labelName"));
+			Assert.Equal("90", Label("MainUI_Position(Clone)/labelHp"));
+
+			_ = WebConnector.Instance.IsSendPacket;	// reading it clears the flag of the last reply
+			m_Game.Run("send MainUI_Position OnOkClick", "frames 30", "wait");
+			Assert.False(WebConnector.Instance.IsSendPacket);
+			Assert.Equal(Layer_Index.Smithy, SYSceneManager.Instance.nowLayerIndex);
+		}
+
+		// The AP error popup, opened as a mission start short of AP opens it (ItemMissionInfo.OnMissionClick; the mission
+		// list itself is not reachable here yet): OK uses an AP potion (items_use), AP is refilled and the popup closes.
+		[Fact]
+		public void ApRecoveryUsesAPotion()
+		{
+			PopupAPBPErrorUI.show().APError();
+			m_Game.Run("frames 30");
+			Assert.True(HasPopup<PopupAPBPErrorUI>());
+
+			m_Game.Run("send PopupAPBPErrorUI OnOkClick", "wait", "frames 30");
+			Assert.Equal("30", SYGameDataManager.Instance.getUserInfo("ap"));
+			Assert.Equal(2, SYGameDataManager.Instance.getItemCount("APP000001"));
+			Assert.False(HasPopup<PopupAPBPErrorUI>());
+			Assert.Equal("30/30", Label("TopUserInfoUI(Clone)/labelAP"));
+		}
+	}
+}
