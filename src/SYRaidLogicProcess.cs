@@ -192,7 +192,7 @@ public class SYRaidLogicProcess : MonoBehaviour {
 
     public void runPowerAttack()
     {
-        runAttack(AttackType.Normal);
+        runAttack(AttackType.Power);
     }
 
 

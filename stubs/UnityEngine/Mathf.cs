@@ -96,9 +96,13 @@ namespace UnityEngine
 		}
 	}
 
+	// Serializable as in Unity: a curve field the prefab leaves unset is an empty curve, never null.
+	[System.Serializable]
 	public class AnimationCurve
 	{
 		public Keyframe[] keys;
+
+		public AnimationCurve() : this(null) { }
 
 		public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
 

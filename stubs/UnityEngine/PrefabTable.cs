@@ -17,6 +17,10 @@ namespace UnityEngine
 			// the smithy screen of the current menu (PopupMenuUI_1) is the _1 version
 			{ "SmithyUI", "SmithyUI_1" },
 			{ "Character_Element", "Character_Element_Script" },
+			{ "sprite_Damage", "tk2dSprite" },
+			// spine_monster prefabs are named after the monster id
+			{ "MON0001", "SYMonsterScript" },
+			{ "MON0002", "SYMonsterScript" },
 			{ "tk2dNumerFontdata", "tk2dFontData" },
 			// popup backdrops: a sprite on a panel of its own
 			{ "sprite_black", "UIPanel" },
@@ -25,10 +29,19 @@ namespace UnityEngine
 			{ "PopupGuildBlurBG", "UIPanel" },
 		};
 
-		// class (or a base class) -> the component its objects always carry beside it: every layer is an NGUI panel.
+		// class (or a base class) -> the component its objects always carry beside it: every layer is an NGUI panel;
+		// also an asset name, or "Class.field", -> a further component of that prefab or of that field's object.
 		internal static readonly Dictionary<string, string> With = new Dictionary<string, string>
 		{
 			{ "SYLayer", "UIPanel" },
+			{ "sprite_black", "UISprite" },
+			// a battle character moves by its own mover
+			{ "SYCharacterScript", "SYObjectMove" },
+			{ "SYCharacterScript.m_character", "SYObjectMove" },
+			{ "ItemRaidLevelUpUI", "UIPanel" },
+			// the raid intro's scrolling bands are textured quads
+			{ "EffectRaidInfo_tk2d.tranUp", "MeshRenderer" },
+			{ "EffectRaidInfo_tk2d.tranDown", "MeshRenderer" },
 		};
 
 		// "Class.field" of component or GameObject type that the prefab leaves empty (the code fills it when needed).
@@ -46,6 +59,14 @@ namespace UnityEngine
 			{ "PopupOptionUI.sliderEffect", "OnValueChangeEFFECT" },
 		};
 
+		// "Class.field.member" -> the value the prefab gives a plain member (number, enum) of the component in Class.field.
+		internal static readonly Dictionary<string, object> Values = new Dictionary<string, object>
+		{
+			// the raid list scrolls down, one row each 120 units
+			{ "RaidListUI_1.scrollUI.dragDir", eScrolUIDragDir.Vertical },
+			{ "RaidListUI_1.scrollUI.scrollItemHeight", 120f },
+		};
+
 		// "Class.field" -> how many elements that serialized list or array holds in the prefab.
 		internal static readonly Dictionary<string, int> Counts = new Dictionary<string, int>
 		{
@@ -55,6 +76,13 @@ namespace UnityEngine
 			{ "Arena_Ready.playerInfoList", 10 },
 			{ "Arena_Ready_2.playerInfoList", 10 },
 			{ "PopupLibratBounusUI.spriteAtkrangeList", 7 },
+			{ "EffectRaidInfo.tranRaidInfoList", 4 },
+			{ "ResultUI_Job.characterInfoList", 5 },
+			{ "BattleResultUI_tk2d.tranList", 5 },
+			{ "GP_Effect.m_MoveEndPositions", 1 },
+			{ "ItemCharacterInfo_JobLevel.skillInfoUIList", 5 },
+			{ "EffectRaidInfo.raidInfoStartPos", 4 },
+			{ "EffectRaidInfo.raidInfoTargePos", 4 },
 		};
 	}
 }

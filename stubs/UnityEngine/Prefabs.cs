@@ -53,6 +53,8 @@ namespace UnityEngine
 			GameObject go = new GameObject(name, true);
 			Type t = ClassFor(name);
 			if (t != null) Add(go, t, 0);
+			string with;
+			if (PrefabTable.With.TryGetValue(name, out with)) Add(go, Engine.FindGameType(with), 0);
 			return go;
 		}
 
@@ -84,7 +86,8 @@ namespace UnityEngine
 		}
 
 		// Serialized fields of Component/GameObject type: a child object named after the field; null lists/arrays: empty,
-		// or the elements the prefab holds (PrefabTable.Counts); null strings: ""; null [Serializable] classes: a new
+		// or the elements the prefab holds (PrefabTable.Counts); the plain members the prefab sets on a component
+		// (PrefabTable.Values); null strings: ""; null [Serializable] classes: a new
 		// instance (as Unity's deserializer leaves them).
 		static Component Fill(Component c, int depth)
 		{
@@ -110,16 +113,28 @@ namespace UnityEngine
 					if (ft.IsArray) { f.SetValue(o, Array.CreateInstance(ft.GetElementType(), new int[ft.GetArrayRank()])); continue; }
 					if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) { f.SetValue(o, Items(owner, f.Name, ft.GetGenericArguments()[0], count, (IList)Activator.CreateInstance(ft), depth)); continue; }
 					if (ft == typeof(string)) { f.SetValue(o, ""); continue; }
-					if (ft.IsClass && ft.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null) { f.SetValue(o, Activator.CreateInstance(ft)); continue; }
+					if (ft.IsClass && ft.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
+					{
+						object inst = Activator.CreateInstance(ft);
+						f.SetValue(o, inst);
+						// its own object fields are filled too, from objects under one named after the field
+						if (depth < MaxDepth) Fill(inst, Child(owner, f.Name), depth + 1);
+						continue;
+					}
 					if (depth >= MaxDepth || PrefabTable.Empty.Contains(t.Name + "." + f.Name)) continue;
 					if (ft == typeof(GameObject)) { f.SetValue(o, Child(owner, f.Name).gameObject); continue; }
 					if (!typeof(Component).IsAssignableFrom(ft)) continue;
 					Type ct = Concrete(ft);
 					if (ct == null) continue;
 					Transform child = Child(owner, f.Name);
+					string beside;
+					if (PrefabTable.With.TryGetValue(t.Name + "." + f.Name, out beside)) Add(child.gameObject, Engine.FindGameType(beside), depth + 1);
 					if (ct == typeof(Transform)) { f.SetValue(o, child); continue; }
 					Component made = Add(child.gameObject, ct, depth + 1);
 					f.SetValue(o, made);
+					foreach (KeyValuePair<string, object> value in PrefabTable.Values)
+						if (value.Key.StartsWith(t.Name + "." + f.Name + "."))
+							ct.GetField(value.Key.Substring(t.Name.Length + f.Name.Length + 2)).SetValue(made, value.Value);
 					string handler;
 					if (PrefabTable.OnChange.TryGetValue(t.Name + "." + f.Name, out handler))
 						((IList)ct.GetField("onChange").GetValue(made)).Add(Activator.CreateInstance(Engine.FindGameType("EventDelegate"), o, handler));
