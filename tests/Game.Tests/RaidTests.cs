@@ -96,5 +96,20 @@ namespace Game.Tests
 			Assert.False(m_Game.Server.Received.ContainsKey("raid_clear_v2"));
 			Assert.Equal(Layer_Index.Raid, SYSceneManager.Instance.nowLayerIndex);
 		}
+
+		// The server's answer to an attack on a raid whose time ran out (data/raid_clear_v2@boss_id=RAID0001.json).
+		[Fact]
+		public void AnAttackOnATimedOutRaidShowsItsMessage()
+		{
+			JoinRaid("Stone Golem / LV.1", "Ally");
+			m_Game.Run("send RaidUI OnNormalAttackClick", "wait");
+
+			PopupCommon popup = SYPopupManager.Instance.m_PopupLayer.GetComponentInChildren<PopupCommon>();
+			Assert.Equal(Define.GetSYServerText(22037), popup.label_Message.text);
+			Assert.Equal("U0000002", m_Game.Server.Received["raid_clear_v2"]["owner"]);
+
+			m_Game.Run("send PopupCommon OnButtonDone", "wait");
+			Assert.Equal(Layer_Index.RaidList, SYSceneManager.Instance.nowLayerIndex);
+		}
 	}
 }
