@@ -76,6 +76,7 @@ namespace UnityEngine
 			{ "Arena_Ready.playerInfoList", 10 },
 			{ "Arena_Ready_2.playerInfoList", 10 },
 			{ "PopupLibratBounusUI.spriteAtkrangeList", 7 },
+			{ "ItemBossInfoUIList.bossInfoUIList", 4 },
 			{ "EffectRaidInfo.tranRaidInfoList", 4 },
 			{ "ResultUI_Job.characterInfoList", 5 },
 			{ "BattleResultUI_tk2d.tranList", 5 },

@@ -111,5 +111,23 @@ namespace Game.Tests
 			m_Game.Run("send PopupCommon OnButtonDone", "wait");
 			Assert.Equal(Layer_Index.RaidList, SYSceneManager.Instance.nowLayerIndex);
 		}
+
+		// The player's own raid, spawned from the boss list, asks for rescue; escape leaves it.
+		[Fact]
+		public void TheOwnRaidAsksForRescueAndEscapes()
+		{
+			m_Game.Run("send RaidListUI_1 OnCreateClick", "wait", "send bossInfoUIList1 OnBossClick", "wait", "frames 600", "wait");
+			Assert.Equal(Layer_Index.Raid, SYSceneManager.Instance.nowLayerIndex);
+			Assert.Equal("RAID0002", m_Game.Server.Received["raid_boss_spawn_v2"]["boss_id"]);
+			Assert.Equal(SYMainManager.Instance.userid, SYGameDataManager.Instance.getRaidData()["owner"].ToString());
+
+			m_Game.Run("send RaidUI OnRescueRequestClick", "wait");
+			Assert.True(m_Game.Server.Received.ContainsKey("raid_help_me"));
+			Assert.NotNull(Player.Program.FindObject("EffectRaidRescueRequest"));
+			Assert.False(SYRaidLogicProcess.Instance.GameLayer.buttonRescueRequest.enabled);
+
+			m_Game.Run("frames 200", "send RaidUI OnEscapeClick", "frames 200", "wait");
+			Assert.Equal(Layer_Index.RaidList, SYSceneManager.Instance.nowLayerIndex);
+		}
 	}
 }
