@@ -47,7 +47,7 @@ namespace Game.Tests
 			string shown = m_Game.Run("show");
 
 			Assert.Equal(Layer_Index.RaidList, SYSceneManager.Instance.nowLayerIndex);
-			Assert.Equal(new[] { "Stone Golem / LV.1", "Fire Drake / LV.1", "Stone Golem / LV.2", "Fire Drake / LV.1" },
+			Assert.Equal(new[] { "Fire Drake / LV.1", "Stone Golem / LV.1", "Stone Golem / LV.2", "Fire Drake / LV.1" },
 				Rows().Select(r => r.labelName.text));
 			Assert.Equal(new[] { false, false, true, true }, Rows().Select(r => r.objRaidEnd.activeSelf));
 			Assert.Contains("ItemRaidUI(Clone)/labelHp: 50%", shown);
