@@ -129,5 +129,17 @@ namespace Game.Tests
 			m_Game.Run("frames 200", "send RaidUI OnEscapeClick", "frames 200", "wait");
 			Assert.Equal(Layer_Index.RaidList, SYSceneManager.Instance.nowLayerIndex);
 		}
+
+		// A power attack (3 BP) is reported as bp 2 with the damage the code computed at its power rate.
+		[Fact]
+		public void APowerAttackIsReportedAsBp2()
+		{
+			JoinRaid("Fire Drake / LV.1", "Friend");
+			m_Game.Run("send RaidUI OnPowerAttackClick", "wait");
+
+			Dictionary<string, string> sent = m_Game.Server.Received["raid_clear_v2"];
+			Assert.Equal("2", sent["bp"]);
+			Assert.Equal(SYRaidLogicProcess.Instance.getTotalDamage().ToString(), sent["damage"]);
+		}
 	}
 }
