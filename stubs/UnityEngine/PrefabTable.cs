@@ -26,9 +26,11 @@ namespace UnityEngine
 			// the mock battle screen of the current menu is the v2 one (pvp_v2_info); PvpUI is the old one
 			{ "PvpUI", "s_PVP_MAIN" },
 			{ "Character_Element", "Character_Element_Script" },
-			{ "tk2dNumerFontdata", "tk2dFontData" },
-			// one digit of a battle damage number
 			{ "sprite_Damage", "tk2dSprite" },
+			// spine_monster prefabs are named after the monster id
+			{ "MON0001", "SYMonsterScript" },
+			{ "MON0002", "SYMonsterScript" },
+			{ "tk2dNumerFontdata", "tk2dFontData" },
 			// popup backdrops: a sprite on a panel of its own
 			{ "sprite_black", "UIPanel" },
 			{ "PopupMainBlurBG", "UIPanel" },
@@ -38,7 +40,8 @@ namespace UnityEngine
 			{ "ItemBanner", "ItemSerialBannerList" },
 		};
 
-		// class (or a base class) -> the component its objects always carry beside it: every layer is an NGUI panel.
+		// class (or a base class) -> the component its objects always carry beside it: every layer is an NGUI panel;
+		// also an asset name, or "Class.field", -> a further component of that prefab or of that field's object.
 		internal static readonly Dictionary<string, string> With = new Dictionary<string, string>
 		{
 			{ "SYLayer", "UIPanel" },
@@ -53,6 +56,13 @@ namespace UnityEngine
 			// scroll list and map items are tapped and laid out through their collider
 			{ "ScrollUIItem", "BoxCollider" },
 			{ "ScrollMapItem", "BoxCollider" },
+			{ "sprite_black", "UISprite" },
+			// a battle character moves by its own mover
+			{ "SYCharacterScript.m_character", "SYObjectMove" },
+			{ "ItemRaidLevelUpUI", "UIPanel" },
+			// the raid intro's scrolling bands are textured quads
+			{ "EffectRaidInfo_tk2d.tranUp", "MeshRenderer" },
+			{ "EffectRaidInfo_tk2d.tranDown", "MeshRenderer" },
 		};
 
 		// "Class.field" of component or GameObject type that the prefab leaves empty (the code fills it when needed).
@@ -68,6 +78,14 @@ namespace UnityEngine
 			{ "PopupChangeMachinesCodeInpuntUI.inputCode", "OnInputChange" },
 			{ "PopupOptionUI.sliderBgm", "OnValueChangeBGM" },
 			{ "PopupOptionUI.sliderEffect", "OnValueChangeEFFECT" },
+		};
+
+		// "Class.field.member" -> the value the prefab gives a plain member (number, enum) of the component in Class.field.
+		internal static readonly Dictionary<string, object> Values = new Dictionary<string, object>
+		{
+			// the raid list scrolls down, one row each 120 units
+			{ "RaidListUI_1.scrollUI.dragDir", eScrolUIDragDir.Vertical },
+			{ "RaidListUI_1.scrollUI.scrollItemHeight", 120f },
 		};
 
 		// "Class.field" -> how many elements that serialized list or array holds in the prefab.
@@ -100,6 +118,12 @@ namespace UnityEngine
 			{ "PopupEquipInfoUI.spriteAtkrangeList", 7 },
 			// attack, defence, HP, STR, VIT, INT, MND, DEX, SPD
 			{ "PopupJobInfoUI.jobStatus", 9 },
+			{ "ItemBossInfoUIList.bossInfoUIList", 4 },
+			{ "EffectRaidInfo.tranRaidInfoList", 4 },
+			{ "GP_Effect.m_MoveEndPositions", 1 },
+			{ "ItemCharacterInfo_JobLevel.skillInfoUIList", 5 },
+			{ "EffectRaidInfo.raidInfoStartPos", 4 },
+			{ "EffectRaidInfo.raidInfoTargePos", 4 },
 		};
 
 		// "Class.field" of a number -> the value the prefab sets in the inspector.

@@ -53,6 +53,8 @@ namespace UnityEngine
 			GameObject go = new GameObject(name, true);
 			Type t = ClassFor(name);
 			if (t != null) Add(go, t, 0);
+			string with;
+			if (PrefabTable.With.TryGetValue(name, out with)) Add(go, Engine.FindGameType(with), 0);
 			return go;
 		}
 
@@ -121,9 +123,14 @@ namespace UnityEngine
 					Type ct = Concrete(ft);
 					if (ct == null) continue;
 					Transform child = Child(owner, f.Name);
+					string beside;
+					if (PrefabTable.With.TryGetValue(t.Name + "." + f.Name, out beside)) Add(child.gameObject, Engine.FindGameType(beside), depth + 1);
 					if (ct == typeof(Transform)) { f.SetValue(o, child); continue; }
 					Component made = Add(child.gameObject, ct, depth + 1);
 					f.SetValue(o, made);
+					foreach (KeyValuePair<string, object> value in PrefabTable.Values)
+						if (value.Key.StartsWith(t.Name + "." + f.Name + "."))
+							ct.GetField(value.Key.Substring(t.Name.Length + f.Name.Length + 2)).SetValue(made, value.Value);
 					string handler;
 					if (PrefabTable.OnChange.TryGetValue(t.Name + "." + f.Name, out handler))
 						((IList)ct.GetField("onChange").GetValue(made)).Add(Activator.CreateInstance(Engine.FindGameType("EventDelegate"), o, handler));
