@@ -33,6 +33,7 @@ namespace UnityEngine
 			{ "SYLayer", "UIPanel" },
 			// a scroll page: ScrollUI.AddDragItem sizes it by its collider
 			{ "ItemSerialBannerList", "BoxCollider" },
+			{ "ItemStore", "BoxCollider" },
 		};
 
 		// "Class.field" of component or GameObject type that the prefab leaves empty (the code fills it when needed).

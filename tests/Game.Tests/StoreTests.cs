@@ -1,0 +1,100 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using Soomla.Store;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	// The shops and the gift box: the diamond store (Soomla), inventory expansion, the medal shop, the item shop and the
+	// gift box.
+	public class StoreTests : IClassFixture<MainScreen>
+	{
+		readonly MainScreen m;
+
+		public StoreTests(MainScreen screen)
+		{
+			m = screen;
+			// Each job starts from the main screen, with no popup open.
+			SYPopupManager.Instance.closeAll();
+			SYSceneManager.Instance.pushLayer(Layer_Index.Main);
+			m.Run("frames 20");
+		}
+
+		// Typed commands with what they printed, including the commands the in-process server answered.
+		string RunWithConsole(params string[] lines)
+		{
+			TextWriter console = Console.Out;
+			StringWriter output = new StringWriter();
+			Console.SetOut(output);
+			try { output.Write(m.Run(lines)); }
+			finally { Console.SetOut(console); }
+			return output.ToString();
+		}
+
+		static string UserInfo(string key)
+		{
+			return SYGameDataManager.Instance.getUserInfo()[key].ToString();
+		}
+
+		static T Popup<T>() where T : Component
+		{
+			return SYPopupManager.Instance.m_PopupLayer.GetComponentInChildren<T>();
+		}
+
+		void ToStore()
+		{
+			m.Run("send TopUserInfoUI OnMenuClick", "frames 20", "send PopupMenuUI_1 OnStoreClick", "wait", "frames 20");
+		}
+
+		// The store stand-in answers unpaid: the purchase is cancelled, nothing is sent and the cash stays.
+		[Fact]
+		public void UnpaidPurchaseSendsNothing()
+		{
+			ToStore();
+			Assert.Contains("labelInfo: 9,800", m.Run("show"));
+			string cash = UserInfo("cash");
+			Assert.DoesNotContain("command=cost_buy_cash", RunWithConsole("send ItemStore OnOkClick", "wait"));
+			Assert.Equal(cash, UserInfo("cash"));
+		}
+
+		// A purchase the test sets paid sends cost_buy_cash with the pack's index, the order id and the token; the
+		// reply's cash is kept.
+		[Fact]
+		public void PaidPurchaseSendsTheReceiptAndKeepsTheCash()
+		{
+			ToStore();
+			StoreInventory.TestPaid = true;
+			m.Run("send ItemStore OnOkClick");
+			List<WebObject> queue = (List<WebObject>)typeof(WebConnector)
+				.GetField("m_request_list", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(WebConnector.Instance);
+			Dictionary<string, string> sent = queue[0].getParam();
+			Assert.Equal("cost_buy_cash", sent["command"]);
+			Assert.Equal("11", sent["idx"]);
+			Assert.Equal("test-order-diamond_125", sent["orderid"]);
+			Assert.Equal("test-token-diamond_125", sent["token"]);
+			m.Run("wait");
+			Assert.Equal("225", UserInfo("cash"));
+		}
+
+		// Inventory expansion raises the size for cash; with too little cash left it shows the notice and sends nothing.
+		[Fact]
+		public void InventoryExpansionThenTooLittleCash()
+		{
+			SYGameDataManager.Instance.setUserInfo("cash", "100");
+			SYGameDataManager.Instance.setUserInfo("inventory_count_equipments", "50");
+			ToStore();
+			m.Run("send StoreUI OnInvenClick OnClick", "send StoreUI OnBuyInveClick", "wait");
+			Assert.Equal("60", UserInfo("inventory_count_equipments"));
+			Assert.Equal("20", UserInfo("cash"));
+			Assert.Contains("labelInvenText3: " + Define.GetSYServerText(50613, "60"), m.Run("show"));
+
+			m.Run("send PopupCommon OnButtonDone", "frames 20");
+			Assert.DoesNotContain("command=inventory_expansion", RunWithConsole("send StoreUI OnBuyInveClick", "wait"));
+			Assert.Equal(Define.GetSYServerText(50622), Popup<PopupCommon>().label_Message.text);
+			Assert.Equal("60", UserInfo("inventory_count_equipments"));
+		}
+	}
+}
