@@ -34,6 +34,7 @@ namespace UnityEngine
 			// a scroll page: ScrollUI.AddDragItem sizes it by its collider
 			{ "ItemSerialBannerList", "BoxCollider" },
 			{ "ItemStore", "BoxCollider" },
+			{ "ItemExchangeMedal", "BoxCollider" },
 		};
 
 		// "Class.field" of component or GameObject type that the prefab leaves empty (the code fills it when needed).

@@ -96,5 +96,21 @@ namespace Game.Tests
 			Assert.Equal(Define.GetSYServerText(50622), Popup<PopupCommon>().label_Message.text);
 			Assert.Equal("60", UserInfo("inventory_count_equipments"));
 		}
+
+		// The medal shop's row is bought for medals: the item and the new medal count are kept; past its monthly limit
+		// the row shows the error and sends nothing.
+		[Fact]
+		public void MedalShopBuyThenMonthlyLimit()
+		{
+			m.Run("send MainUI OnMedalShopClick", "wait", "frames 20");
+			Assert.Contains("labelName: AP Potion", m.Run("show"));
+			m.Run("send ItemExchangeMedal OnItemInfoClick", "wait");
+			Assert.Equal(4, SYGameDataManager.Instance.getItemCount("APP000001"));
+			Assert.Equal("20", UserInfo("medal_silver"));
+			Assert.Contains("ExchangeUI(Clone)/labelMedal1: 20", m.Run("show"));
+
+			Assert.DoesNotContain("command=medal_shop_buy", RunWithConsole("send ItemExchangeMedal OnItemInfoClick", "wait"));
+			Assert.NotNull(Popup<PopupErrorUI>());
+		}
 	}
 }
