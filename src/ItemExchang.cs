@@ -138,7 +138,7 @@ public class ItemExchang : ScrollUIItem {
 				PopupCommon popup = PopupCommon.show();
 				popup.setTitle(Define.GetSYServerText(43232));
 				popup.setMessage(Define.GetSYServerText(43234));
-				popup.addDoneButton(Define.GetSYServerText(43228) , null);
+				popup.addDoneButton(Define.GetSYServerText(43228) , responseShop);
 			}
 			else if(itemBuyPotion.buyPointPrice > point)
 			{

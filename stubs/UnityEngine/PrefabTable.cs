@@ -33,8 +33,8 @@ namespace UnityEngine
 			{ "SYLayer", "UIPanel" },
 			// a scroll page: ScrollUI.AddDragItem sizes it by its collider
 			{ "ItemSerialBannerList", "BoxCollider" },
-			{ "ItemStore", "BoxCollider" },
-			{ "ItemExchangeMedal", "BoxCollider" },
+			// every scroll list row is tapped through its collider
+			{ "ScrollUIItem", "BoxCollider" },
 		};
 
 		// "Class.field" of component or GameObject type that the prefab leaves empty (the code fills it when needed).
@@ -50,6 +50,14 @@ namespace UnityEngine
 			{ "PopupChangeMachinesCodeInpuntUI.inputCode", "OnInputChange" },
 			{ "PopupOptionUI.sliderBgm", "OnValueChangeBGM" },
 			{ "PopupOptionUI.sliderEffect", "OnValueChangeEFFECT" },
+		};
+
+		// "Class.field" -> the number the prefab sets on that serialized field.
+		internal static readonly Dictionary<string, float> Values = new Dictionary<string, float>
+		{
+			// scroll lists: the stride of one row (0 would leave every list without rows)
+			{ "ScrollableAreaUIInfo.scrollItemWidth", 100 },
+			{ "ScrollableAreaUIInfo.scrollItemHeight", 100 },
 		};
 
 		// "Class.field" -> how many elements that serialized list or array holds in the prefab.

@@ -83,7 +83,7 @@ namespace UnityEngine
 			return t.IsAbstract ? null : t;
 		}
 
-		// Serialized fields of Component/GameObject type: a child object named after the field; null lists/arrays: empty,
+		// Serialized numbers: PrefabTable.Values; fields of Component/GameObject type: a child object named after the field; null lists/arrays: empty,
 		// or the elements the prefab holds (PrefabTable.Counts); null strings: ""; null [Serializable] classes: a new
 		// instance (as Unity's deserializer leaves them), its own fields filled under a child named after the field.
 		static Component Fill(Component c, int depth)
@@ -101,6 +101,8 @@ namespace UnityEngine
 				{
 					if (!IsSerialized(f)) continue;
 					Type ft = f.FieldType;
+					float number;
+					if (PrefabTable.Values.TryGetValue(t.Name + "." + f.Name, out number)) { f.SetValue(o, Convert.ChangeType(number, ft)); continue; }
 					object v = f.GetValue(o);
 					int count;
 					PrefabTable.Counts.TryGetValue(t.Name + "." + f.Name, out count);

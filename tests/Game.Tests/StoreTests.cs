@@ -112,5 +112,28 @@ namespace Game.Tests
 			Assert.DoesNotContain("command=medal_shop_buy", RunWithConsole("send ItemExchangeMedal OnItemInfoClick", "wait"));
 			Assert.NotNull(Popup<PopupErrorUI>());
 		}
+
+		// The alchemy exchange's potion row is bought for cash: item_shop_buy's item and cash are kept; with less cash
+		// than the price the notice offers the store, and its button opens it.
+		[Fact]
+		public void ItemShopBuyThenTooLittleCashOffersTheStore()
+		{
+			SYGameDataManager.Instance.setUserInfo("cash", "100");
+			m.Run("send TopUserInfoUI OnMenuClick", "frames 20", "send PopupMenuUI_1 OnSmithClick", "wait", "frames 20");
+			SYPopupManager.Instance.closeAll();
+			m.Run("frames 20", "send SmithyUI OnAlchemyTypeClick", "send SmithyUI OnExchangeClick", "frames 5");
+			Assert.Contains("ItemExchang(Clone)/labelName: BS Potion", m.Run("show"));
+
+			m.Run("send ItemExchang OnOkClick", "wait");
+			Assert.Equal(2, SYGameDataManager.Instance.getItemCount("BSP000001"));
+			Assert.Equal(40, SYGameDataManager.Instance.getUserCash());
+			Assert.Equal(Define.GetSYServerText(43227), Popup<PopupCommon>().label_Message.text);
+
+			m.Run("send PopupCommon OnButtonDone", "frames 20");
+			Assert.DoesNotContain("command=item_shop_buy", RunWithConsole("send ItemExchang OnOkClick", "wait"));
+			Assert.Equal(Define.GetSYServerText(43234), Popup<PopupCommon>().label_Message.text);
+			m.Run("send PopupCommon OnButtonDone", "frames 20");
+			Assert.Equal(Layer_Index.Store, SYSceneManager.Instance.nowLayerIndex);
+		}
 	}
 }
