@@ -17,6 +17,8 @@ namespace UnityEngine
 			// the smithy screen of the current menu (PopupMenuUI_1) is the _1 version
 			{ "SmithyUI", "SmithyUI_1" },
 			{ "Character_Element", "Character_Element_Script" },
+			// the gift box's "received" effect is an animation on a plain layer, with no script of its own
+			{ "EffectGiftreceive", "SYLayer" },
 			{ "tk2dNumerFontdata", "tk2dFontData" },
 			// popup backdrops: a sprite on a panel of its own
 			{ "sprite_black", "UIPanel" },

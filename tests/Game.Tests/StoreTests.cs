@@ -135,5 +135,49 @@ namespace Game.Tests
 			m.Run("send PopupCommon OnButtonDone", "frames 20");
 			Assert.Equal(Layer_Index.Store, SYSceneManager.Instance.nowLayerIndex);
 		}
+
+		// The gift box's rows in their claimed state (the dark cover), by subject.
+		static Dictionary<string, bool> GiftRowsClaimed()
+		{
+			Dictionary<string, bool> rows = new Dictionary<string, bool>();
+			foreach (ItemGiftInfo row in UnityEngine.Object.FindObjectsOfType(typeof(ItemGiftInfo)))
+				if (row.gameObject.activeInHierarchy) rows[row.labelSubject.text] = row.spriteblack.gameObject.activeSelf;
+			return rows;
+		}
+
+		// Receive one: the gold gift's reply is kept and its row marked claimed; in the item tab the gift that would pass
+		// the item limit shows the gift error popup and sends nothing.
+		[Fact]
+		public void GiftReceiveOneThenFullItemBox()
+		{
+			m.Run("send MainUI OnGiftClick", "wait", "frames 20");
+			Assert.Equal(4, GiftRowsClaimed().Count);
+			m.Run("send ItemGiftInfo OnScrollItemClick", "wait");
+			Assert.Equal("6000", UserInfo("gold"));
+			Assert.True(GiftRowsClaimed()["Login gift"]);
+			Assert.False(GiftRowsClaimed()["Daily gift"]);
+
+			m.Run("send GiftUI_1 OnItemClick OnClick", "frames 5");
+			Dictionary<string, bool> items = GiftRowsClaimed();
+			Assert.True(items.Count == 2 && items.ContainsKey("Daily gift") && items.ContainsKey("Event gift"));
+			Assert.DoesNotContain("command=mailbox_receive", RunWithConsole("send ItemGiftInfo OnScrollItemClick", "frames 20"));
+			Assert.NotNull(Popup<PopupErrorGiftUI>());
+			Assert.Equal(Define.GetSYServerText(56405), Popup<PopupErrorGiftUI>().labelMessage.text);
+		}
+
+		// Receive all: every gift that fits is received (gold, the potions, the dagger) and marked claimed; the one over the
+		// item limit stays.
+		[Fact]
+		public void GiftReceiveAll()
+		{
+			int equipments = SYGameDataManager.Instance.CharacterInfo.EquipInfo.getEquipmentList().Count;
+			m.Run("send MainUI OnGiftClick", "wait", "frames 20", "send GiftUI_1 OnAllReceiveClick", "wait");
+			Assert.Equal(5, SYGameDataManager.Instance.getItemCount("APP000001"));
+			Assert.Equal(equipments + 1, SYGameDataManager.Instance.CharacterInfo.EquipInfo.getEquipmentList().Count);
+			Assert.Equal("6000", UserInfo("gold"));
+			Dictionary<string, bool> rows = GiftRowsClaimed();
+			Assert.True(rows["Login gift"] && rows["Daily gift"] && rows["Welcome gift"]);
+			Assert.False(rows["Event gift"]);
+		}
 	}
 }
