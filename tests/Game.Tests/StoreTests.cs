@@ -83,12 +83,12 @@ namespace Game.Tests
 		[Fact]
 		public void InventoryExpansionThenTooLittleCash()
 		{
-			SYGameDataManager.Instance.setUserInfo("cash", "100");
+			SYGameDataManager.Instance.setUserInfo("cash", "40");
 			SYGameDataManager.Instance.setUserInfo("inventory_count_equipments", "50");
 			ToStore();
 			m.Run("send StoreUI OnInvenClick OnClick", "send StoreUI OnBuyInveClick", "wait");
 			Assert.Equal("60", UserInfo("inventory_count_equipments"));
-			Assert.Equal("20", UserInfo("cash"));
+			Assert.Equal("10", UserInfo("cash"));
 			Assert.Contains("labelInvenText3: " + Define.GetSYServerText(50613, "60"), m.Run("show"));
 
 			m.Run("send PopupCommon OnButtonDone", "frames 20");
