@@ -16,6 +16,8 @@ namespace UnityEngine
 			{ "CHARACTER", "SYUserScript" },
 			// the smithy screen of the current menu (PopupMenuUI_1) is the _1 version
 			{ "SmithyUI", "SmithyUI_1" },
+			// the world map's daily mission tip, whose tap opens the daily list
+			{ "PopupTutorial_Ex_07", "PopupTutorial_Ex7" },
 			{ "Character_Element", "Character_Element_Script" },
 			{ "tk2dNumerFontdata", "tk2dFontData" },
 			// popup backdrops: a sprite on a panel of its own
@@ -29,6 +31,9 @@ namespace UnityEngine
 		internal static readonly Dictionary<string, string> With = new Dictionary<string, string>
 		{
 			{ "SYLayer", "UIPanel" },
+			// scroll rows and world map buttons are tapped through their collider, whose size lays them out
+			{ "ScrollUIItem", "BoxCollider" },
+			{ "ItemMissionButton", "BoxCollider" },
 		};
 
 		// "Class.field" of component or GameObject type that the prefab leaves empty (the code fills it when needed).
@@ -55,6 +60,9 @@ namespace UnityEngine
 			{ "Arena_Ready.playerInfoList", 10 },
 			{ "Arena_Ready_2.playerInfoList", 10 },
 			{ "PopupLibratBounusUI.spriteAtkrangeList", 7 },
+			{ "MissionWorldMap.missionButtonList", 5 },
+			{ "MissionWorldMap.spriteRoadList", 4 },
+			{ "MissionWorldMap.spriteEffectList", 4 },
 		};
 	}
 }
