@@ -60,6 +60,7 @@ namespace UnityEngine
 		static Component Add(GameObject go, Type t, int depth)
 		{
 			Component c = Fill(go.AddComponent(t), depth);
+			if (PrefabTable.Disabled.Contains(t.Name)) ((Behaviour)c).enabled = false;
 			for (Type b = t; b != null; b = b.BaseType)
 			{
 				string with;
@@ -84,7 +85,7 @@ namespace UnityEngine
 		}
 
 		// Serialized fields of Component/GameObject type: a child object named after the field; null lists/arrays: empty,
-		// or the elements the prefab holds (PrefabTable.Counts); null strings: ""; null [Serializable] classes: a new
+		// or the elements the prefab holds (PrefabTable.Counts); null strings: PrefabTable.Strings or ""; null curves: PrefabTable.Curves or empty; null [Serializable] classes: a new
 		// instance (as Unity's deserializer leaves them), its fields filled under a child named after the field.
 		static Component Fill(Component c, int depth)
 		{
@@ -109,7 +110,8 @@ namespace UnityEngine
 					if (ft.IsArray && ft.GetArrayRank() == 1) { f.SetValue(o, Items(owner, f.Name, ft.GetElementType(), count, Array.CreateInstance(ft.GetElementType(), count), depth)); continue; }
 					if (ft.IsArray) { f.SetValue(o, Array.CreateInstance(ft.GetElementType(), new int[ft.GetArrayRank()])); continue; }
 					if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) { f.SetValue(o, Items(owner, f.Name, ft.GetGenericArguments()[0], count, (IList)Activator.CreateInstance(ft), depth)); continue; }
-					if (ft == typeof(string)) { f.SetValue(o, ""); continue; }
+					if (ft == typeof(string)) { string text; PrefabTable.Strings.TryGetValue(t.Name + "." + f.Name, out text); f.SetValue(o, text ?? ""); continue; }
+					if (ft == typeof(AnimationCurve)) { AnimationCurve curve; PrefabTable.Curves.TryGetValue(t.Name + "." + f.Name, out curve); f.SetValue(o, curve ?? new AnimationCurve()); continue; }
 					if (ft.IsClass && ft.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null) { object inst = Activator.CreateInstance(ft); if (depth < MaxDepth) Fill(inst, Child(owner, f.Name), depth + 1); f.SetValue(o, inst); continue; }
 					if (depth >= MaxDepth || PrefabTable.Empty.Contains(t.Name + "." + f.Name)) continue;
 					if (ft == typeof(GameObject)) { f.SetValue(o, Child(owner, f.Name).gameObject); continue; }
