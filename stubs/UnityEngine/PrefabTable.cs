@@ -104,6 +104,9 @@ namespace UnityEngine
 			{ "MissionEnterCheckUI_tk2d.tranList", 5 },
 			{ "MissionEnterCheckUI.consumeItemInfoList", 4 },
 			{ "GameBG.m_BackGround_Near_List", 2 },
+			{ "BattleResultUI.characterInfoList", 5 },
+			{ "BattleResultUI_tk2d.tranList", 5 },
+			{ "PopupBattleResultItemUI.restlutrSlotList", 5 },
 			{ "GameBG.m_BackGround_Second_List", 2 },
 			{ "GameBG.m_BackGround_Follow_List", 2 },
 		};
