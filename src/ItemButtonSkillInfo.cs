@@ -75,5 +75,7 @@ public class ItemButtonSkillInfo : ScrollUIItem_ScaleButton
 		}
 		
 		SYPopupManager.Instance.closeAll();
+
+		SYGameLogicProcess.Instance.runSkill_AutoTarget(SYGameLogicProcess.Instance.getTurnCharacter(), skillId);
 	}
 }

@@ -17,6 +17,7 @@ namespace UnityEngine
 			// monster_list resource_id -> the monster's battle script
 			{ "SLIME", "SYMonsterScript" },
 			{ "WOLF", "SYMonsterScript" },
+			{ "OGRE", "SYMonsterScript" },
 			// the smithy screen of the current menu (PopupMenuUI_1) is the _1 version
 			{ "SmithyUI", "SmithyUI_1" },
 			// the world map's daily mission tip, whose tap opens the daily list
@@ -24,6 +25,7 @@ namespace UnityEngine
 			{ "Character_Element", "Character_Element_Script" },
 			{ "tk2dNumerFontdata", "tk2dFontData" },
 			{ "sprite_Damage", "tk2dSprite" },
+			{ "ItemButtonItemlInfo", "ItemButtonItemInfo" },
 			// popup backdrops: a sprite on a panel of its own
 			{ "sprite_black", "UIPanel" },
 			{ "PopupMainBlurBG", "UIPanel" },
@@ -31,10 +33,13 @@ namespace UnityEngine
 			{ "PopupGuildBlurBG", "UIPanel" },
 		};
 
-		// class (or a base class) -> the component its objects always carry beside it: every layer is an NGUI panel.
+		// class (or a base class) or asset name -> the component its objects always carry beside it: every layer is an
+		// NGUI panel.
 		internal static readonly Dictionary<string, string> With = new Dictionary<string, string>
 		{
 			{ "SYLayer", "UIPanel" },
+			// the black backdrop's sprite, whose colour the effects set
+			{ "sprite_black", "UISprite" },
 			// scroll rows and world map buttons are tapped through their collider, whose size lays them out
 			{ "ScrollUIItem", "BoxCollider" },
 			{ "ItemMissionButton", "BoxCollider" },

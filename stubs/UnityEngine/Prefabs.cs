@@ -53,6 +53,8 @@ namespace UnityEngine
 			GameObject go = new GameObject(name, true);
 			Type t = ClassFor(name);
 			if (t != null) Add(go, t, 0);
+			string with;
+			if (PrefabTable.With.TryGetValue(name, out with)) Add(go, Engine.FindGameType(with), 0);
 			return go;
 		}
 
