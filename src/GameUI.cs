@@ -369,6 +369,14 @@ public class GameUI : SYLayer
 		SYGameLogicProcess.Instance.setStatus(Player_Status.Move);
 	}
 
+	/// <summary>
+	/// A cell of the move box, by its place number (SYCharacterPlace), while the turn is in Move.
+	/// </summary>
+	public void OnMovePlaceClick(int place)
+	{
+		SYGameLogicProcess.Instance.touchMoveUser(place);
+	}
+
 	public void OnAutoClick()
 	{
 		SYGameLogicProcess.Instance.startAuto();

@@ -165,6 +165,11 @@ namespace Game.Tests
 			ToWorldMap();
 			StartMission(1);
 			ToPlayerTurn();
+			// A potion on a hurt ally: its use goes out with mission_clear, whose reply gives the count left.
+			SYCharacterScript hurt = Player.Program.FindObject("CHARACTER").GetComponent<SYCharacterScript>();
+			hurt.setHP(hurt.MaxHP - 60);
+			m_Game.Run("send GameUI OnItemClick", "frames 30", "send ItemButtonItemlInfo OnScrollItemClick", "frames 10", "send CHARACTER OnMouseDown", "frames 60");
+			Assert.Equal("{\"HPP000001\":1}", PlayerPrefs.GetString(SYDefine.KEY_USEITEM));
 			for (int i = 0; i < 8 && Player.Program.FindObject("EffectBattleWin") == null; i++)
 				m_Game.Run("send GameUI OnAutoClick", "frames 150", "wait");
 			Assert.Equal(2, Logic.NowStage);
@@ -175,6 +180,8 @@ namespace Game.Tests
 			Assert.Contains("characterInfoList0/labelLvUp: [ff0000](+1)", result);
 			Assert.Equal("5260", SYGameDataManager.Instance.getUserInfo()["gold"].ToString());
 			Assert.Equal(4, SYGameDataManager.Instance.getItemCount("APP000001"));
+			Assert.Equal(2, SYGameDataManager.Instance.getItemCount("HPP000001"));
+			Assert.Equal("", PlayerPrefs.GetString(SYDefine.KEY_USEITEM));
 
 			string rewards = m_Game.Run("send BattleResultUI OnClick", "frames 30", "send BattleResultUI OnLevelUpClick", "frames 100", "show");
 			Assert.Contains("restlutrSlotList0/itemSlot/labelItemName: AP Potion", rewards);
