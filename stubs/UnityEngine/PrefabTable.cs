@@ -72,7 +72,7 @@ namespace UnityEngine
 			{ "SYObjectMove.Curve", AnimationCurve.Linear(0f, 0f, 1f, 1f) },
 		};
 
-		// classes whose component the prefabs hold disabled (the code enables it when it runs)
+		// classes whose component the prefabs hold disabled, so it does not run on its own (the code enables it to run)
 		internal static readonly HashSet<string> Disabled = new HashSet<string>
 		{
 			"SYObjectMove",
@@ -109,11 +109,11 @@ namespace UnityEngine
 			{ "MissionEnterCheckUI_tk2d.tranList", 5 },
 			{ "MissionEnterCheckUI.consumeItemInfoList", 4 },
 			{ "GameBG.m_BackGround_Near_List", 2 },
+			{ "GameBG.m_BackGround_Second_List", 2 },
+			{ "GameBG.m_BackGround_Follow_List", 2 },
 			{ "BattleResultUI.characterInfoList", 5 },
 			{ "BattleResultUI_tk2d.tranList", 5 },
 			{ "PopupBattleResultItemUI.restlutrSlotList", 5 },
-			{ "GameBG.m_BackGround_Second_List", 2 },
-			{ "GameBG.m_BackGround_Follow_List", 2 },
 		};
 	}
 }

@@ -87,8 +87,9 @@ namespace UnityEngine
 		}
 
 		// Serialized fields of Component/GameObject type: a child object named after the field; null lists/arrays: empty,
-		// or the elements the prefab holds (PrefabTable.Counts); null strings: PrefabTable.Strings or ""; null curves: PrefabTable.Curves or empty; null [Serializable] classes: a new
-		// instance (as Unity's deserializer leaves them), its fields filled under a child named after the field.
+		// or the elements the prefab holds (PrefabTable.Counts); null strings: PrefabTable.Strings or ""; null curves:
+		// PrefabTable.Curves or empty; null [Serializable] classes: a new instance (as Unity's deserializer leaves them),
+		// its fields filled under a child named after the field.
 		static Component Fill(Component c, int depth)
 		{
 			Fill(c, c.transform, depth);
