@@ -40,6 +40,13 @@ namespace UnityEngine
 			{ "PopupGuildBlurBG", "UIPanel" },
 			// a page of the serial screen's banner scroll
 			{ "ItemBanner", "ItemSerialBannerList" },
+			// monster_list resource_id -> the monster's battle script
+			{ "SLIME", "SYMonsterScript" },
+			{ "WOLF", "SYMonsterScript" },
+			{ "OGRE", "SYMonsterScript" },
+			// the world map's daily mission tip, whose tap opens the daily list
+			{ "PopupTutorial_Ex_07", "PopupTutorial_Ex7" },
+			{ "ItemButtonItemlInfo", "ItemButtonItemInfo" },
 		};
 
 		// class (or a base class) -> the component its objects always carry beside it: every layer is an NGUI panel;
@@ -65,6 +72,7 @@ namespace UnityEngine
 			// the raid intro's scrolling bands are textured quads
 			{ "EffectRaidInfo_tk2d.tranUp", "MeshRenderer" },
 			{ "EffectRaidInfo_tk2d.tranDown", "MeshRenderer" },
+			{ "ItemMissionButton", "BoxCollider" },
 		};
 
 		// "Class.field" of component or GameObject type that the prefab leaves empty (the code fills it when needed).
@@ -126,6 +134,14 @@ namespace UnityEngine
 			{ "ItemCharacterInfo_JobLevel.skillInfoUIList", 5 },
 			{ "EffectRaidInfo.raidInfoStartPos", 4 },
 			{ "EffectRaidInfo.raidInfoTargePos", 4 },
+			{ "MissionEnterCheckUI.characterInfoList", 5 },
+			{ "MissionEnterCheckUI_tk2d.tranList", 5 },
+			{ "MissionEnterCheckUI.consumeItemInfoList", 4 },
+			{ "GameBG.m_BackGround_Near_List", 2 },
+			{ "GameBG.m_BackGround_Second_List", 2 },
+			{ "GameBG.m_BackGround_Follow_List", 2 },
+			{ "BattleResultUI.characterInfoList", 5 },
+			{ "PopupBattleResultItemUI.restlutrSlotList", 5 },
 		};
 
 		// "Class.field" of a number -> the value the prefab sets in the inspector.
@@ -134,6 +150,36 @@ namespace UnityEngine
 			// the row stride of the scroll lists (0 would leave every list without rows)
 			{ "ScrollableAreaUIInfo.scrollItemWidth", 200 },
 			{ "ScrollableAreaUIInfo.scrollItemHeight", 100 },
+		};
+
+		// "Class.field" of string type -> the text the inspector holds (without an entry: "").
+		// A monster's animation names are set on its prefab; a user character's are set by the code from its job and weapon.
+		internal static readonly Dictionary<string, string> Strings = new Dictionary<string, string>
+		{
+			{ "SYCharacterScript.m_Animation_IDLE", "IDLE" },
+			{ "SYCharacterScript.m_Animation_DAMAGE", "DAMAGE" },
+			{ "SYCharacterScript.m_Animation_ATTACK", "ATTACK" },
+			{ "SYCharacterScript.m_Animation_A_SKILL", "A_SKILL" },
+			{ "SYCharacterScript.m_Animation_M_SKILL", "M_SKILL" },
+			{ "SYCharacterScript.m_Animation_DASH", "DASH" },
+			{ "SYCharacterScript.m_Animation_RUN", "RUN" },
+			{ "SYCharacterScript.m_Animation_DIE", "DEAD" },
+			{ "SYCharacterScript.m_Animation_WIN", "VICTORY" },
+			{ "SYCharacterScript.m_Animation_GUARD", "GUARD" },
+			{ "SYCharacterScript.m_Animation_PINCH", "PINCH" },
+			{ "SYCharacterScript.m_Animation_BACKSTEP", "BACKSTEP" },
+		};
+
+		// "Class.field" of AnimationCurve type -> the curve the inspector holds (without an entry: an empty curve)
+		internal static readonly Dictionary<string, AnimationCurve> Curves = new Dictionary<string, AnimationCurve>
+		{
+			{ "SYObjectMove.Curve", AnimationCurve.Linear(0f, 0f, 1f, 1f) },
+		};
+
+		// classes whose component the prefabs hold disabled, so it does not run on its own (the code enables it to run)
+		internal static readonly HashSet<string> Disabled = new HashSet<string>
+		{
+			"SYObjectMove",
 		};
 	}
 }

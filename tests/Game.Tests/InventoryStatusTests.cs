@@ -61,7 +61,7 @@ namespace Game.Tests
 			Assert.Equal(2, SYGameDataManager.Instance.getItemCount("APP000001"));
 		}
 
-		// A battle item put on a quick slot (item_mount) and taken off again (item_unmount); the equipment tab's sort
+		// A battle item taken off its quick slot (item_unmount) and put on again (item_mount); the equipment tab's sort
 		// popup sets the sort shown.
 		[Fact]
 		public void ItemMountAndUnmountAndSort()
@@ -70,13 +70,14 @@ namespace Game.Tests
 			m_Game.Run("send InvenUI_1 OnSortClick", "frames 30", "send ItemSortButton OnClick", "frames 30");
 			Assert.Equal("Element", Label("InvenUI_1(Clone)/labelSortText"));
 
+			// Login has the potion on quick slot 0: the first use takes it off, the second puts it back.
 			m_Game.Run("send InvenUI_1 OnConsumeClick OnClick", "send itemList3 OnClick", "send InvenUI_1 OnItemUseClick", "wait");
-			Assert.Equal("HPP000001", SYGameDataManager.Instance.getItemMountList()[0]);
-			Assert.Equal("5", Label("invenConsumeInfo/consumeItemList0/lebelItemCount"));
-
-			m_Game.Run("send itemList3 OnClick", "send InvenUI_1 OnItemUseClick", "wait");
 			Assert.Equal("", SYGameDataManager.Instance.getItemMountList()[0]);
 			Assert.Null(Label("invenConsumeInfo/consumeItemList0/lebelItemCount"));
+
+			m_Game.Run("send itemList3 OnClick", "send InvenUI_1 OnItemUseClick", "wait");
+			Assert.Equal("HPP000001", SYGameDataManager.Instance.getItemMountList()[0]);
+			Assert.Equal("5", Label("invenConsumeInfo/consumeItemList0/lebelItemCount"));
 		}
 
 		// Menu → Status lists the three characters, one row each with its stats; a row's tap opens the Info screen
