@@ -33,6 +33,8 @@ namespace UnityEngine
 			{ "SYLayer", "UIPanel" },
 			// a scroll page: ScrollUI.AddDragItem sizes it by its collider
 			{ "ItemSerialBannerList", "BoxCollider" },
+			// every scroll row: ScrollUI.AddDragItem lays it out by its collider
+			{ "ScrollUIItem", "BoxCollider" },
 			// a texture sprite is a tk2d sprite, drawn by the mesh renderer every tk2d sprite requires
 			{ "tk2dSpriteFromTexture", "tk2dSprite" },
 			{ "tk2dBaseSprite", "MeshRenderer" },
@@ -51,6 +53,18 @@ namespace UnityEngine
 			{ "PopupChangeMachinesCodeInpuntUI.inputCode", "OnInputChange" },
 			{ "PopupOptionUI.sliderBgm", "OnValueChangeBGM" },
 			{ "PopupOptionUI.sliderEffect", "OnValueChangeEFFECT" },
+		};
+
+		// "Class.field" of a [Serializable] group of widgets -> the GameObject field whose object holds them in the prefab
+		// (so hiding that panel hides them).
+		internal static readonly Dictionary<string, string> Under = new Dictionary<string, string>
+		{
+			{ "GuildUI.guildInfo", "objGuilInfo" },
+			{ "GuildUI.joinGuild", "objJoinGuild" },
+			{ "GuildUI.guildMeun", "objGuildMenu" },
+			{ "GuildUI.guildInvite", "objGuildInvite" },
+			{ "GuildUI.guildConfirm", "objGuildConfirm" },
+			{ "GuildUI.guildOutDelegate", "objGuildMenuOut_Delegate" },
 		};
 
 		// "Class.field" -> how many elements that serialized list or array holds in the prefab.

@@ -110,7 +110,7 @@ namespace UnityEngine
 					if (ft.IsArray) { f.SetValue(o, Array.CreateInstance(ft.GetElementType(), new int[ft.GetArrayRank()])); continue; }
 					if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) { f.SetValue(o, Items(owner, f.Name, ft.GetGenericArguments()[0], count, (IList)Activator.CreateInstance(ft), depth)); continue; }
 					if (ft == typeof(string)) { f.SetValue(o, ""); continue; }
-					if (ft.IsClass && ft.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null) { f.SetValue(o, v = Activator.CreateInstance(ft)); if (depth < MaxDepth) Fill(v, Child(owner, f.Name), depth + 1); continue; }
+					if (ft.IsClass && ft.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null) { f.SetValue(o, v = Activator.CreateInstance(ft)); if (depth < MaxDepth) Fill(v, Child(Panel(owner, t.Name + "." + f.Name), f.Name), depth + 1); continue; }
 					if (depth >= MaxDepth || PrefabTable.Empty.Contains(t.Name + "." + f.Name)) continue;
 					if (ft == typeof(GameObject)) { f.SetValue(o, Child(owner, f.Name).gameObject); continue; }
 					if (!typeof(Component).IsAssignableFrom(ft)) continue;
@@ -140,6 +140,15 @@ namespace UnityEngine
 				if (list.IsFixedSize) list[i] = item; else list.Add(item);
 			}
 			return list;
+		}
+
+		// The object a group of widgets lies under (PrefabTable.Under): that panel's child of owner, else owner.
+		static Transform Panel(Transform owner, string field)
+		{
+			string panel;
+			if (!PrefabTable.Under.TryGetValue(field, out panel)) return owner;
+			foreach (Transform c in owner.m_children) if (c.name == panel) return c;
+			return Child(owner, panel);
 		}
 
 		static Transform Child(Transform owner, string name)

@@ -1,0 +1,150 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	// Guild (menu → TheKnights), its chat, friends (menu → Invitation) and their messages.
+	public class GuildFriendsTests : IClassFixture<MainScreen>
+	{
+		readonly MainScreen m;
+
+		public GuildFriendsTests(MainScreen screen)
+		{
+			m = screen;
+		}
+
+		// Typed commands with what they printed, including the commands the in-process server answered.
+		string RunWithConsole(params string[] lines)
+		{
+			TextWriter console = Console.Out;
+			StringWriter output = new StringWriter();
+			Console.SetOut(output);
+			try { output.Write(m.Run(lines)); }
+			finally { Console.SetOut(console); }
+			return output.ToString();
+		}
+
+		static T Popup<T>() where T : Component
+		{
+			return SYPopupManager.Instance.m_PopupLayer.GetComponentInChildren<T>();
+		}
+
+		// The rows of that class on the screen, in order.
+		static List<T> Rows<T>() where T : Component
+		{
+			List<T> rows = new List<T>();
+			foreach (T row in SYSceneManager.Instance.NowLayer_UI.GetComponentsInChildren<T>())
+				if (row.gameObject.activeInHierarchy) rows.Add(row);
+			return rows;
+		}
+
+		// A new launch (login: no guild), then menu → TheKnights; the guild tutorial page is closed if it shows.
+		void ToGuild()
+		{
+			m.Launch();
+			m.ToMainScreen();
+			m.Run("send PopupLoginBonusUI OnClick", "frames 20", "send TopUserInfoUI OnMenuClick", "frames 20",
+				"send PopupMenuUI_1 OnTheKnightsClick", "frames 30", "wait");
+			if (Player.Program.FindObject("PopupTutorial_Ex_06") != null) m.Run("send PopupTutorial_Ex_06 OnClick", "frames 20");
+		}
+
+		string MakeGuild(string name)
+		{
+			m.Run("send GuildUI OnCreatGuildClick", "frames 20");
+			if (name != null) m.Run("input inputName " + name);
+			return RunWithConsole("send PopupGuildInputNameUI OnOkClick", "wait", "frames 20");
+		}
+
+		// Make a guild: an empty name and a slang word show the message and send nothing; a good name sends clan_make
+		// and the guild opens from clan_info, its level's progress from clan_level_list.
+		[Fact]
+		public void MakeAGuild()
+		{
+			ToGuild();
+			Assert.Equal(Layer_Index.Clan, SYSceneManager.Instance.nowLayerIndex);
+			Assert.Contains("labelPageTitle: " + Define.GetSYServerText(30001), m.Run("show"));
+
+			Assert.DoesNotContain("command=clan_make", MakeGuild(null));
+			Assert.NotNull(Popup<PopupCommon>());
+			Assert.Null(Popup<PopupGuildInputNameUI>());
+			m.Run("send PopupCommon OnButtonDone", "frames 20");
+			Assert.DoesNotContain("command=clan_make", MakeGuild("a fool"));
+			Assert.NotNull(Popup<PopupCommon>());
+			Assert.Null(SYGameDataManager.Instance.getClanInfo());
+			m.Run("send PopupCommon OnButtonDone", "frames 20");
+
+			string printed = MakeGuild("Knights");
+			Assert.Contains("command=clan_make", printed);
+			Assert.Contains("command=clan_info", printed);
+			Assert.Equal("37", SYGameDataManager.Instance.getClanInfo()["clan_id"].ToString());
+			string shown = m.Run("show");
+			Assert.Contains("guildInfo/labelGuildName: Knights", shown);
+			Assert.Contains("guildInfo/labelGuildLeaderName: Player", shown);
+			Assert.Contains("guildInfo/labelGuildExp: 19%", shown);
+			Assert.Contains("guildInfo/labelMemberCount: 3/10", shown);
+		}
+
+		// Without a guild, search and ask to join: the asked guild leaves the list; the other answers state 64, whose
+		// message shows and the row stays.
+		[Fact]
+		public void JoinRequest()
+		{
+			ToGuild();
+			m.Run("send GuildUI OnJoinGuildClick", "wait");
+			Assert.Equal(new[] { "Dusk", "Dawn" }, Rows<ItmeGuildUI>().ConvertAll(r => r.labelGuildName.text));
+
+			Assert.Contains("command=clan_join_request", RunWithConsole("send ItmeGuildUI OnJoinClick", "wait"));
+			Assert.Equal(Define.GetSYServerText(31106), Popup<PopupCommon>().label_Title.text);
+			Assert.Equal(new[] { "Dusk" }, Rows<ItmeGuildUI>().ConvertAll(r => r.labelGuildName.text));
+			m.Run("send PopupCommon OnButtonDone", "frames 20");
+
+			m.Run("send ItmeGuildUI OnJoinClick", "wait");
+			Assert.Equal(Define.GetSYServerText(31109), Popup<PopupCommon>().label_Message.text);
+			Assert.Single(Rows<ItmeGuildUI>());
+			Assert.Null(SYGameDataManager.Instance.getClanInfo());
+		}
+
+		// In a guild, the join requests: an accept makes the player a member (the kick list shows them); the other
+		// answers state 67, whose message shows, and is then denied.
+		[Fact]
+		public void AcceptAJoinRequest()
+		{
+			ToGuild();
+			MakeGuild("Knights");
+			m.Run("send GuildUI OnMenuClick", "send GuildUI OnApprovedClick", "wait");
+			Assert.Equal(new[] { "Hale", "Gale" }, Rows<ItmeGuildConfirmUI>().ConvertAll(r => r.labelName.text));
+
+			Assert.Contains("command=clan_join_request_accept", RunWithConsole("send ItmeGuildConfirmUI OnAcceptClick", "wait"));
+			Assert.Equal(new[] { "Hale" }, Rows<ItmeGuildConfirmUI>().ConvertAll(r => r.labelName.text));
+			Assert.Equal("4", SYGameDataManager.Instance.getClanInfo()["member_count"].ToString());
+			m.Run("send PopupCommon OnButtonDone", "frames 20");
+
+			m.Run("send ItmeGuildConfirmUI OnAcceptClick", "wait");
+			Assert.Equal(Define.GetSYServerText(31118), Popup<PopupCommon>().label_Title.text);
+			m.Run("send PopupCommon OnButtonDone", "frames 20", "send ItmeGuildConfirmUI OnDenyClick", "wait", "send PopupCommon OnButtonDone", "frames 20");
+			Assert.Empty(Rows<ItmeGuildConfirmUI>());
+
+			m.Run("send GuildUI OnHeaderBtnClick", "send GuildUI OnExpulsionClick");
+			Assert.Contains("Gale", Rows<ItmeOut_DelegateUI>().ConvertAll(r => r.labelName.text));
+			Assert.Contains("guildOutDelegate/labelMember: 4/10", m.Run("show"));
+		}
+
+		// In a guild, kick a member out: clan_kick_out, the member leaves the list.
+		[Fact]
+		public void KickAMemberOut()
+		{
+			ToGuild();
+			MakeGuild("Knights");
+			m.Run("send GuildUI OnMenuClick", "send GuildUI OnExpulsionClick");
+			Assert.Equal(new[] { "Player", "Aria", "Bram" }, Rows<ItmeOut_DelegateUI>().ConvertAll(r => r.labelName.text));
+
+			Assert.Contains("command=clan_kick_out", RunWithConsole("send ItmeOut_DelegateUI OnOkClick", "wait"));
+			Assert.Equal(Define.GetSYServerText(31122), Popup<PopupCommon>().label_Title.text);
+			Assert.Equal(new[] { "Player", "Aria" }, Rows<ItmeOut_DelegateUI>().ConvertAll(r => r.labelName.text));
+			Assert.Contains("guildOutDelegate/labelMember: 2/10", m.Run("show"));
+		}
+	}
+}
