@@ -32,12 +32,13 @@ namespace Game.Tests
 			return SYPopupManager.Instance.m_PopupLayer.GetComponentInChildren<T>();
 		}
 
-		// The rows of that class on the screen, in order.
+		// The rows of that class on the screen and its popups, in order.
 		static List<T> Rows<T>() where T : Component
 		{
 			List<T> rows = new List<T>();
-			foreach (T row in SYSceneManager.Instance.NowLayer_UI.GetComponentsInChildren<T>())
-				if (row.gameObject.activeInHierarchy) rows.Add(row);
+			foreach (GameObject layer in new[] { SYSceneManager.Instance.NowLayer_UI, SYPopupManager.Instance.m_PopupLayer.gameObject })
+				foreach (T row in layer.GetComponentsInChildren<T>())
+					if (row.gameObject.activeInHierarchy) rows.Add(row);
 			return rows;
 		}
 
@@ -145,6 +146,24 @@ namespace Game.Tests
 			Assert.Equal(Define.GetSYServerText(31122), Popup<PopupCommon>().label_Title.text);
 			Assert.Equal(new[] { "Player", "Aria" }, Rows<ItmeOut_DelegateUI>().ConvertAll(r => r.labelName.text));
 			Assert.Contains("guildOutDelegate/labelMember: 2/10", m.Run("show"));
+		}
+
+		// Guild chat: the talk so far from clan_talk_info; a slang word shows the message and sends nothing; a message is
+		// sent with clan_talk and its row added.
+		[Fact]
+		public void GuildChatSend()
+		{
+			ToGuild();
+			MakeGuild("Knights");
+			m.Run("send GuildUI OnCommunityClick", "wait");
+			Assert.Equal(new[] { "Raid tonight?", "Count me in." }, Rows<ItemGuildCaht>().ConvertAll(r => r.labelText.text));
+
+			m.Run("input input you fool");
+			Assert.DoesNotContain("command=clan_talk", RunWithConsole("send PopupWindowsUI OnSendMsgClick", "wait"));
+			Assert.Equal(Define.GetSYServerText(31412), Popup<PopupCommon>().label_Message.text);
+			m.Run("send PopupCommon OnButtonDone", "frames 20", "input input Hello");
+			Assert.Contains("command=clan_talk", RunWithConsole("send PopupWindowsUI OnSendMsgClick", "wait"));
+			Assert.Equal(new[] { "Raid tonight?", "Count me in.", "Hello" }, Rows<ItemGuildCaht>().ConvertAll(r => r.labelText.text));
 		}
 	}
 }
