@@ -26,7 +26,7 @@ public class PopupFriendsSortUI : SYLayer_Popup
 			int _titleKey = int.Parse(dic.Value.ToString());
 			
 			ItemSortButton itemObj = item.GetComponent<ItemSortButton>();
-			itemObj.init (base.gameObject, _type, _titleKey);
+			itemObj.init (base.gameObject, _titleKey, _type);
 		}
 
 		base.init();

@@ -78,6 +78,11 @@ namespace UnityEngine
 			{ "PopupLibratBounusUI.spriteAtkrangeList", 7 },
 			{ "ItemSerialBannerList.serialBannerList", 2 },
 			{ "CharacterSelectUI.characterSelectInfo", 4 },
+			// the friends screen's rows
+			{ "FriendsUI.labelNameList", 5 },
+			{ "FriendsUI.labelLevelList", 5 },
+			{ "FriendsUI.labelLoginList", 5 },
+			{ "FriendsUI.buttonMessageList", 5 },
 		};
 	}
 }

@@ -165,5 +165,49 @@ namespace Game.Tests
 			Assert.Contains("command=clan_talk", RunWithConsole("send PopupWindowsUI OnSendMsgClick", "wait"));
 			Assert.Equal(new[] { "Raid tonight?", "Count me in.", "Hello" }, Rows<ItemGuildCaht>().ConvertAll(r => r.labelText.text));
 		}
+			// Menu → Invitation: the friends screen, one friend_list per kind; the sort popup's last-login button re-orders
+		// the rows.
+		[Fact]
+		public void FriendsListWithASort()
+		{
+			SYPopupManager.Instance.closeAll();
+			m.Run("send TopUserInfoUI OnMenuClick", "frames 20");
+			Assert.Contains("command=friend_list", RunWithConsole("send PopupMenuUI_1 OnInvitationClick", "frames 30", "wait"));
+			Assert.Equal(Layer_Index.Friends, SYSceneManager.Instance.nowLayerIndex);
+			FriendsUI friends = SYSceneManager.Instance.NowLayer_UI.GetComponent<FriendsUI>();
+			Assert.Equal(new[] { "Aria", "Bram", "Cyra", "", "" }, friends.labelNameList.ConvertAll(l => l.text));
+			Assert.False(friends.buttonMessageList[3].activeSelf);
+
+			m.Run("send FriendsUI OnFollowersClick", "wait");
+			Assert.Equal(new[] { "Elin", "Finn", "", "", "" }, friends.labelNameList.ConvertAll(l => l.text));
+
+			m.Run("send FriendsUI OnFollowingClick", "wait", "send FriendsUI OnSortClick", "frames 20");
+			Assert.Equal(new[] { "Level", "Last login" }, Rows<ItemSortButton>().ConvertAll(b => b.labelButtonText.text));
+			m.Run("send ItemSortButton OnClick", "frames 20");
+			Assert.Null(Popup<PopupFriendsSortUI>());
+			Assert.Equal(new[] { "Bram", "Aria", "Cyra", "", "" }, friends.labelNameList.ConvertAll(l => l.text));
+		}
+
+		// A row's message button: the talk with that friend from friend_talk_info; an empty message and a slang word send
+		// nothing; a message is sent with friend_talk and shows on the player's side.
+		[Fact]
+		public void FriendMessageSent()
+		{
+			SYPopupManager.Instance.closeAll();
+			m.Run("send TopUserInfoUI OnMenuClick", "frames 20", "send PopupMenuUI_1 OnInvitationClick", "frames 30", "wait");
+			Assert.Contains("command=friend_talk_info", RunWithConsole("send FriendsUI OnMessageClick buttonMessageList0", "wait"));
+			PopupMessageUI talk = Popup<PopupMessageUI>();
+			Assert.Equal("Aria", talk.labelTitle.text);
+			Assert.Equal(new[] { "Thanks for the help!", "Raid again tomorrow?" }, Rows<ItemTalkBox>().ConvertAll(r => r.labelMessageHe.text));
+
+			Assert.DoesNotContain("command=friend_talk", RunWithConsole("send PopupMessageUI OnSendMsgClick", "wait"));
+			Assert.Null(Popup<PopupCommon>());
+			m.Run("input input you fool");
+			Assert.DoesNotContain("command=friend_talk", RunWithConsole("send PopupMessageUI OnSendMsgClick", "wait"));
+			Assert.Equal(Define.GetSYServerText(97011), Popup<PopupCommon>().label_Message.text);
+			m.Run("send PopupCommon OnButtonDone", "frames 20", "input input See you there");
+			Assert.Contains("command=friend_talk", RunWithConsole("send PopupMessageUI OnSendMsgClick", "wait"));
+			Assert.Equal("See you there", Rows<ItemTalkBox>()[2].labelMessageMe.text);
+		}
 	}
 }
