@@ -85,7 +85,8 @@ namespace UnityEngine
 
 		// Serialized fields of Component/GameObject type: a child object named after the field; null lists/arrays: empty,
 		// or the elements the prefab holds (PrefabTable.Counts); null strings: ""; null [Serializable] classes: a new
-		// instance (as Unity's deserializer leaves them), its own fields filled under a child named after the field.
+		// instance (as Unity's deserializer leaves them), its own fields filled under a child named after the field (inside
+		// the panel PrefabTable.Under names).
 		static Component Fill(Component c, int depth)
 		{
 			Fill(c, c.transform, depth);
