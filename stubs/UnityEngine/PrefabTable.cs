@@ -142,6 +142,11 @@ namespace UnityEngine
 			{ "GameBG.m_BackGround_Follow_List", 2 },
 			{ "BattleResultUI.characterInfoList", 5 },
 			{ "PopupBattleResultItemUI.restlutrSlotList", 5 },
+			// the friends screen's rows
+			{ "FriendsUI.labelNameList", 5 },
+			{ "FriendsUI.labelLevelList", 5 },
+			{ "FriendsUI.labelLoginList", 5 },
+			{ "FriendsUI.buttonMessageList", 5 },
 		};
 
 		// "Class.field" of a number -> the value the prefab sets in the inspector.
@@ -180,6 +185,18 @@ namespace UnityEngine
 		internal static readonly HashSet<string> Disabled = new HashSet<string>
 		{
 			"SYObjectMove",
+		};
+
+		// "Class.field" of a [Serializable] group of widgets -> the GameObject field whose object holds them in the prefab
+		// (so hiding that panel hides them).
+		internal static readonly Dictionary<string, string> Under = new Dictionary<string, string>
+		{
+			{ "GuildUI.guildInfo", "objGuilInfo" },
+			{ "GuildUI.joinGuild", "objJoinGuild" },
+			{ "GuildUI.guildMeun", "objGuildMenu" },
+			{ "GuildUI.guildInvite", "objGuildInvite" },
+			{ "GuildUI.guildConfirm", "objGuildConfirm" },
+			{ "GuildUI.guildOutDelegate", "objGuildMenuOut_Delegate" },
 		};
 	}
 }

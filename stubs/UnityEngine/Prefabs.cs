@@ -89,7 +89,7 @@ namespace UnityEngine
 		// Serialized fields of Component/GameObject type: a child object named after the field; null lists/arrays: empty,
 		// or the elements the prefab holds (PrefabTable.Counts); null strings: PrefabTable.Strings or ""; null curves:
 		// PrefabTable.Curves or empty; null [Serializable] classes: a new instance (as Unity's deserializer leaves them),
-		// its fields filled under a child named after the field; numbers the prefab sets: PrefabTable.Numbers.
+		// its fields filled under a child named after the field (inside the panel PrefabTable.Under names); numbers the prefab sets: PrefabTable.Numbers.
 		static Component Fill(Component c, int depth)
 		{
 			Fill(c, c.transform, depth);
@@ -117,7 +117,7 @@ namespace UnityEngine
 					if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) { f.SetValue(o, Items(owner, f.Name, ft.GetGenericArguments()[0], count, (IList)Activator.CreateInstance(ft), depth)); continue; }
 					if (ft == typeof(string)) { string text; PrefabTable.Strings.TryGetValue(t.Name + "." + f.Name, out text); f.SetValue(o, text ?? ""); continue; }
 					if (ft == typeof(AnimationCurve)) { AnimationCurve curve; PrefabTable.Curves.TryGetValue(t.Name + "." + f.Name, out curve); f.SetValue(o, curve ?? new AnimationCurve()); continue; }
-					if (ft.IsClass && ft.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null) { object inst = Activator.CreateInstance(ft); if (depth < MaxDepth) Fill(inst, Child(owner, f.Name), depth + 1); f.SetValue(o, inst); continue; }
+					if (ft.IsClass && ft.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null) { object inst = Activator.CreateInstance(ft); if (depth < MaxDepth) Fill(inst, Child(Panel(owner, t.Name + "." + f.Name), f.Name), depth + 1); f.SetValue(o, inst); continue; }
 					if (depth >= MaxDepth || PrefabTable.Empty.Contains(t.Name + "." + f.Name)) continue;
 					if (ft == typeof(GameObject)) { f.SetValue(o, Child(owner, f.Name).gameObject); continue; }
 					if (!typeof(Component).IsAssignableFrom(ft)) continue;
@@ -152,6 +152,15 @@ namespace UnityEngine
 				if (list.IsFixedSize) list[i] = item; else list.Add(item);
 			}
 			return list;
+		}
+
+		// The object a group of widgets lies under (PrefabTable.Under): that panel's child of owner, else owner.
+		static Transform Panel(Transform owner, string field)
+		{
+			string panel;
+			if (!PrefabTable.Under.TryGetValue(field, out panel)) return owner;
+			foreach (Transform c in owner.m_children) if (c.name == panel) return c;
+			return Child(owner, panel);
 		}
 
 		static Transform Child(Transform owner, string name)
