@@ -17,6 +17,14 @@ namespace UnityEngine
 			// the smithy screen of the current menu (PopupMenuUI_1) is the _1 version
 			{ "SmithyUI", "SmithyUI_1" },
 			{ "Character_Element", "Character_Element_Script" },
+			// the smithy's 2D Toolkit effects hold the version that takes the reply (init with a dictionary)
+			{ "EffectGachaEquip_tk2d", "EffectGachaEquip" },
+			{ "EffectGachaItem_tk2d", "EffectGachaItem" },
+			{ "EffectEnchantEquip_tk2d", "EffecEnchantEquip" },
+			{ "EffectEvolveEquip_tk2d", "EffecEvolveEquip" },
+			{ "EffectExchange_tk2d", "EffecExchange" },
+			{ "EffectEnchantJob_tk2d_1", "EffectEnchantJob_1" },
+			{ "EffectEnchantEquipSkill_tk2d", "EffectEnchantEquipSkill" },
 			{ "tk2dNumerFontdata", "tk2dFontData" },
 			// popup backdrops: a sprite on a panel of its own
 			{ "sprite_black", "UIPanel" },
@@ -25,10 +33,15 @@ namespace UnityEngine
 			{ "PopupGuildBlurBG", "UIPanel" },
 		};
 
-		// class (or a base class) -> the component its objects always carry beside it: every layer is an NGUI panel.
+		// class (or a base class), or asset name -> the component its objects always carry beside it: every layer is an NGUI panel.
 		internal static readonly Dictionary<string, string> With = new Dictionary<string, string>
 		{
 			{ "SYLayer", "UIPanel" },
+			// a sprite made from a texture is a 2D Toolkit sprite, and every 2D Toolkit sprite is drawn by a mesh renderer
+			{ "tk2dSpriteFromTexture", "tk2dSprite" },
+			{ "tk2dBaseSprite", "MeshRenderer" },
+			// the black backdrop's sprite (SYEffectManager colours it)
+			{ "sprite_black", "UISprite" },
 		};
 
 		// "Class.field" of component or GameObject type that the prefab leaves empty (the code fills it when needed).
@@ -55,6 +68,20 @@ namespace UnityEngine
 			{ "Arena_Ready.playerInfoList", 10 },
 			{ "Arena_Ready_2.playerInfoList", 10 },
 			{ "PopupLibratBounusUI.spriteAtkrangeList", 7 },
+			// the gacha effects show up to 11 pieces, each list of target places holding one place per piece
+			{ "EffectGachaBase.spriteMoneyIconList", 11 },
+			{ "EffectGachaBase.itemSlotList", 11 },
+			{ "classMoneyMoveValue.startPos", 1 },
+			{ "EffectGachaBase.item2OpenTargetPos", 2 },
+			{ "EffectGachaBase.item3OpenTargetPos", 3 },
+			{ "EffectGachaBase.item4OpenTargetPos", 4 },
+			{ "EffectGachaBase.item5OpenTargetPos", 5 },
+			{ "EffectGachaBase.item6OpenTargetPos", 6 },
+			{ "EffectGachaBase.item7OpenTargetPos", 7 },
+			{ "EffectGachaBase.item8OpenTargetPos", 8 },
+			{ "EffectGachaBase.item9OpenTargetPos", 9 },
+			{ "EffectGachaBase.item10OpenTargetPos", 10 },
+			{ "EffectGachaBase.item11OpenTargetPos", 11 },
 		};
 	}
 }

@@ -53,6 +53,8 @@ namespace UnityEngine
 			GameObject go = new GameObject(name, true);
 			Type t = ClassFor(name);
 			if (t != null) Add(go, t, 0);
+			string with;
+			if (PrefabTable.With.TryGetValue(name, out with)) Add(go, Engine.FindGameType(with), 0);
 			return go;
 		}
 
@@ -85,7 +87,7 @@ namespace UnityEngine
 
 		// Serialized fields of Component/GameObject type: a child object named after the field; null lists/arrays: empty,
 		// or the elements the prefab holds (PrefabTable.Counts); null strings: ""; null [Serializable] classes: a new
-		// instance (as Unity's deserializer leaves them).
+		// instance, its own fields filled the same way under a child named after the field (as Unity's deserializer leaves them).
 		static Component Fill(Component c, int depth)
 		{
 			Fill(c, c.transform, depth);
@@ -110,7 +112,13 @@ namespace UnityEngine
 					if (ft.IsArray) { f.SetValue(o, Array.CreateInstance(ft.GetElementType(), new int[ft.GetArrayRank()])); continue; }
 					if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) { f.SetValue(o, Items(owner, f.Name, ft.GetGenericArguments()[0], count, (IList)Activator.CreateInstance(ft), depth)); continue; }
 					if (ft == typeof(string)) { f.SetValue(o, ""); continue; }
-					if (ft.IsClass && ft.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null) { f.SetValue(o, Activator.CreateInstance(ft)); continue; }
+					if (ft.IsClass && ft.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
+					{
+						object inst = Activator.CreateInstance(ft);
+						if (depth < MaxDepth) Fill(inst, Child(owner, f.Name), depth + 1);
+						f.SetValue(o, inst);
+						continue;
+					}
 					if (depth >= MaxDepth || PrefabTable.Empty.Contains(t.Name + "." + f.Name)) continue;
 					if (ft == typeof(GameObject)) { f.SetValue(o, Child(owner, f.Name).gameObject); continue; }
 					if (!typeof(Component).IsAssignableFrom(ft)) continue;

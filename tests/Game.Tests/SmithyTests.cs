@@ -1,0 +1,66 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	// The smithy's jobs as the README types them, each from a new launch (the player's data from login) through
+	// Menu → Smith, against the server stand-in's replies.
+	public class SmithyTests : IClassFixture<MainScreen>
+	{
+		readonly MainScreen m_Game;
+
+		public SmithyTests(MainScreen game)
+		{
+			m_Game = game;
+		}
+
+		// A new launch to the main screen, then Menu → Smith.
+		string OpenSmithy(params string[] lines)
+		{
+			m_Game.Launch();
+			m_Game.ToMainScreen();
+			m_Game.Run("send TopUserInfoUI OnMenuClick", "frames 30", "send PopupMenuUI_1 OnSmithClick", "frames 60", "wait");
+			Assert.Equal(Layer_Index.Smithy, SYSceneManager.Instance.nowLayerIndex);
+			return m_Game.Run(lines);
+		}
+
+		static T Popup<T>() where T : Component
+		{
+			return SYPopupManager.Instance.m_PopupLayer.GetComponentInChildren<T>();
+		}
+
+		static int EquipmentCount()
+		{
+			return SYGameDataManager.Instance.CharacterInfo.EquipInfo.getEquipmentList().Count;
+		}
+
+		// Equipment gacha for cash: gacha_go's new piece joins the equipment, its price the cash, and the result popup
+		// names it.
+		[Fact]
+		public void EquipmentGachaAddsThePieceAndShowsIt()
+		{
+			string shown = OpenSmithy("send SmithyUI OnGachaClick", "frames 30", "wait",
+				"send PopupEquipGachaUI OnGachaClick", "wait", "frames 600", "show");
+
+			Assert.NotNull(Popup<PopupEquipGachaResltUI>());
+			Assert.Contains("labelEuqipName: Dagger", shown);
+			Assert.Equal(5, EquipmentCount());
+			Assert.Equal(95, SYGameDataManager.Instance.getUserCash());
+		}
+
+		// Gacha points below the point gacha's cost (cost_list): the notice, and no request.
+		[Fact]
+		public void PointGachaWithTooFewPointsShowsTheNotice()
+		{
+			OpenSmithy("send SmithyUI OnGachaClick", "frames 30", "wait",
+				"send PopupEquipGachaUI OnManastoneGachaClick", "send PopupEquipGachaUI OnGachaClick", "frames 30", "wait");
+
+			Assert.NotNull(Popup<PopupCommon>());
+			Assert.NotNull(Popup<PopupEquipGachaUI>());
+			Assert.Equal(4, EquipmentCount());
+			Assert.Equal("200", SYGameDataManager.Instance.getUserInfo("gacha_point"));
+		}
+	}
+}
