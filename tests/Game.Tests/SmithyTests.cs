@@ -62,5 +62,30 @@ namespace Game.Tests
 			Assert.Equal(4, EquipmentCount());
 			Assert.Equal("200", SYGameDataManager.Instance.getUserInfo("gacha_point"));
 		}
+
+		// Item gacha on the alchemy page: gacha_item_go's items go into the player's items, its price into the gacha
+		// points, and the result popup names the first item.
+		[Fact]
+		public void ItemGachaUpdatesTheItemsAndShowsThem()
+		{
+			string shown = OpenSmithy("send SmithyUI OnAlchemyTypeClick", "send SmithyUI OnAlchemyRandomClick", "frames 30", "wait",
+				"send PopupAlchemyRandomUI OnGachaClick", "wait", "frames 600", "show");
+
+			Assert.NotNull(Popup<PopupItemGachaResltUI>());
+			Assert.Contains("labelItemName: AP Potion", shown);
+			Assert.Equal("4", SYGameDataManager.Instance.getItemCount("APP000001").ToString());
+			Assert.Equal("50", SYGameDataManager.Instance.getUserInfo("gacha_point"));
+		}
+
+		// A batch of item draws needs the points of two (settings' price 150, 200 points): the notice, and no request.
+		[Fact]
+		public void ItemGachaBatchWithTooFewPointsShowsTheNotice()
+		{
+			OpenSmithy("send SmithyUI OnAlchemyTypeClick", "send SmithyUI OnAlchemyRandomClick", "frames 30", "wait",
+				"send PopupAlchemyRandomUI OnGachaContinuousClick", "frames 30", "wait");
+
+			Assert.NotNull(Popup<PopupCommon>());
+			Assert.Equal("200", SYGameDataManager.Instance.getUserInfo("gacha_point"));
+		}
 	}
 }
