@@ -129,16 +129,27 @@ namespace Player
 		}
 
 		/// <summary>The active object with that name (an instance may be named without its "(Clone)") or path ("Root/Child"),
-		/// the most recently created if several.</summary>
+		/// the most recently created if several; "NAME#N" is the N-th of them (from 0, oldest first), e.g. a slot of a list's
+		/// first row.</summary>
 		public static GameObject FindObject(string nameOrPath)
 		{
 			IList<GameObject> all = Engine.Objects;
-			for (int i = all.Count - 1; i >= 0; i--)
+			int hash = nameOrPath.LastIndexOf('#'), nth;
+			if (hash > 0 && int.TryParse(nameOrPath.Substring(hash + 1), out nth))
 			{
-				GameObject go = all[i];
-				if (go.activeInHierarchy && (go.name == nameOrPath || go.name == nameOrPath + "(Clone)" || PathOf(go.transform) == nameOrPath)) return go;
+				string name = nameOrPath.Substring(0, hash);
+				foreach (GameObject go in all)
+					if (Matches(go, name) && nth-- == 0) return go;
+				return null;
 			}
+			for (int i = all.Count - 1; i >= 0; i--)
+				if (Matches(all[i], nameOrPath)) return all[i];
 			return null;
+		}
+
+		static bool Matches(GameObject go, string nameOrPath)
+		{
+			return go.activeInHierarchy && (go.name == nameOrPath || go.name == nameOrPath + "(Clone)" || PathOf(go.transform) == nameOrPath);
 		}
 
 		static string PathOf(Transform t)

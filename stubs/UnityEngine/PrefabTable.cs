@@ -33,15 +33,19 @@ namespace UnityEngine
 			{ "PopupGuildBlurBG", "UIPanel" },
 		};
 
-		// class (or a base class), or asset name -> the component its objects always carry beside it: every layer is an NGUI panel.
+		// class (or a base class), asset name or "Class.field" -> the component its objects always carry beside it: every layer is an NGUI panel.
 		internal static readonly Dictionary<string, string> With = new Dictionary<string, string>
 		{
 			{ "SYLayer", "UIPanel" },
-			// a sprite made from a texture is a 2D Toolkit sprite, and every 2D Toolkit sprite is drawn by a mesh renderer
+			// every scroll list row is tapped through its collider
+			{ "ScrollUIItem", "BoxCollider" },
+			// a texture sprite is a tk2d sprite, drawn by the mesh renderer every tk2d sprite requires
 			{ "tk2dSpriteFromTexture", "tk2dSprite" },
 			{ "tk2dBaseSprite", "MeshRenderer" },
 			// the black backdrop's sprite (SYEffectManager colours it)
 			{ "sprite_black", "UISprite" },
+			// the smithy slot's selection frame is animated
+			{ "ItemEquipSlot.spriteSelect", "UISpriteAnimation" },
 		};
 
 		// "Class.field" of component or GameObject type that the prefab leaves empty (the code fills it when needed).
@@ -59,6 +63,14 @@ namespace UnityEngine
 			{ "PopupOptionUI.sliderEffect", "OnValueChangeEFFECT" },
 		};
 
+		// "Class.field" -> the number the prefab sets on that serialized field.
+		internal static readonly Dictionary<string, float> Values = new Dictionary<string, float>
+		{
+			// scroll lists: the stride of one row (0 would leave every list without rows)
+			{ "ScrollableAreaUIInfo.scrollItemWidth", 100 },
+			{ "ScrollableAreaUIInfo.scrollItemHeight", 100 },
+		};
+
 		// "Class.field" -> how many elements that serialized list or array holds in the prefab.
 		internal static readonly Dictionary<string, int> Counts = new Dictionary<string, int>
 		{
@@ -68,6 +80,17 @@ namespace UnityEngine
 			{ "Arena_Ready.playerInfoList", 10 },
 			{ "Arena_Ready_2.playerInfoList", 10 },
 			{ "PopupLibratBounusUI.spriteAtkrangeList", 7 },
+			// smithy grid rows: five slots each
+			{ "ItemSmithyEquipList_1.itemList", 5 },
+			{ "ItemSmithyItemList.itemList", 5 },
+			// five stuff slots in the enchant popup
+			{ "PopupEquipEnchantUI_1.materialList", 5 },
+			// the smithy effects show up to five stuff pieces
+			{ "EffecEnchantEquip_base.soureSlotList", 5 },
+			{ "EffecEvolveEquip_base.soureSlotList", 5 },
+			{ "EffecExchange_base.soureSlotList", 5 },
+			{ "EffectEnchantEquipSkill_base.soureSlotList", 5 },
+			{ "EffectEnchantJob_base.soureSlotList", 5 },
 			// the gacha effects show up to 11 pieces, each list of target places holding one place per piece
 			{ "EffectGachaBase.spriteMoneyIconList", 11 },
 			{ "EffectGachaBase.itemSlotList", 11 },

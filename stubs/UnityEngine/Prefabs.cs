@@ -85,9 +85,9 @@ namespace UnityEngine
 			return t.IsAbstract ? null : t;
 		}
 
-		// Serialized fields of Component/GameObject type: a child object named after the field; null lists/arrays: empty,
+		// Serialized numbers: PrefabTable.Values; fields of Component/GameObject type: a child object named after the field; null lists/arrays: empty,
 		// or the elements the prefab holds (PrefabTable.Counts); null strings: ""; null [Serializable] classes: a new
-		// instance, its own fields filled the same way under a child named after the field (as Unity's deserializer leaves them).
+		// instance (as Unity's deserializer leaves them), its fields filled under a child named after the field.
 		static Component Fill(Component c, int depth)
 		{
 			Fill(c, c.transform, depth);
@@ -103,6 +103,8 @@ namespace UnityEngine
 				{
 					if (!IsSerialized(f)) continue;
 					Type ft = f.FieldType;
+					float number;
+					if (PrefabTable.Values.TryGetValue(t.Name + "." + f.Name, out number)) { f.SetValue(o, Convert.ChangeType(number, ft)); continue; }
 					object v = f.GetValue(o);
 					int count;
 					PrefabTable.Counts.TryGetValue(t.Name + "." + f.Name, out count);
@@ -112,13 +114,7 @@ namespace UnityEngine
 					if (ft.IsArray) { f.SetValue(o, Array.CreateInstance(ft.GetElementType(), new int[ft.GetArrayRank()])); continue; }
 					if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) { f.SetValue(o, Items(owner, f.Name, ft.GetGenericArguments()[0], count, (IList)Activator.CreateInstance(ft), depth)); continue; }
 					if (ft == typeof(string)) { f.SetValue(o, ""); continue; }
-					if (ft.IsClass && ft.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
-					{
-						object inst = Activator.CreateInstance(ft);
-						if (depth < MaxDepth) Fill(inst, Child(owner, f.Name), depth + 1);
-						f.SetValue(o, inst);
-						continue;
-					}
+					if (ft.IsClass && ft.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null) { object inst = Activator.CreateInstance(ft); f.SetValue(o, inst); Fill(inst, Child(owner, f.Name), depth); continue; }
 					if (depth >= MaxDepth || PrefabTable.Empty.Contains(t.Name + "." + f.Name)) continue;
 					if (ft == typeof(GameObject)) { f.SetValue(o, Child(owner, f.Name).gameObject); continue; }
 					if (!typeof(Component).IsAssignableFrom(ft)) continue;
@@ -128,6 +124,8 @@ namespace UnityEngine
 					if (ct == typeof(Transform)) { f.SetValue(o, child); continue; }
 					Component made = Add(child.gameObject, ct, depth + 1);
 					f.SetValue(o, made);
+					string with;
+					if (PrefabTable.With.TryGetValue(t.Name + "." + f.Name, out with)) Add(child.gameObject, Engine.FindGameType(with), depth + 1);
 					string handler;
 					if (PrefabTable.OnChange.TryGetValue(t.Name + "." + f.Name, out handler))
 						((IList)ct.GetField("onChange").GetValue(made)).Add(Activator.CreateInstance(Engine.FindGameType("EventDelegate"), o, handler));

@@ -46,7 +46,7 @@ namespace Game.Tests
 
 			Assert.NotNull(Popup<PopupEquipGachaResltUI>());
 			Assert.Contains("labelEuqipName: Dagger", shown);
-			Assert.Equal(5, EquipmentCount());
+			Assert.Equal(6, EquipmentCount());
 			Assert.Equal(95, SYGameDataManager.Instance.getUserCash());
 		}
 
@@ -59,7 +59,7 @@ namespace Game.Tests
 
 			Assert.NotNull(Popup<PopupCommon>());
 			Assert.NotNull(Popup<PopupEquipGachaUI>());
-			Assert.Equal(4, EquipmentCount());
+			Assert.Equal(5, EquipmentCount());
 			Assert.Equal("200", SYGameDataManager.Instance.getUserInfo("gacha_point"));
 		}
 
@@ -86,6 +86,42 @@ namespace Game.Tests
 
 			Assert.NotNull(Popup<PopupCommon>());
 			Assert.Equal("200", SYGameDataManager.Instance.getUserInfo("gacha_point"));
+		}
+			// Equipment enchant: the Dagger (second of the newest-first grid) fed the unmounted Short Sword and an Enchant
+		// Stone. The popup's preview: 15 + 100 exp reach level 2 of equipments_level_list, at level 1 x 100 gold x 2
+		// stuff; equipment_enhance's reply levels the Dagger, takes the stuff and sets the gold, and the result popup
+		// shows the new level.
+		[Fact]
+		public void EquipmentEnchantPreviewsCostAndLevelThenAppliesTheReply()
+		{
+			string preview = OpenSmithy("send SmithyUI OnEquipEnchantTypeClick", "send SmithyUI OnEquipEnchantClick", "frames 30", "wait",
+				"send itemList1#0 OnClick", "send PopupEquipEnchantUI_1 OnSelectSourceClick", "send itemList0#0 OnClick",
+				"send PopupEquipEnchantUI_1 OnItemTabClick OnClick", "send itemList0#0 OnClick", "show");
+			Assert.Contains("labelGoldCost: [-]200", preview);
+			Assert.Contains("labelLevel: (2/10)", preview);
+
+			string shown = m_Game.Run("send PopupEquipEnchantUI_1 OnEnchantOkClick", "wait", "frames 900", "show");
+			Assert.NotNull(Popup<PopopEnchantResultUI>());
+			Assert.Contains("labelEquipLevel: 2", shown);
+			Assert.Equal("2", SYGameDataManager.Instance.CharacterInfo.EquipInfo.getEquipmentIdx(4)["level"].ToString());
+			Assert.Null(SYGameDataManager.Instance.CharacterInfo.EquipInfo.getEquipmentIdx(5));
+			Assert.Equal(2, SYGameDataManager.Instance.getItemCount("ENS000001"));
+			Assert.Equal("4800", SYGameDataManager.Instance.getUserInfo("gold"));
+		}
+
+		// Enchant with the grid sorted (the sort popup) and no stuff chosen: the notice, and no request.
+		[Fact]
+		public void EquipmentEnchantWithoutStuffShowsTheNotice()
+		{
+			string shown = OpenSmithy("send SmithyUI OnEquipEnchantTypeClick", "send SmithyUI OnEquipEnchantClick", "frames 30", "wait",
+				"send PopupEquipEnchantUI_1 OnSortClick", "frames 30", "send ItemSortButton#4 OnClick", "frames 30",
+				"send itemList0#0 OnClick", "send PopupEquipEnchantUI_1 OnSelectSourceClick", "send PopupEquipEnchantUI_1 OnEnchantOkClick",
+				"frames 30", "wait", "show");
+
+			Assert.Contains("labelSortText: Level (high)", shown);
+			Assert.NotNull(Popup<PopupCommon>());
+			Assert.Equal("5000", SYGameDataManager.Instance.getUserInfo("gold"));
+			Assert.Equal(5, EquipmentCount());
 		}
 	}
 }
