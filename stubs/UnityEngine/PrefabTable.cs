@@ -83,8 +83,9 @@ namespace UnityEngine
 			// smithy grid rows: five slots each
 			{ "ItemSmithyEquipList_1.itemList", 5 },
 			{ "ItemSmithyItemList.itemList", 5 },
-			// five stuff slots in the enchant popup
+			// five stuff slots in the enchant and evolve popups
 			{ "PopupEquipEnchantUI_1.materialList", 5 },
+			{ "PopupEquipEvolveUI_1.spriteMaterialList", 5 },
 			// the smithy effects show up to five stuff pieces
 			{ "EffecEnchantEquip_base.soureSlotList", 5 },
 			{ "EffecEvolveEquip_base.soureSlotList", 5 },

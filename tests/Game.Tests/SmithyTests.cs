@@ -88,7 +88,7 @@ namespace Game.Tests
 			Assert.Equal("200", SYGameDataManager.Instance.getUserInfo("gacha_point"));
 		}
 			// Equipment enchant: the Dagger (second of the newest-first grid) fed the unmounted Short Sword and an Enchant
-		// Stone. The popup's preview: 15 + 100 exp reach level 2 of equipments_level_list, at level 1 x 100 gold x 2
+		// Stone. The popup's preview: 150 + 100 exp reach level 2 of equipments_level_list, at level 1 x 100 gold x 2
 		// stuff; equipment_enhance's reply levels the Dagger, takes the stuff and sets the gold, and the result popup
 		// shows the new level.
 		[Fact]
@@ -122,6 +122,35 @@ namespace Game.Tests
 			Assert.NotNull(Popup<PopupCommon>());
 			Assert.Equal("5000", SYGameDataManager.Instance.getUserInfo("gold"));
 			Assert.Equal(5, EquipmentCount());
+		}
+			// Equipment evolve: the Short Sword at its grade's cap, two Evolve Stones owned as equipment_evolution_stuff_list
+		// asks; equipment_evolution's reply raises the grade and takes the stones, and the result popup shows the new cap.
+		[Fact]
+		public void EquipmentEvolveRaisesTheGradeAndShowsIt()
+		{
+			string preview = OpenSmithy("send SmithyUI OnEquipEnchantTypeClick", "send SmithyUI OnEquipEvolutionClick", "frames 30", "wait",
+				"send itemList0#0 OnClick", "send PopupEquipEvolveUI_1 OnSelectSourceClick", "show");
+			Assert.Contains("labelGoldCost: 1,000", preview);
+
+			string shown = m_Game.Run("send PopupEquipEvolveUI_1 OnOkClick", "wait", "frames 900", "show");
+			Assert.NotNull(Popup<PopopEvolveResultUI>());
+			Assert.Contains("labelLevelMax: 20", shown);
+			Assert.Equal("2", SYGameDataManager.Instance.CharacterInfo.EquipInfo.getEquipmentIdx(5)["grade"].ToString());
+			Assert.Equal(0, SYGameDataManager.Instance.getItemCount("EVS000001"));
+			Assert.Equal("4000", SYGameDataManager.Instance.getUserInfo("gold"));
+		}
+
+		// Evolving a piece below its grade's cap (the Dagger at level 1): the notice, and no request.
+		[Fact]
+		public void EquipmentEvolveBelowTheCapShowsTheNotice()
+		{
+			OpenSmithy("send SmithyUI OnEquipEnchantTypeClick", "send SmithyUI OnEquipEvolutionClick", "frames 30", "wait",
+				"send itemList1#0 OnClick", "send PopupEquipEvolveUI_1 OnSelectSourceClick", "send PopupEquipEvolveUI_1 OnOkClick",
+				"frames 30", "wait");
+
+			Assert.NotNull(Popup<PopupCommon>());
+			Assert.Equal("1", SYGameDataManager.Instance.CharacterInfo.EquipInfo.getEquipmentIdx(4)["grade"].ToString());
+			Assert.Equal(2, SYGameDataManager.Instance.getItemCount("EVS000001"));
 		}
 	}
 }
