@@ -83,8 +83,9 @@ namespace UnityEngine
 			// smithy grid rows: five slots each
 			{ "ItemSmithyEquipList_1.itemList", 5 },
 			{ "ItemSmithyItemList.itemList", 5 },
-			// five stuff slots in the enchant and evolve popups
+			// five stuff slots in the enchant, evolve and skill enchant popups
 			{ "PopupEquipEnchantUI_1.materialList", 5 },
+			{ "PopupSkillEnchantUI_1.materialList", 5 },
 			{ "PopupEquipEvolveUI_1.spriteMaterialList", 5 },
 			// the smithy effects show up to five stuff pieces
 			{ "EffecEnchantEquip_base.soureSlotList", 5 },

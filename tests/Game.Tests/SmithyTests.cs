@@ -87,7 +87,7 @@ namespace Game.Tests
 			Assert.NotNull(Popup<PopupCommon>());
 			Assert.Equal("200", SYGameDataManager.Instance.getUserInfo("gacha_point"));
 		}
-			// Equipment enchant: the Dagger (second of the newest-first grid) fed the unmounted Short Sword and an Enchant
+			// Equipment enchant: the Dagger (second of the newest-first grid) fed the unmounted Rune Sword and an Enchant
 		// Stone. The popup's preview: 150 + 100 exp reach level 2 of equipments_level_list, at level 1 x 100 gold x 2
 		// stuff; equipment_enhance's reply levels the Dagger, takes the stuff and sets the gold, and the result popup
 		// shows the new level.
@@ -123,7 +123,7 @@ namespace Game.Tests
 			Assert.Equal("5000", SYGameDataManager.Instance.getUserInfo("gold"));
 			Assert.Equal(5, EquipmentCount());
 		}
-			// Equipment evolve: the Short Sword at its grade's cap, two Evolve Stones owned as equipment_evolution_stuff_list
+			// Equipment evolve: the Rune Sword at its grade's cap, two Evolve Stones owned as equipment_evolution_stuff_list
 		// asks; equipment_evolution's reply raises the grade and takes the stones, and the result popup shows the new cap.
 		[Fact]
 		public void EquipmentEvolveRaisesTheGradeAndShowsIt()
@@ -151,6 +151,36 @@ namespace Game.Tests
 			Assert.NotNull(Popup<PopupCommon>());
 			Assert.Equal("1", SYGameDataManager.Instance.CharacterInfo.EquipInfo.getEquipmentIdx(4)["grade"].ToString());
 			Assert.Equal(2, SYGameDataManager.Instance.getItemCount("EVS000001"));
+		}
+			// Weapon skill enchant: the Rune Sword's skill (weapon_skill_list) fed a Skill Stone; the preview's odds are the
+		// stone's 30 x 80% of weapon_skill_level_list, the cost skill level 1 x 1000; weapon_skill_enhance's reply raises
+		// the skill level and takes the stone, and the result popup shows the new level.
+		[Fact]
+		public void WeaponSkillEnchantRaisesTheSkillLevelAndShowsIt()
+		{
+			string preview = OpenSmithy("send SmithyUI OnEquipEnchantTypeClick", "send SmithyUI OnEquipSkillEnchantClick", "frames 30", "wait",
+				"send itemList0#0 OnClick", "send PopupSkillEnchantUI_1 OnSelectSourceClick", "send itemList0#0 OnClick", "show");
+			Assert.Contains("labelProbability: 24%", preview);
+			Assert.Contains("labelGoldCost: 1,000", preview);
+
+			string shown = m_Game.Run("send PopupSkillEnchantUI_1 OnEnchantOkClick", "wait", "frames 900", "show");
+			Assert.NotNull(Popup<PopopSkillEnchantResultUI>());
+			Assert.Contains("labelSkillLevel: 2", shown);
+			Assert.Equal("2", SYGameDataManager.Instance.CharacterInfo.EquipInfo.getEquipmentIdx(5)["skill_level"].ToString());
+			Assert.Equal(1, SYGameDataManager.Instance.getItemCount("PSS000001"));
+			Assert.Equal("4000", SYGameDataManager.Instance.getUserInfo("gold"));
+		}
+
+		// A weapon without a skill (the Dagger) cannot take skill stuff: the notice, and the stuff list stays closed.
+		[Fact]
+		public void WeaponSkillEnchantOfAWeaponWithoutSkillShowsTheNotice()
+		{
+			OpenSmithy("send SmithyUI OnEquipEnchantTypeClick", "send SmithyUI OnEquipSkillEnchantClick", "frames 30", "wait",
+				"send itemList1#0 OnClick", "send PopupSkillEnchantUI_1 OnSelectSourceClick", "frames 30");
+
+			Assert.NotNull(Popup<PopupCommon>());
+			Assert.Null(Player.Program.FindObject("ItemSmithyItemList"));
+			Assert.Equal(2, SYGameDataManager.Instance.getItemCount("PSS000001"));
 		}
 	}
 }
