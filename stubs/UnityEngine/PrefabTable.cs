@@ -5,7 +5,7 @@ namespace UnityEngine
 {
 	internal static class PrefabTable
 	{
-		// asset name (last path segment) -> class name. Without an entry the class is the one named like the asset,
+		// asset name (last path segment) -> class name ("Class.field" of a list -> the class its elements hold). Without an entry the class is the one named like the asset,
 		// or, if none is, the one named like the asset without its trailing "_<digits>" parts.
 		internal static readonly Dictionary<string, string> Classes = new Dictionary<string, string>
 		{
@@ -13,9 +13,18 @@ namespace UnityEngine
 			{ "LogoUI", "EffectLogo" },
 			{ "ResultUI_Jobtk2d", "BattleResultUI_tk2d" },
 			{ "PVP_RESULT", "s_PVP_RESULT" },
+			{ "PVP_MAIN_ITEM", "s_PVP_MAIN_ITEM" },
+			{ "PVP_RANKING_POPUP", "s_PVP_RANKING_POPUP" },
+			{ "PVP_RANKING_POPUP_ITEM", "s_PVP_RANKING_POPUP_ITEM" },
+			{ "PVP_RANK_BONUS_POPUP", "s_PVP_RANK_BONUS_POPUP" },
+			{ "PVP_RANK_BONUS_POPUP_ITEM", "s_PVP_RANK_BONUS_POPUP_ITEM" },
+			{ "PVP_RESULT_BONUS_POPUP", "s_PVP_RESULT_BONUS_POPUP" },
+			{ "PVP_RESULT_BONUS_POPUP_ITEM", "s_PVP_RESULT_BONUS_POPUP_ITEM" },
 			{ "CHARACTER", "SYUserScript" },
 			// the smithy screen of the current menu (PopupMenuUI_1) is the _1 version
 			{ "SmithyUI", "SmithyUI_1" },
+			// the mock battle screen of the current menu is the v2 one (pvp_v2_info); PvpUI is the old one
+			{ "PvpUI", "s_PVP_MAIN" },
 			{ "Character_Element", "Character_Element_Script" },
 			// the smithy's 2D Toolkit effects hold the version that takes the reply (init with a dictionary)
 			{ "EffectGachaEquip_tk2d", "EffectGachaEquip" },
@@ -25,23 +34,35 @@ namespace UnityEngine
 			{ "EffectExchange_tk2d", "EffecExchange" },
 			{ "EffectEnchantJob_tk2d_1", "EffectEnchantJob_1" },
 			{ "EffectEnchantEquipSkill_tk2d", "EffectEnchantEquipSkill" },
+			// the smithy's character cards open the job enchant popup
+			{ "ItemCharacterInfoList.charaList", "ItemSmithyInfoUI" },
 			{ "tk2dNumerFontdata", "tk2dFontData" },
+			// one digit of a battle damage number
+			{ "sprite_Damage", "tk2dSprite" },
 			// popup backdrops: a sprite on a panel of its own
 			{ "sprite_black", "UIPanel" },
 			{ "PopupMainBlurBG", "UIPanel" },
 			{ "PopupShopBlurBG", "UIPanel" },
 			{ "PopupGuildBlurBG", "UIPanel" },
+			// a page of the serial screen's banner scroll
+			{ "ItemBanner", "ItemSerialBannerList" },
 		};
 
-		// class (or a base class), asset name or "Class.field" -> the component its objects always carry beside it: every layer is an NGUI panel.
+		// class (or a base class), asset name or "Class.field" -> the component its objects always carry beside it: every
+		// layer is an NGUI panel.
 		internal static readonly Dictionary<string, string> With = new Dictionary<string, string>
 		{
 			{ "SYLayer", "UIPanel" },
-			// every scroll list row is tapped through its collider
-			{ "ScrollUIItem", "BoxCollider" },
+			// a scroll page: ScrollUI.AddDragItem sizes it by its collider
+			{ "ItemSerialBannerList", "BoxCollider" },
 			// a texture sprite is a tk2d sprite, drawn by the mesh renderer every tk2d sprite requires
 			{ "tk2dSpriteFromTexture", "tk2dSprite" },
 			{ "tk2dBaseSprite", "MeshRenderer" },
+			// a battle character and its body (shaken when hit) move by the SYObjectMove beside them
+			{ "SYCharacterScript", "SYObjectMove" },
+			{ "SkeletonAnimation", "SYObjectMove" },
+			// every scroll list row is tapped through its collider
+			{ "ScrollUIItem", "BoxCollider" },
 			// the black backdrop's sprite (SYEffectManager colours it)
 			{ "sprite_black", "UISprite" },
 			// the smithy slot's selection frame is animated
@@ -63,14 +84,6 @@ namespace UnityEngine
 			{ "PopupOptionUI.sliderEffect", "OnValueChangeEFFECT" },
 		};
 
-		// "Class.field" -> the number the prefab sets on that serialized field.
-		internal static readonly Dictionary<string, float> Values = new Dictionary<string, float>
-		{
-			// scroll lists: the stride of one row (0 would leave every list without rows)
-			{ "ScrollableAreaUIInfo.scrollItemWidth", 100 },
-			{ "ScrollableAreaUIInfo.scrollItemHeight", 100 },
-		};
-
 		// "Class.field" -> how many elements that serialized list or array holds in the prefab.
 		internal static readonly Dictionary<string, int> Counts = new Dictionary<string, int>
 		{
@@ -80,10 +93,20 @@ namespace UnityEngine
 			{ "Arena_Ready.playerInfoList", 10 },
 			{ "Arena_Ready_2.playerInfoList", 10 },
 			{ "PopupLibratBounusUI.spriteAtkrangeList", 7 },
+			{ "ItemSerialBannerList.serialBannerList", 2 },
+			{ "CharacterSelectUI.characterSelectInfo", 4 },
+			// the job result screen after a pvp battle: one slot per party member
+			{ "ResultUI_Job.characterInfoList", 5 },
+			{ "BattleResultUI_tk2d.tranList", 5 },
+			// the formation screen: the 4x3 grid of places, and six characters a page in its list
+			{ "MainUI_Position.dragUISlotList", 12 },
+			{ "MainUI_Position_tk2d.dragUISlotList", 12 },
+			{ "ItemSlotCharacterList.slotCharaList", 6 },
+			{ "ItemSlotCharacterList_tk2d.tranCharaLsit", 6 },
 			// smithy grid rows: five slots each
 			{ "ItemSmithyEquipList_1.itemList", 5 },
 			{ "ItemSmithyItemList.itemList", 5 },
-			// five stuff slots in the enchant, evolve and skill enchant popups
+			// five stuff slots in the enchant and skill enchant popups, five materials in the evolve popup
 			{ "PopupEquipEnchantUI_1.materialList", 5 },
 			{ "PopupSkillEnchantUI_1.materialList", 5 },
 			{ "PopupEquipEvolveUI_1.spriteMaterialList", 5 },
@@ -93,6 +116,10 @@ namespace UnityEngine
 			{ "EffecExchange_base.soureSlotList", 5 },
 			{ "EffectEnchantEquipSkill_base.soureSlotList", 5 },
 			{ "EffectEnchantJob_base.soureSlotList", 5 },
+			// the job enchant page: four characters a page
+			{ "ItemCharacterInfoList.charaList", 4 },
+			{ "ItemCharacterInfoList_tk2d.objList", 4 },
+			{ "ItemCharacterInfoList_tk2d.characterList", 4 },
 			// the gacha effects show up to 11 pieces, each list of target places holding one place per piece
 			{ "EffectGachaBase.spriteMoneyIconList", 11 },
 			{ "EffectGachaBase.itemSlotList", 11 },
@@ -107,6 +134,14 @@ namespace UnityEngine
 			{ "EffectGachaBase.item9OpenTargetPos", 9 },
 			{ "EffectGachaBase.item10OpenTargetPos", 10 },
 			{ "EffectGachaBase.item11OpenTargetPos", 11 },
+		};
+
+		// "Class.field" of a number -> the value the prefab sets in the inspector.
+		internal static readonly Dictionary<string, float> Numbers = new Dictionary<string, float>
+		{
+			// the row size of the scroll lists (the pvp opponents, ranking and reward lists)
+			{ "ScrollableAreaUIInfo.scrollItemWidth", 200 },
+			{ "ScrollableAreaUIInfo.scrollItemHeight", 100 },
 		};
 	}
 }

@@ -85,9 +85,10 @@ namespace UnityEngine
 			return t.IsAbstract ? null : t;
 		}
 
-		// Serialized numbers: PrefabTable.Values; fields of Component/GameObject type: a child object named after the field; null lists/arrays: empty,
-		// or the elements the prefab holds (PrefabTable.Counts); null strings: ""; null [Serializable] classes: a new
-		// instance (as Unity's deserializer leaves them), its fields filled under a child named after the field.
+		// Serialized fields of Component/GameObject type: a child object named after the field; null lists/arrays: empty,
+		// or the elements the prefab holds (PrefabTable.Counts); null strings: ""; null curves: an empty curve; null
+		// [Serializable] classes: a new instance, its own fields filled the same way under a child named after the field,
+		// at the same depth, as they belong to the same object (as the inspector sets them); numbers the prefab sets: their value (PrefabTable.Numbers).
 		static Component Fill(Component c, int depth)
 		{
 			Fill(c, c.transform, depth);
@@ -103,18 +104,19 @@ namespace UnityEngine
 				{
 					if (!IsSerialized(f)) continue;
 					Type ft = f.FieldType;
-					float number;
-					if (PrefabTable.Values.TryGetValue(t.Name + "." + f.Name, out number)) { f.SetValue(o, Convert.ChangeType(number, ft)); continue; }
 					object v = f.GetValue(o);
 					int count;
 					PrefabTable.Counts.TryGetValue(t.Name + "." + f.Name, out count);
-					if (v is IList && ((IList)v).Count == 0 && !((IList)v).IsFixedSize && count > 0) { Items(owner, f.Name, ft.GetGenericArguments()[0], count, (IList)v, depth); continue; }
+					float number;
+					if (PrefabTable.Numbers.TryGetValue(t.Name + "." + f.Name, out number)) { f.SetValue(o, Convert.ChangeType(number, ft)); continue; }
+					if (v is IList && ((IList)v).Count == 0 && !((IList)v).IsFixedSize && count > 0) { Items(owner, f.Name, Element(t.Name + "." + f.Name, ft.GetGenericArguments()[0]), count, (IList)v, depth); continue; }
 					if (v != null) continue;
 					if (ft.IsArray && ft.GetArrayRank() == 1) { f.SetValue(o, Items(owner, f.Name, ft.GetElementType(), count, Array.CreateInstance(ft.GetElementType(), count), depth)); continue; }
 					if (ft.IsArray) { f.SetValue(o, Array.CreateInstance(ft.GetElementType(), new int[ft.GetArrayRank()])); continue; }
 					if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) { f.SetValue(o, Items(owner, f.Name, ft.GetGenericArguments()[0], count, (IList)Activator.CreateInstance(ft), depth)); continue; }
 					if (ft == typeof(string)) { f.SetValue(o, ""); continue; }
-					if (ft.IsClass && ft.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null) { object inst = Activator.CreateInstance(ft); f.SetValue(o, inst); Fill(inst, Child(owner, f.Name), depth); continue; }
+					if (ft == typeof(AnimationCurve)) { f.SetValue(o, new AnimationCurve()); continue; }
+					if (ft.IsClass && ft.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null) { object s = Activator.CreateInstance(ft); if (depth < MaxDepth) Fill(s, Child(owner, f.Name), depth); f.SetValue(o, s); continue; }
 					if (depth >= MaxDepth || PrefabTable.Empty.Contains(t.Name + "." + f.Name)) continue;
 					if (ft == typeof(GameObject)) { f.SetValue(o, Child(owner, f.Name).gameObject); continue; }
 					if (!typeof(Component).IsAssignableFrom(ft)) continue;
@@ -131,6 +133,13 @@ namespace UnityEngine
 						((IList)ct.GetField("onChange").GetValue(made)).Add(Activator.CreateInstance(Engine.FindGameType("EventDelegate"), o, handler));
 				}
 			}
+		}
+
+		// The class of a list's elements: the element type, or a subclass the prefab's elements hold (PrefabTable.Classes).
+		static Type Element(string field, Type et)
+		{
+			string cls;
+			return PrefabTable.Classes.TryGetValue(field, out cls) ? Engine.FindGameType(cls) : et;
 		}
 
 		// The elements of a serialized list the project's prefab holds (PrefabTable.Counts): child objects "<field><i>",

@@ -88,7 +88,7 @@ namespace Game.Tests
 			Assert.Equal("200", SYGameDataManager.Instance.getUserInfo("gacha_point"));
 		}
 			// Equipment enchant: the Dagger (second of the newest-first grid) fed the unmounted Rune Sword and an Enchant
-		// Stone. The popup's preview: 150 + 100 exp reach level 2 of equipments_level_list, at level 1 x 100 gold x 2
+		// Stone. The popup's preview: 150 + 100 exp reach level 3 of equipments_level_list, at level 1 x 100 gold x 2
 		// stuff; equipment_enhance's reply levels the Dagger, takes the stuff and sets the gold, and the result popup
 		// shows the new level.
 		[Fact]
@@ -98,12 +98,12 @@ namespace Game.Tests
 				"send itemList1#0 OnClick", "send PopupEquipEnchantUI_1 OnSelectSourceClick", "send itemList0#0 OnClick",
 				"send PopupEquipEnchantUI_1 OnItemTabClick OnClick", "send itemList0#0 OnClick", "show");
 			Assert.Contains("labelGoldCost: [-]200", preview);
-			Assert.Contains("labelLevel: (2/10)", preview);
+			Assert.Contains("labelLevel: (3/10)", preview);
 
 			string shown = m_Game.Run("send PopupEquipEnchantUI_1 OnEnchantOkClick", "wait", "frames 900", "show");
 			Assert.NotNull(Popup<PopopEnchantResultUI>());
-			Assert.Contains("labelEquipLevel: 2", shown);
-			Assert.Equal("2", SYGameDataManager.Instance.CharacterInfo.EquipInfo.getEquipmentIdx(4)["level"].ToString());
+			Assert.Contains("labelEquipLevel: 3", shown);
+			Assert.Equal("3", SYGameDataManager.Instance.CharacterInfo.EquipInfo.getEquipmentIdx(4)["level"].ToString());
 			Assert.Null(SYGameDataManager.Instance.CharacterInfo.EquipInfo.getEquipmentIdx(5));
 			Assert.Equal(2, SYGameDataManager.Instance.getItemCount("ENS000001"));
 			Assert.Equal("4800", SYGameDataManager.Instance.getUserInfo("gold"));
