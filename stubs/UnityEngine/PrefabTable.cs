@@ -106,9 +106,10 @@ namespace UnityEngine
 			// smithy grid rows: five slots each
 			{ "ItemSmithyEquipList_1.itemList", 5 },
 			{ "ItemSmithyItemList.itemList", 5 },
-			// five stuff slots in the enchant and skill enchant popups, five materials in the evolve popup
+			// five stuff slots in the enchant, skill and job enchant popups, five materials in the evolve popup
 			{ "PopupEquipEnchantUI_1.materialList", 5 },
 			{ "PopupSkillEnchantUI_1.materialList", 5 },
+			{ "PopupJobEnchantUI_1.materialList", 5 },
 			{ "PopupEquipEvolveUI_1.spriteMaterialList", 5 },
 			// the smithy effects show up to five stuff pieces
 			{ "EffecEnchantEquip_base.soureSlotList", 5 },

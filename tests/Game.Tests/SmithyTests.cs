@@ -182,5 +182,35 @@ namespace Game.Tests
 			Assert.Null(Player.Program.FindObject("ItemSmithyItemList"));
 			Assert.Equal(2, SYGameDataManager.Instance.getItemCount("PSS000001"));
 		}
+			// Job enchant: the first character card opens the Knight's Swordsman job, fed a Job Scroll; the preview's 60 exp
+		// reach level 2 of job_level_list, 10% of the way to 3; job_enhance's reply raises the job level and takes the
+		// scroll, and the level-up popup shows the new level and the job's skill.
+		[Fact]
+		public void JobEnchantRaisesTheJobLevelAndShowsIt()
+		{
+			string preview = OpenSmithy("send SmithyUI OnJobEnchantClick", "frames 30", "send charaList0#0 OnCharacterInfoClick", "frames 30",
+				"send PopupJobEnchantUI_1 OnSelectSourceClick", "send itemList0#0 OnClick", "show");
+			Assert.Contains("labelLvResult: (2/20)", preview);
+			Assert.Contains("labelprogressBar: 10%", preview);
+
+			string shown = m_Game.Run("send PopupJobEnchantUI_1 OnEnchantOkClick", "wait", "frames 900", "show");
+			Assert.NotNull(Popup<PopupJobLevelUpResultUI>());
+			Assert.Contains("labelJobLevelUp: 2", shown);
+			Assert.Contains("labelSkillName: Power Slash", shown);
+			Assert.Equal("2", SYGameDataManager.Instance.CharacterInfo.getJobWithName("CHARA0001", "SDM")["level"].ToString());
+			Assert.Equal(1, SYGameDataManager.Instance.getItemCount("JES000001"));
+		}
+
+		// Job enchant with no scroll chosen: the notice, and no request.
+		[Fact]
+		public void JobEnchantWithoutStuffShowsTheNotice()
+		{
+			OpenSmithy("send SmithyUI OnJobEnchantClick", "frames 30", "send charaList0#0 OnCharacterInfoClick", "frames 30",
+				"send PopupJobEnchantUI_1 OnSelectSourceClick", "send PopupJobEnchantUI_1 OnEnchantOkClick", "frames 30", "wait");
+
+			Assert.NotNull(Popup<PopupCommon>());
+			Assert.Equal("1", SYGameDataManager.Instance.CharacterInfo.getJobWithName("CHARA0001", "SDM")["level"].ToString());
+			Assert.Equal(2, SYGameDataManager.Instance.getItemCount("JES000001"));
+		}
 	}
 }
