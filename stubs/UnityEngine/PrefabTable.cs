@@ -34,6 +34,8 @@ namespace UnityEngine
 			{ "EffectExchange_tk2d", "EffecExchange" },
 			{ "EffectEnchantJob_tk2d_1", "EffectEnchantJob_1" },
 			{ "EffectEnchantEquipSkill_tk2d", "EffectEnchantEquipSkill" },
+			// the alchemy cube effect plays its clips
+			{ "SHOP_ALCHEMY_CUBE", "Animation" },
 			// the smithy's character cards open the job enchant popup
 			{ "ItemCharacterInfoList.charaList", "ItemSmithyInfoUI" },
 			{ "tk2dNumerFontdata", "tk2dFontData" },
@@ -111,6 +113,10 @@ namespace UnityEngine
 			{ "PopupSkillEnchantUI_1.materialList", 5 },
 			{ "PopupJobEnchantUI_1.materialList", 5 },
 			{ "PopupEquipEvolveUI_1.spriteMaterialList", 5 },
+			// the craft popup shows up to five materials; the craft effect's places and order for one material
+			{ "PopupExchangeCreatUI.itemSlotUIInfoList", 5 },
+			{ "EffecExchange_base.item1SoureTargetPos", 1 },
+			{ "EffecExchange_base.moveIndex1", 1 },
 			// the smithy effects show up to five stuff pieces
 			{ "EffecEnchantEquip_base.soureSlotList", 5 },
 			{ "EffecEvolveEquip_base.soureSlotList", 5 },

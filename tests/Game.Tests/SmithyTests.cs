@@ -212,5 +212,36 @@ namespace Game.Tests
 			Assert.Equal("1", SYGameDataManager.Instance.CharacterInfo.getJobWithName("CHARA0001", "SDM")["level"].ToString());
 			Assert.Equal(2, SYGameDataManager.Instance.getItemCount("JES000001"));
 		}
+			// Alchemy craft: the exchange page's material tab lists the craftable items (stuff_price in item_list); the
+		// Enchant Stone's popup costs 300 gold and one Skill Stone; item_make's reply takes the stone, adds the craft and
+		// sets the gold, and the result popup names it.
+		[Fact]
+		public void AlchemyCraftMakesTheItemAndShowsIt()
+		{
+			string preview = OpenSmithy("send SmithyUI OnAlchemyTypeClick", "send SmithyUI OnExchangeClick", "frames 30",
+				"send exchange OnMaterialClick OnClick", "send ItemExchang#0 OnOkClick", "frames 30", "show");
+			Assert.Contains("ItemExchang(Clone)/labelName: Evolve Stone", preview);
+			Assert.Contains("PopupExchangeCreatUI(Clone)/labelGoldCost: 300", preview);
+
+			string shown = m_Game.Run("send PopupExchangeCreatUI OnOkClick", "wait", "frames 900", "show");
+			Assert.NotNull(Popup<PopupExchangeResltUI>());
+			Assert.Contains("labelItemName: Enchant Stone", shown);
+			Assert.Equal(4, SYGameDataManager.Instance.getItemCount("ENS000001"));
+			Assert.Equal(1, SYGameDataManager.Instance.getItemCount("PSS000001"));
+			Assert.Equal("4700", SYGameDataManager.Instance.getUserInfo("gold"));
+		}
+
+		// Crafting an Evolve Stone needs five Enchant Stones (three owned): the notice, and no request.
+		[Fact]
+		public void AlchemyCraftWithoutTheMaterialsShowsTheNotice()
+		{
+			OpenSmithy("send SmithyUI OnAlchemyTypeClick", "send SmithyUI OnExchangeClick", "frames 30",
+				"send exchange OnMaterialClick OnClick", "send ItemExchang#1 OnOkClick", "frames 30",
+				"send PopupExchangeCreatUI OnOkClick", "frames 30", "wait");
+
+			Assert.NotNull(Popup<PopupCommon>());
+			Assert.Equal(2, SYGameDataManager.Instance.getItemCount("EVS000001"));
+			Assert.Equal("5000", SYGameDataManager.Instance.getUserInfo("gold"));
+		}
 	}
 }
