@@ -228,9 +228,12 @@ public class Smithy_Library_1 : MonoBehaviour {
 		}
 		scrollUI.UpdateInfoList(index , _list );
 		// Marks the entry as rewarded in the cached catalog too, so a later QuestUpdate from cache
-		// shows it as claimed.
+		// shows it as claimed. The reward reply itself has emptied the cache (every reply but
+		// "alert" does, WebConnector.checkResult), and then the next QuestUpdate asks the server.
 		object data = JHUIDataManager.Instance.GetData("catalog_info");
 		ArrayList array = SYDefine.convertObjectToArray(data);
+		if(array == null)
+			return;
 		foreach(Dictionary<string , object >dic in array)
 		{
 			string id = SYDefine.convertObjectToString(dic , "item_id");

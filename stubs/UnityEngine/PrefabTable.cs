@@ -108,6 +108,9 @@ namespace UnityEngine
 			// smithy grid rows: five slots each
 			{ "ItemSmithyEquipList_1.itemList", 5 },
 			{ "ItemSmithyItemList.itemList", 5 },
+			{ "ItemLibrayEquipSlotList.librayEquipSlotList", 5 },
+			// the library bonus popup's five grade buttons
+			{ "PopupLibratBounusUI.libraryBounusInfoList", 5 },
 			// five stuff slots in the enchant, skill and job enchant popups, five materials in the evolve popup
 			{ "PopupEquipEnchantUI_1.materialList", 5 },
 			{ "PopupSkillEnchantUI_1.materialList", 5 },

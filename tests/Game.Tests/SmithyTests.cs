@@ -243,5 +243,31 @@ namespace Game.Tests
 			Assert.Equal(2, SYGameDataManager.Instance.getItemCount("EVS000001"));
 			Assert.Equal("5000", SYGameDataManager.Instance.getUserInfo("gold"));
 		}
+			// Library: catalog_info opens the Short Sword (reward unclaimed) and the Dagger; the Short Sword's bonus popup
+		// claims with catalog_reward_get and shows the reward; opened again it has nothing left to claim.
+		[Fact]
+		public void LibraryClaimsTheCatalogReward()
+		{
+			string shown = OpenSmithy("send SmithyUI OnLibraryClick", "wait", "frames 30",
+				"send librayEquipSlotList0#0 OnScrollItemClick", "wait", "frames 30", "show");
+			Assert.NotNull(Popup<PopupLibratBounusUI>());
+			Assert.Contains("labelEquipName: Short Sword", shown);
+			Assert.Contains("labelrewardCount: x1000", shown);
+
+			string again = m_Game.Run("send PopupLibratBounusUI OnCancelClick", "frames 30",
+				"send librayEquipSlotList0#0 OnScrollItemClick", "wait", "frames 30", "show");
+			Assert.Contains("labelEquipName: Short Sword", again);
+			Assert.DoesNotContain("labelrewardCount", again);
+		}
+
+		// A piece not yet in the catalog (the Oak Staff) opens nothing.
+		[Fact]
+		public void LibraryPieceNotCollectedOpensNothing()
+		{
+			OpenSmithy("send SmithyUI OnLibraryClick", "wait", "frames 30",
+				"send librayEquipSlotList1#0 OnScrollItemClick", "frames 30", "wait");
+
+			Assert.Null(Popup<PopupLibratBounusUI>());
+		}
 	}
 }
