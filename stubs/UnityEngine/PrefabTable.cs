@@ -107,6 +107,7 @@ namespace UnityEngine
 			{ "ItemSlotCharacterList_tk2d.tranCharaLsit", 6 },
 			// smithy grid rows: five slots each
 			{ "ItemSmithyEquipList_1.itemList", 5 },
+			{ "ItemSmithyEquipList.itemList", 5 },
 			{ "ItemSmithyItemList.itemList", 5 },
 			{ "ItemLibrayEquipSlotList.librayEquipSlotList", 5 },
 			// the library bonus popup's five grade buttons

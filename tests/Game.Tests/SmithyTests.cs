@@ -269,5 +269,36 @@ namespace Game.Tests
 
 			Assert.Null(Popup<PopupLibratBounusUI>());
 		}
+			// Sell: the unmounted Rune Sword (price 150) with equipment_sell, then both Job Scrolls (20 each) with item_sell;
+		// each reply takes the pieces and sets the gold the top bar shows.
+		[Fact]
+		public void SellEquipmentAndItemsForGold()
+		{
+			string preview = OpenSmithy("send SmithyUI OnSellClick", "frames 30", "send itemList0#0 OnClick", "show");
+			Assert.Contains("PopupSellItemUI_2(Clone)/labelGoldCost: 150", preview);
+
+			m_Game.Run("send PopupSellItemUI_2 OnSellClick", "wait");
+			Assert.Null(SYGameDataManager.Instance.CharacterInfo.EquipInfo.getEquipmentIdx(5));
+			Assert.Equal("5150", SYGameDataManager.Instance.getUserInfo("gold"));
+
+			string shown = m_Game.Run("send PopupSellItemUI_2 OnItemTabClick OnClick", "frames 10", "send itemList0#0 OnClick",
+				"send PopupSellItemUI_2 OnRightClick", "send PopupSellItemUI_2 OnSellClick", "wait", "frames 10", "show");
+			Assert.Equal(0, SYGameDataManager.Instance.getItemCount("JES000001"));
+			Assert.Equal("5190", SYGameDataManager.Instance.getUserInfo("gold"));
+			Assert.Contains("labelGold: 5,190", shown);
+		}
+
+		// A mounted piece (the Dagger) cannot be chosen for sale: selling then shows the nothing-chosen notice, and no
+		// request.
+		[Fact]
+		public void SellingAMountedPieceShowsTheNotice()
+		{
+			OpenSmithy("send SmithyUI OnSellClick", "frames 30", "send itemList1#0 OnClick", "send PopupSellItemUI_2 OnSellClick",
+				"frames 30", "wait");
+
+			Assert.NotNull(Popup<PopupCommon>());
+			Assert.NotNull(SYGameDataManager.Instance.CharacterInfo.EquipInfo.getEquipmentIdx(4));
+			Assert.Equal("5000", SYGameDataManager.Instance.getUserInfo("gold"));
+		}
 	}
 }
