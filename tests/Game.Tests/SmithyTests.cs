@@ -46,7 +46,7 @@ namespace Game.Tests
 
 			Assert.NotNull(Popup<PopupEquipGachaResltUI>());
 			Assert.Contains("labelEuqipName: Dagger", shown);
-			Assert.Equal(6, EquipmentCount());
+			Assert.Equal(7, EquipmentCount());
 			Assert.Equal(95, SYGameDataManager.Instance.getUserCash());
 		}
 
@@ -59,7 +59,7 @@ namespace Game.Tests
 
 			Assert.NotNull(Popup<PopupCommon>());
 			Assert.NotNull(Popup<PopupEquipGachaUI>());
-			Assert.Equal(5, EquipmentCount());
+			Assert.Equal(6, EquipmentCount());
 			Assert.Equal("200", SYGameDataManager.Instance.getUserInfo("gacha_point"));
 		}
 
@@ -87,24 +87,24 @@ namespace Game.Tests
 			Assert.NotNull(Popup<PopupCommon>());
 			Assert.Equal("200", SYGameDataManager.Instance.getUserInfo("gacha_point"));
 		}
-			// Equipment enchant: the Dagger (second of the newest-first grid) fed the unmounted Rune Sword and an Enchant
-		// Stone. The popup's preview: 150 + 100 exp reach level 3 of equipments_level_list, at level 1 x 100 gold x 2
+			// Equipment enchant: the Dagger (third of the newest-first grid) fed the unmounted Short Sword and an Enchant
+		// Stone. The popup's preview: 15 + 100 exp reach level 2 of equipments_level_list, at level 1 x 100 gold x 2
 		// stuff; equipment_enhance's reply levels the Dagger, takes the stuff and sets the gold, and the result popup
 		// shows the new level.
 		[Fact]
 		public void EquipmentEnchantPreviewsCostAndLevelThenAppliesTheReply()
 		{
 			string preview = OpenSmithy("send SmithyUI OnEquipEnchantTypeClick", "send SmithyUI OnEquipEnchantClick", "frames 30", "wait",
-				"send itemList1#0 OnClick", "send PopupEquipEnchantUI_1 OnSelectSourceClick", "send itemList0#0 OnClick",
+				"send itemList2#0 OnClick", "send PopupEquipEnchantUI_1 OnSelectSourceClick", "send itemList0#0 OnClick",
 				"send PopupEquipEnchantUI_1 OnItemTabClick OnClick", "send itemList0#0 OnClick", "show");
 			Assert.Contains("labelGoldCost: [-]200", preview);
-			Assert.Contains("labelLevel: (3/10)", preview);
+			Assert.Contains("labelLevel: (2/10)", preview);
 
 			string shown = m_Game.Run("send PopupEquipEnchantUI_1 OnEnchantOkClick", "wait", "frames 900", "show");
 			Assert.NotNull(Popup<PopopEnchantResultUI>());
-			Assert.Contains("labelEquipLevel: 3", shown);
-			Assert.Equal("3", SYGameDataManager.Instance.CharacterInfo.EquipInfo.getEquipmentIdx(4)["level"].ToString());
-			Assert.Null(SYGameDataManager.Instance.CharacterInfo.EquipInfo.getEquipmentIdx(5));
+			Assert.Contains("labelEquipLevel: 2", shown);
+			Assert.Equal("2", SYGameDataManager.Instance.CharacterInfo.EquipInfo.getEquipmentIdx(4)["level"].ToString());
+			Assert.Null(SYGameDataManager.Instance.CharacterInfo.EquipInfo.getEquipmentIdx(6));
 			Assert.Equal(2, SYGameDataManager.Instance.getItemCount("ENS000001"));
 			Assert.Equal("4800", SYGameDataManager.Instance.getUserInfo("gold"));
 		}
@@ -121,7 +121,7 @@ namespace Game.Tests
 			Assert.Contains("labelSortText: Level (high)", shown);
 			Assert.NotNull(Popup<PopupCommon>());
 			Assert.Equal("5000", SYGameDataManager.Instance.getUserInfo("gold"));
-			Assert.Equal(5, EquipmentCount());
+			Assert.Equal(6, EquipmentCount());
 		}
 			// Equipment evolve: the Rune Sword at its grade's cap, two Evolve Stones owned as equipment_evolution_stuff_list
 		// asks; equipment_evolution's reply raises the grade and takes the stones, and the result popup shows the new cap.
@@ -129,7 +129,7 @@ namespace Game.Tests
 		public void EquipmentEvolveRaisesTheGradeAndShowsIt()
 		{
 			string preview = OpenSmithy("send SmithyUI OnEquipEnchantTypeClick", "send SmithyUI OnEquipEvolutionClick", "frames 30", "wait",
-				"send itemList0#0 OnClick", "send PopupEquipEvolveUI_1 OnSelectSourceClick", "show");
+				"send itemList1#0 OnClick", "send PopupEquipEvolveUI_1 OnSelectSourceClick", "show");
 			Assert.Contains("labelGoldCost: 1,000", preview);
 
 			string shown = m_Game.Run("send PopupEquipEvolveUI_1 OnOkClick", "wait", "frames 900", "show");
@@ -140,12 +140,12 @@ namespace Game.Tests
 			Assert.Equal("4000", SYGameDataManager.Instance.getUserInfo("gold"));
 		}
 
-		// Evolving a piece below its grade's cap (the Dagger at level 1): the notice, and no request.
+		// Evolving a piece below its grade's cap (the Dagger at level 1, third in the grid): the notice, and no request.
 		[Fact]
 		public void EquipmentEvolveBelowTheCapShowsTheNotice()
 		{
 			OpenSmithy("send SmithyUI OnEquipEnchantTypeClick", "send SmithyUI OnEquipEvolutionClick", "frames 30", "wait",
-				"send itemList1#0 OnClick", "send PopupEquipEvolveUI_1 OnSelectSourceClick", "send PopupEquipEvolveUI_1 OnOkClick",
+				"send itemList2#0 OnClick", "send PopupEquipEvolveUI_1 OnSelectSourceClick", "send PopupEquipEvolveUI_1 OnOkClick",
 				"frames 30", "wait");
 
 			Assert.NotNull(Popup<PopupCommon>());
@@ -159,7 +159,7 @@ namespace Game.Tests
 		public void WeaponSkillEnchantRaisesTheSkillLevelAndShowsIt()
 		{
 			string preview = OpenSmithy("send SmithyUI OnEquipEnchantTypeClick", "send SmithyUI OnEquipSkillEnchantClick", "frames 30", "wait",
-				"send itemList0#0 OnClick", "send PopupSkillEnchantUI_1 OnSelectSourceClick", "send itemList0#0 OnClick", "show");
+				"send itemList1#0 OnClick", "send PopupSkillEnchantUI_1 OnSelectSourceClick", "send itemList0#0 OnClick", "show");
 			Assert.Contains("labelProbability: 24%", preview);
 			Assert.Contains("labelGoldCost: 1,000", preview);
 
@@ -171,12 +171,12 @@ namespace Game.Tests
 			Assert.Equal("4000", SYGameDataManager.Instance.getUserInfo("gold"));
 		}
 
-		// A weapon without a skill (the Dagger) cannot take skill stuff: the notice, and the stuff list stays closed.
+		// A weapon without a skill (the Short Sword, first in the grid) cannot take skill stuff: the notice, and the stuff list stays closed.
 		[Fact]
 		public void WeaponSkillEnchantOfAWeaponWithoutSkillShowsTheNotice()
 		{
 			OpenSmithy("send SmithyUI OnEquipEnchantTypeClick", "send SmithyUI OnEquipSkillEnchantClick", "frames 30", "wait",
-				"send itemList1#0 OnClick", "send PopupSkillEnchantUI_1 OnSelectSourceClick", "frames 30");
+				"send itemList0#0 OnClick", "send PopupSkillEnchantUI_1 OnSelectSourceClick", "frames 30");
 
 			Assert.NotNull(Popup<PopupCommon>());
 			Assert.Null(Player.Program.FindObject("ItemSmithyItemList"));
@@ -274,7 +274,7 @@ namespace Game.Tests
 		[Fact]
 		public void SellEquipmentAndItemsForGold()
 		{
-			string preview = OpenSmithy("send SmithyUI OnSellClick", "frames 30", "send itemList0#0 OnClick", "show");
+			string preview = OpenSmithy("send SmithyUI OnSellClick", "frames 30", "send itemList1#0 OnClick", "show");
 			Assert.Contains("PopupSellItemUI_2(Clone)/labelGoldCost: 150", preview);
 
 			m_Game.Run("send PopupSellItemUI_2 OnSellClick", "wait");
@@ -288,12 +288,12 @@ namespace Game.Tests
 			Assert.Contains("labelGold: 5,190", shown);
 		}
 
-		// A mounted piece (the Dagger) cannot be chosen for sale: selling then shows the nothing-chosen notice, and no
+		// A mounted piece (the Dagger, third in the grid) cannot be chosen for sale: selling then shows the nothing-chosen notice, and no
 		// request.
 		[Fact]
 		public void SellingAMountedPieceShowsTheNotice()
 		{
-			OpenSmithy("send SmithyUI OnSellClick", "frames 30", "send itemList1#0 OnClick", "send PopupSellItemUI_2 OnSellClick",
+			OpenSmithy("send SmithyUI OnSellClick", "frames 30", "send itemList2#0 OnClick", "send PopupSellItemUI_2 OnSellClick",
 				"frames 30", "wait");
 
 			Assert.NotNull(Popup<PopupCommon>());
