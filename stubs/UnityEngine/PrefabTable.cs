@@ -38,9 +38,11 @@ namespace UnityEngine
 			{ "SHOP_ALCHEMY_CUBE", "Animation" },
 			// the smithy's character cards open the job enchant popup
 			{ "ItemCharacterInfoList.charaList", "ItemSmithyInfoUI" },
-			{ "tk2dNumerFontdata", "tk2dFontData" },
-			// one digit of a battle damage number
 			{ "sprite_Damage", "tk2dSprite" },
+			// spine_monster prefabs are named after the monster id
+			{ "MON0001", "SYMonsterScript" },
+			{ "MON0002", "SYMonsterScript" },
+			{ "tk2dNumerFontdata", "tk2dFontData" },
 			// popup backdrops: a sprite on a panel of its own
 			{ "sprite_black", "UIPanel" },
 			{ "PopupMainBlurBG", "UIPanel" },
@@ -50,8 +52,8 @@ namespace UnityEngine
 			{ "ItemBanner", "ItemSerialBannerList" },
 		};
 
-		// class (or a base class), asset name or "Class.field" -> the component its objects always carry beside it: every
-		// layer is an NGUI panel.
+		// class (or a base class) -> the component its objects always carry beside it: every layer is an NGUI panel;
+		// also an asset name, or "Class.field", -> a further component of that prefab or of that field's object.
 		internal static readonly Dictionary<string, string> With = new Dictionary<string, string>
 		{
 			{ "SYLayer", "UIPanel" },
@@ -63,10 +65,16 @@ namespace UnityEngine
 			// a battle character and its body (shaken when hit) move by the SYObjectMove beside them
 			{ "SYCharacterScript", "SYObjectMove" },
 			{ "SkeletonAnimation", "SYObjectMove" },
-			// every scroll list row is tapped through its collider
+			// scroll list and map items are tapped and laid out through their collider
 			{ "ScrollUIItem", "BoxCollider" },
-			// the black backdrop's sprite (SYEffectManager colours it)
+			{ "ScrollMapItem", "BoxCollider" },
 			{ "sprite_black", "UISprite" },
+			// a battle character moves by its own mover
+			{ "SYCharacterScript.m_character", "SYObjectMove" },
+			{ "ItemRaidLevelUpUI", "UIPanel" },
+			// the raid intro's scrolling bands are textured quads
+			{ "EffectRaidInfo_tk2d.tranUp", "MeshRenderer" },
+			{ "EffectRaidInfo_tk2d.tranDown", "MeshRenderer" },
 			// the smithy slot's selection frame is animated
 			{ "ItemEquipSlot.spriteSelect", "UISpriteAnimation" },
 		};
@@ -84,6 +92,14 @@ namespace UnityEngine
 			{ "PopupChangeMachinesCodeInpuntUI.inputCode", "OnInputChange" },
 			{ "PopupOptionUI.sliderBgm", "OnValueChangeBGM" },
 			{ "PopupOptionUI.sliderEffect", "OnValueChangeEFFECT" },
+		};
+
+		// "Class.field.member" -> the value the prefab gives a plain member (number, enum) of the component in Class.field.
+		internal static readonly Dictionary<string, object> Values = new Dictionary<string, object>
+		{
+			// the raid list scrolls down, one row each 120 units
+			{ "RaidListUI_1.scrollUI.dragDir", eScrolUIDragDir.Vertical },
+			{ "RaidListUI_1.scrollUI.scrollItemHeight", 120f },
 		};
 
 		// "Class.field" -> how many elements that serialized list or array holds in the prefab.
@@ -105,6 +121,23 @@ namespace UnityEngine
 			{ "MainUI_Position_tk2d.dragUISlotList", 12 },
 			{ "ItemSlotCharacterList.slotCharaList", 6 },
 			{ "ItemSlotCharacterList_tk2d.tranCharaLsit", 6 },
+			{ "MissionWorldMap.missionButtonList", 10 },
+			{ "MissionWorldMap.spriteRoadList", 9 },
+			{ "MissionWorldMap.spriteEffectList", 10 },
+			// inventory grid rows: five slots each; five quick slots for mounted consumables
+			{ "ItemEquipSlotList.itemList", 5 },
+			{ "ItemItemSlotList.itemList", 5 },
+			{ "ItemDbeastSlotList.dbeastList", 5 },
+			{ "InvenItemInfo.consumeItemList", 5 },
+			{ "PopupEquipInfoUI.spriteAtkrangeList", 7 },
+			// attack, defence, HP, STR, VIT, INT, MND, DEX, SPD
+			{ "PopupJobInfoUI.jobStatus", 9 },
+			{ "ItemBossInfoUIList.bossInfoUIList", 4 },
+			{ "EffectRaidInfo.tranRaidInfoList", 4 },
+			{ "GP_Effect.m_MoveEndPositions", 1 },
+			{ "ItemCharacterInfo_JobLevel.skillInfoUIList", 5 },
+			{ "EffectRaidInfo.raidInfoStartPos", 4 },
+			{ "EffectRaidInfo.raidInfoTargePos", 4 },
 			// smithy grid rows: five slots each
 			{ "ItemSmithyEquipList_1.itemList", 5 },
 			{ "ItemSmithyEquipList.itemList", 5 },
@@ -150,7 +183,7 @@ namespace UnityEngine
 		// "Class.field" of a number -> the value the prefab sets in the inspector.
 		internal static readonly Dictionary<string, float> Numbers = new Dictionary<string, float>
 		{
-			// the row size of the scroll lists (the pvp opponents, ranking and reward lists)
+			// the row stride of the scroll lists (0 would leave every list without rows)
 			{ "ScrollableAreaUIInfo.scrollItemWidth", 200 },
 			{ "ScrollableAreaUIInfo.scrollItemHeight", 100 },
 		};

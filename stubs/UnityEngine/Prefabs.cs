@@ -88,7 +88,7 @@ namespace UnityEngine
 		// Serialized fields of Component/GameObject type: a child object named after the field; null lists/arrays: empty,
 		// or the elements the prefab holds (PrefabTable.Counts); null strings: ""; null curves: an empty curve; null
 		// [Serializable] classes: a new instance, its own fields filled the same way under a child named after the field,
-		// at the same depth, as they belong to the same object (as the inspector sets them); numbers the prefab sets: their value (PrefabTable.Numbers).
+		// at the owner's depth as they belong to the same object (as the inspector sets them); numbers the prefab sets: their value (PrefabTable.Numbers).
 		static Component Fill(Component c, int depth)
 		{
 			Fill(c, c.transform, depth);
@@ -123,11 +123,14 @@ namespace UnityEngine
 					Type ct = Concrete(ft);
 					if (ct == null) continue;
 					Transform child = Child(owner, f.Name);
+					string beside;
+					if (PrefabTable.With.TryGetValue(t.Name + "." + f.Name, out beside)) Add(child.gameObject, Engine.FindGameType(beside), depth + 1);
 					if (ct == typeof(Transform)) { f.SetValue(o, child); continue; }
 					Component made = Add(child.gameObject, ct, depth + 1);
 					f.SetValue(o, made);
-					string with;
-					if (PrefabTable.With.TryGetValue(t.Name + "." + f.Name, out with)) Add(child.gameObject, Engine.FindGameType(with), depth + 1);
+					foreach (KeyValuePair<string, object> value in PrefabTable.Values)
+						if (value.Key.StartsWith(t.Name + "." + f.Name + "."))
+							ct.GetField(value.Key.Substring(t.Name.Length + f.Name.Length + 2)).SetValue(made, value.Value);
 					string handler;
 					if (PrefabTable.OnChange.TryGetValue(t.Name + "." + f.Name, out handler))
 						((IList)ct.GetField("onChange").GetValue(made)).Add(Activator.CreateInstance(Engine.FindGameType("EventDelegate"), o, handler));

@@ -46,7 +46,7 @@ namespace Game.Tests
 
 			Assert.NotNull(Popup<PopupEquipGachaResltUI>());
 			Assert.Contains("labelEuqipName: Dagger", shown);
-			Assert.Equal(7, EquipmentCount());
+			Assert.Equal(9, EquipmentCount());
 			Assert.Equal(95, SYGameDataManager.Instance.getUserCash());
 		}
 
@@ -59,7 +59,7 @@ namespace Game.Tests
 
 			Assert.NotNull(Popup<PopupCommon>());
 			Assert.NotNull(Popup<PopupEquipGachaUI>());
-			Assert.Equal(6, EquipmentCount());
+			Assert.Equal(8, EquipmentCount());
 			Assert.Equal("200", SYGameDataManager.Instance.getUserInfo("gacha_point"));
 		}
 
@@ -87,7 +87,7 @@ namespace Game.Tests
 			Assert.NotNull(Popup<PopupCommon>());
 			Assert.Equal("200", SYGameDataManager.Instance.getUserInfo("gacha_point"));
 		}
-			// Equipment enchant: the Dagger (third of the newest-first grid) fed the unmounted Short Sword and an Enchant
+			// Equipment enchant: the Dagger (fifth of the newest-first grid) fed the unmounted Short Sword and an Enchant
 		// Stone. The popup's preview: 15 + 100 exp reach level 2 of equipments_level_list, at level 1 x 100 gold x 2
 		// stuff; equipment_enhance's reply levels the Dagger, takes the stuff and sets the gold, and the result popup
 		// shows the new level.
@@ -95,7 +95,7 @@ namespace Game.Tests
 		public void EquipmentEnchantPreviewsCostAndLevelThenAppliesTheReply()
 		{
 			string preview = OpenSmithy("send SmithyUI OnEquipEnchantTypeClick", "send SmithyUI OnEquipEnchantClick", "frames 30", "wait",
-				"send itemList2#0 OnClick", "send PopupEquipEnchantUI_1 OnSelectSourceClick", "send itemList0#0 OnClick",
+				"send itemList4#0 OnClick", "send PopupEquipEnchantUI_1 OnSelectSourceClick", "send itemList0#0 OnClick",
 				"send PopupEquipEnchantUI_1 OnItemTabClick OnClick", "send itemList0#0 OnClick", "show");
 			Assert.Contains("labelGoldCost: [-]200", preview);
 			Assert.Contains("labelLevel: (2/10)", preview);
@@ -104,24 +104,25 @@ namespace Game.Tests
 			Assert.NotNull(Popup<PopopEnchantResultUI>());
 			Assert.Contains("labelEquipLevel: 2", shown);
 			Assert.Equal("2", SYGameDataManager.Instance.CharacterInfo.EquipInfo.getEquipmentIdx(4)["level"].ToString());
-			Assert.Null(SYGameDataManager.Instance.CharacterInfo.EquipInfo.getEquipmentIdx(6));
-			Assert.Equal(2, SYGameDataManager.Instance.getItemCount("ENS000001"));
+			Assert.Null(SYGameDataManager.Instance.CharacterInfo.EquipInfo.getEquipmentIdx(8));
+			Assert.Equal(9, SYGameDataManager.Instance.getItemCount("ENS000001"));
 			Assert.Equal("4800", SYGameDataManager.Instance.getUserInfo("gold"));
 		}
 
-		// Enchant with the grid sorted (the sort popup) and no stuff chosen: the notice, and no request.
+		// Enchant with the grid sorted by level (the sort popup) and no stuff chosen for a piece below its cap: the notice,
+		// and no request.
 		[Fact]
 		public void EquipmentEnchantWithoutStuffShowsTheNotice()
 		{
 			string shown = OpenSmithy("send SmithyUI OnEquipEnchantTypeClick", "send SmithyUI OnEquipEnchantClick", "frames 30", "wait",
 				"send PopupEquipEnchantUI_1 OnSortClick", "frames 30", "send ItemSortButton#4 OnClick", "frames 30",
-				"send itemList0#0 OnClick", "send PopupEquipEnchantUI_1 OnSelectSourceClick", "send PopupEquipEnchantUI_1 OnEnchantOkClick",
+				"send itemList1#0 OnClick", "send PopupEquipEnchantUI_1 OnSelectSourceClick", "send PopupEquipEnchantUI_1 OnEnchantOkClick",
 				"frames 30", "wait", "show");
 
 			Assert.Contains("labelSortText: Level (high)", shown);
 			Assert.NotNull(Popup<PopupCommon>());
 			Assert.Equal("5000", SYGameDataManager.Instance.getUserInfo("gold"));
-			Assert.Equal(6, EquipmentCount());
+			Assert.Equal(8, EquipmentCount());
 		}
 			// Equipment evolve: the Rune Sword at its grade's cap, two Evolve Stones owned as equipment_evolution_stuff_list
 		// asks; equipment_evolution's reply raises the grade and takes the stones, and the result popup shows the new cap.
@@ -135,21 +136,22 @@ namespace Game.Tests
 			string shown = m_Game.Run("send PopupEquipEvolveUI_1 OnOkClick", "wait", "frames 900", "show");
 			Assert.NotNull(Popup<PopopEvolveResultUI>());
 			Assert.Contains("labelLevelMax: 20", shown);
-			Assert.Equal("2", SYGameDataManager.Instance.CharacterInfo.EquipInfo.getEquipmentIdx(5)["grade"].ToString());
+			Assert.Equal("2", SYGameDataManager.Instance.CharacterInfo.EquipInfo.getEquipmentIdx(7)["grade"].ToString());
 			Assert.Equal(0, SYGameDataManager.Instance.getItemCount("EVS000001"));
 			Assert.Equal("4000", SYGameDataManager.Instance.getUserInfo("gold"));
 		}
 
-		// Evolving a piece below its grade's cap (the Dagger at level 1, third in the grid): the notice, and no request.
+		// Evolving a piece below its grade's cap (the Short Sword at level 1, first in the grid): the notice, and no
+		// request.
 		[Fact]
 		public void EquipmentEvolveBelowTheCapShowsTheNotice()
 		{
 			OpenSmithy("send SmithyUI OnEquipEnchantTypeClick", "send SmithyUI OnEquipEvolutionClick", "frames 30", "wait",
-				"send itemList2#0 OnClick", "send PopupEquipEvolveUI_1 OnSelectSourceClick", "send PopupEquipEvolveUI_1 OnOkClick",
+				"send itemList0#0 OnClick", "send PopupEquipEvolveUI_1 OnSelectSourceClick", "send PopupEquipEvolveUI_1 OnOkClick",
 				"frames 30", "wait");
 
 			Assert.NotNull(Popup<PopupCommon>());
-			Assert.Equal("1", SYGameDataManager.Instance.CharacterInfo.EquipInfo.getEquipmentIdx(4)["grade"].ToString());
+			Assert.Equal("1", SYGameDataManager.Instance.CharacterInfo.EquipInfo.getEquipmentIdx(8)["grade"].ToString());
 			Assert.Equal(2, SYGameDataManager.Instance.getItemCount("EVS000001"));
 		}
 			// Weapon skill enchant: the Rune Sword's skill (weapon_skill_list) fed a Skill Stone; the preview's odds are the
@@ -166,7 +168,7 @@ namespace Game.Tests
 			string shown = m_Game.Run("send PopupSkillEnchantUI_1 OnEnchantOkClick", "wait", "frames 900", "show");
 			Assert.NotNull(Popup<PopopSkillEnchantResultUI>());
 			Assert.Contains("labelSkillLevel: 2", shown);
-			Assert.Equal("2", SYGameDataManager.Instance.CharacterInfo.EquipInfo.getEquipmentIdx(5)["skill_level"].ToString());
+			Assert.Equal("2", SYGameDataManager.Instance.CharacterInfo.EquipInfo.getEquipmentIdx(7)["skill_level"].ToString());
 			Assert.Equal(1, SYGameDataManager.Instance.getItemCount("PSS000001"));
 			Assert.Equal("4000", SYGameDataManager.Instance.getUserInfo("gold"));
 		}
@@ -196,7 +198,7 @@ namespace Game.Tests
 			string shown = m_Game.Run("send PopupJobEnchantUI_1 OnEnchantOkClick", "wait", "frames 900", "show");
 			Assert.NotNull(Popup<PopupJobLevelUpResultUI>());
 			Assert.Contains("labelJobLevelUp: 2", shown);
-			Assert.Contains("labelSkillName: Power Slash", shown);
+			Assert.Contains("labelSkillName: Slash", shown);
 			Assert.Equal("2", SYGameDataManager.Instance.CharacterInfo.getJobWithName("CHARA0001", "SDM")["level"].ToString());
 			Assert.Equal(1, SYGameDataManager.Instance.getItemCount("JES000001"));
 		}
@@ -226,12 +228,12 @@ namespace Game.Tests
 			string shown = m_Game.Run("send PopupExchangeCreatUI OnOkClick", "wait", "frames 900", "show");
 			Assert.NotNull(Popup<PopupExchangeResltUI>());
 			Assert.Contains("labelItemName: Enchant Stone", shown);
-			Assert.Equal(4, SYGameDataManager.Instance.getItemCount("ENS000001"));
+			Assert.Equal(11, SYGameDataManager.Instance.getItemCount("ENS000001"));
 			Assert.Equal(1, SYGameDataManager.Instance.getItemCount("PSS000001"));
 			Assert.Equal("4700", SYGameDataManager.Instance.getUserInfo("gold"));
 		}
 
-		// Crafting an Evolve Stone needs five Enchant Stones (three owned): the notice, and no request.
+		// Crafting an Evolve Stone needs twenty Enchant Stones (ten owned): the notice, and no request.
 		[Fact]
 		public void AlchemyCraftWithoutTheMaterialsShowsTheNotice()
 		{
@@ -278,7 +280,7 @@ namespace Game.Tests
 			Assert.Contains("PopupSellItemUI_2(Clone)/labelGoldCost: 150", preview);
 
 			m_Game.Run("send PopupSellItemUI_2 OnSellClick", "wait");
-			Assert.Null(SYGameDataManager.Instance.CharacterInfo.EquipInfo.getEquipmentIdx(5));
+			Assert.Null(SYGameDataManager.Instance.CharacterInfo.EquipInfo.getEquipmentIdx(7));
 			Assert.Equal("5150", SYGameDataManager.Instance.getUserInfo("gold"));
 
 			string shown = m_Game.Run("send PopupSellItemUI_2 OnItemTabClick OnClick", "frames 10", "send itemList0#0 OnClick",
@@ -288,12 +290,12 @@ namespace Game.Tests
 			Assert.Contains("labelGold: 5,190", shown);
 		}
 
-		// A mounted piece (the Dagger, third in the grid) cannot be chosen for sale: selling then shows the nothing-chosen notice, and no
+		// A mounted piece (the Dagger, fifth in the grid) cannot be chosen for sale: selling then shows the nothing-chosen notice, and no
 		// request.
 		[Fact]
 		public void SellingAMountedPieceShowsTheNotice()
 		{
-			OpenSmithy("send SmithyUI OnSellClick", "frames 30", "send itemList2#0 OnClick", "send PopupSellItemUI_2 OnSellClick",
+			OpenSmithy("send SmithyUI OnSellClick", "frames 30", "send itemList4#0 OnClick", "send PopupSellItemUI_2 OnSellClick",
 				"frames 30", "wait");
 
 			Assert.NotNull(Popup<PopupCommon>());
