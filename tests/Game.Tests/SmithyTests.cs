@@ -87,7 +87,8 @@ namespace Game.Tests
 			Assert.NotNull(Popup<PopupCommon>());
 			Assert.Equal("200", SYGameDataManager.Instance.getUserInfo("gacha_point"));
 		}
-			// Equipment enchant: the Dagger (fifth of the newest-first grid) fed the unmounted Short Sword and an Enchant
+
+		// Equipment enchant: the Dagger (fifth of the newest-first grid) fed the unmounted Iron Spear and an Enchant
 		// Stone. The popup's preview: 15 + 100 exp reach level 2 of equipments_level_list, at level 1 x 100 gold x 2
 		// stuff; equipment_enhance's reply levels the Dagger, takes the stuff and sets the gold, and the result popup
 		// shows the new level.
@@ -124,7 +125,8 @@ namespace Game.Tests
 			Assert.Equal("5000", SYGameDataManager.Instance.getUserInfo("gold"));
 			Assert.Equal(8, EquipmentCount());
 		}
-			// Equipment evolve: the Rune Sword at its grade's cap, two Evolve Stones owned as equipment_evolution_stuff_list
+
+		// Equipment evolve: the Rune Spear at its grade's cap, two Evolve Stones owned as equipment_evolution_stuff_list
 		// asks; equipment_evolution's reply raises the grade and takes the stones, and the result popup shows the new cap.
 		[Fact]
 		public void EquipmentEvolveRaisesTheGradeAndShowsIt()
@@ -141,7 +143,7 @@ namespace Game.Tests
 			Assert.Equal("4000", SYGameDataManager.Instance.getUserInfo("gold"));
 		}
 
-		// Evolving a piece below its grade's cap (the Short Sword at level 1, first in the grid): the notice, and no
+		// Evolving a piece below its grade's cap (the Iron Spear at level 1, first in the grid): the notice, and no
 		// request.
 		[Fact]
 		public void EquipmentEvolveBelowTheCapShowsTheNotice()
@@ -154,7 +156,8 @@ namespace Game.Tests
 			Assert.Equal("1", SYGameDataManager.Instance.CharacterInfo.EquipInfo.getEquipmentIdx(8)["grade"].ToString());
 			Assert.Equal(2, SYGameDataManager.Instance.getItemCount("EVS000001"));
 		}
-			// Weapon skill enchant: the Rune Sword's skill (weapon_skill_list) fed a Skill Stone; the preview's odds are the
+
+		// Weapon skill enchant: the Rune Spear's skill (weapon_skill_list) fed a Skill Stone; the preview's odds are the
 		// stone's 30 x 80% of weapon_skill_level_list, the cost skill level 1 x 1000; weapon_skill_enhance's reply raises
 		// the skill level and takes the stone, and the result popup shows the new level.
 		[Fact]
@@ -173,7 +176,7 @@ namespace Game.Tests
 			Assert.Equal("4000", SYGameDataManager.Instance.getUserInfo("gold"));
 		}
 
-		// A weapon without a skill (the Short Sword, first in the grid) cannot take skill stuff: the notice, and the stuff list stays closed.
+		// A weapon without a skill (the Iron Spear, first in the grid) cannot take skill stuff: the notice, and the stuff list stays closed.
 		[Fact]
 		public void WeaponSkillEnchantOfAWeaponWithoutSkillShowsTheNotice()
 		{
@@ -184,7 +187,8 @@ namespace Game.Tests
 			Assert.Null(Player.Program.FindObject("ItemSmithyItemList"));
 			Assert.Equal(2, SYGameDataManager.Instance.getItemCount("PSS000001"));
 		}
-			// Job enchant: the first character card opens the Knight's Swordsman job, fed a Job Scroll; the preview's 60 exp
+
+		// Job enchant: the first character card opens the Knight's Swordsman job, fed a Job Scroll; the preview's 60 exp
 		// reach level 2 of job_level_list, 10% of the way to 3; job_enhance's reply raises the job level and takes the
 		// scroll, and the level-up popup shows the new level and the job's skill.
 		[Fact]
@@ -214,7 +218,8 @@ namespace Game.Tests
 			Assert.Equal("1", SYGameDataManager.Instance.CharacterInfo.getJobWithName("CHARA0001", "SDM")["level"].ToString());
 			Assert.Equal(2, SYGameDataManager.Instance.getItemCount("JES000001"));
 		}
-			// Alchemy craft: the exchange page's material tab lists the craftable items (stuff_price in item_list); the
+
+		// Alchemy craft: the exchange page's material tab lists the craftable items (stuff_price in item_list); the
 		// Enchant Stone's popup costs 300 gold and one Skill Stone; item_make's reply takes the stone, adds the craft and
 		// sets the gold, and the result popup names it.
 		[Fact]
@@ -245,7 +250,8 @@ namespace Game.Tests
 			Assert.Equal(2, SYGameDataManager.Instance.getItemCount("EVS000001"));
 			Assert.Equal("5000", SYGameDataManager.Instance.getUserInfo("gold"));
 		}
-			// Library: catalog_info opens the Short Sword (reward unclaimed) and the Dagger; the Short Sword's bonus popup
+
+		// Library: catalog_info opens the Short Sword (reward unclaimed) and the Dagger; the Short Sword's bonus popup
 		// claims with catalog_reward_get and shows the reward; opened again it has nothing left to claim.
 		[Fact]
 		public void LibraryClaimsTheCatalogReward()
@@ -271,7 +277,8 @@ namespace Game.Tests
 
 			Assert.Null(Popup<PopupLibratBounusUI>());
 		}
-			// Sell: the unmounted Rune Sword (price 150) with equipment_sell, then both Job Scrolls (20 each) with item_sell;
+
+		// Sell: the unmounted Rune Spear (price 150) with equipment_sell, then both Job Scrolls (20 each) with item_sell;
 		// each reply takes the pieces and sets the gold the top bar shows.
 		[Fact]
 		public void SellEquipmentAndItemsForGold()
