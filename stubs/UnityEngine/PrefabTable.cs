@@ -42,6 +42,8 @@ namespace UnityEngine
 			// spine_monster prefabs are named after the monster id
 			{ "MON0001", "SYMonsterScript" },
 			{ "MON0002", "SYMonsterScript" },
+			// the gift box's "received" effect is an animation on a plain layer, with no script of its own
+			{ "EffectGiftreceive", "SYLayer" },
 			{ "tk2dNumerFontdata", "tk2dFontData" },
 			// popup backdrops: a sprite on a panel of its own
 			{ "sprite_black", "UIPanel" },
