@@ -47,6 +47,18 @@ namespace UnityEngine
 			// the world map's daily mission tip, whose tap opens the daily list
 			{ "PopupTutorial_Ex_07", "PopupTutorial_Ex7" },
 			{ "ItemButtonItemlInfo", "ItemButtonItemInfo" },
+			// the smithy's 2D Toolkit effects hold the version that takes the reply (init with a dictionary)
+			{ "EffectGachaEquip_tk2d", "EffectGachaEquip" },
+			{ "EffectGachaItem_tk2d", "EffectGachaItem" },
+			{ "EffectEnchantEquip_tk2d", "EffecEnchantEquip" },
+			{ "EffectEvolveEquip_tk2d", "EffecEvolveEquip" },
+			{ "EffectExchange_tk2d", "EffecExchange" },
+			{ "EffectEnchantJob_tk2d_1", "EffectEnchantJob_1" },
+			{ "EffectEnchantEquipSkill_tk2d", "EffectEnchantEquipSkill" },
+			// the alchemy cube effect plays its clips
+			{ "SHOP_ALCHEMY_CUBE", "Animation" },
+			// the smithy's character cards open the job enchant popup
+			{ "ItemCharacterInfoList.charaList", "ItemSmithyInfoUI" },
 		};
 
 		// class (or a base class) -> the component its objects always carry beside it: every layer is an NGUI panel;
@@ -73,6 +85,8 @@ namespace UnityEngine
 			{ "EffectRaidInfo_tk2d.tranUp", "MeshRenderer" },
 			{ "EffectRaidInfo_tk2d.tranDown", "MeshRenderer" },
 			{ "ItemMissionButton", "BoxCollider" },
+			// the smithy slot's selection frame is animated
+			{ "ItemEquipSlot.spriteSelect", "UISpriteAnimation" },
 		};
 
 		// "Class.field" of component or GameObject type that the prefab leaves empty (the code fills it when needed).
@@ -147,6 +161,46 @@ namespace UnityEngine
 			{ "FriendsUI.labelLevelList", 5 },
 			{ "FriendsUI.labelLoginList", 5 },
 			{ "FriendsUI.buttonMessageList", 5 },
+			// smithy grid rows: five slots each
+			{ "ItemSmithyEquipList_1.itemList", 5 },
+			{ "ItemSmithyEquipList.itemList", 5 },
+			{ "ItemSmithyItemList.itemList", 5 },
+			{ "ItemLibrayEquipSlotList.librayEquipSlotList", 5 },
+			// the library bonus popup's five grade buttons
+			{ "PopupLibratBounusUI.libraryBounusInfoList", 5 },
+			// five stuff slots in the enchant, skill and job enchant popups, five materials in the evolve popup
+			{ "PopupEquipEnchantUI_1.materialList", 5 },
+			{ "PopupSkillEnchantUI_1.materialList", 5 },
+			{ "PopupJobEnchantUI_1.materialList", 5 },
+			{ "PopupEquipEvolveUI_1.spriteMaterialList", 5 },
+			// the craft popup shows up to five materials; the craft effect's places and order for one material
+			{ "PopupExchangeCreatUI.itemSlotUIInfoList", 5 },
+			{ "EffecExchange_base.item1SoureTargetPos", 1 },
+			{ "EffecExchange_base.moveIndex1", 1 },
+			// the smithy effects show up to five stuff pieces
+			{ "EffecEnchantEquip_base.soureSlotList", 5 },
+			{ "EffecEvolveEquip_base.soureSlotList", 5 },
+			{ "EffecExchange_base.soureSlotList", 5 },
+			{ "EffectEnchantEquipSkill_base.soureSlotList", 5 },
+			{ "EffectEnchantJob_base.soureSlotList", 5 },
+			// the job enchant page: four characters a page
+			{ "ItemCharacterInfoList.charaList", 4 },
+			{ "ItemCharacterInfoList_tk2d.objList", 4 },
+			{ "ItemCharacterInfoList_tk2d.characterList", 4 },
+			// the gacha effects show up to 11 pieces, each list of target places holding one place per piece
+			{ "EffectGachaBase.spriteMoneyIconList", 11 },
+			{ "EffectGachaBase.itemSlotList", 11 },
+			{ "classMoneyMoveValue.startPos", 1 },
+			{ "EffectGachaBase.item2OpenTargetPos", 2 },
+			{ "EffectGachaBase.item3OpenTargetPos", 3 },
+			{ "EffectGachaBase.item4OpenTargetPos", 4 },
+			{ "EffectGachaBase.item5OpenTargetPos", 5 },
+			{ "EffectGachaBase.item6OpenTargetPos", 6 },
+			{ "EffectGachaBase.item7OpenTargetPos", 7 },
+			{ "EffectGachaBase.item8OpenTargetPos", 8 },
+			{ "EffectGachaBase.item9OpenTargetPos", 9 },
+			{ "EffectGachaBase.item10OpenTargetPos", 10 },
+			{ "EffectGachaBase.item11OpenTargetPos", 11 },
 		};
 
 		// "Class.field" of a number -> the value the prefab sets in the inspector.

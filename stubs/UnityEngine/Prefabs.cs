@@ -89,7 +89,8 @@ namespace UnityEngine
 		// Serialized fields of Component/GameObject type: a child object named after the field; null lists/arrays: empty,
 		// or the elements the prefab holds (PrefabTable.Counts); null strings: PrefabTable.Strings or ""; null curves:
 		// PrefabTable.Curves or empty; null [Serializable] classes: a new instance (as Unity's deserializer leaves them),
-		// its fields filled under a child named after the field (inside the panel PrefabTable.Under names); numbers the prefab sets: PrefabTable.Numbers.
+		// its fields filled under a child named after the field (inside the panel PrefabTable.Under names),
+		// at the owner's depth as they belong to the same object; numbers the prefab sets: PrefabTable.Numbers.
 		static Component Fill(Component c, int depth)
 		{
 			Fill(c, c.transform, depth);
@@ -110,14 +111,14 @@ namespace UnityEngine
 					PrefabTable.Counts.TryGetValue(t.Name + "." + f.Name, out count);
 					float number;
 					if (PrefabTable.Numbers.TryGetValue(t.Name + "." + f.Name, out number)) { f.SetValue(o, Convert.ChangeType(number, ft)); continue; }
-					if (v is IList && ((IList)v).Count == 0 && !((IList)v).IsFixedSize && count > 0) { Items(owner, f.Name, ft.GetGenericArguments()[0], count, (IList)v, depth); continue; }
+					if (v is IList && ((IList)v).Count == 0 && !((IList)v).IsFixedSize && count > 0) { Items(owner, f.Name, Element(t.Name + "." + f.Name, ft.GetGenericArguments()[0]), count, (IList)v, depth); continue; }
 					if (v != null) continue;
 					if (ft.IsArray && ft.GetArrayRank() == 1) { f.SetValue(o, Items(owner, f.Name, ft.GetElementType(), count, Array.CreateInstance(ft.GetElementType(), count), depth)); continue; }
 					if (ft.IsArray) { f.SetValue(o, Array.CreateInstance(ft.GetElementType(), new int[ft.GetArrayRank()])); continue; }
 					if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) { f.SetValue(o, Items(owner, f.Name, ft.GetGenericArguments()[0], count, (IList)Activator.CreateInstance(ft), depth)); continue; }
 					if (ft == typeof(string)) { string text; PrefabTable.Strings.TryGetValue(t.Name + "." + f.Name, out text); f.SetValue(o, text ?? ""); continue; }
 					if (ft == typeof(AnimationCurve)) { AnimationCurve curve; PrefabTable.Curves.TryGetValue(t.Name + "." + f.Name, out curve); f.SetValue(o, curve ?? new AnimationCurve()); continue; }
-					if (ft.IsClass && ft.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null) { object inst = Activator.CreateInstance(ft); if (depth < MaxDepth) Fill(inst, Child(Panel(owner, t.Name + "." + f.Name), f.Name), depth + 1); f.SetValue(o, inst); continue; }
+					if (ft.IsClass && ft.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null) { object inst = Activator.CreateInstance(ft); if (depth < MaxDepth) Fill(inst, Child(Panel(owner, t.Name + "." + f.Name), f.Name), depth); f.SetValue(o, inst); continue; }
 					if (depth >= MaxDepth || PrefabTable.Empty.Contains(t.Name + "." + f.Name)) continue;
 					if (ft == typeof(GameObject)) { f.SetValue(o, Child(owner, f.Name).gameObject); continue; }
 					if (!typeof(Component).IsAssignableFrom(ft)) continue;
@@ -137,6 +138,13 @@ namespace UnityEngine
 						((IList)ct.GetField("onChange").GetValue(made)).Add(Activator.CreateInstance(Engine.FindGameType("EventDelegate"), o, handler));
 				}
 			}
+		}
+
+		// The class of a list's elements: the element type, or a subclass the prefab's elements hold (PrefabTable.Classes).
+		static Type Element(string field, Type et)
+		{
+			string cls;
+			return PrefabTable.Classes.TryGetValue(field, out cls) ? Engine.FindGameType(cls) : et;
 		}
 
 		// The elements of a serialized list the project's prefab holds (PrefabTable.Counts): child objects "<field><i>",
