@@ -84,6 +84,9 @@ public class GameConfig
 			s_ServerType = ServerType;
 			s_ServerInfo = load(Path.Combine(AppContext.BaseDirectory, SettingsFile));
 		}
+		// The player's arena server port, when given, replaces the settings' one.
+		if (Player.Settings.SmartFoxPort != 0)
+			s_ServerInfo.SmartFoxPort = Player.Settings.SmartFoxPort;
 		return s_ServerInfo;
 	}
 

@@ -35,6 +35,7 @@ namespace Player
 		static void ApplySettings(string[] args)
 		{
 			string server = Environment.GetEnvironmentVariable("GAME_SERVER");
+			string smartFoxPort = Environment.GetEnvironmentVariable("GAME_SMARTFOX_PORT");
 			for (int i = 0; i + 1 < args.Length; i += 2)
 			{
 				switch (args[i])
@@ -42,10 +43,12 @@ namespace Player
 					case "--server": server = args[i + 1]; break;
 					case "--prefs": PlayerPrefs.FilePath = args[i + 1]; break;
 					case "--data": Application.persistentDataPath = args[i + 1]; break;
+					case "--smartfox-port": smartFoxPort = args[i + 1]; break;
 					default: Console.Error.WriteLine("unknown option " + args[i]); break;
 				}
 			}
 			if (!string.IsNullOrEmpty(server)) Settings.ServerAddress = server;
+			if (!string.IsNullOrEmpty(smartFoxPort)) Settings.SmartFoxPort = int.Parse(smartFoxPort);
 		}
 
 		/// <summary>Runs one command line, writing its echo and results; false when the player should stop.</summary>

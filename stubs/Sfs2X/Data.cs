@@ -1,4 +1,4 @@
-// Stand-in for Sfs2X.Entities.Data (SFSObject, SFSArray): keyed and listed values kept in memory; nothing is serialized.
+// Stand-in for Sfs2X.Entities.Data (SFSObject, SFSArray): keyed and listed values kept in memory; Wire.cs writes them for the arena server.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -37,6 +37,9 @@ namespace Sfs2X.Entities.Data
 		public void PutUtfString(string key, string value) { m_data[key] = value; }
 		public void PutSFSArray(string key, ISFSArray value) { m_data[key] = value; }
 		public void PutSFSObject(string key, ISFSObject value) { m_data[key] = value; }
+
+		internal IEnumerable<KeyValuePair<string, object>> Items { get { return m_data; } }
+		internal void Put(string key, object value) { m_data[key] = value; }
 	}
 
 	/// <summary>Enumerating yields the elements themselves (objects, strings ...).</summary>
@@ -48,6 +51,7 @@ namespace Sfs2X.Entities.Data
 
 		public void AddSFSObject(ISFSObject value) { m_items.Add(value); }
 		public void AddUtfString(string value) { m_items.Add(value); }
+		internal void Add(object value) { m_items.Add(value); }
 
 		public IEnumerator GetEnumerator() { return m_items.GetEnumerator(); }
 	}

@@ -1,8 +1,16 @@
-// Stand-in for Sfs2X.SmartFox, the client: sends requests to the in-process arena server of its host:port and keeps
-// what the server tells it in a queue; ProcessEvents applies each message to its rooms and users and raises the event.
+// Stand-in for Sfs2X.SmartFox, the client: talks to the arena server stand-in (stubs/GameServer/ArenaServer.cs) over
+// TCP at the given host:port in Wire.cs's lines and keeps what the server tells it in a queue; ProcessEvents applies
+// each message to its rooms and users and raises the event. Each ProcessEvents first asks the server for a "synced"
+// mark, so everything the server sent before it (the replies to this client's requests and what other clients' requests
+// and the server's timers told it) is delivered on that frame.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
+using System.Net.Sockets;
+using System.Text;
+using System.Text.Json.Nodes;
+using System.Threading;
 using Sfs2X.Core;
 using Sfs2X.Entities;
 using Sfs2X.Entities.Data;
@@ -14,16 +22,26 @@ namespace Sfs2X
 {
 	public class SmartFox
 	{
+		/// <summary>How long ProcessEvents and Disconnect wait for the server's answer.</summary>
+		private const int WaitMs = 5000;
+
 		private readonly Dictionary<string, EventListenerDelegate> m_listeners = new Dictionary<string, EventListenerDelegate>();
 		private readonly Queue<Func<BaseEvent>> m_queue = new Queue<Func<BaseEvent>>();
 		private readonly List<Room> m_roomList = new List<Room>();
 		private readonly List<Room> m_joinedRooms = new List<Room>();
 		private readonly Dictionary<int, SFSUser> m_users = new Dictionary<int, SFSUser>();
 		private readonly SFSUserManager m_userManager = new SFSUserManager();
-		private ArenaServer m_server;
 		private int m_myId = -1;
 
-		public bool IsConnected { get { return m_server != null; } }
+		// The connection; the reader thread fills the inbox with the server's lines (null at the end of the stream).
+		private TcpClient m_tcp;
+		private StreamWriter m_writer;
+		private Thread m_reader;
+		private readonly List<string> m_inbox = new List<string>();
+		private int m_syncsSent;
+		private int m_syncsDone;
+
+		public bool IsConnected { get { return m_tcp != null; } }
 		public User MySelf { get; private set; }
 		public Room LastJoinedRoom { get; private set; }
 		public List<Room> JoinedRooms { get { return new List<Room>(m_joinedRooms); } }
@@ -39,18 +57,59 @@ namespace Sfs2X
 
 		public void RemoveAllEventListeners() { m_listeners.Clear(); }
 
+		/// <summary>Opens the connection; CONNECTION (success true or false) follows on the next ProcessEvents.</summary>
 		public void Connect(string host, int port)
 		{
-			m_server = ArenaServer.At(host, port);
+			TcpClient tcp = new TcpClient();
+			try { tcp.Connect(host, port); }
+			catch (SocketException e)
+			{
+				tcp.Dispose();
+				Post(() => new SFSEvent(SFSEvent.CONNECTION, new Hashtable { { "success", false }, { "errorMessage", e.Message } }));
+				return;
+			}
+			tcp.NoDelay = true;
+			m_tcp = tcp;
+			m_writer = new StreamWriter(tcp.GetStream(), new UTF8Encoding(false)) { AutoFlush = true, NewLine = "\n" };
+			StreamReader reader = new StreamReader(tcp.GetStream(), Encoding.UTF8);
+			m_reader = new Thread(() => Read(reader)) { IsBackground = true, Name = "SmartFox" };
+			m_reader.Start();
 			Post(() => new SFSEvent(SFSEvent.CONNECTION, new Hashtable { { "success", true } }));
 		}
 
-		/// <summary>Leaves the server; CONNECTION_LOST follows on the next ProcessEvents.</summary>
+		private void Read(StreamReader reader)
+		{
+			string line;
+			try { line = reader.ReadLine(); } catch (IOException) { line = null; } catch (ObjectDisposedException) { line = null; }
+			while (true)
+			{
+				lock (m_inbox)
+				{
+					if (line == "synced") m_syncsDone++;
+					else m_inbox.Add(line);
+					Monitor.PulseAll(m_inbox);
+				}
+				if (line == null) return;
+				try { line = reader.ReadLine(); } catch (IOException) { line = null; } catch (ObjectDisposedException) { line = null; }
+			}
+		}
+
+		/// <summary>Leaves the server (it takes the user out of its rooms); CONNECTION_LOST follows on the next ProcessEvents.</summary>
 		public void Disconnect()
 		{
-			if (m_server == null) return;
-			m_server.Disconnect(this);
-			m_server = null;
+			if (m_tcp == null) return;
+			Write(Wire.Line("bye", new JsonObject()));
+			// The server closes the connection once the user is gone.
+			m_reader.Join(WaitMs);
+			Close();
+			m_queue.Enqueue(() => new SFSEvent(SFSEvent.CONNECTION_LOST, new Hashtable { { "reason", "manual" } }));
+		}
+
+		private void Close()
+		{
+			m_tcp.Dispose();
+			m_tcp = null;
+			lock (m_inbox) m_inbox.Clear();
 			m_queue.Clear();
 			m_roomList.Clear();
 			m_joinedRooms.Clear();
@@ -59,20 +118,83 @@ namespace Sfs2X
 			MySelf = null;
 			LastJoinedRoom = null;
 			m_myId = -1;
-			m_queue.Enqueue(() => new SFSEvent(SFSEvent.CONNECTION_LOST, new Hashtable { { "reason", "manual" } }));
+		}
+
+		private void Write(string line)
+		{
+			try { m_writer.WriteLine(line); } catch (IOException) { } catch (ObjectDisposedException) { }
 		}
 
 		public void Send(IRequest request)
 		{
-			if (m_server != null) m_server.Handle(this, request);
+			if (m_tcp == null) return;
+			string verb;
+			JsonObject body = new JsonObject();
+			if (request is LoginRequest)
+			{
+				LoginRequest r = (LoginRequest)request;
+				verb = "login"; body["user"] = r.UserName; body["zone"] = r.ZoneName;
+			}
+			else if (request is CreateRoomRequest)
+			{
+				CreateRoomRequest r = (CreateRoomRequest)request;
+				verb = "create"; body["name"] = r.Settings.Name; body["group"] = r.Settings.GroupId; body["max"] = r.Settings.MaxUsers; body["autojoin"] = r.AutoJoin;
+			}
+			else if (request is JoinRoomRequest)
+			{
+				JoinRoomRequest r = (JoinRoomRequest)request;
+				verb = "join"; body["room"] = Wire.Value(r.Id); body["leave"] = r.RoomIdToLeave;
+			}
+			else if (request is LeaveRoomRequest) verb = "leave";
+			else if (request is SetUserVariablesRequest)
+			{
+				List<KeyValuePair<string, object>> vars = new List<KeyValuePair<string, object>>();
+				foreach (UserVariable v in ((SetUserVariablesRequest)request).Variables) vars.Add(new KeyValuePair<string, object>(v.Name, v.Value));
+				verb = "uservars"; body["vars"] = Wire.Vars(vars);
+			}
+			else if (request is SetRoomVariablesRequest)
+			{
+				List<KeyValuePair<string, object>> vars = new List<KeyValuePair<string, object>>();
+				foreach (RoomVariable v in ((SetRoomVariablesRequest)request).Variables) vars.Add(new KeyValuePair<string, object>(v.Name, v.Value));
+				verb = "roomvars"; body["vars"] = Wire.Vars(vars);
+			}
+			else
+			{
+				ExtensionRequest r = (ExtensionRequest)request;
+				verb = "ext"; body["cmd"] = r.Command; body["room"] = r.Room == null ? -1 : r.Room.Id; body["params"] = Wire.Value(r.Parameters);
+			}
+			Write(Wire.Line(verb, body));
 		}
 
 		public Room GetRoomByName(string name) { return m_roomList.Find(r => r.Name == name); }
 
-		/// <summary>Runs the server's timers, then delivers the queued events in order.</summary>
+		/// <summary>Takes in what the server sent up to now, then delivers the queued events in order.</summary>
 		public void ProcessEvents()
 		{
-			if (m_server != null) m_server.Update();
+			if (m_tcp != null)
+			{
+				List<string> lines;
+				lock (m_inbox)
+				{
+					int mark = ++m_syncsSent;
+					Write("sync");
+					while (m_syncsDone < mark && !m_inbox.Contains(null))
+						if (!Monitor.Wait(m_inbox, WaitMs)) break;
+					lines = new List<string>(m_inbox);
+					m_inbox.Clear();
+				}
+				foreach (string line in lines)
+				{
+					if (line == null)
+					{
+						// The server went away.
+						Close();
+						m_queue.Enqueue(() => new SFSEvent(SFSEvent.CONNECTION_LOST, new Hashtable { { "reason", "unknown" } }));
+						break;
+					}
+					Dispatch(line);
+				}
+			}
 			int count = m_queue.Count;
 			for (int i = 0; i < count && m_queue.Count > 0; i++)
 			{
@@ -82,13 +204,38 @@ namespace Sfs2X
 			}
 		}
 
+		/// <summary>A server line becomes the message it names.</summary>
+		private void Dispatch(string line)
+		{
+			JsonObject b;
+			switch (Wire.Parse(line, out b))
+			{
+				case "login":
+					List<RoomData> rooms = new List<RoomData>();
+					foreach (JsonNode r in b["rooms"].AsArray()) rooms.Add(Wire.Room(r));
+					OnLogin(Wire.User(b["me"]), (string)b["zone"], rooms);
+					break;
+				case "loginError": OnLoginError((string)b["message"]); break;
+				case "roomAdd": OnRoomAdd(Wire.Room(b["room"])); break;
+				case "roomJoin": OnRoomJoin(Wire.Room(b["room"])); break;
+				case "roomJoinError": OnRoomJoinError((string)b["message"]); break;
+				case "roomCreationError": OnRoomCreationError((string)b["message"]); break;
+				case "userEnter": OnUserEnterRoom((int)b["room"], Wire.User(b["user"])); break;
+				case "userExit": OnUserExitRoom((int)b["room"], (int)b["user"]); break;
+				case "count": OnUserCountChange(Wire.Room(b["room"])); break;
+				case "userVars": OnUserVariables(Wire.User(b["user"]), Wire.Vars(b["changed"])); break;
+				case "roomVars": OnRoomVariables((int)b["room"], Wire.Vars(b["changed"])); break;
+				case "ext": OnExtension((string)b["cmd"], (ISFSObject)Wire.Value(b["params"]), (int)b["room"]); break;
+			}
+		}
+
 		private void Post(Func<BaseEvent> message) { m_queue.Enqueue(message); }
 
 		//===============================================
 		//- messages from the server
 		//===============================================
 
-		internal void OnLogin(UserData me, string zone, List<RoomData> rooms)
+		private void OnLogin(UserData me, string zone, List<RoomData> rooms)
 		{
 			Post(() =>
 			{
@@ -100,17 +247,17 @@ namespace Sfs2X
 			});
 		}
 
-		internal void OnLoginError(string message)
+		private void OnLoginError(string message)
 		{
 			Post(() => new SFSEvent(SFSEvent.LOGIN_ERROR, new Hashtable { { "errorMessage", message } }));
 		}
 
-		internal void OnRoomAdd(RoomData data)
+		private void OnRoomAdd(RoomData data)
 		{
 			Post(() => new SFSEvent(SFSEvent.ROOM_ADD, new Hashtable { { "room", Apply(data) } }));
 		}
 
-		internal void OnRoomJoin(RoomData data)
+		private void OnRoomJoin(RoomData data)
 		{
 			Post(() =>
 			{
@@ -129,17 +276,17 @@ namespace Sfs2X
 			});
 		}
 
-		internal void OnRoomJoinError(string message)
+		private void OnRoomJoinError(string message)
 		{
 			Post(() => new SFSEvent(SFSEvent.ROOM_JOIN_ERROR, new Hashtable { { "errorMessage", message } }));
 		}
 
-		internal void OnRoomCreationError(string message)
+		private void OnRoomCreationError(string message)
 		{
 			Post(() => new SFSEvent(SFSEvent.ROOM_CREATION_ERROR, new Hashtable { { "errorMessage", message } }));
 		}
 
-		internal void OnUserEnterRoom(int roomId, UserData data)
+		private void OnUserEnterRoom(int roomId, UserData data)
 		{
 			Post(() =>
 			{
@@ -151,7 +298,7 @@ namespace Sfs2X
 			});
 		}
 
-		internal void OnUserExitRoom(int roomId, int userId)
+		private void OnUserExitRoom(int roomId, int userId)
 		{
 			Post(() =>
 			{
@@ -172,7 +319,7 @@ namespace Sfs2X
 			});
 		}
 
-		internal void OnUserCountChange(RoomData data)
+		private void OnUserCountChange(RoomData data)
 		{
 			Post(() =>
 			{
@@ -181,7 +328,7 @@ namespace Sfs2X
 			});
 		}
 
-		internal void OnUserVariables(UserData data, Dictionary<string, object> changed)
+		private void OnUserVariables(UserData data, Dictionary<string, object> changed)
 		{
 			Post(() =>
 			{
@@ -190,7 +337,7 @@ namespace Sfs2X
 			});
 		}
 
-		internal void OnRoomVariables(int roomId, Dictionary<string, object> changed)
+		private void OnRoomVariables(int roomId, Dictionary<string, object> changed)
 		{
 			Post(() =>
 			{
@@ -201,7 +348,7 @@ namespace Sfs2X
 			});
 		}
 
-		internal void OnExtension(string cmd, ISFSObject parameters, int roomId)
+		private void OnExtension(string cmd, ISFSObject parameters, int roomId)
 		{
 			Post(() => new SFSEvent(SFSEvent.EXTENSION_RESPONSE, new Hashtable { { "cmd", cmd }, { "params", parameters }, { "sourceRoom", roomId } }));
 		}

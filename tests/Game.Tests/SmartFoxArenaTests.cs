@@ -18,6 +18,9 @@ namespace Game.Tests
 		[Fact]
 		public void ManagerMatchesASecondPlayerAndHearsAllUserEnteredAfterBothEnter()
 		{
+			// The arena server stand-in as the game server's process runs it, on a free port.
+			ArenaServer server = ArenaServer.Start(0);
+			Player.Settings.SmartFoxPort = server.Port;
 			Engine.Reset();
 			SYSmartFoxManager manager = new GameObject("SYSmartFoxManager").AddComponent<SYSmartFoxManager>();
 			SYMainManager main = SYMainManager.Instance;
@@ -64,6 +67,8 @@ namespace Game.Tests
 
 			rival.Disconnect();
 			manager.Disconnect();
+			server.Stop();
+			Player.Settings.SmartFoxPort = 0;
 		}
 	}
 }
