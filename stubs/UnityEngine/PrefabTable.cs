@@ -36,6 +36,8 @@ namespace UnityEngine
 			{ "PopupGuildBlurBG", "UIPanel" },
 			// a page of the serial screen's banner scroll
 			{ "ItemBanner", "ItemSerialBannerList" },
+			// the arena ready screen's character pages
+			{ "Arena_Ready_tk2d", "SYLayer_Chara_tk2d" },
 		};
 
 		// class (or a base class) -> the component its objects always carry beside it: every layer is an NGUI panel.
@@ -86,6 +88,23 @@ namespace UnityEngine
 			{ "MainUI_Position_tk2d.dragUISlotList", 12 },
 			{ "ItemSlotCharacterList.slotCharaList", 6 },
 			{ "ItemSlotCharacterList_tk2d.tranCharaLsit", 6 },
+			// the arena ready screen: three characters a page
+			{ "ItemCharacterInfoList.charaList", 3 },
+			{ "ItemCharacterInfoList_tk2d.objList", 3 },
+			{ "ItemCharacterInfoList_tk2d.characterList", 3 },
+			// the arena: five players a team; the map's start points and its three lanes of 15, 6 and 10 points
+			{ "Arena_Loading.RedPlayerInfoList", 5 },
+			{ "Arena_Loading.BluePlayerInfoList", 5 },
+			{ "Arena_MainUI_2.playerInfoList", 4 },
+			{ "Arena_MainUI_tk2d_1.textureAllyList", 4 },
+			{ "Arena_MainUI_tk2d_1.textureEnemyList", 5 },
+			{ "Arena_MainUI_2.btuuonStartList", 2 },
+			{ "Arena_MainUI_2.btuuonTopPointList", 15 },
+			{ "Arena_MainUI_tk2d_1.sptireTopPointList", 15 },
+			{ "Arena_MainUI_2.btuuonMiddlePointList", 6 },
+			{ "Arena_MainUI_tk2d_1.sptireMiddlePointList", 6 },
+			{ "Arena_MainUI_2.btuuonBottomPointList", 10 },
+			{ "Arena_MainUI_tk2d_1.sptireBottomPointList", 10 },
 		};
 
 		// "Class.field" of a number -> the value the prefab sets in the inspector.
