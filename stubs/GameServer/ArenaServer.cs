@@ -390,6 +390,7 @@ public class ArenaServer
 		ServerRoom room = m_rooms.Find(r => r.Id == roomId);
 		if (room == null || !room.Users.Contains(user)) return;
 		ServerRoom lobby = room.Lobby ?? room;
+		Console.WriteLine("arena: " + room.Name + " " + user.Name + " " + command);
 
 		switch (command)
 		{
@@ -437,6 +438,7 @@ public class ArenaServer
 
 	private void EndGame(ServerRoom lobby, int winner)
 	{
+		Console.WriteLine("arena: " + lobby.Name + " GameEnd, team " + winner + " won");
 		lobby.Ended = true;
 		lobby.Vars["team_of_win"] = winner;
 		AnnounceRoom(lobby, "team_of_win");

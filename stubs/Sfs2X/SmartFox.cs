@@ -98,7 +98,7 @@ namespace Sfs2X
 		public void Disconnect()
 		{
 			if (m_tcp == null) return;
-			Write(Wire.Line("bye", new JsonObject()));
+			Write("bye");
 			// The server closes the connection once the user is gone.
 			m_reader.Join(WaitMs);
 			Close();

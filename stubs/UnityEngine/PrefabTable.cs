@@ -105,6 +105,8 @@ namespace UnityEngine
 			{ "Arena_MainUI_tk2d_1.sptireMiddlePointList", 6 },
 			{ "Arena_MainUI_2.btuuonBottomPointList", 10 },
 			{ "Arena_MainUI_tk2d_1.sptireBottomPointList", 10 },
+			{ "PopupArenaCloseResultUI.playerInfo1List", 5 },
+			{ "PopupArenaCloseResultUI.playerInfo2List", 5 },
 		};
 
 		// "Class.field" of a number -> the value the prefab sets in the inspector.
