@@ -326,6 +326,12 @@ public class ArenaServer
 				room.NextTick = -1f;
 				room.Vars["enter_waiting_time"] = EnterWaitingTime;
 			}
+			else if (room.Started && !room.Ended)
+			{
+				// A team whose players all left the game has lost.
+				for (int team = 0; team < 2; team++)
+					if (!room.Users.Exists(u => (int)u.Vars["team"] == team)) { EndGame(room, 1 - team); break; }
+			}
 		}
 		else if (room.Vars.ContainsKey("master") && (string)room.Vars["master"] == user.Name)
 		{
@@ -417,7 +423,9 @@ public class ArenaServer
 				break;
 
 			case "TalkToAll":
-				Tell(room, "TalkToAll", parameters);
+				// The other players in the room play the sender's action; the sender has played it already.
+				foreach (ServerUser u in room.Users)
+					if (u != user) u.Client.OnExtension("TalkToAll", parameters, room.Id);
 				break;
 
 			case "Dead":
