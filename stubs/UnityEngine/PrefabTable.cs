@@ -59,6 +59,8 @@ namespace UnityEngine
 			{ "SHOP_ALCHEMY_CUBE", "Animation" },
 			// the smithy's character cards open the job enchant popup
 			{ "ItemCharacterInfoList.charaList", "ItemSmithyInfoUI" },
+			// the arena ready screen's character pages
+			{ "Arena_Ready_tk2d", "SYLayer_Chara_tk2d" },
 		};
 
 		// class (or a base class) -> the component its objects always carry beside it: every layer is an NGUI panel;
@@ -201,6 +203,21 @@ namespace UnityEngine
 			{ "EffectGachaBase.item9OpenTargetPos", 9 },
 			{ "EffectGachaBase.item10OpenTargetPos", 10 },
 			{ "EffectGachaBase.item11OpenTargetPos", 11 },
+			// the arena: five players a team; the map's start points and its three lanes of 15, 6 and 10 points
+			{ "Arena_Loading.RedPlayerInfoList", 5 },
+			{ "Arena_Loading.BluePlayerInfoList", 5 },
+			{ "Arena_MainUI_2.playerInfoList", 4 },
+			{ "Arena_MainUI_tk2d_1.textureAllyList", 4 },
+			{ "Arena_MainUI_tk2d_1.textureEnemyList", 5 },
+			{ "Arena_MainUI_2.btuuonStartList", 2 },
+			{ "Arena_MainUI_2.btuuonTopPointList", 15 },
+			{ "Arena_MainUI_tk2d_1.sptireTopPointList", 15 },
+			{ "Arena_MainUI_2.btuuonMiddlePointList", 6 },
+			{ "Arena_MainUI_tk2d_1.sptireMiddlePointList", 6 },
+			{ "Arena_MainUI_2.btuuonBottomPointList", 10 },
+			{ "Arena_MainUI_tk2d_1.sptireBottomPointList", 10 },
+			{ "PopupArenaCloseResultUI.playerInfo1List", 5 },
+			{ "PopupArenaCloseResultUI.playerInfo2List", 5 },
 		};
 
 		// "Class.field" of a number -> the value the prefab sets in the inspector.
