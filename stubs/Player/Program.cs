@@ -87,6 +87,12 @@ namespace Player
 					UnityEngine.Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), p[1]));
 					Engine.Frame();
 					break;
+				case "tap":
+					// A touch that begins and ends in one frame, on no button (the story's and tutorial's text boxes read it).
+					UnityEngine.Input.SetTouches(new Touch { phase = TouchPhase.Began });
+					Engine.Frame();
+					UnityEngine.Input.SetTouches();
+					break;
 				case "pause":
 				case "resume":
 					// As the Unity player does when the app goes to the background and back.

@@ -1,0 +1,85 @@
+using System.Collections.Generic;
+using Xunit;
+
+namespace Game.Tests
+{
+	// Story scenes, quests and event missions with their shop, from the main screen as the README's typed commands play them.
+	public class StoryTutorialQuestEventTests : IClassFixture<MainScreen>
+	{
+		readonly MainScreen m_Game;
+
+		public StoryTutorialQuestEventTests(MainScreen game)
+		{
+			m_Game = game;
+			m_Game.Launch();
+			m_Game.ToMainScreen();
+			m_Game.Run("send PopupLoginBonusUI OnClick", "frames 30");
+		}
+
+		// Misty Lake's mission_start carries a story: its lines advance on taps, the branch's choice is sent with
+		// story_update (marry_flag), the chosen branch's line follows and then the mission goes on.
+		[Fact]
+		public void StoryBranchIsSentWithStoryUpdateAndTheMissionGoesOn()
+		{
+			m_Game.Run("send TopUserInfoUI OnMenuClick", "frames 30", "send PopupMenuUI_1 OnMissionClick", "frames 60", "wait",
+				"send missionButtonList2 OnScrollItemClick", "frames 30", "send ItemMissionInfo OnMissionClick", "frames 60", "wait",
+				"send MissionEnterCheckUI OnOkClick", "frames 60", "wait", "frames 100");
+			Assert.Contains("m_labelDescription: The lake is full of slimes.", m_Game.Run("show"));
+			string branch = m_Game.Run("tap", "frames 10", "tap", "frames 60", "tap", "frames 10", "tap", "frames 60", "show");
+			Assert.Contains("m_buttonYes/m_label: Yes", branch);
+			Assert.Contains("m_buttonNo/m_label: No", branch);
+
+			string chosen = m_Game.Run("send StoryUI OnYesClick", "wait", "frames 60", "show");
+			Assert.Contains("m_labelDescription: Thank you! Be careful down there.", chosen);
+			Assert.Equal("1", m_Game.Server.Received["story_update"]["value"]);
+			Assert.Equal("1", SYGameDataManager.Instance.getStoryValue("marry_flag"));
+
+			m_Game.Run("tap", "frames 10", "tap", "frames 200");
+			Assert.Equal(Layer_Index.Mission, SYSceneManager.Instance.nowLayerIndex);
+			Assert.Null(UnityEngine.Engine.LastException);
+		}
+
+		// The quest screen lists the daily quests; an unfinished one's tap sends nothing; the special tab's finished
+		// quest is received through quest_get_reward and shown as received.
+		[Fact]
+		public void FinishedQuestGivesItsReward()
+		{
+			string daily = m_Game.Run("send MainUI OnQuestClick", "frames 30", "wait", "send PopupTutorial_Ex_02 OnClick", "frames 20", "show");
+			Assert.Contains("labelTitle: Daily login", daily);
+			Assert.Contains("labelQuestCount: 【 1/3 】", daily);
+			m_Game.Server.Received.TryRemove("quest_get_reward", out _);
+			m_Game.Run("send ItemQuest OnScrollItemClick", "wait");
+			Assert.False(m_Game.Server.Received.ContainsKey("quest_get_reward"));
+
+			string special = m_Game.Run("send MainUI_Quest_1 OnSpecialClick OnClick", "frames 10", "send ItemQuest OnScrollItemClick", "wait", "frames 10", "show");
+			Assert.Equal("QUEST0002", m_Game.Server.Received["quest_get_reward"]["quest_id"]);
+			Assert.Contains("labelState: Received", special);
+			Assert.Contains("EffectCommonMessage(Clone)/labelDamage: Reward received.", special);
+		}
+
+		// The world map's event button lists the events (mission_event_list); the open one's page shows the points of
+		// event_point_info and its point rewards; its mission starts with its story, then the battle.
+		[Fact]
+		public void EventMissionListShowsItsPointsAndPlaysLikeAStoryMission()
+		{
+			string list = m_Game.Run("send TopUserInfoUI OnMenuClick", "frames 30", "send PopupMenuUI_1 OnMissionClick", "frames 60", "wait",
+				"send MissionWorldMap OnEvntClick", "frames 30", "wait", "frames 30", "show");
+			Assert.Contains("screen EventMissionUI", list);
+			Assert.Contains("labelTextInfo: Ending soon", list);
+			Assert.Contains("labelTextInfo: Ends in", list);
+
+			string info = m_Game.Run("send ItemEventMission OnScrollItemClick", "frames 30", "wait", "frames 30", "show");
+			Assert.Contains("labelMissionName: Harvest Festival", info);
+			Assert.Contains("labelPoint: 120 pt", info);
+			Assert.Contains("labelRewardItem: Diamonds(x10)", info);
+			Assert.Equal(120, SYGameDataManager.Instance.GetEventPoint("EP01"));
+
+			m_Game.Run("send EventMissionInfo OnMissionStartClick", "frames 30", "send ItemMissionInfo OnMissionClick", "frames 60", "wait",
+				"send MissionEnterCheckUI OnOkClick", "frames 60", "wait", "frames 100");
+			Assert.Equal("3", m_Game.Server.Received["mission_start"]["type"]);
+			Assert.Contains("m_labelDescription: My pumpkins are running wild!", m_Game.Run("show"));
+			m_Game.Run("tap", "frames 10", "tap", "frames 200");
+			Assert.Equal(Layer_Index.Mission, SYSceneManager.Instance.nowLayerIndex);
+		}
+	}
+}
