@@ -73,6 +73,8 @@ namespace UnityEngine
 			{ "EffectRaidInfo_tk2d.tranUp", "MeshRenderer" },
 			{ "EffectRaidInfo_tk2d.tranDown", "MeshRenderer" },
 			{ "ItemMissionButton", "BoxCollider" },
+			// the tutorial battle's screen raises its taught buttons through the SYTutorialUI beside it
+			{ "TutorialUI", "SYTutorialUI" },
 		};
 
 		// "Class.field" of component or GameObject type that the prefab leaves empty (the code fills it when needed).

@@ -1,4 +1,6 @@
-using System.Collections.Generic;
+using System;
+using System.IO;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -80,6 +82,61 @@ namespace Game.Tests
 			Assert.Contains("m_labelDescription: My pumpkins are running wild!", m_Game.Run("show"));
 			m_Game.Run("tap", "frames 10", "tap", "frames 200");
 			Assert.Equal(Layer_Index.Mission, SYSceneManager.Instance.nowLayerIndex);
+		}
+	}
+
+	// A new player's tutorial (the new player's data set), from login as the README's typed commands play it.
+	public class TutorialTests : IDisposable
+	{
+		readonly string m_Dir = Path.Combine(Path.GetTempPath(), "tutorial-" + Guid.NewGuid().ToString("N"));
+		readonly GameServer m_Server = GameServer.Start(0, null, "data_newplayer");
+
+		static string Run(params string[] lines)
+		{
+			StringWriter output = new StringWriter();
+			foreach (string line in lines)
+				Player.Program.Execute(line, output);
+			return output.ToString();
+		}
+
+		public void Dispose()
+		{
+			m_Server.Stop();
+			Engine.Reset();
+		}
+
+		// The black speech, the tutorial battle's lines on taps, its end sent as story_update (tutorial step1) with
+		// the battle's result, then the smithy step, whose gacha waits until its speech is read.
+		[Fact]
+		public void TutorialRunsFromLoginToTheSmithyStep()
+		{
+			Engine.Reset();
+			Directory.CreateDirectory(m_Dir);
+			PlayerPrefs.FilePath = Path.Combine(m_Dir, "prefs.json");
+			Application.persistentDataPath = m_Dir;
+			Player.Settings.ServerAddress = "http://127.0.0.1:" + m_Server.Port + "/";
+			Player.Scene.Build();
+			Run("frames 5", "send ChoiceServerUI btnReal", "send LanguageUI btnEN", "frames 100", "wait", "frames 30",
+				"send TermsUI OnOkClick", "frames 20", "send First_Loading OnClick", "wait", "send CharacterSelectUI OnSelect1Click",
+				"send CharacterSelectUI OnNextClick", "input inputName Hero", "send CharacterSelectUI OnOkClick", "wait");
+			Assert.Equal(Layer_Index.TutorialBlackSpeech, SYSceneManager.Instance.nowLayerIndex);
+
+			string battle = Run("send Tutorial_BlackSpeechUI OnClick", "frames 100", "wait", "frames 60", "show");
+			Assert.Contains("screen TutorialUI", battle);
+			Assert.Contains("m_TextBox/m_labelDescription: Where am I?", battle);
+			Assert.Contains("m_labelDescription: Grr!", Run("tap", "frames 10", "tap", "frames 100", "show"));
+
+			Run("tap", "frames 10", "tap", "frames 100", "wait", "frames 100");
+			Assert.Equal("step1", m_Server.Received["story_update"]["value"]);
+			Assert.Equal("1100", SYGameDataManager.Instance.getUserInfo()["gold"].ToString());
+			string smithy = Run("send EffectBattleWin OnClick", "frames 100", "send BattleResultUI OnClick", "frames 100", "wait", "frames 60",
+				"send SmithyUI OnGachaClick", "frames 30", "show");
+			Assert.Contains("screen Smithy", smithy);
+			Assert.Contains("textBox/m_labelDescription: Welcome to the smithy.", smithy);
+			Assert.DoesNotContain("PopupEquipGachaUI", smithy);
+			Assert.Contains("popup PopupEquipGachaUI", Run("tap", "frames 30", "send SmithyUI OnGachaClick", "frames 30", "show"));
+			Assert.True(SYTutorialManager.Instance.IsTutorial);
+			Assert.Null(Engine.LastException);
 		}
 	}
 }
