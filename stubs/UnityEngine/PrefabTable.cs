@@ -89,6 +89,8 @@ namespace UnityEngine
 			{ "ItemMissionButton", "BoxCollider" },
 			// the smithy slot's selection frame is animated
 			{ "ItemEquipSlot.spriteSelect", "UISpriteAnimation" },
+			// the tutorial battle's screen raises its taught buttons through the SYTutorialUI beside it
+			{ "TutorialUI", "SYTutorialUI" },
 		};
 
 		// "Class.field" of component or GameObject type that the prefab leaves empty (the code fills it when needed).
