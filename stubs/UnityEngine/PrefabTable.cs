@@ -127,6 +127,8 @@ namespace UnityEngine
 			{ "PopupLibratBounusUI.spriteAtkrangeList", 7 },
 			{ "ItemSerialBannerList.serialBannerList", 2 },
 			{ "CharacterSelectUI.characterSelectInfo", 4 },
+			// the tutorial steps a screen raises buttons in (Status_InfoUI in the tutorial: its second)
+			{ "SYTutorialUI.m_ListTutorialObject", 2 },
 			// the job result screen after a pvp battle: one slot per party member
 			{ "ResultUI_Job.characterInfoList", 5 },
 			{ "BattleResultUI_tk2d.tranList", 5 },
