@@ -106,9 +106,10 @@ namespace Game.Tests
 		}
 
 		// The black speech, the tutorial battle's lines on taps, its end sent as story_update (tutorial step1) with
-		// the battle's result, then the smithy step, whose gacha waits until its speech is read.
+		// the battle's result, then the smithy step, whose gacha waits until its speech is read, the tutorial draw, Info,
+		// the completion screen and the main screen.
 		[Fact]
-		public void TutorialRunsFromLoginToTheSmithyStep()
+		public void TutorialRunsFromLoginToTheMainScreen()
 		{
 			Engine.Reset();
 			Directory.CreateDirectory(m_Dir);
@@ -136,6 +137,26 @@ namespace Game.Tests
 			Assert.DoesNotContain("PopupEquipGachaUI", smithy);
 			Assert.Contains("popup PopupEquipGachaUI", Run("tap", "frames 30", "send SmithyUI OnGachaClick", "frames 30", "show"));
 			Assert.True(SYTutorialManager.Instance.IsTutorial);
+
+			// The tutorial draw (gacha_go group tutorial), its item talked over, then Info: the item mounted, its lines read.
+			Run("send PopupEquipGachaUI OnGachaClick", "wait", "frames 200", "send PopupEquipGachaResltUI OnClick", "frames 100");
+			Assert.Equal("tutorial", m_Server.Received["gacha_go"]["group"]);
+			for (int i = 0; i < 5; i++)
+				Run("tap", "frames 10", "send PopupEquipGachaTutorial OnClick", "frames 60");
+			string info = Run("wait", "frames 100", "send ItemEquipUI#0 OnItemInfoClick", "frames 30", "send PopupEquipInfoUI OnEquipClick",
+				"wait", "frames 30", "show");
+			Assert.Contains("screen Info", info);
+			Assert.Contains("textBox/m_labelDescription: This is the status screen.", info);
+			Run("tap", "frames 10", "send Status_InfoUI OnTutorialClick", "frames 30", "tap", "frames 10", "send Status_InfoUI OnTutorialClick", "frames 30");
+			Assert.Equal(Layer_Index.TutorialCompletion, SYSceneManager.Instance.nowLayerIndex);
+
+			// Its tap records the tutorial as done and ends at the main screen with the login bonus.
+			string main = Run("send Tutorial_CompletionUI OnClick", "frames 100", "wait", "frames 60", "show");
+			Assert.Contains("screen Main", main);
+			Assert.Contains("popup PopupLoginBonusUI", main);
+			Assert.Equal("step2", m_Server.Received["story_update"]["value"]);
+			Assert.Equal("step2", SYGameDataManager.Instance.getStoryValue("tutorial"));
+			Assert.False(SYTutorialManager.Instance.IsTutorial);
 			Assert.Null(Engine.LastException);
 		}
 	}
