@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.MainScreen;
 
 namespace Game.Tests
 {
@@ -13,11 +14,6 @@ namespace Game.Tests
 		public AccountTests(MainScreen game)
 		{
 			m_Game = game;
-		}
-
-		static T Popup<T>() where T : Component
-		{
-			return SYPopupManager.Instance.m_PopupLayer.GetComponentInChildren<T>();
 		}
 
 		// The main screen, launched anew when an earlier test left it.
@@ -34,8 +30,7 @@ namespace Game.Tests
 		void ToTouchToStart()
 		{
 			m_Game.Launch();
-			m_Game.Run("frames 5", "send ChoiceServerUI btnReal", "send LanguageUI btnEN", "frames 100", "wait", "frames 30");
-			if (Player.Program.FindObject("TermsUI") != null) m_Game.Run("send TermsUI OnOkClick", "frames 20");
+			m_Game.ToTouchToStart();
 		}
 
 		// The first screen is the server choice; the chosen server's addresses (host and port from the player's
@@ -119,14 +114,6 @@ namespace Game.Tests
 		readonly string m_Dir = Path.Combine(Path.GetTempPath(), "newplayer-" + Guid.NewGuid().ToString("N"));
 		readonly GameServer m_Server = GameServer.Start(0, null, "data_newplayer");
 
-		static string Run(params string[] lines)
-		{
-			StringWriter output = new StringWriter();
-			foreach (string line in lines)
-				Player.Program.Execute(line, output);
-			return output.ToString();
-		}
-
 		public void Dispose()
 		{
 			m_Server.Stop();
@@ -138,23 +125,18 @@ namespace Game.Tests
 		[Fact]
 		public void NewPlayerChoosesACharacterAndReachesTheTutorial()
 		{
-			Engine.Reset();
-			Directory.CreateDirectory(m_Dir);
-			PlayerPrefs.FilePath = Path.Combine(m_Dir, "prefs.json");
-			Application.persistentDataPath = m_Dir;
-			Player.Settings.ServerAddress = "http://127.0.0.1:" + m_Server.Port + "/";
-			Player.Scene.Build();
-			Run("frames 5", "send ChoiceServerUI btnReal", "send LanguageUI btnEN", "frames 100", "wait", "frames 30",
+			Launch(m_Dir, m_Server.Port);
+			RunLines("frames 5", "send ChoiceServerUI btnReal", "send LanguageUI btnEN", "frames 100", "wait", "frames 30",
 				"send TermsUI OnOkClick", "frames 20", "send First_Loading OnClick", "wait");
 			Assert.Equal(Layer_Index.CharacterSelectUI, SYSceneManager.Instance.nowLayerIndex);
 
-			string shown = Run("send CharacterSelectUI OnSelect1Click", "send CharacterSelectUI OnNextClick",
+			string shown = RunLines("send CharacterSelectUI OnSelect1Click", "send CharacterSelectUI OnNextClick",
 				"input inputName a fool", "send CharacterSelectUI OnOkClick", "frames 20", "show");
 			Assert.Contains("labelCharaName: Knight", shown);
 			Assert.Contains("popup PopupCommon", shown);
 			Assert.False(SYGameDataManager.Instance.IsUserLogin);
 
-			Run("send PopupCommon OnButtonDone", "frames 20", "input inputName Hero", "send CharacterSelectUI OnOkClick", "wait");
+			RunLines("send PopupCommon OnButtonDone", "frames 20", "input inputName Hero", "send CharacterSelectUI OnOkClick", "wait");
 			Assert.Equal(Layer_Index.TutorialBlackSpeech, SYSceneManager.Instance.nowLayerIndex);
 			Assert.True(SYGameDataManager.Instance.IsUserLogin);
 			Assert.True(SYTutorialManager.Instance.IsTutorial);

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.MainScreen;
 
 namespace Game.Tests
 {
@@ -14,32 +15,6 @@ namespace Game.Tests
 		public GuildFriendsTests(MainScreen screen)
 		{
 			m = screen;
-		}
-
-		// Typed commands with what they printed, including the commands the in-process server answered.
-		string RunWithConsole(params string[] lines)
-		{
-			TextWriter console = Console.Out;
-			StringWriter output = new StringWriter();
-			Console.SetOut(output);
-			try { output.Write(m.Run(lines)); }
-			finally { Console.SetOut(console); }
-			return output.ToString();
-		}
-
-		static T Popup<T>() where T : Component
-		{
-			return SYPopupManager.Instance.m_PopupLayer.GetComponentInChildren<T>();
-		}
-
-		// The rows of that class on the screen and its popups, in order.
-		static List<T> Rows<T>() where T : Component
-		{
-			List<T> rows = new List<T>();
-			foreach (GameObject layer in new[] { SYSceneManager.Instance.NowLayer_UI, SYPopupManager.Instance.m_PopupLayer.gameObject })
-				foreach (T row in layer.GetComponentsInChildren<T>())
-					if (row.gameObject.activeInHierarchy) rows.Add(row);
-			return rows;
 		}
 
 		// A new launch (login: no guild), then menu → TheKnights; the guild tutorial page is closed if it shows.
@@ -56,7 +31,7 @@ namespace Game.Tests
 		{
 			m.Run("send GuildUI OnCreatGuildClick", "frames 20");
 			if (name != null) m.Run("input inputName " + name);
-			return RunWithConsole("send PopupGuildInputNameUI OnOkClick", "wait", "frames 20");
+			return m.RunWithConsole("send PopupGuildInputNameUI OnOkClick", "wait", "frames 20");
 		}
 
 		// Make a guild: an empty name and a slang word show the message and send nothing; a good name sends clan_make
@@ -97,7 +72,7 @@ namespace Game.Tests
 			m.Run("send GuildUI OnJoinGuildClick", "wait");
 			Assert.Equal(new[] { "Dusk", "Dawn" }, Rows<ItmeGuildUI>().ConvertAll(r => r.labelGuildName.text));
 
-			Assert.Contains("command=clan_join_request", RunWithConsole("send ItmeGuildUI OnJoinClick", "wait"));
+			Assert.Contains("command=clan_join_request", m.RunWithConsole("send ItmeGuildUI OnJoinClick", "wait"));
 			Assert.Equal(Define.GetSYServerText(31106), Popup<PopupCommon>().label_Title.text);
 			Assert.Equal(new[] { "Dusk" }, Rows<ItmeGuildUI>().ConvertAll(r => r.labelGuildName.text));
 			m.Run("send PopupCommon OnButtonDone", "frames 20");
@@ -118,7 +93,7 @@ namespace Game.Tests
 			m.Run("send GuildUI OnMenuClick", "send GuildUI OnApprovedClick", "wait");
 			Assert.Equal(new[] { "Hale", "Gale" }, Rows<ItmeGuildConfirmUI>().ConvertAll(r => r.labelName.text));
 
-			Assert.Contains("command=clan_join_request_accept", RunWithConsole("send ItmeGuildConfirmUI OnAcceptClick", "wait"));
+			Assert.Contains("command=clan_join_request_accept", m.RunWithConsole("send ItmeGuildConfirmUI OnAcceptClick", "wait"));
 			Assert.Equal(new[] { "Hale" }, Rows<ItmeGuildConfirmUI>().ConvertAll(r => r.labelName.text));
 			Assert.Equal("4", SYGameDataManager.Instance.getClanInfo()["member_count"].ToString());
 			m.Run("send PopupCommon OnButtonDone", "frames 20");
@@ -142,7 +117,7 @@ namespace Game.Tests
 			m.Run("send GuildUI OnMenuClick", "send GuildUI OnExpulsionClick");
 			Assert.Equal(new[] { "Aria", "Bram" }, Rows<ItmeOut_DelegateUI>().ConvertAll(r => r.labelName.text));
 
-			Assert.Contains("command=clan_kick_out", RunWithConsole("send ItmeOut_DelegateUI OnOkClick", "wait"));
+			Assert.Contains("command=clan_kick_out", m.RunWithConsole("send ItmeOut_DelegateUI OnOkClick", "wait"));
 			Assert.Equal(Define.GetSYServerText(31122), Popup<PopupCommon>().label_Title.text);
 			Assert.Equal(new[] { "Aria" }, Rows<ItmeOut_DelegateUI>().ConvertAll(r => r.labelName.text));
 			Assert.Contains("guildOutDelegate/labelMember: 2/10", m.Run("show"));
@@ -159,10 +134,10 @@ namespace Game.Tests
 			Assert.Equal(new[] { "Raid tonight?", "Count me in." }, Rows<ItemGuildCaht>().ConvertAll(r => r.labelText.text));
 
 			m.Run("input input you fool");
-			Assert.DoesNotContain("command=clan_talk", RunWithConsole("send PopupWindowsUI OnSendMsgClick", "wait"));
+			Assert.DoesNotContain("command=clan_talk", m.RunWithConsole("send PopupWindowsUI OnSendMsgClick", "wait"));
 			Assert.Equal(Define.GetSYServerText(31412), Popup<PopupCommon>().label_Message.text);
 			m.Run("send PopupCommon OnButtonDone", "frames 20", "input input Hello");
-			Assert.Contains("command=clan_talk", RunWithConsole("send PopupWindowsUI OnSendMsgClick", "wait"));
+			Assert.Contains("command=clan_talk", m.RunWithConsole("send PopupWindowsUI OnSendMsgClick", "wait"));
 			Assert.Equal(new[] { "Raid tonight?", "Count me in.", "Hello" }, Rows<ItemGuildCaht>().ConvertAll(r => r.labelText.text));
 		}
 			// Menu → Invitation: the friends screen, one friend_list per kind; the sort popup's last-login button re-orders
@@ -172,7 +147,7 @@ namespace Game.Tests
 		{
 			SYPopupManager.Instance.closeAll();
 			m.Run("send TopUserInfoUI OnMenuClick", "frames 20");
-			Assert.Contains("command=friend_list", RunWithConsole("send PopupMenuUI_1 OnInvitationClick", "frames 30", "wait"));
+			Assert.Contains("command=friend_list", m.RunWithConsole("send PopupMenuUI_1 OnInvitationClick", "frames 30", "wait"));
 			Assert.Equal(Layer_Index.Friends, SYSceneManager.Instance.nowLayerIndex);
 			FriendsUI friends = SYSceneManager.Instance.NowLayer_UI.GetComponent<FriendsUI>();
 			Assert.Equal(new[] { "Aria", "Bram", "Cyra", "", "" }, friends.labelNameList.ConvertAll(l => l.text));
@@ -195,20 +170,20 @@ namespace Game.Tests
 		{
 			SYPopupManager.Instance.closeAll();
 			m.Run("send TopUserInfoUI OnMenuClick", "frames 20", "send PopupMenuUI_1 OnInvitationClick", "frames 30", "wait");
-			Assert.Contains("command=friend_talk_info", RunWithConsole("send FriendsUI OnMessageClick buttonMessageList0", "wait"));
+			Assert.Contains("command=friend_talk_info", m.RunWithConsole("send FriendsUI OnMessageClick buttonMessageList0", "wait"));
 			PopupMessageUI talk = Popup<PopupMessageUI>();
 			Assert.Equal("Aria", talk.labelTitle.text);
 			// The friend's line on the friend's side, the player's own on the player's.
 			Assert.Equal("Thanks for the help!", Rows<ItemTalkBox>()[0].labelMessageHe.text);
 			Assert.Equal("Raid again tomorrow?", Rows<ItemTalkBox>()[1].labelMessageMe.text);
 
-			Assert.DoesNotContain("command=friend_talk", RunWithConsole("send PopupMessageUI OnSendMsgClick", "wait"));
+			Assert.DoesNotContain("command=friend_talk", m.RunWithConsole("send PopupMessageUI OnSendMsgClick", "wait"));
 			Assert.Null(Popup<PopupCommon>());
 			m.Run("input input you fool");
-			Assert.DoesNotContain("command=friend_talk", RunWithConsole("send PopupMessageUI OnSendMsgClick", "wait"));
+			Assert.DoesNotContain("command=friend_talk", m.RunWithConsole("send PopupMessageUI OnSendMsgClick", "wait"));
 			Assert.Equal(Define.GetSYServerText(97011), Popup<PopupCommon>().label_Message.text);
 			m.Run("send PopupCommon OnButtonDone", "frames 20", "input input See you there");
-			Assert.Contains("command=friend_talk", RunWithConsole("send PopupMessageUI OnSendMsgClick", "wait"));
+			Assert.Contains("command=friend_talk", m.RunWithConsole("send PopupMessageUI OnSendMsgClick", "wait"));
 			Assert.Equal("See you there", Rows<ItemTalkBox>()[2].labelMessageMe.text);
 		}
 	}

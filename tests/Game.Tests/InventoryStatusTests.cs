@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.MainScreen;
 
 namespace Game.Tests
 {
@@ -32,11 +33,6 @@ namespace Game.Tests
 		static string PathOf(Transform t)
 		{
 			return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
-		}
-
-		static bool HasPopup<T>() where T : Component
-		{
-			return SYPopupManager.Instance.m_PopupLayer.GetComponentInChildren<T>() != null;
 		}
 
 		void Inventory()

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 
@@ -24,29 +25,79 @@ namespace Game.Tests
 		// A new launch of the player on the same prefs file and the same server.
 		public void Launch()
 		{
+			Launch(m_Dir, Server.Port);
+		}
+
+		// A launch of the player with its prefs and data in dir, on the server stand-in at that port.
+		public static void Launch(string dir, int port)
+		{
 			Engine.Reset();
-			Directory.CreateDirectory(m_Dir);
-			PlayerPrefs.FilePath = Path.Combine(m_Dir, "prefs.json");
-			Application.persistentDataPath = m_Dir;
-			Player.Settings.ServerAddress = "http://127.0.0.1:" + Server.Port + "/";
+			Directory.CreateDirectory(dir);
+			PlayerPrefs.FilePath = Path.Combine(dir, "prefs.json");
+			Application.persistentDataPath = dir;
+			Player.Settings.ServerAddress = "http://127.0.0.1:" + port + "/";
 			Player.Scene.Build();
 		}
 
 		// From launch through the server choice (the real server), the start screens, the terms (first launch only) and login to the main screen.
 		public void ToMainScreen()
 		{
+			ToTouchToStart();
+			Run("send First_Loading OnClick", "wait");
+		}
+
+		// From launch through the server choice, the start screens and the terms (first launch only) to "touch to start".
+		public void ToTouchToStart()
+		{
 			Run("frames 5", "send ChoiceServerUI btnReal", "send LanguageUI btnEN", "frames 100", "wait", "frames 30");
 			if (Player.Program.FindObject("TermsUI") != null) Run("send TermsUI OnOkClick", "frames 20");
-			Run("send First_Loading OnClick", "wait");
 		}
 
 		// Typed commands as the player runs them; returns what they printed.
 		public string Run(params string[] lines)
 		{
+			return RunLines(lines);
+		}
+
+		// The same, for a test class without this fixture.
+		public static string RunLines(params string[] lines)
+		{
 			StringWriter output = new StringWriter();
 			foreach (string line in lines)
 				Player.Program.Execute(line, output);
 			return output.ToString();
+		}
+
+		// Typed commands with what they printed, including the commands the in-process server answered.
+		public string RunWithConsole(params string[] lines)
+		{
+			TextWriter console = Console.Out;
+			StringWriter output = new StringWriter();
+			Console.SetOut(output);
+			try { output.Write(Run(lines)); }
+			finally { Console.SetOut(console); }
+			return output.ToString();
+		}
+
+		// The open popup of that kind (null: none).
+		public static T Popup<T>() where T : Component
+		{
+			return SYPopupManager.Instance.m_PopupLayer.GetComponentInChildren<T>();
+		}
+
+		public static bool HasPopup<T>() where T : Component
+		{
+			return Popup<T>() != null;
+		}
+
+		// The shown rows of that kind on the screen and its popups.
+		public static List<T> Rows<T>() where T : Component
+		{
+			List<T> rows = new List<T>();
+			foreach (GameObject layer in new[] { SYSceneManager.Instance.NowLayer_UI, SYPopupManager.Instance.m_PopupLayer.gameObject })
+				foreach (T row in layer.GetComponentsInChildren<T>())
+					if (row.gameObject.activeInHierarchy) rows.Add(row);
+			return rows;
 		}
 
 		public void Dispose()

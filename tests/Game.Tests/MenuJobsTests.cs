@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.MainScreen;
 
 namespace Game.Tests
 {
@@ -19,22 +20,6 @@ namespace Game.Tests
 		}
 
 		// Typed commands with what they printed, including what the player and the in-process server write to the console
-		// (Application.OpenURL, the commands the server answered).
-		string RunWithConsole(params string[] lines)
-		{
-			TextWriter console = Console.Out;
-			StringWriter output = new StringWriter();
-			Console.SetOut(output);
-			try { output.Write(m.Run(lines)); }
-			finally { Console.SetOut(console); }
-			return output.ToString();
-		}
-
-		static T Popup<T>() where T : Component
-		{
-			return SYPopupManager.Instance.m_PopupLayer.GetComponentInChildren<T>();
-		}
-
 		// Setting: the sliders set the volumes and, on close, PlayerPrefs; effect off is kept at once; a changed push
 		// flag is sent with push_on_off.
 		[Fact]
@@ -46,7 +31,7 @@ namespace Game.Tests
 			Assert.False(SYMainManager.Instance.IsShowEffect);
 			Assert.Equal("off", PlayerPrefs.GetString("IsShowEffect"));
 
-			string printed = RunWithConsole("send PopupOptionUI OnCancelClick", "wait");
+			string printed = m.RunWithConsole("send PopupOptionUI OnCancelClick", "wait");
 			Assert.Contains("command=push_on_off", printed);
 			Assert.False(SYMainManager.Instance.IsPushEvent);
 			Assert.True(SYMainManager.Instance.IsPushArena);
@@ -74,7 +59,7 @@ namespace Game.Tests
 		{
 			m.Run("send PopupMenuUI_1 OnInviteClick", "wait");
 			Assert.Contains("labelUserCode: " + Define.GetSYServerText(52217) + "F0000001", m.Run("show"));
-			string printed = RunWithConsole("send InviteUI OnLineClick", "send InviteUI OnTwitterClick", "send InviteUI OnMailClick");
+			string printed = m.RunWithConsole("send InviteUI OnLineClick", "send InviteUI OnTwitterClick", "send InviteUI OnMailClick");
 			Assert.Contains("OpenURL http://line.naver.jp/R/msg/text/?" + WWW.EscapeURL(Define.GetSYServerText(52212, "F0000001")), printed);
 			Assert.Contains("OpenURL https://twitter.com/intent/tweet?text=", printed);
 			Assert.Contains("OpenURL mailto:me@example.com?subject=", printed);
@@ -90,10 +75,10 @@ namespace Game.Tests
 			m.Run("send PopupMenuUI_1 OnCampeignClick", "wait", "send serialBannerList0 OnScrollItemClick", "frames 20");
 			Assert.NotNull(Popup<PopupCampeignUI>());
 
-			Assert.DoesNotContain("command=serial_input", RunWithConsole("send PopupCampeignUI OnOkClick", "wait"));
+			Assert.DoesNotContain("command=serial_input", m.RunWithConsole("send PopupCampeignUI OnOkClick", "wait"));
 			Assert.Null(Popup<PopupCommon>());
 
-			Assert.Contains("command=serial_input", RunWithConsole("input inputCode ABCD-1234", "send PopupCampeignUI OnOkClick", "wait"));
+			Assert.Contains("command=serial_input", m.RunWithConsole("input inputCode ABCD-1234", "send PopupCampeignUI OnOkClick", "wait"));
 			Assert.Equal(Define.GetSYServerText(54205), Popup<PopupCommon>().label_Message.text);
 		}
 

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static Game.Tests.MainScreen;
 
 namespace Game.Tests
 {
@@ -9,11 +10,6 @@ namespace Game.Tests
 		readonly MainScreen m_Game;
 
 		public MenuTests(MainScreen game) { m_Game = game; }
-
-		static bool HasPopup<T>() where T : Component
-		{
-			return SYPopupManager.Instance.m_PopupLayer.GetComponentInChildren<T>() != null;
-		}
 
 		static int PopupCount()
 		{

@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.MainScreen;
 
 namespace Game.Tests
 {
@@ -24,11 +25,6 @@ namespace Game.Tests
 			m_Game.Run("send TopUserInfoUI OnMenuClick", "frames 30", "send PopupMenuUI_1 OnSmithClick", "frames 60", "wait");
 			Assert.Equal(Layer_Index.Smithy, SYSceneManager.Instance.nowLayerIndex);
 			return m_Game.Run(lines);
-		}
-
-		static T Popup<T>() where T : Component
-		{
-			return SYPopupManager.Instance.m_PopupLayer.GetComponentInChildren<T>();
 		}
 
 		static int EquipmentCount()

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.MainScreen;
 
 namespace Game.Tests
 {
@@ -10,27 +11,6 @@ namespace Game.Tests
 	{
 		readonly string m_Dir = Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N"));
 		GameServer m_Server;
-
-		void Launch(int port)
-		{
-			Engine.Reset();
-			Directory.CreateDirectory(m_Dir);
-			PlayerPrefs.FilePath = Path.Combine(m_Dir, "prefs.json");
-			Application.persistentDataPath = m_Dir;
-			Player.Settings.ServerAddress = "http://127.0.0.1:" + port + "/";
-			Player.Scene.Build();
-		}
-
-		static void Run(params string[] lines)
-		{
-			foreach (string line in lines)
-				Player.Program.Execute(line, TextWriter.Null);
-		}
-
-		static bool HasPopup<T>() where T : Component
-		{
-			return SYPopupManager.Instance.m_PopupLayer.GetComponentInChildren<T>() != null;
-		}
 
 		public void Dispose()
 		{
@@ -45,11 +25,11 @@ namespace Game.Tests
 		public void LaunchReachesTheMainScreenWithTheLoginData()
 		{
 			m_Server = GameServer.Start(0, null);
-			Launch(m_Server.Port);
-			Run("frames 5", "send ChoiceServerUI btnReal", "send LanguageUI btnEN", "frames 100", "wait");
+			Launch(m_Dir, m_Server.Port);
+			RunLines("frames 5", "send ChoiceServerUI btnReal", "send LanguageUI btnEN", "frames 100", "wait");
 			Assert.Equal(Layer_Index.First_Loading, SYSceneManager.Instance.nowLayerIndex);
 			Assert.True(HasPopup<TermsUI>());
-			Run("frames 30", "send TermsUI OnOkClick", "frames 20", "send First_Loading OnClick", "wait");
+			RunLines("frames 30", "send TermsUI OnOkClick", "frames 20", "send First_Loading OnClick", "wait");
 
 			Assert.Equal(Layer_Index.Main, SYSceneManager.Instance.nowLayerIndex);
 			Assert.Equal("5000", SYGameDataManager.Instance.getUserInfo("gold"));
@@ -57,8 +37,8 @@ namespace Game.Tests
 			Assert.True(HasPopup<PopupLoginBonusUI>());
 			Assert.False(string.IsNullOrEmpty(PlayerPrefs.GetString("SHEET_text_list")));
 
-			Launch(m_Server.Port);
-			Run("frames 5", "send ChoiceServerUI btnReal", "send LanguageUI btnEN", "frames 100", "wait");
+			Launch(m_Dir, m_Server.Port);
+			RunLines("frames 5", "send ChoiceServerUI btnReal", "send LanguageUI btnEN", "frames 100", "wait");
 			Assert.Equal(Layer_Index.First_Loading, SYSceneManager.Instance.nowLayerIndex);
 			Assert.False(HasPopup<TermsUI>());
 			Assert.NotNull(SYGameInfoManager.Instance.getData("text_list"));
@@ -73,14 +53,14 @@ namespace Game.Tests
 			free.Start();
 			int port = ((System.Net.IPEndPoint)free.LocalEndpoint).Port;
 			free.Stop();
-			Launch(port);
-			Run("frames 5", "send ChoiceServerUI btnReal", "send LanguageUI btnEN", "frames 100", "wait");
+			Launch(m_Dir, port);
+			RunLines("frames 5", "send ChoiceServerUI btnReal", "send LanguageUI btnEN", "frames 100", "wait");
 			Assert.True(HasPopup<PopupCommon>());
 			Assert.Null(SYGameInfoManager.Instance.getData("text_list"));
 
 			m_Server = GameServer.Start(port, null);
 			SYPopupManager.Instance.m_PopupLayer.GetComponentInChildren<PopupCommon>().SendMessage("OnButtonDone");
-			Run("frames 20", "wait");
+			RunLines("frames 20", "wait");
 			Assert.Equal(Layer_Index.First_Loading, SYSceneManager.Instance.nowLayerIndex);
 			Assert.True(HasPopup<TermsUI>());
 		}

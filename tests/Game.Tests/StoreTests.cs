@@ -5,6 +5,7 @@ using System.Reflection;
 using Soomla.Store;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.MainScreen;
 
 namespace Game.Tests
 {
@@ -23,25 +24,9 @@ namespace Game.Tests
 			m.Run("frames 20");
 		}
 
-		// Typed commands with what they printed, including the commands the in-process server answered.
-		string RunWithConsole(params string[] lines)
-		{
-			TextWriter console = Console.Out;
-			StringWriter output = new StringWriter();
-			Console.SetOut(output);
-			try { output.Write(m.Run(lines)); }
-			finally { Console.SetOut(console); }
-			return output.ToString();
-		}
-
 		static string UserInfo(string key)
 		{
 			return SYGameDataManager.Instance.getUserInfo()[key].ToString();
-		}
-
-		static T Popup<T>() where T : Component
-		{
-			return SYPopupManager.Instance.m_PopupLayer.GetComponentInChildren<T>();
 		}
 
 		void ToStore()
@@ -56,7 +41,7 @@ namespace Game.Tests
 			ToStore();
 			Assert.Contains("labelInfo: 9,800", m.Run("show"));
 			string cash = UserInfo("cash");
-			Assert.DoesNotContain("command=cost_buy_cash", RunWithConsole("send ItemStore OnOkClick", "wait"));
+			Assert.DoesNotContain("command=cost_buy_cash", m.RunWithConsole("send ItemStore OnOkClick", "wait"));
 			Assert.Equal(cash, UserInfo("cash"));
 		}
 
@@ -92,7 +77,7 @@ namespace Game.Tests
 			Assert.Contains("labelInvenText3: " + Define.GetSYServerText(50613, "60"), m.Run("show"));
 
 			m.Run("send PopupCommon OnButtonDone", "frames 20");
-			Assert.DoesNotContain("command=inventory_expansion", RunWithConsole("send StoreUI OnBuyInveClick", "wait"));
+			Assert.DoesNotContain("command=inventory_expansion", m.RunWithConsole("send StoreUI OnBuyInveClick", "wait"));
 			Assert.Equal(Define.GetSYServerText(50622), Popup<PopupCommon>().label_Message.text);
 			Assert.Equal("60", UserInfo("inventory_count_equipments"));
 		}
@@ -109,7 +94,7 @@ namespace Game.Tests
 			Assert.Equal("20", UserInfo("medal_silver"));
 			Assert.Contains("ExchangeUI(Clone)/labelMedal1: 20", m.Run("show"));
 
-			Assert.DoesNotContain("command=medal_shop_buy", RunWithConsole("send ItemExchangeMedal OnItemInfoClick", "wait"));
+			Assert.DoesNotContain("command=medal_shop_buy", m.RunWithConsole("send ItemExchangeMedal OnItemInfoClick", "wait"));
 			Assert.NotNull(Popup<PopupErrorUI>());
 		}
 
@@ -130,7 +115,7 @@ namespace Game.Tests
 			Assert.Equal(Define.GetSYServerText(43227), Popup<PopupCommon>().label_Message.text);
 
 			m.Run("send PopupCommon OnButtonDone", "frames 20");
-			Assert.DoesNotContain("command=item_shop_buy", RunWithConsole("send ItemExchang OnOkClick", "wait"));
+			Assert.DoesNotContain("command=item_shop_buy", m.RunWithConsole("send ItemExchang OnOkClick", "wait"));
 			Assert.Equal(Define.GetSYServerText(43234), Popup<PopupCommon>().label_Message.text);
 			m.Run("send PopupCommon OnButtonDone", "frames 20");
 			Assert.Equal(Layer_Index.Store, SYSceneManager.Instance.nowLayerIndex);
@@ -160,7 +145,7 @@ namespace Game.Tests
 			m.Run("send GiftUI_1 OnItemClick OnClick", "frames 5");
 			Dictionary<string, bool> items = GiftRowsClaimed();
 			Assert.True(items.Count == 2 && items.ContainsKey("Daily gift") && items.ContainsKey("Event gift"));
-			Assert.DoesNotContain("command=mailbox_receive", RunWithConsole("send ItemGiftInfo OnScrollItemClick", "frames 20"));
+			Assert.DoesNotContain("command=mailbox_receive", m.RunWithConsole("send ItemGiftInfo OnScrollItemClick", "frames 20"));
 			Assert.NotNull(Popup<PopupErrorGiftUI>());
 			Assert.Equal(Define.GetSYServerText(56405), Popup<PopupErrorGiftUI>().labelMessage.text);
 		}

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.MainScreen;
 
 namespace Game.Tests
 {
@@ -91,14 +92,6 @@ namespace Game.Tests
 		readonly string m_Dir = Path.Combine(Path.GetTempPath(), "tutorial-" + Guid.NewGuid().ToString("N"));
 		readonly GameServer m_Server = GameServer.Start(0, null, "data_newplayer");
 
-		static string Run(params string[] lines)
-		{
-			StringWriter output = new StringWriter();
-			foreach (string line in lines)
-				Player.Program.Execute(line, output);
-			return output.ToString();
-		}
-
 		public void Dispose()
 		{
 			m_Server.Stop();
@@ -110,31 +103,26 @@ namespace Game.Tests
 		[Fact]
 		public void TutorialRunsFromLoginToTheSmithyStep()
 		{
-			Engine.Reset();
-			Directory.CreateDirectory(m_Dir);
-			PlayerPrefs.FilePath = Path.Combine(m_Dir, "prefs.json");
-			Application.persistentDataPath = m_Dir;
-			Player.Settings.ServerAddress = "http://127.0.0.1:" + m_Server.Port + "/";
-			Player.Scene.Build();
-			Run("frames 5", "send ChoiceServerUI btnReal", "send LanguageUI btnEN", "frames 100", "wait", "frames 30",
+			Launch(m_Dir, m_Server.Port);
+			RunLines("frames 5", "send ChoiceServerUI btnReal", "send LanguageUI btnEN", "frames 100", "wait", "frames 30",
 				"send TermsUI OnOkClick", "frames 20", "send First_Loading OnClick", "wait", "send CharacterSelectUI OnSelect1Click",
 				"send CharacterSelectUI OnNextClick", "input inputName Hero", "send CharacterSelectUI OnOkClick", "wait");
 			Assert.Equal(Layer_Index.TutorialBlackSpeech, SYSceneManager.Instance.nowLayerIndex);
 
-			string battle = Run("send Tutorial_BlackSpeechUI OnClick", "frames 100", "wait", "frames 60", "show");
+			string battle = RunLines("send Tutorial_BlackSpeechUI OnClick", "frames 100", "wait", "frames 60", "show");
 			Assert.Contains("screen TutorialUI", battle);
 			Assert.Contains("m_TextBox/m_labelDescription: Where am I?", battle);
-			Assert.Contains("m_labelDescription: Grr!", Run("tap", "frames 10", "tap", "frames 100", "show"));
+			Assert.Contains("m_labelDescription: Grr!", RunLines("tap", "frames 10", "tap", "frames 100", "show"));
 
-			Run("tap", "frames 10", "tap", "frames 100", "wait", "frames 100");
+			RunLines("tap", "frames 10", "tap", "frames 100", "wait", "frames 100");
 			Assert.Equal("step1", m_Server.Received["story_update"]["value"]);
 			Assert.Equal("1100", SYGameDataManager.Instance.getUserInfo()["gold"].ToString());
-			string smithy = Run("send EffectBattleWin OnClick", "frames 100", "send BattleResultUI OnClick", "frames 100", "wait", "frames 60",
+			string smithy = RunLines("send EffectBattleWin OnClick", "frames 100", "send BattleResultUI OnClick", "frames 100", "wait", "frames 60",
 				"send SmithyUI OnGachaClick", "frames 30", "show");
 			Assert.Contains("screen Smithy", smithy);
 			Assert.Contains("textBox/m_labelDescription: Welcome to the smithy.", smithy);
 			Assert.DoesNotContain("PopupEquipGachaUI", smithy);
-			Assert.Contains("popup PopupEquipGachaUI", Run("tap", "frames 30", "send SmithyUI OnGachaClick", "frames 30", "show"));
+			Assert.Contains("popup PopupEquipGachaUI", RunLines("tap", "frames 30", "send SmithyUI OnGachaClick", "frames 30", "show"));
 			Assert.True(SYTutorialManager.Instance.IsTutorial);
 			Assert.Null(Engine.LastException);
 		}
