@@ -33,7 +33,7 @@ namespace UnityEngine
 	{
 		static readonly HttpClient s_client = new HttpClient();
 		static int s_inFlight;
-		readonly Task m_task;
+		volatile bool m_done;
 		byte[] m_bytes;
 		string m_error;
 		Texture2D m_texture;
@@ -46,11 +46,13 @@ namespace UnityEngine
 		{
 			this.url = url;
 			Interlocked.Increment(ref s_inFlight);
-			m_task = Task.Run(async () =>
+			Task.Run(async () =>
 			{
 				try { await Fetch(url, form); }
 				catch (Exception e) { m_error = e is HttpRequestException || e is IOException ? e.Message : e.GetType().Name + ": " + e.Message; }
-				finally { Interlocked.Decrement(ref s_inFlight); }
+				// Done before it stops counting as in flight: the task itself completes a moment later, and a frame run in
+				// between would not see the answer that Engine.WaitForRequests waited for.
+				finally { m_done = true; Interlocked.Decrement(ref s_inFlight); }
 			});
 		}
 
@@ -77,7 +79,7 @@ namespace UnityEngine
 		}
 
 		public string url { get; private set; }
-		public bool isDone { get { return m_task.IsCompleted; } }
+		public bool isDone { get { return m_done; } }
 		public float progress { get { return isDone ? 1f : 0f; } }
 		public string error { get { return isDone ? m_error : null; } }
 		public byte[] bytes { get { return isDone && m_bytes != null ? m_bytes : new byte[0]; } }
