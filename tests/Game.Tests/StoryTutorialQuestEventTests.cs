@@ -127,19 +127,19 @@ namespace Game.Tests
 			Assert.True(SYTutorialManager.Instance.IsTutorial);
 
 			// The tutorial draw (gacha_go group tutorial), its item talked over, then Info: the item mounted, its lines read.
-			Run("send PopupEquipGachaUI OnGachaClick", "wait", "frames 200", "send PopupEquipGachaResltUI OnClick", "frames 100");
+			RunLines("send PopupEquipGachaUI OnGachaClick", "wait", "frames 200", "send PopupEquipGachaResltUI OnClick", "frames 100");
 			Assert.Equal("tutorial", m_Server.Received["gacha_go"]["group"]);
 			for (int i = 0; i < 5; i++)
-				Run("tap", "frames 10", "send PopupEquipGachaTutorial OnClick", "frames 60");
-			string info = Run("wait", "frames 100", "send ItemEquipUI#0 OnItemInfoClick", "frames 30", "send PopupEquipInfoUI OnEquipClick",
+				RunLines("tap", "frames 10", "send PopupEquipGachaTutorial OnClick", "frames 60");
+			string info = RunLines("wait", "frames 100", "send ItemEquipUI#0 OnItemInfoClick", "frames 30", "send PopupEquipInfoUI OnEquipClick",
 				"wait", "frames 30", "show");
 			Assert.Contains("screen Info", info);
 			Assert.Contains("textBox/m_labelDescription: This is the status screen.", info);
-			Run("tap", "frames 10", "send Status_InfoUI OnTutorialClick", "frames 30", "tap", "frames 10", "send Status_InfoUI OnTutorialClick", "frames 30");
+			RunLines("tap", "frames 10", "send Status_InfoUI OnTutorialClick", "frames 30", "tap", "frames 10", "send Status_InfoUI OnTutorialClick", "frames 30");
 			Assert.Equal(Layer_Index.TutorialCompletion, SYSceneManager.Instance.nowLayerIndex);
 
 			// Its tap records the tutorial as done and ends at the main screen with the login bonus.
-			string main = Run("send Tutorial_CompletionUI OnClick", "frames 100", "wait", "frames 60", "show");
+			string main = RunLines("send Tutorial_CompletionUI OnClick", "frames 100", "wait", "frames 60", "show");
 			Assert.Contains("screen Main", main);
 			Assert.Contains("popup PopupLoginBonusUI", main);
 			Assert.Equal("step2", m_Server.Received["story_update"]["value"]);
