@@ -261,6 +261,16 @@ public class ArenaServer
 				room = NewRoom((string)id, lobby.GroupId + "_point", lobby.MaxUsers, lobby);
 				room.Vars["room_idx"] = room.Name.Substring(lobby.Name.Length + 1);
 				room.Vars["team_flag"] = -1;
+				// The top lane's points (0-N) each hold a monster, in the middle of the battle's grid (goal 1, lane 1).
+				if (room.Vars["room_idx"].ToString().StartsWith("0-"))
+				{
+					SFSObject monster = new SFSObject();
+					monster.PutUtfString("monster_id", "MON001");
+					monster.PutInt("boss_flag", 0);
+					monster.PutInt("level", 1);
+					monster.PutInt("hp", 16);
+					room.Vars["monster_1-1"] = monster;
+				}
 				foreach (ServerUser u in m_users) u.Client.OnRoomAdd(Data(room, false));
 			}
 		}

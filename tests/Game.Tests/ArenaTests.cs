@@ -146,6 +146,19 @@ namespace Game.Tests
 			m_Rival.Disconnect();
 		}
 
+		// A point of the top lane holds a monster (room variable monster_1-1): the player who walks onto it is its master
+		// and fights it; killed, the map comes back.
+		[Fact]
+		public void AMonsterOnAMapPointIsFoughtAndKilled()
+		{
+			ToArenaMain();
+			Assert.Contains("screen Arena\n", Run("send Arena_MainUI_2 MoveButton 0-0", "frames 30", "show"));
+			Assert.Single(SYGameLogicProcess.Instance.Monsters);
+			Run("frames 100", "send SLIME#0 OnMouseDown", "frames 200", "send SLIME#0 OnMouseDown", "frames 200");
+			Assert.Contains("screen ArenaMain", Run("show"));
+			m_Rival.Disconnect();
+		}
+
 		// Nobody else comes: when the match timer (1200 one-second waits, each a frame over its second) runs out the popup closes with the timeout message.
 		[Fact]
 		public void TheMatchTimerRunningOutWithNobodyElseShowsTheTimeoutMessage()
