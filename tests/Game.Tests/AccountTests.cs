@@ -109,25 +109,14 @@ namespace Game.Tests
 	}
 
 	// A new player (the server stand-in's data_newplayer set over its data): character choice, then the tutorial.
-	public class NewPlayerTests : IDisposable
+	public class NewPlayerTests : NewPlayerGame
 	{
-		readonly string m_Dir = Path.Combine(Path.GetTempPath(), "newplayer-" + Guid.NewGuid().ToString("N"));
-		readonly GameServer m_Server = GameServer.Start(0, null, "data_newplayer");
-
-		public void Dispose()
-		{
-			m_Server.Stop();
-			Engine.Reset();
-		}
-
 		// The account check sends a new player to the character choice; an empty name or a slang word shows the
 		// message and sends nothing; a good name sends the choice, logs in and starts the tutorial.
 		[Fact]
 		public void NewPlayerChoosesACharacterAndReachesTheTutorial()
 		{
-			Launch(m_Dir, m_Server.Port);
-			RunLines("frames 5", "send ChoiceServerUI btnReal", "send LanguageUI btnEN", "frames 100", "wait", "frames 30",
-				"send TermsUI OnOkClick", "frames 20", "send First_Loading OnClick", "wait");
+			ToCharacterChoice();
 			Assert.Equal(Layer_Index.CharacterSelectUI, SYSceneManager.Instance.nowLayerIndex);
 
 			string shown = RunLines("send CharacterSelectUI OnSelect1Click", "send CharacterSelectUI OnNextClick",

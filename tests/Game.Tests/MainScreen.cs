@@ -106,4 +106,26 @@ namespace Game.Tests
 			Engine.Reset();
 		}
 	}
+
+	// A new player's game (the server stand-in's data_newplayer set over its data) for one test class: each test
+	// launches it anew to the character choice.
+	public abstract class NewPlayerGame : IDisposable
+	{
+		readonly string m_Dir = Path.Combine(Path.GetTempPath(), "newplayer-" + Guid.NewGuid().ToString("N"));
+		protected readonly GameServer m_Server = GameServer.Start(0, null, "data_newplayer");
+
+		// From launch through the start screens and the terms to the touch that checks the account.
+		protected void ToCharacterChoice()
+		{
+			MainScreen.Launch(m_Dir, m_Server.Port);
+			MainScreen.RunLines("frames 5", "send ChoiceServerUI btnReal", "send LanguageUI btnEN", "frames 100", "wait", "frames 30",
+				"send TermsUI OnOkClick", "frames 20", "send First_Loading OnClick", "wait");
+		}
+
+		public void Dispose()
+		{
+			m_Server.Stop();
+			Engine.Reset();
+		}
+	}
 }

@@ -87,27 +87,17 @@ namespace Game.Tests
 	}
 
 	// A new player's tutorial (the new player's data set), from login as the README's typed commands play it.
-	public class TutorialTests : IDisposable
+	public class TutorialTests : NewPlayerGame
 	{
-		readonly string m_Dir = Path.Combine(Path.GetTempPath(), "tutorial-" + Guid.NewGuid().ToString("N"));
-		readonly GameServer m_Server = GameServer.Start(0, null, "data_newplayer");
-
-		public void Dispose()
-		{
-			m_Server.Stop();
-			Engine.Reset();
-		}
-
 		// The black speech, the tutorial battle's lines on taps, its end sent as story_update (tutorial step1) with
 		// the battle's result, then the smithy step, whose gacha waits until its speech is read, the tutorial draw, Info,
 		// the completion screen and the main screen.
 		[Fact]
 		public void TutorialRunsFromLoginToTheMainScreen()
 		{
-			Launch(m_Dir, m_Server.Port);
-			RunLines("frames 5", "send ChoiceServerUI btnReal", "send LanguageUI btnEN", "frames 100", "wait", "frames 30",
-				"send TermsUI OnOkClick", "frames 20", "send First_Loading OnClick", "wait", "send CharacterSelectUI OnSelect1Click",
-				"send CharacterSelectUI OnNextClick", "input inputName Hero", "send CharacterSelectUI OnOkClick", "wait");
+			ToCharacterChoice();
+			RunLines("send CharacterSelectUI OnSelect1Click", "send CharacterSelectUI OnNextClick", "input inputName Hero",
+				"send CharacterSelectUI OnOkClick", "wait");
 			Assert.Equal(Layer_Index.TutorialBlackSpeech, SYSceneManager.Instance.nowLayerIndex);
 
 			string battle = RunLines("send Tutorial_BlackSpeechUI OnClick", "frames 100", "wait", "frames 60", "show");
