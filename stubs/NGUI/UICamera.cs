@@ -6,6 +6,9 @@ public class UICamera : MonoBehaviour
 {
 	static List<UICamera> list = new List<UICamera>();
 
+	// The layers whose colliders take NGUI's events.
+	public int eventReceiverMask = -1;
+
 	void OnEnable()
 	{
 		list.Add(this);
@@ -34,7 +37,7 @@ public class UICamera : MonoBehaviour
 		Camera cam = currentCamera;
 		if (cam == null)
 			return false;
-		return Physics.Raycast(cam.ScreenPointToRay(inPos), out hit);
+		return Physics.Raycast(cam.ScreenPointToRay(inPos), out hit, Mathf.Infinity, cam.GetComponent<UICamera>().eventReceiverMask);
 	}
 
 	// An object is highlighted while the pointer is over its collider.

@@ -90,6 +90,10 @@ namespace Player
 					UnityEngine.Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), p[1]));
 					Engine.Frame();
 					break;
+				case "drag":
+					if (p.Length < 3) { output.WriteLine("usage: drag FROM TO"); break; }
+					Drag(p[1], p[2], output);
+					break;
 				case "tap":
 					// A touch that begins and ends in one frame, on no button (the story's and tutorial's text boxes read it).
 					UnityEngine.Input.SetTouches(new Touch { phase = TouchPhase.Began });
@@ -194,6 +198,25 @@ namespace Player
 			if (arg == null) return null;
 			if (type.IsEnum) return Enum.Parse(type, arg);
 			return System.Convert.ChangeType(arg, type, System.Globalization.CultureInfo.InvariantCulture);
+		}
+
+		// A finger pressed on FROM, moved to where TO is on the screen and lifted there: FROM gets NGUI's OnPress and OnDrag
+		// (the move in pixels), each in a frame of its own; the button is up over TO in the last frame.
+		static void Drag(string from, string to, TextWriter output)
+		{
+			GameObject source = FindObject(from), target = FindObject(to);
+			if (source == null || target == null) { output.WriteLine("drag: no active object " + (source == null ? from : to)); return; }
+			Vector3 start = Camera.main.WorldToScreenPoint(source.transform.position), end = Camera.main.WorldToScreenPoint(target.transform.position);
+			UnityEngine.Input.mousePosition = start;
+			UnityEngine.Input.SetMouseButton(0, true);
+			Messages.Deliver(source, "OnPress", true, true);
+			Engine.Frame();
+			UnityEngine.Input.mousePosition = end;
+			Messages.Deliver(source, "OnDrag", (Vector2)(end - start), true);
+			Engine.Frame();
+			UnityEngine.Input.SetMouseButton(0, false);
+			Messages.Deliver(source, "OnPress", false, true);
+			Engine.Frame();
 		}
 
 		static void Input(string target, string text, TextWriter output)

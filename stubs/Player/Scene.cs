@@ -18,10 +18,10 @@ namespace Player
 				GameObject obj = (GameObject)Object.Instantiate(Resources.Load<GameObject>(name));
 				obj.name = name;
 			}
-			// The NGUI camera that touches go through.
+			// The NGUI camera that touches go through; it takes no events from the 2D Toolkit camera's layer.
 			GameObject camera = new GameObject("UICamera");
 			camera.AddComponent<Camera>();
-			camera.AddComponent<UICamera>();
+			camera.AddComponent<UICamera>().eventReceiverMask = ~(1 << PrefabTable.Tk2dLayer);
 		}
 	}
 }

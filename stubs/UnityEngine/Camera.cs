@@ -104,13 +104,15 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity)
+		// Only colliders on the layers of layerMask (a bit each) are hit.
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = -1)
 		{
 			hitInfo = new RaycastHit();
 			bool any = false;
 			foreach (Object o in Engine.FindLive(typeof(Collider)))
 			{
 				RaycastHit h;
+				if ((layerMask & (1 << ((Collider)o).gameObject.layer)) == 0) continue;
 				if (((Collider)o).Raycast(ray, out h, maxDistance) && (!any || h.distance < hitInfo.distance)) { hitInfo = h; any = true; }
 			}
 			return any;

@@ -41,6 +41,7 @@ namespace UnityEngine
 		{
 			GameObject go = new GameObject(src.name, true);
 			go.m_activeSelf = src.m_activeSelf;
+			go.layer = src.layer;
 			map[src] = go;
 			map[src.transform] = go.transform;
 			if ((object)parent != null) { go.transform.m_parent = parent; parent.m_children.Add(go.transform); }

@@ -29,6 +29,9 @@ namespace UnityEngine
 
 		public GameObject gameObject { get { return this; } }
 
+		// The layer (0 to 31) that cameras and ray masks select the object by.
+		public int layer { get; set; }
+
 		public bool activeSelf { get { return m_activeSelf; } }
 
 		public bool activeInHierarchy

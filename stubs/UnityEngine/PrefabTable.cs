@@ -61,6 +61,8 @@ namespace UnityEngine
 			{ "ItemCharacterInfoList.charaList", "ItemSmithyInfoUI" },
 			// the arena ready screen's character pages
 			{ "Arena_Ready_tk2d", "SYLayer_Chara_tk2d" },
+			// the formation's 2D Toolkit part drags with the DragUI that drops through the 2D Toolkit camera
+			{ "MainUI_Position_tk2d.dragUI", "DragUI_tk2d" },
 		};
 
 		// class (or a base class) -> the component its objects always carry beside it: every layer is an NGUI panel;
@@ -91,6 +93,25 @@ namespace UnityEngine
 			{ "ItemEquipSlot.spriteSelect", "UISpriteAnimation" },
 			// the tutorial battle's screen raises its taught buttons through the SYTutorialUI beside it
 			{ "TutorialUI", "SYTutorialUI" },
+			// a 2D Toolkit camera draws through the Camera beside it
+			{ "tk2dCamera", "Camera" },
+			// a formation place takes a dropped character through its collider
+			{ "DragUISlotPosition", "BoxCollider" },
+		};
+
+		// The layer of the 2D Toolkit camera's objects, and the classes whose objects lie on it: the formation's places
+		// are hit by the ray of DragUI_tk2d's camera, not by NGUI's (TouchDefine.CheckNguiPick does not see them).
+		internal const int Tk2dLayer = 8;
+		internal static readonly HashSet<string> OnTk2dLayer = new HashSet<string>
+		{
+			"DragUISlotPosition",
+		};
+
+		// "Class.field" of a serialized list -> how far apart its elements stand (element i at i times this).
+		internal static readonly Dictionary<string, Vector3> Steps = new Dictionary<string, Vector3>
+		{
+			// the formation's places, a collider's width apart
+			{ "MainUI_Position.dragUISlotList", new Vector3(1f, 0f, 0f) },
 		};
 
 		// "Class.field" of component or GameObject type that the prefab leaves empty (the code fills it when needed).

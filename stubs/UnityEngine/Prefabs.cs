@@ -63,6 +63,7 @@ namespace UnityEngine
 		{
 			Component c = Fill(go.AddComponent(t), depth);
 			if (PrefabTable.Disabled.Contains(t.Name)) ((Behaviour)c).enabled = false;
+			if (PrefabTable.OnTk2dLayer.Contains(t.Name)) go.layer = PrefabTable.Tk2dLayer;
 			for (Type b = t; b != null; b = b.BaseType)
 			{
 				string with;
@@ -111,18 +112,18 @@ namespace UnityEngine
 					PrefabTable.Counts.TryGetValue(t.Name + "." + f.Name, out count);
 					float number;
 					if (PrefabTable.Numbers.TryGetValue(t.Name + "." + f.Name, out number)) { f.SetValue(o, Convert.ChangeType(number, ft)); continue; }
-					if (v is IList && ((IList)v).Count == 0 && !((IList)v).IsFixedSize && count > 0) { Items(owner, f.Name, Element(t.Name + "." + f.Name, ft.GetGenericArguments()[0]), count, (IList)v, depth); continue; }
+					if (v is IList && ((IList)v).Count == 0 && !((IList)v).IsFixedSize && count > 0) { Items(owner, t.Name, f.Name, Element(t.Name + "." + f.Name, ft.GetGenericArguments()[0]), count, (IList)v, depth); continue; }
 					if (v != null) continue;
-					if (ft.IsArray && ft.GetArrayRank() == 1) { f.SetValue(o, Items(owner, f.Name, ft.GetElementType(), count, Array.CreateInstance(ft.GetElementType(), count), depth)); continue; }
+					if (ft.IsArray && ft.GetArrayRank() == 1) { f.SetValue(o, Items(owner, t.Name, f.Name, ft.GetElementType(), count, Array.CreateInstance(ft.GetElementType(), count), depth)); continue; }
 					if (ft.IsArray) { f.SetValue(o, Array.CreateInstance(ft.GetElementType(), new int[ft.GetArrayRank()])); continue; }
-					if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) { f.SetValue(o, Items(owner, f.Name, ft.GetGenericArguments()[0], count, (IList)Activator.CreateInstance(ft), depth)); continue; }
+					if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) { f.SetValue(o, Items(owner, t.Name, f.Name, ft.GetGenericArguments()[0], count, (IList)Activator.CreateInstance(ft), depth)); continue; }
 					if (ft == typeof(string)) { string text; PrefabTable.Strings.TryGetValue(t.Name + "." + f.Name, out text); f.SetValue(o, text ?? ""); continue; }
 					if (ft == typeof(AnimationCurve)) { AnimationCurve curve; PrefabTable.Curves.TryGetValue(t.Name + "." + f.Name, out curve); f.SetValue(o, curve ?? new AnimationCurve()); continue; }
 					if (ft.IsClass && ft.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null) { object inst = Activator.CreateInstance(ft); if (depth < MaxDepth) Fill(inst, Child(Panel(owner, t.Name + "." + f.Name), f.Name), depth); f.SetValue(o, inst); continue; }
 					if (depth >= MaxDepth || PrefabTable.Empty.Contains(t.Name + "." + f.Name)) continue;
 					if (ft == typeof(GameObject)) { f.SetValue(o, Child(owner, f.Name).gameObject); continue; }
 					if (!typeof(Component).IsAssignableFrom(ft)) continue;
-					Type ct = Concrete(ft);
+					Type ct = Concrete(Element(t.Name + "." + f.Name, ft));
 					if (ct == null) continue;
 					Transform child = Child(owner, f.Name);
 					string beside;
@@ -140,7 +141,8 @@ namespace UnityEngine
 			}
 		}
 
-		// The class of a list's elements: the element type, or a subclass the prefab's elements hold (PrefabTable.Classes).
+		// The class of a field's object or a list's elements: the field's type, or a subclass the prefab holds there
+		// (PrefabTable.Classes).
 		static Type Element(string field, Type et)
 		{
 			string cls;
@@ -148,12 +150,15 @@ namespace UnityEngine
 		}
 
 		// The elements of a serialized list the project's prefab holds (PrefabTable.Counts): child objects "<field><i>",
-		// holding the element's component, or the objects of a plain element's fields.
-		static IList Items(Transform owner, string field, Type et, int count, IList list, int depth)
+		// holding the element's component, or the objects of a plain element's fields, PrefabTable.Steps apart.
+		static IList Items(Transform owner, string cls, string field, Type et, int count, IList list, int depth)
 		{
+			Vector3 step;
+			PrefabTable.Steps.TryGetValue(cls + "." + field, out step);
 			for (int i = 0; i < count; i++)
 			{
 				Transform child = Child(owner, field + i);
+				child.localPosition = step * i;
 				object item = et == typeof(GameObject) ? child.gameObject : et == typeof(Transform) ? child
 					: typeof(Component).IsAssignableFrom(et) ? (object)Add(child.gameObject, Concrete(et), depth + 1) : Activator.CreateInstance(et);
 				if (!(item is Object)) Fill(item, child, depth + 1);

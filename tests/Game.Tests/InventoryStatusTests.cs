@@ -160,18 +160,29 @@ namespace Game.Tests
 			Assert.False(WebConnector.Instance.IsSendPacket);
 		}
 
-		// Smithy → job enchant → arrange opens the formation with the saved places (the three characters on places 1-3);
-		// pressing a placed character shows its stats; OK with the formation unchanged goes back without a request.
-		[Fact]
-		public void FormationShowsThePlacesAndOkWithoutChangeGoesBack()
+		// Smithy → job enchant → arrange opens the formation with the saved places (the three characters on places 1-3).
+		MainUI_Position Formation()
 		{
 			m_Game.Run("send TopUserInfoUI OnMenuClick", "frames 30", "send PopupMenuUI_1 OnSmithClick", "frames 30", "wait",
 				"send PopupTutorial_Ex_03 OnClick", "frames 30", "send SmithyUI OnJobEnchantClick", "frames 30",
 				"send jobEnchantSelect OnArrangeClick", "frames 30", "wait");
 			Assert.Equal(Layer_Index.Position, SYSceneManager.Instance.nowLayerIndex);
-			MainUI_Position position = Player.Program.FindObject("MainUI_Position").GetComponent<MainUI_Position>();
-			Assert.Equal("CHARA0002", position.dragUISlotList[1].GetItem().GetComponent<SYUserScript>().m_ID);
-			Assert.Null(position.dragUISlotList[3].GetItem());
+			return Player.Program.FindObject("MainUI_Position").GetComponent<MainUI_Position>();
+		}
+
+		static string PlacedOn(MainUI_Position position, int place)
+		{
+			Transform item = position.dragUISlotList[place].GetItem();
+			return item == null ? null : item.GetComponent<SYUserScript>().m_ID;
+		}
+
+		// Pressing a placed character shows its stats; OK with the formation unchanged goes back without a request.
+		[Fact]
+		public void FormationShowsThePlacesAndOkWithoutChangeGoesBack()
+		{
+			MainUI_Position position = Formation();
+			Assert.Equal("CHARA0002", PlacedOn(position, 1));
+			Assert.Null(PlacedOn(position, 3));
 
 			m_Game.Run("send dragUISlotList1 OnPress True", "send dragUISlotList1 OnPress False");
 			Assert.Equal("Priest", Label("MainUI_Position(Clone)/labelName"));
@@ -180,6 +191,25 @@ namespace Game.Tests
 			_ = WebConnector.Instance.IsSendPacket;	// reading it clears the flag of the last reply
 			m_Game.Run("send MainUI_Position OnOkClick", "frames 30", "wait");
 			Assert.False(WebConnector.Instance.IsSendPacket);
+			Assert.Equal(Layer_Index.Smithy, SYSceneManager.Instance.nowLayerIndex);
+		}
+
+		// A character dropped on an occupied place swaps with it, and Revert puts back the saved places; dropped on an empty
+		// place and confirmed, the new places are sent (character_position_change) and kept, and the screen closes.
+		[Fact]
+		public void FormationDragIsUndoneByRevertAndSavedByOk()
+		{
+			MainUI_Position position = Formation();
+			m_Game.Run("drag dragUISlotList0 dragUISlotList1");
+			Assert.Equal("CHARA0002", PlacedOn(position, 0));
+			Assert.Equal("CHARA0001", PlacedOn(position, 1));
+			m_Game.Run("send MainUI_Position OnRevertClick");
+			Assert.Equal("CHARA0001", PlacedOn(position, 0));
+			Assert.Equal("CHARA0002", PlacedOn(position, 1));
+
+			m_Game.Run("drag dragUISlotList1 dragUISlotList3", "send MainUI_Position OnOkClick", "wait", "frames 30");
+			Assert.Equal("{\"CHARA0001\":1,\"CHARA0003\":3,\"CHARA0002\":4}", m_Game.Server.Received["character_position_change"]["positions"]);
+			Assert.Equal(4, SYGameDataManager.Instance.CharacterInfo.getCharacterPosition("CHARA0002"));
 			Assert.Equal(Layer_Index.Smithy, SYSceneManager.Instance.nowLayerIndex);
 		}
 
