@@ -64,15 +64,7 @@ namespace Soomla.Store
 		}
 	}
 
-	public class LifetimeVG : VirtualGood
-	{
-		protected LifetimeVG(string name, string description, string itemId, PurchaseWithMarket purchaseType)
-			: base(name, description, itemId, purchaseType)
-		{
-		}
-	}
-
-	public class EquippableVG : LifetimeVG
+	public class EquippableVG : VirtualGood
 	{
 		protected EquippableVG(string name, string description, string itemId, PurchaseWithMarket purchaseType)
 			: base(name, description, itemId, purchaseType)
@@ -80,7 +72,7 @@ namespace Soomla.Store
 		}
 	}
 
-	public class UpgradeVG : LifetimeVG
+	public class UpgradeVG : VirtualGood
 	{
 		protected UpgradeVG(string name, string description, string itemId, PurchaseWithMarket purchaseType)
 			: base(name, description, itemId, purchaseType)
