@@ -33,19 +33,9 @@ public class GameUI : SYLayer
 
 	public override void init()
 	{
-		// Missions are started with MissionType 1 (normal), 2 (daily) or 3 (event).
-		switch (SYGameLogicProcess.Instance.MissionType)
-		{
-		case 2:
-			SYGameDataManager.Instance.SetMission(SYGameDataManager.eMissionType.DailyMission);
-			break;
-		case 3:
-			SYGameDataManager.Instance.SetMission(SYGameDataManager.eMissionType.EventMission);
-			break;
-		default:
-			SYGameDataManager.Instance.SetMission(SYGameDataManager.eMissionType.NormalMission);
-			break;
-		}
+		// Normal, daily and event missions (MissionType 1, 2, 3) are all the NormalMission that the result popup
+		// builds its reward pages for; it tells an event mission by MissionType itself.
+		SYGameDataManager.Instance.SetMission(SYGameDataManager.eMissionType.NormalMission);
 
 		commonInit();
 
