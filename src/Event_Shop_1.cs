@@ -359,7 +359,12 @@ public class Event_Shop_1 : SYLayer
 			dataItem["event_type"] = shopItem.m_enumTabType;
 			dataItem["event_id"] = eventID;
 			dataItem["shop_id"] = shopItem.ShopID;
-			dataItem["point_id"] = pointID;
+			// A gold shop item keeps its own price currency (none is gold); the other tabs' items are
+			// priced in the event's points.
+			if( shopItem.m_enumTabType != eEventTabButtonType.ShopGold )
+			{
+				dataItem["point_id"] = pointID;
+			}
 			dataItem["icon_texture"] = shopItem.getIconTexture();
 
 			dataTable.Add( dataItem );

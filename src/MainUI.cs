@@ -6,6 +6,14 @@ using UnityEngine;
 /// </summary>
 public class MainUI : SYLayer
 {
+	// The event banner carousel, whose page opens that event's main screen.
+	public Event_Page_1 eventPage;
+
+	public override void init()
+	{
+		eventPage.init();
+	}
+
 	void OnQuestClick()
 	{
 		SYSceneManager.Instance.pushLayer(Layer_Index.Quest);

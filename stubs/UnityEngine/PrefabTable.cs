@@ -97,6 +97,8 @@ namespace UnityEngine
 			{ "tk2dCamera", "Camera" },
 			// a formation place takes a dropped character through its collider
 			{ "DragUISlotPosition", "BoxCollider" },
+			// an event shop row lays its slots out on its own layer
+			{ "Event_Shop_Item_1", "SYLayer" },
 		};
 
 		// The layer of the 2D Toolkit camera's objects, and the classes whose objects lie on it: the formation's places
@@ -129,12 +131,17 @@ namespace UnityEngine
 			{ "PopupOptionUI.sliderEffect", "OnValueChangeEFFECT" },
 		};
 
-		// "Class.field.member" -> the value the prefab gives a plain member (number, enum) of the component in Class.field.
+		// "Class.field.member" -> the value the prefab gives a plain member (number, enum) of the component in Class.field
+		// ("Class.field<i>.member": of the list's element i).
 		internal static readonly Dictionary<string, object> Values = new Dictionary<string, object>
 		{
 			// the raid list scrolls down, one row each 120 units
 			{ "RaidListUI_1.scrollUI.dragDir", eScrolUIDragDir.Vertical },
 			{ "RaidListUI_1.scrollUI.scrollItemHeight", 120f },
+			// the event shop's tabs: gold shop (the enum's default), event shop, event rewards, rank rewards
+			{ "Event_Shop_1.m_listEventTabItem1.m_enumTabType", Event_Shop_1.eEventTabButtonType.ShopEvent },
+			{ "Event_Shop_1.m_listEventTabItem2.m_enumTabType", Event_Shop_1.eEventTabButtonType.RewardEvent },
+			{ "Event_Shop_1.m_listEventTabItem3.m_enumTabType", Event_Shop_1.eEventTabButtonType.RewardRank },
 		};
 
 		// "Class.field" -> how many elements that serialized list or array holds in the prefab.
@@ -243,6 +250,7 @@ namespace UnityEngine
 			{ "Arena_MainUI_tk2d_1.sptireBottomPointList", 10 },
 			{ "PopupArenaCloseResultUI.playerInfo1List", 5 },
 			{ "PopupArenaCloseResultUI.playerInfo2List", 5 },
+			{ "Event_Shop_1.m_listEventTabItem", 4 },
 		};
 
 		// "Class.field" of a number -> the value the prefab sets in the inspector.
@@ -283,10 +291,12 @@ namespace UnityEngine
 			"SYObjectMove",
 		};
 
-		// "Class.field" of a [Serializable] group of widgets -> the GameObject field whose object holds them in the prefab
-		// (so hiding that panel hides them).
+		// "Class.field" of a [Serializable] group of widgets, or of one widget in such a group, -> the GameObject field
+		// whose object holds them in the prefab (so hiding that panel hides them).
 		internal static readonly Dictionary<string, string> Under = new Dictionary<string, string>
 		{
+			// an event shop tab's list lies in its page, which only the chosen tab shows
+			{ "EventShopItem.m_scrollUI", "m_mainGameObject" },
 			{ "GuildUI.guildInfo", "objGuilInfo" },
 			{ "GuildUI.joinGuild", "objJoinGuild" },
 			{ "GuildUI.guildMeun", "objGuildMenu" },

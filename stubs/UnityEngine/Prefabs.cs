@@ -125,15 +125,13 @@ namespace UnityEngine
 					if (!typeof(Component).IsAssignableFrom(ft)) continue;
 					Type ct = Concrete(Element(t.Name + "." + f.Name, ft));
 					if (ct == null) continue;
-					Transform child = Child(owner, f.Name);
+					Transform child = Child(Panel(owner, t.Name + "." + f.Name), f.Name);
 					string beside;
 					if (PrefabTable.With.TryGetValue(t.Name + "." + f.Name, out beside)) Add(child.gameObject, Engine.FindGameType(beside), depth + 1);
 					if (ct == typeof(Transform)) { f.SetValue(o, child); continue; }
 					Component made = Add(child.gameObject, ct, depth + 1);
 					f.SetValue(o, made);
-					foreach (KeyValuePair<string, object> value in PrefabTable.Values)
-						if (value.Key.StartsWith(t.Name + "." + f.Name + "."))
-							ct.GetField(value.Key.Substring(t.Name.Length + f.Name.Length + 2)).SetValue(made, value.Value);
+					SetValues(made, t.Name + "." + f.Name + ".");
 					string handler;
 					if (PrefabTable.OnChange.TryGetValue(t.Name + "." + f.Name, out handler))
 						((IList)ct.GetField("onChange").GetValue(made)).Add(Activator.CreateInstance(Engine.FindGameType("EventDelegate"), o, handler));
@@ -162,12 +160,22 @@ namespace UnityEngine
 				object item = et == typeof(GameObject) ? child.gameObject : et == typeof(Transform) ? child
 					: typeof(Component).IsAssignableFrom(et) ? (object)Add(child.gameObject, Concrete(et), depth + 1) : Activator.CreateInstance(et);
 				if (!(item is Object)) Fill(item, child, depth + 1);
+				SetValues(item, cls + "." + field + i + ".");
 				if (list.IsFixedSize) list[i] = item; else list.Add(item);
 			}
 			return list;
 		}
 
-		// The object a group of widgets lies under (PrefabTable.Under): that panel's child of owner, else owner.
+		// The members the prefab gives the object whose "Class.field." (or "Class.field<i>." for a list's element) is prefix
+		// (PrefabTable.Values).
+		static void SetValues(object o, string prefix)
+		{
+			foreach (KeyValuePair<string, object> value in PrefabTable.Values)
+				if (value.Key.StartsWith(prefix))
+					o.GetType().GetField(value.Key.Substring(prefix.Length)).SetValue(o, value.Value);
+		}
+
+		// The object a group of widgets (or one widget of a group) lies under (PrefabTable.Under): that panel's child of owner, else owner.
 		static Transform Panel(Transform owner, string field)
 		{
 			string panel;
