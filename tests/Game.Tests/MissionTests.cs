@@ -71,6 +71,28 @@ namespace Game.Tests
 			Assert.Contains("screen WoldMap", error);
 		}
 
+		// A daily dungeon (mission_start type 2, a mission of mission_daily_list) plays to its result, which goes back to
+		// the world map.
+		[Fact]
+		public void ADailyMissionPlaysToItsResultAndBackToTheWorldMap()
+		{
+			ToWorldMap();
+			m_Game.Run("send MissionWorldMap OnDailyClick", "frames 20", "send PopupTutorial_Ex_07 OnClick", "frames 30", "wait",
+				"send ItemMissionInfo#0 OnMissionClick", "frames 60", "wait", "send MissionEnterCheckUI OnOkClick", "frames 60", "wait");
+			Assert.Equal("2", m_Game.Server.Received["mission_start"]["type"]);
+			ToPlayerTurn();
+			Assert.Equal("DD0902", Logic.DungeonID);
+			for (int i = 0; i < 8 && Player.Program.FindObject("EffectBattleWin") == null; i++)
+				m_Game.Run("send GameUI OnAutoClick", "frames 150", "wait");
+
+			string rewards = m_Game.Run("frames 200", "send EffectBattleWin OnClick", "frames 100", "send BattleResultUI OnClick", "frames 30",
+				"send BattleResultUI OnLevelUpClick", "frames 100", "show");
+			Assert.Contains("restlutrSlotList0/itemSlot/labelItemName: AP Potion", rewards);
+			Assert.Equal("2", m_Game.Server.Received["mission_clear"]["type"]);
+			Assert.Contains("screen WoldMap", m_Game.Run("send PopupBattleResultItemUI OnClick", "frames 100", "wait", "show"));
+			Assert.Equal("5260", SYGameDataManager.Instance.getUserInfo()["gold"].ToString());
+		}
+
 		[Fact]
 		public void MissionStartReachesTheFirstPlayerTurn()
 		{

@@ -60,10 +60,17 @@ namespace Game.Tests
 			Assert.Contains("EffectCommonMessage(Clone)/labelDamage: Reward received.", special);
 		}
 
+		// The carousel's Harvest Festival page: Event_Main_1 with that event.
+		string ToEventMain()
+		{
+			return m_Game.Run("send Event_Page_Object_1#1 onBtnPage", "frames 30", "wait", "show");
+		}
+
 		// The world map's event button lists the events (mission_event_list); the open one's page shows the points of
-		// event_point_info and its point rewards; its mission starts with its story, then the battle.
+		// event_point_info and its point rewards. The main screen's carousel opens an event's main screen, whose mission
+		// starts with its story, then the battle; its result goes back to the event's main screen with the points it brought.
 		[Fact]
-		public void EventMissionListShowsItsPointsAndPlaysLikeAStoryMission()
+		public void EventMissionPlaysToItsResultAndBackToTheEventMainScreen()
 		{
 			string list = m_Game.Run("send TopUserInfoUI OnMenuClick", "frames 30", "send PopupMenuUI_1 OnMissionClick", "frames 60", "wait",
 				"send MissionWorldMap OnEvntClick", "frames 30", "wait", "frames 30", "show");
@@ -77,12 +84,66 @@ namespace Game.Tests
 			Assert.Contains("labelRewardItem: Diamonds(x10)", info);
 			Assert.Equal(120, SYGameDataManager.Instance.GetEventPoint("EP01"));
 
-			m_Game.Run("send EventMissionInfo OnMissionStartClick", "frames 30", "send ItemMissionInfo OnMissionClick", "frames 60", "wait",
+			// Back on the main screen, the carousel shows the events event_mission_list displays now (Winter Fair's display
+			// has closed).
+			string main = m_Game.Run("send TopUserInfoUI OnLogoClick", "send TopUserInfoUI OnLogoClick", "send TopUserInfoUI OnLogoClick", "frames 30", "show");
+			Assert.Contains("Event_Page_Object_1(Clone)/m_labelTitle: Moon Night", main);
+			Assert.DoesNotContain("Winter Fair", main);
+			string eventMain = ToEventMain();
+			Assert.Contains("Event_Main_1(Clone)/m_labelTitle: Harvest Festival", eventMain);
+			Assert.Contains("m_labelDungeonName: Scarecrow Hill", eventMain);
+			Assert.Contains("m_labelCloseMessage: Clear Harvest Festival to open", eventMain);
+			Assert.Contains("webview http://127.0.0.1:" + m_Game.Server.Port + "/event/ev01/help", m_Game.Run("send Event_Main_1 onBtnHelp", "frames 10", "show"));
+
+			m_Game.Run("send PopupWebUI OnCancelClick", "frames 20", "send Event_Main_Item_2#0 onBtnEnter", "frames 60", "wait",
 				"send MissionEnterCheckUI OnOkClick", "frames 60", "wait", "frames 100");
 			Assert.Equal("3", m_Game.Server.Received["mission_start"]["type"]);
 			Assert.Contains("m_labelDescription: My pumpkins are running wild!", m_Game.Run("show"));
 			m_Game.Run("tap", "frames 10", "tap", "frames 200");
 			Assert.Equal(Layer_Index.Mission, SYSceneManager.Instance.nowLayerIndex);
+
+			for (int i = 0; i < 8 && Player.Program.FindObject("EffectBattleWin") == null; i++)
+				m_Game.Run("send GameUI OnAutoClick", "frames 150", "wait");
+			string rewards = m_Game.Run("frames 200", "send EffectBattleWin OnClick", "frames 100", "send BattleResultUI OnClick", "frames 30",
+				"send BattleResultUI OnLevelUpClick", "frames 100", "show");
+			Assert.Contains("restlutrSlotList0/itemSlot/labelItemName: AP Potion", rewards);
+			string back = m_Game.Run("send PopupBattleResultItemUI OnClick", "frames 30", "show");
+			Assert.Contains("screen EventMissionMain", back);
+			Assert.Contains("labelDamage: +10 event points", back);
+			Assert.DoesNotContain("m_labelCloseMessage", back);
+			Assert.Equal(40, SYGameDataManager.Instance.getEventPoint("EP01"));
+			Assert.Null(Engine.LastException);
+		}
+
+		// The event's shop: the gold tab's item bought with gold, the event tab's with the event's points (its count
+		// left goes down), then one costing more points than are left, which sends nothing; the gold list's restock.
+		[Fact]
+		public void EventShopBuysWithGoldAndPointsAndRefusesTooFewPoints()
+		{
+			ToEventMain();
+			m_Game.Run("send Event_Main_1 onBtnShop", "frames 30", "wait", "send Event_Shop_Item_Slot_1#0 onBtnBuy", "frames 30",
+				"send Event_Shop_Popup_1 OnOkClick", "frames 30", "wait");
+			Assert.Equal("1", m_Game.Server.Received["event_mission_gold_shop_buy"]["index"]);
+			Assert.Equal("4500", SYGameDataManager.Instance.getUserInfo()["gold"].ToString());
+			Assert.Equal(6, SYGameDataManager.Instance.getItemCount("HPP000001"));
+
+			string points = m_Game.Run("send Event_Shop_1 onBtnShopEvent", "frames 10", "send Event_Shop_Item_Slot_1#0 onBtnBuy", "frames 30",
+				"send Event_Shop_Popup_1 OnOkClick", "frames 30", "wait", "show");
+			Assert.Contains("m_listEventTabItem1/m_labelMyPoint: X 10", points);
+			Assert.Contains("Event_Shop_Item_Slot_1(Clone)/m_labelCount: 4", points);
+			Assert.Equal(10, SYGameDataManager.Instance.getEventPoint("EP01"));
+			Assert.Equal(4, SYGameDataManager.Instance.getItemCount("APP000001"));
+
+			m_Game.Server.Received.TryRemove("event_mission_point_shop_buy", out _);
+			string refused = m_Game.Run("send Event_Shop_Item_Slot_1#1 onBtnBuy", "frames 30", "send Event_Shop_Popup_1 OnOkClick", "frames 10", "show");
+			Assert.Contains("labelDamage: Not enough event points.", refused);
+			Assert.False(m_Game.Server.Received.ContainsKey("event_mission_point_shop_buy"));
+
+			string restocked = m_Game.Run("send Event_Shop_1 onBtnShopGold", "send Event_Shop_1 onBtnRefresh", "frames 20",
+				"send PopupCommon OnButtonYes", "frames 20", "wait", "show");
+			Assert.Equal("1", m_Game.Server.Received["event_mission_gold_shop_list_info"]["refresh"]);
+			Assert.Contains("Event_Shop_Item_Slot_1(Clone)/m_labelItemName: BP Potion", restocked);
+			Assert.Equal(95, SYGameDataManager.Instance.getUserCash());
 		}
 	}
 
