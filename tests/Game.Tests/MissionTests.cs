@@ -149,14 +149,15 @@ namespace Game.Tests
 			ToWorldMap();
 			StartMission(1);
 			ToPlayerTurn();
-			// The potion targets only a hurt character; the most recent character object is the one tapped.
-			SYCharacterScript target = Player.Program.FindObject("CHARACTER").GetComponent<SYCharacterScript>();
+			// The potion targets only a hurt character; the party's third character object (the thief) is the one tapped
+			// (the helper, who joins after the party, may still be leaving).
+			SYCharacterScript target = Player.Program.FindObject("CHARACTER#2").GetComponent<SYCharacterScript>();
 			target.setHP(target.MaxHP - 60);
 			string popup = m_Game.Run("send GameUI OnItemClick", "frames 30", "show");
 			Assert.Contains("ItemButtonItemlInfo(Clone)/labelItemName: Healing Potion", popup);
 			m_Game.Run("send ItemButtonItemlInfo OnScrollItemClick", "frames 10");
 			Assert.Equal(Player_Status.Item_Ally_Target, Logic.Status);
-			m_Game.Run("send CHARACTER OnMouseDown", "frames 60");
+			m_Game.Run("send CHARACTER#2 OnMouseDown", "frames 60");
 			Assert.Equal(target.MaxHP - 10, target.HP);
 			Assert.Equal("{\"HPP000001\":1}", PlayerPrefs.GetString(SYDefine.KEY_USEITEM));
 		}
@@ -188,9 +189,9 @@ namespace Game.Tests
 			StartMission(1);
 			ToPlayerTurn();
 			// A potion on a hurt ally: its use goes out with mission_clear, whose reply gives the count left.
-			SYCharacterScript hurt = Player.Program.FindObject("CHARACTER").GetComponent<SYCharacterScript>();
+			SYCharacterScript hurt = Player.Program.FindObject("CHARACTER#2").GetComponent<SYCharacterScript>();
 			hurt.setHP(hurt.MaxHP - 60);
-			m_Game.Run("send GameUI OnItemClick", "frames 30", "send ItemButtonItemlInfo OnScrollItemClick", "frames 10", "send CHARACTER OnMouseDown", "frames 60");
+			m_Game.Run("send GameUI OnItemClick", "frames 30", "send ItemButtonItemlInfo OnScrollItemClick", "frames 10", "send CHARACTER#2 OnMouseDown", "frames 60");
 			Assert.Equal("{\"HPP000001\":1}", PlayerPrefs.GetString(SYDefine.KEY_USEITEM));
 			for (int i = 0; i < 8 && Player.Program.FindObject("EffectBattleWin") == null; i++)
 				m_Game.Run("send GameUI OnAutoClick", "frames 150", "wait");
