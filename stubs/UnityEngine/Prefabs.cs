@@ -175,7 +175,8 @@ namespace UnityEngine
 					o.GetType().GetField(value.Key.Substring(prefix.Length)).SetValue(o, value.Value);
 		}
 
-		// The object a group of widgets (or one widget of a group) lies under (PrefabTable.Under): that panel's child of owner, else owner.
+		// The object a group of widgets (or one widget of a group) lies under (PrefabTable.Under): that panel's child of
+		// owner, else owner.
 		static Transform Panel(Transform owner, string field)
 		{
 			string panel;
