@@ -55,7 +55,7 @@ namespace Game.Tests
 			string printed = MakeGuild("Knights");
 			Assert.Contains("command=clan_make", printed);
 			Assert.Contains("command=clan_info", printed);
-			Assert.Equal("37", SYGameDataManager.Instance.getClanInfo()["clan_id"].ToString());
+			Assert.Equal("Knights", SYGameDataManager.Instance.getClanInfo()["clan_id"].ToString());
 			string shown = m.Run("show");
 			Assert.Contains("guildInfo/labelGuildName: Knights", shown);
 			Assert.Contains("guildInfo/labelGuildLeaderName: Player", shown);

@@ -97,7 +97,7 @@ namespace Game.Tests
 			Assert.Equal(Layer_Index.Raid, SYSceneManager.Instance.nowLayerIndex);
 		}
 
-		// The server's answer to an attack on a raid whose time ran out (data/raid_clear_v2@boss_id=RAID0001.json).
+		// The server's answer to an attack on a raid whose time ran out (data/raid_clear_v2@owner=U0000002.json).
 		[Fact]
 		public void AnAttackOnATimedOutRaidShowsItsMessage()
 		{
