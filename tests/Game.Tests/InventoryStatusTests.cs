@@ -49,12 +49,12 @@ namespace Game.Tests
 			Inventory();
 			m_Game.Run("send InvenUI_1 OnConsumeClick OnClick", "send itemList1 OnClick", "send InvenUI_1 OnItemUseClick", "wait");
 			Assert.Equal("30", SYGameDataManager.Instance.getUserInfo("ap"));
-			Assert.Equal(2, SYGameDataManager.Instance.getItemCount("APP000001"));
-			Assert.Equal("2", Label("invenConsumeInfo/labelItemCount"));
+			Assert.Equal(0, SYGameDataManager.Instance.getItemCount("APP000001"));
+			Assert.Equal("0", Label("invenConsumeInfo/labelItemCount"));
 
 			m_Game.Run("send itemList1 OnClick", "send InvenUI_1 OnItemUseClick", "wait");
 			Assert.True(HasPopup<PopupCommon>());
-			Assert.Equal(2, SYGameDataManager.Instance.getItemCount("APP000001"));
+			Assert.Equal(0, SYGameDataManager.Instance.getItemCount("APP000001"));
 		}
 
 		// A battle item taken off its quick slot (item_unmount) and put on again (item_mount); the equipment tab's sort
@@ -93,12 +93,12 @@ namespace Game.Tests
 			Assert.Equal("Thief", Label("charaInfo/labelCharaName"));
 		}
 
-		// Menu → Status → the last row (the thief) → Info, its first-visit help popup closed.
-		void Info()
+		// Menu → Status → a row (the last: the thief) → Info, its first-visit help popup closed.
+		void Info(string row = "ItemStatusInfoUI", string name = "Thief")
 		{
 			m_Game.Run("send TopUserInfoUI OnMenuClick", "frames 30", "send PopupMenuUI_1 OnStatusClick", "frames 30", "wait",
-				"send ItemStatusInfoUI OnCharacterInfoClick", "frames 30", "wait", "send PopupTutorial_Ex_01 OnClick", "frames 30");
-			Assert.Equal("Thief", Label("charaInfo/labelCharaName"));
+				"send " + row + " OnCharacterInfoClick", "frames 30", "wait", "send PopupTutorial_Ex_01 OnClick", "frames 30");
+			Assert.Equal(name, Label("charaInfo/labelCharaName"));
 		}
 
 		static Dictionary<string, object> Mount(string characterId)
@@ -126,6 +126,25 @@ namespace Game.Tests
 			m_Game.Run("send ItemEquipUI OnItemInfoClick", "frames 30");
 			Assert.Equal("Short Sword", Label("PopupEquipInfoUI(Clone)/labelEquipName"));
 			Assert.False(Player.Program.FindObject("PopupEquipInfoUI").GetComponent<PopupEquipInfoUI>().buttonEquip.activeSelf);
+		}
+
+		// Info on the knight (the first row): his shield taken off (equipment_unmount names only the piece) and best equip
+		// (armor, cap, the shield again) each answer with his own slots, so the thief keeps his and the next character opens.
+		[Fact]
+		public void EquipmentOnAnotherCharacter()
+		{
+			Info("ItemStatusInfoUI#0", "Player");
+			m_Game.Run("send Status_InfoUI OnShieldInfoClick", "frames 30", "send PopupEquipInfoUI OnEquipClick", "wait", "frames 30");
+			Assert.Equal(new[] { "1", "0" }, new[] { Mount("CHARA0001")["weapon"].ToString(), Mount("CHARA0001")["shield"].ToString() });
+			Assert.Equal("4", Mount("CHARA0003")["weapon"].ToString());
+
+			m_Game.Run("send Status_InfoUI OnBestEquipClick", "wait", "frames 10");
+			Assert.Equal(new[] { "2", "5", "6" }, new[] { Mount("CHARA0001")["shield"].ToString(), Mount("CHARA0001")["armor"].ToString(), Mount("CHARA0001")["helmet"].ToString() });
+			Assert.Equal("27", Label("charaValue/labelDef"));
+
+			m_Game.Run("send Status_InfoUI OnRightClick", "frames 30");
+			Assert.Equal("Priest", Label("charaInfo/labelCharaName"));
+			Assert.Null(Engine.LastException);
 		}
 
 		// The priest's job list: the mage job (owned) changes her job (character_job_change); the thief's locked mage job
@@ -213,20 +232,32 @@ namespace Game.Tests
 			Assert.Equal(Layer_Index.Smithy, SYSceneManager.Instance.nowLayerIndex);
 		}
 
-		// The AP error popup, opened as a mission start short of AP opens it (ItemMissionInfo.OnMissionClick; the mission
-		// list itself is not reachable here yet): OK uses an AP potion (items_use), AP is refilled and the popup closes.
+		// The daily list's Gold Cave needs more AP than the player can hold, so each start opens the AP error popup
+		// (ItemMissionInfo.OnMissionClick). OK uses the one AP potion (items_use); with none left it spends diamonds
+		// (potion_use_by_cash, the AP refill's idx 12); with no diamonds left it opens the diamond shop.
 		[Fact]
-		public void ApRecoveryUsesAPotion()
+		public void ApRecoveryUsesAPotionThenDiamonds()
 		{
-			PopupAPBPErrorUI.show().APError();
-			m_Game.Run("frames 30");
+			m_Game.Run("send TopUserInfoUI OnMenuClick", "frames 30", "send PopupMenuUI_1 OnMissionClick", "frames 60", "wait",
+				"send MissionWorldMap OnDailyClick", "frames 20", "send PopupTutorial_Ex_07 OnClick", "frames 30", "wait",
+				"send ItemMissionInfo OnMissionClick", "frames 30");
 			Assert.True(HasPopup<PopupAPBPErrorUI>());
 
 			m_Game.Run("send PopupAPBPErrorUI OnOkClick", "wait", "frames 30");
 			Assert.Equal("30", SYGameDataManager.Instance.getUserInfo("ap"));
-			Assert.Equal(2, SYGameDataManager.Instance.getItemCount("APP000001"));
+			Assert.Equal(0, SYGameDataManager.Instance.getItemCount("APP000001"));
 			Assert.False(HasPopup<PopupAPBPErrorUI>());
 			Assert.Equal("30/30", Label("TopUserInfoUI(Clone)/labelAP"));
+
+			string shown = m_Game.Run("send ItemMissionInfo OnMissionClick", "frames 30", "show");
+			Assert.Contains("labelOk: Use diamonds", shown);
+			m_Game.Run("send PopupAPBPErrorUI OnOkClick", "wait", "frames 30");
+			Assert.Equal("12", m_Game.Server.Received["potion_use_by_cash"]["idx"]);
+			Assert.Equal(0, SYGameDataManager.Instance.getUserCash());
+			Assert.False(HasPopup<PopupAPBPErrorUI>());
+
+			m_Game.Run("send ItemMissionInfo OnMissionClick", "frames 30", "send PopupAPBPErrorUI OnOkClick", "frames 30");
+			Assert.True(HasPopup<PopupBuyCashUI>());
 		}
 	}
 }

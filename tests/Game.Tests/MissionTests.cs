@@ -179,7 +179,7 @@ namespace Game.Tests
 			Assert.Contains("characterInfoList0/labelLv: 2", result);
 			Assert.Contains("characterInfoList0/labelLvUp: [ff0000](+1)", result);
 			Assert.Equal("5260", SYGameDataManager.Instance.getUserInfo()["gold"].ToString());
-			Assert.Equal(4, SYGameDataManager.Instance.getItemCount("APP000001"));
+			Assert.Equal(2, SYGameDataManager.Instance.getItemCount("APP000001"));
 			Assert.Equal(2, SYGameDataManager.Instance.getItemCount("HPP000001"));
 			Assert.Equal("", PlayerPrefs.GetString(SYDefine.KEY_USEITEM));
 

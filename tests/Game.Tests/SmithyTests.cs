@@ -69,7 +69,7 @@ namespace Game.Tests
 
 			Assert.NotNull(Popup<PopupItemGachaResltUI>());
 			Assert.Contains("labelItemName: AP Potion", shown);
-			Assert.Equal("4", SYGameDataManager.Instance.getItemCount("APP000001").ToString());
+			Assert.Equal("2", SYGameDataManager.Instance.getItemCount("APP000001").ToString());
 			Assert.Equal("50", SYGameDataManager.Instance.getUserInfo("gacha_point"));
 		}
 
@@ -186,7 +186,8 @@ namespace Game.Tests
 
 		// Job enchant: the first character card opens the Knight's Swordsman job, fed a Job Scroll; the preview's 60 exp
 		// reach level 2 of job_level_list, 10% of the way to 3; job_enhance's reply raises the job level and takes the
-		// scroll, and the level-up popup shows the new level and the job's skill.
+		// scroll, and the level-up popup shows the new level and the job's skill. The second card, the priest, gets her own
+		// Cleric job's reply, whose popup reads her skills at levels 1 and 5 of job_list.
 		[Fact]
 		public void JobEnchantRaisesTheJobLevelAndShowsIt()
 		{
@@ -201,6 +202,12 @@ namespace Game.Tests
 			Assert.Contains("labelSkillName: Power Slash", shown);
 			Assert.Equal("2", SYGameDataManager.Instance.CharacterInfo.getJobWithName("CHARA0001", "SDM")["level"].ToString());
 			Assert.Equal(1, SYGameDataManager.Instance.getItemCount("JES000001"));
+
+			shown = m_Game.Run("send PopupJobLevelUpResultUI OnClick", "frames 120", "send charaList1 OnCharacterInfoClick", "frames 30",
+				"send PopupJobEnchantUI_1 OnSelectSourceClick", "send itemList0#0 OnClick", "send PopupJobEnchantUI_1 OnEnchantOkClick", "wait", "frames 900", "show");
+			Assert.Contains("labelSkillName: Protect", shown);
+			Assert.Contains("labelSkillNextName: Slash", shown);
+			Assert.Equal("2", SYGameDataManager.Instance.CharacterInfo.getJobWithName("CHARA0002", "CLR")["level"].ToString());
 		}
 
 		// Job enchant with no scroll chosen: the notice, and no request.

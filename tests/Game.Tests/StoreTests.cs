@@ -90,7 +90,7 @@ namespace Game.Tests
 			m.Run("send MainUI OnMedalShopClick", "wait", "frames 20");
 			Assert.Contains("labelName: AP Potion", m.Run("show"));
 			m.Run("send ItemExchangeMedal OnItemInfoClick", "wait");
-			Assert.Equal(4, SYGameDataManager.Instance.getItemCount("APP000001"));
+			Assert.Equal(2, SYGameDataManager.Instance.getItemCount("APP000001"));
 			Assert.Equal("20", UserInfo("medal_silver"));
 			Assert.Contains("ExchangeUI(Clone)/labelMedal1: 20", m.Run("show"));
 
@@ -157,7 +157,7 @@ namespace Game.Tests
 		{
 			int equipments = SYGameDataManager.Instance.CharacterInfo.EquipInfo.getEquipmentList().Count;
 			m.Run("send MainUI OnGiftClick", "wait", "frames 20", "send GiftUI_1 OnAllReceiveClick", "wait");
-			Assert.Equal(5, SYGameDataManager.Instance.getItemCount("APP000001"));
+			Assert.Equal(3, SYGameDataManager.Instance.getItemCount("APP000001"));
 			Assert.Equal(equipments + 1, SYGameDataManager.Instance.CharacterInfo.EquipInfo.getEquipmentList().Count);
 			Assert.Equal("6000", UserInfo("gold"));
 			Dictionary<string, bool> rows = GiftRowsClaimed();
