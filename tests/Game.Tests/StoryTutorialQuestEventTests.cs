@@ -68,7 +68,7 @@ namespace Game.Tests
 			string list = m_Game.Run("send TopUserInfoUI OnMenuClick", "frames 30", "send PopupMenuUI_1 OnMissionClick", "frames 60", "wait",
 				"send MissionWorldMap OnEvntClick", "frames 30", "wait", "frames 30", "show");
 			Assert.Contains("screen EventMissionUI", list);
-			Assert.Contains("labelTextInfo: Ending soon", list);
+			Assert.Contains("labelTextInfo: Ended", list);
 			Assert.Contains("labelTextInfo: Ends in", list);
 
 			string info = m_Game.Run("send ItemEventMission OnScrollItemClick", "frames 30", "wait", "frames 30", "show");
