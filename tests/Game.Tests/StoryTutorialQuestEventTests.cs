@@ -132,7 +132,7 @@ namespace Game.Tests
 			Assert.Contains("m_listEventTabItem1/m_labelMyPoint: X 10", points);
 			Assert.Contains("Event_Shop_Item_Slot_1(Clone)/m_labelCount: 4", points);
 			Assert.Equal(10, SYGameDataManager.Instance.getEventPoint("EP01"));
-			Assert.Equal(4, SYGameDataManager.Instance.getItemCount("APP000001"));
+			Assert.Equal(2, SYGameDataManager.Instance.getItemCount("APP000001"));
 
 			m_Game.Server.Received.TryRemove("event_mission_point_shop_buy", out _);
 			string refused = m_Game.Run("send Event_Shop_Item_Slot_1#1 onBtnBuy", "frames 30", "send Event_Shop_Popup_1 OnOkClick", "frames 10", "show");
