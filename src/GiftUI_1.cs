@@ -146,14 +146,13 @@ public class GiftUI_1 : SYLayer
 	}
 
 	/// <summary>
-	/// Copies a row's updated gift back into the list and the scroll area, using the row index
-	/// given by ItemGiftInfo.
+	/// Redraws a received row of the scroll area, by its index in the shown tab; its gift is the
+	/// list's own, already marked received.
 	/// </summary>
 	private void OnReceive(GameObject _obj)
 	{
 		ItemGiftInfo component = _obj.GetComponent<ItemGiftInfo>();
-		this.mailboxUIInfoList[component.index] = component.GetMailboxUIInfo();
-		this.scrollUI.UpdateInfoList(component.index, this.mailboxUIInfoList[component.index]);
+		this.scrollUI.UpdateInfoList(component.index, component.GetMailboxUIInfo());
 	}
 
 	private void LoadScrollItem(MailboxUIInfo _mailBoxInfo)

@@ -150,14 +150,18 @@ namespace Game.Tests
 			Assert.Equal(Define.GetSYServerText(56405), Popup<PopupErrorGiftUI>().labelMessage.text);
 		}
 
-		// Receive all: every gift that fits is received (gold, the potions, the dagger) and marked claimed; the one over the
-		// item limit stays.
+		// Receive all, after the potions were received in the item tab (the All tab still lists each gift once): every gift
+		// that fits is received (gold, the dagger) and marked claimed; the one over the item limit stays.
 		[Fact]
 		public void GiftReceiveAll()
 		{
 			int equipments = SYGameDataManager.Instance.CharacterInfo.EquipInfo.getEquipmentList().Count;
-			m.Run("send MainUI OnGiftClick", "wait", "frames 20", "send GiftUI_1 OnAllReceiveClick", "wait");
+			m.Run("send MainUI OnGiftClick", "wait", "frames 20", "send GiftUI_1 OnItemClick OnClick", "send ItemGiftInfo#0 OnScrollItemClick", "wait");
 			Assert.Equal(5, SYGameDataManager.Instance.getItemCount("APP000001"));
+			m.Run("send GiftUI_1 OnAllClick OnClick");
+			Assert.Equal(4, GiftRowsClaimed().Count);
+			Assert.False(GiftRowsClaimed()["Welcome gift"]);
+			m.Run("send GiftUI_1 OnAllReceiveClick", "wait");
 			Assert.Equal(equipments + 1, SYGameDataManager.Instance.CharacterInfo.EquipInfo.getEquipmentList().Count);
 			Assert.Equal("6000", UserInfo("gold"));
 			Dictionary<string, bool> rows = GiftRowsClaimed();
