@@ -21,6 +21,8 @@ public class ArenaServer
 	public int EnterWaitingTime = 30;
 	/// <summary>Seconds between AllUserReady and GameStart (the clients load meanwhile).</summary>
 	public float GameStartDelay = 3f;
+	/// <summary>Seconds a dead user waits on its team's start point before it may move again (cooltime_for_revival).</summary>
+	public int RevivalTime = 10;
 
 	/// <summary>One client's connection: what the server tells it is written to it as lines.</summary>
 	private class Client
@@ -441,6 +443,10 @@ public class ArenaServer
 			case "Dead":
 				if (!lobby.Started || lobby.Ended) return;
 				lobby.Dead.Add(user.Name);
+				// The dead user is back on its team's start point and waits out its revival time there.
+				user.Vars["position"] = user.Vars["team"].ToString();
+				user.Vars["cooltime_for_revival"] = RevivalTime;
+				AnnounceUser(user, "position", "cooltime_for_revival");
 				for (int team = 0; team < 2; team++)
 				{
 					List<ServerUser> members = lobby.Users.FindAll(u => (int)u.Vars["team"] == team);
@@ -477,7 +483,7 @@ public class ArenaServer
 	/// <summary>Server time: real seconds since the server started.</summary>
 	private float Now() { return (float)m_clock.Elapsed.TotalSeconds; }
 
-	/// <summary>Runs the room timers: the enter countdown of a full room and the delayed GameStart.</summary>
+	/// <summary>Runs the room timers: the enter countdown of a full room, the delayed GameStart and the revival countdown.</summary>
 	private void Update()
 	{
 		float now = Now();
@@ -527,6 +533,18 @@ public class ArenaServer
 					AnnounceUser(u, "position", "cooltime_for_revival", "score");
 				}
 				Tell(room, "GameStart", new SFSObject());
+			}
+
+			// A dead user's revival time counts down once a second.
+			if (room.Started && now >= room.NextTick)
+			{
+				room.NextTick = now + 1f;
+				foreach (ServerUser u in room.Users)
+					if ((int)u.Vars["cooltime_for_revival"] > 0)
+					{
+						u.Vars["cooltime_for_revival"] = (int)u.Vars["cooltime_for_revival"] - 1;
+						AnnounceUser(u, "cooltime_for_revival");
+					}
 			}
 		}
 	}

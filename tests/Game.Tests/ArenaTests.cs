@@ -36,7 +36,7 @@ namespace Game.Tests
 
 	// The realtime arena as the README plays it with two players. Two game clients cannot share one process's static
 	// engine, so the second player here is a plain Sfs2X client (the stand-in's SmartFox class) that sends what the
-	// other game would send: login, join, Enter, its user variables, Ready, a move, Dead.
+	// other game would send: login, join, Enter, its user variables, Ready, a move, an attack.
 	public class ArenaTests : IClassFixture<ArenaScreen>
 	{
 		readonly ArenaScreen m_Game;
@@ -133,17 +133,50 @@ namespace Game.Tests
 			m_Rival.Disconnect();
 		}
 
-		// The rival's last character dies (it sends Dead): the server ends the game, the player's team won.
+		// A user's character as an action names it.
+		static SFSObject Character(string userid)
+		{
+			SFSObject character = new SFSObject();
+			character.PutInt("type", (int)Character_Type.User);
+			character.PutUtfString("id", userid);
+			return character;
+		}
+
+		// The rival's attack, as its game relays it (TalkToAll), takes all the HP of the player's character: the player
+		// sends Dead, the server puts it back on its team's start point with a revival wait that counts down and ends the
+		// game with the rival's win; the player's arena map shows both result popups and stays when the rival leaves.
 		[Fact]
-		public void TheRivalsDeathEndsTheGameWithThePlayersWin()
+		public void ThePlayerKilledByTheRivalsAttackIsBackOnItsStartPointAndLoses()
 		{
 			ToBattle();
-			m_Rival.Send(new ExtensionRequest("Dead", new SFSObject(), m_Rival.LastJoinedRoom));
-			string shown = Run("frames 30", "show");
+			Run("frames 100");
+			SYCharacterScript mine = SYArenaLogicProcess.Instance.findCharacter_Ally(SYMainManager.Instance.userid).CharacterScript;
+			SFSObject attack = new SFSObject(), action = new SFSObject(), talk = new SFSObject();
+			attack.PutSFSObject("from", Character(m_Rival.MySelf.Name));
+			attack.PutSFSObject("target", Character(SYMainManager.Instance.userid));
+			attack.PutFloat("value", mine.HP);
+			action.PutInt("type", (int)SYActionManager.eActionType.normalAttack);
+			action.PutSFSObject("from", Character(m_Rival.MySelf.Name));
+			SFSArray list = new SFSArray();
+			list.AddSFSObject(attack);
+			talk.PutUtfString("cmd", "action");
+			talk.PutSFSObject("action", action);
+			talk.PutSFSArray("action_list", list);
+			m_Rival.Send(new ExtensionRequest("TalkToAll", talk, m_Rival.LastJoinedRoom));
+			string shown = Run("frames 300", "show");
+			Assert.Contains("screen ArenaMain", shown);
 			Assert.Contains("popup PopupArenaCloseResultUI(Clone)", shown);
-			Assert.Equal("win", SYArenaLogicProcess.Instance.Result);
+			Assert.Equal("lose", SYArenaLogicProcess.Instance.Result);
+			User user = SYArenaLogicProcess.Instance.MyUser;
+			Assert.Equal(SYArenaLogicProcess.Instance.MyTeam.ToString(), user.GetVariable("position").GetStringValue());
+			int wait = user.GetVariable("cooltime_for_revival").GetIntValue();
+			Assert.InRange(wait, 1, m_Game.Arena.RevivalTime);
+			Thread.Sleep(1100);
+			Run("frames 10");
+			Assert.True(user.GetVariable("cooltime_for_revival").GetIntValue() < wait);
 			Assert.Contains("popup PopupArenaResultUI(Clone)", Run("send PopupArenaCloseResultUI OnCancelClick", "frames 30", "show"));
 			m_Rival.Disconnect();
+			Assert.Contains("screen ArenaMain", Run("frames 60", "show"));
 		}
 
 		// A point of the top lane holds a monster (room variable monster_1-1): the player who walks onto it is its master
