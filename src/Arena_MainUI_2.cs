@@ -709,6 +709,10 @@ public class Arena_MainUI_2 : SYLayer
 
     void OnChatClick()
     {
+        if (SYPopupManager.Instance.NowPopupIndex == Popup_Index.ArenaChat)
+            SYPopupManager.Instance.close();
+        else
+            SYPopupManager.Instance.pushPopup(Popup_Index.ArenaChat);
     }
 
     bool checkBattleUser(Room room)

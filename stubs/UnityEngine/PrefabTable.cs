@@ -72,6 +72,7 @@ namespace UnityEngine
 			{ "SYLayer", "UIPanel" },
 			// a scroll page: ScrollUI.AddDragItem sizes it by its collider
 			{ "ItemSerialBannerList", "BoxCollider" },
+			{ "ItemPageIdiom", "BoxCollider" },
 			// a texture sprite is a tk2d sprite, drawn by the mesh renderer every tk2d sprite requires
 			{ "tk2dSpriteFromTexture", "tk2dSprite" },
 			{ "tk2dBaseSprite", "MeshRenderer" },
@@ -243,6 +244,8 @@ namespace UnityEngine
 			{ "Arena_MainUI_tk2d_1.sptireBottomPointList", 10 },
 			{ "PopupArenaCloseResultUI.playerInfo1List", 5 },
 			{ "PopupArenaCloseResultUI.playerInfo2List", 5 },
+			// the arena chat: nine phrases a page
+			{ "ItemPageIdiom.labelList", 9 },
 		};
 
 		// "Class.field" of a number -> the value the prefab sets in the inspector.

@@ -192,6 +192,20 @@ namespace Game.Tests
 			m_Rival.Disconnect();
 		}
 
+		// The arena map's chat button opens the chat popup with idiom_list's phrases; a phrase's tap puts it into the
+		// input; the button closes the popup again.
+		[Fact]
+		public void TheChatButtonOpensThePhrasesAndClosesThem()
+		{
+			ToArenaMain();
+			Assert.Contains("labelList1: Follow me!", Run("send Arena_MainUI_2 OnChatClick", "wait", "show"));
+			Run("send ItemPageIdiom OnIdiom2Click");
+			Assert.Equal("Follow me!", MainScreen.Popup<PopupArenaChatUI>().inputText.value);
+			Run("send Arena_MainUI_2 OnChatClick", "frames 10");
+			Assert.False(MainScreen.HasPopup<PopupArenaChatUI>());
+			m_Rival.Disconnect();
+		}
+
 		// Nobody else comes: when the match timer (1200 one-second waits, each a frame over its second) runs out the popup closes with the timeout message.
 		[Fact]
 		public void TheMatchTimerRunningOutWithNobodyElseShowsTheTimeoutMessage()
