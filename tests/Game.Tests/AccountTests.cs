@@ -30,7 +30,7 @@ namespace Game.Tests
 		void ToTouchToStart()
 		{
 			m_Game.Launch();
-			m_Game.ToTouchToStart();
+			MainScreen.ToTouchToStart();
 		}
 
 		// The first screen is the server choice; the chosen server's addresses (host and port from the player's

@@ -47,10 +47,10 @@ namespace Game.Tests
 		}
 
 		// From launch through the server choice, the start screens and the terms (first launch only) to "touch to start".
-		public void ToTouchToStart()
+		public static void ToTouchToStart()
 		{
-			Run("frames 5", "send ChoiceServerUI btnReal", "send LanguageUI btnEN", "frames 100", "wait", "frames 30");
-			if (Player.Program.FindObject("TermsUI") != null) Run("send TermsUI OnOkClick", "frames 20");
+			RunLines("frames 5", "send ChoiceServerUI btnReal", "send LanguageUI btnEN", "frames 100", "wait", "frames 30");
+			if (Player.Program.FindObject("TermsUI") != null) RunLines("send TermsUI OnOkClick", "frames 20");
 		}
 
 		// Typed commands as the player runs them; returns what they printed.
@@ -118,8 +118,8 @@ namespace Game.Tests
 		protected void ToCharacterChoice()
 		{
 			MainScreen.Launch(m_Dir, m_Server.Port);
-			MainScreen.RunLines("frames 5", "send ChoiceServerUI btnReal", "send LanguageUI btnEN", "frames 100", "wait", "frames 30",
-				"send TermsUI OnOkClick", "frames 20", "send First_Loading OnClick", "wait");
+			MainScreen.ToTouchToStart();
+			MainScreen.RunLines("send First_Loading OnClick", "wait");
 		}
 
 		public void Dispose()
