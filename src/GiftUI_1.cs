@@ -33,6 +33,8 @@ public class GiftUI_1 : SYLayer
 
 	private int requestIndex;
 
+	private List<object> scrollInfoList;
+
 	private SettingsUIInfo settingsInfo;
 
 	private int receiveCount;
@@ -130,6 +132,7 @@ public class GiftUI_1 : SYLayer
 			}
 			// The scroll area receives only the gifts of this tab, but claim-all below still walks
 			// the whole mailboxUIInfoList.
+			this.scrollInfoList = list;
 			this.scrollUI.ResetScrollInfo(list, base.gameObject);
 		}
 		else
@@ -139,6 +142,7 @@ public class GiftUI_1 : SYLayer
 			{
 				list2.Add(this.mailboxUIInfoList[j]);
 			}
+			this.scrollInfoList = list2;
 			this.scrollUI.ResetScrollInfo(list2, base.gameObject);
 		}
 		// Claim-all always covers every gift in the mailbox, whichever tab is shown.
@@ -396,9 +400,14 @@ public class GiftUI_1 : SYLayer
 				break;
 			}
 			}
-			// Marked as claimed in both the list and the scroll row, so a later run skips it.
+			// Marked as claimed in both the list and the scroll row (the gift's place in the shown
+			// tab, if it is there), so a later run skips it.
 			this.mailboxUIInfoList[this.requestIndex].reward = 1;
-			this.scrollUI.UpdateInfoList(this.requestIndex, this.mailboxUIInfoList[this.requestIndex]);
+			int scrollIndex = this.scrollInfoList.IndexOf(this.mailboxUIInfoList[this.requestIndex]);
+			if (scrollIndex > -1)
+			{
+				this.scrollUI.UpdateInfoList(scrollIndex, this.mailboxUIInfoList[this.requestIndex]);
+			}
 			this.requestIndex--;
 			if (this.requestIndex > -1)
 			{

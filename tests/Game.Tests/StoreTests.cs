@@ -150,22 +150,23 @@ namespace Game.Tests
 			Assert.Equal(Define.GetSYServerText(56405), Popup<PopupErrorGiftUI>().labelMessage.text);
 		}
 
-		// Receive all, after the potions were received in the item tab (the All tab still lists each gift once): every gift
-		// that fits is received (gold, the dagger) and marked claimed; the one over the item limit stays.
+		// Receive all inside the item tab, after its potion gift was received there: every gift that fits is received
+		// (gold, the dagger), the tab's rows keep their own gifts, and the All tab lists each gift once, claimed but the one
+		// over the item limit.
 		[Fact]
 		public void GiftReceiveAll()
 		{
 			int equipments = SYGameDataManager.Instance.CharacterInfo.EquipInfo.getEquipmentList().Count;
 			m.Run("send MainUI OnGiftClick", "wait", "frames 20", "send GiftUI_1 OnItemClick OnClick", "send ItemGiftInfo#0 OnScrollItemClick", "wait");
 			Assert.Equal(3, SYGameDataManager.Instance.getItemCount("APP000001"));
-			m.Run("send GiftUI_1 OnAllClick OnClick");
-			Assert.Equal(4, GiftRowsClaimed().Count);
-			Assert.False(GiftRowsClaimed()["Welcome gift"]);
 			m.Run("send GiftUI_1 OnAllReceiveClick", "wait");
 			Assert.Equal(equipments + 1, SYGameDataManager.Instance.CharacterInfo.EquipInfo.getEquipmentList().Count);
 			Assert.Equal("6000", UserInfo("gold"));
+			Dictionary<string, bool> items = GiftRowsClaimed();
+			Assert.True(items.Count == 2 && items["Daily gift"] && !items["Event gift"]);
+			m.Run("send GiftUI_1 OnAllClick OnClick");
 			Dictionary<string, bool> rows = GiftRowsClaimed();
-			Assert.True(rows["Login gift"] && rows["Daily gift"] && rows["Welcome gift"]);
+			Assert.True(rows.Count == 4 && rows["Login gift"] && rows["Daily gift"] && rows["Welcome gift"]);
 			Assert.False(rows["Event gift"]);
 		}
 	}
