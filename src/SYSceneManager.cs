@@ -89,7 +89,8 @@ public class SYSceneManager : MonoBehaviour {
 		pushLayer(index, data);
 	}
 
-	// Goes back to the previous screen with the data it was shown with; the first screen stays.
+	// Goes back to the previous screen with the data it was shown with, past a finished battle's
+	// enter check, battle and result; the first screen stays.
 	public void popLayer()
 	{
 		if (m_History.Count < 2)
@@ -99,6 +100,11 @@ public class SYSceneManager : MonoBehaviour {
 
 		m_History.RemoveAt(m_History.Count - 1);
 		LayerHistory prev = m_History[m_History.Count - 1];
+		while (m_History.Count > 1 && (prev.index == Layer_Index.BattleEnterCheck || prev.index == Layer_Index.Mission || prev.index == Layer_Index.BattleResult))
+		{
+			m_History.RemoveAt(m_History.Count - 1);
+			prev = m_History[m_History.Count - 1];
+		}
 		showLayer(prev.index, prev.data);
 	}
 
