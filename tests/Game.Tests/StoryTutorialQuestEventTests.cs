@@ -66,27 +66,22 @@ namespace Game.Tests
 			return m_Game.Run("send Event_Page_Object_1#1 onBtnPage", "frames 30", "wait", "show");
 		}
 
-		// The world map's event button lists the events (mission_event_list); the open one's page shows the points of
-		// event_point_info and its point rewards. The main screen's carousel opens an event's main screen, whose mission
-		// starts with its story, then the battle; its result goes back to the event's main screen with the points it brought.
+		// The main screen's carousel opens an event's main screen, whose mission starts with its story, then the battle;
+		// its result goes back to the event's main screen with the points it brought. The world map's event button lists
+		// the events (mission_event_list); the open one's page shows the points of event_point_info and its point rewards,
+		// and its mission's result goes back to that page.
 		[Fact]
 		public void EventMissionPlaysToItsResultAndBackToTheEventMainScreen()
 		{
-			string list = m_Game.Run("send TopUserInfoUI OnMenuClick", "frames 30", "send PopupMenuUI_1 OnMissionClick", "frames 60", "wait",
-				"send MissionWorldMap OnEvntClick", "frames 30", "wait", "frames 30", "show");
-			Assert.Contains("screen EventMissionUI", list);
-			Assert.Contains("labelTextInfo: Ended", list);
-			Assert.Contains("labelTextInfo: Ends in", list);
+			void ToResult()
+			{
+				for (int i = 0; i < 8 && Player.Program.FindObject("EffectBattleWin") == null; i++)
+					m_Game.Run("send GameUI OnAutoClick", "frames 150", "wait");
+				m_Game.Run("frames 200", "send EffectBattleWin OnClick", "frames 100", "send BattleResultUI OnClick", "frames 30");
+			}
 
-			string info = m_Game.Run("send ItemEventMission OnScrollItemClick", "frames 30", "wait", "frames 30", "show");
-			Assert.Contains("labelMissionName: Harvest Festival", info);
-			Assert.Contains("labelPoint: 120 pt", info);
-			Assert.Contains("labelRewardItem: Diamonds(x10)", info);
-			Assert.Equal(120, SYGameDataManager.Instance.GetEventPoint("EP01"));
-
-			// Back on the main screen, the carousel shows the events event_mission_list displays now (Winter Fair's display
-			// has closed).
-			string main = m_Game.Run("send TopUserInfoUI OnLogoClick", "send TopUserInfoUI OnLogoClick", "send TopUserInfoUI OnLogoClick", "frames 30", "show");
+			// The carousel shows the events event_mission_list displays now (Winter Fair's display has closed).
+			string main = m_Game.Run("show");
 			Assert.Contains("Event_Page_Object_1(Clone)/m_labelTitle: Moon Night", main);
 			Assert.DoesNotContain("Winter Fair", main);
 			string eventMain = ToEventMain();
@@ -102,16 +97,33 @@ namespace Game.Tests
 			m_Game.Run("tap", "frames 10", "tap", "frames 200");
 			Assert.Equal(Layer_Index.Mission, SYSceneManager.Instance.nowLayerIndex);
 
-			for (int i = 0; i < 8 && Player.Program.FindObject("EffectBattleWin") == null; i++)
-				m_Game.Run("send GameUI OnAutoClick", "frames 150", "wait");
-			string rewards = m_Game.Run("frames 200", "send EffectBattleWin OnClick", "frames 100", "send BattleResultUI OnClick", "frames 30",
-				"send BattleResultUI OnLevelUpClick", "frames 100", "show");
-			Assert.Contains("restlutrSlotList0/itemSlot/labelItemName: AP Potion", rewards);
+			ToResult();
+			Assert.Contains("restlutrSlotList0/itemSlot/labelItemName: AP Potion", m_Game.Run("send BattleResultUI OnLevelUpClick", "frames 100", "show"));
 			string back = m_Game.Run("send PopupBattleResultItemUI OnClick", "frames 30", "show");
 			Assert.Contains("screen EventMissionMain", back);
 			Assert.Contains("labelDamage: +10 event points", back);
 			Assert.DoesNotContain("m_labelCloseMessage", back);
 			Assert.Equal(40, SYGameDataManager.Instance.getEventPoint("EP01"));
+
+			// Back on the main screen, the world map's way.
+			string list = m_Game.Run("send TopUserInfoUI OnLogoClick", "frames 30", "send TopUserInfoUI OnMenuClick", "frames 30",
+				"send PopupMenuUI_1 OnMissionClick", "frames 60", "wait", "send MissionWorldMap OnEvntClick", "frames 30", "wait", "frames 30", "show");
+			Assert.Contains("screen EventMissionUI", list);
+			Assert.Contains("labelTextInfo: Ended", list);
+			Assert.Contains("labelTextInfo: Ends in", list);
+
+			string info = m_Game.Run("send ItemEventMission OnScrollItemClick", "frames 30", "wait", "frames 30", "show");
+			Assert.Contains("labelMissionName: Harvest Festival", info);
+			Assert.Contains("labelPoint: 120 pt", info);
+			Assert.Contains("labelRewardItem: Diamonds(x10)", info);
+			Assert.Equal(120, SYGameDataManager.Instance.GetEventPoint("EP01"));
+			m_Game.Run("send EventMissionInfo OnMissionStartClick", "frames 30", "send ItemMissionInfo OnMissionClick", "frames 60", "wait",
+				"send MissionEnterCheckUI OnOkClick", "frames 60", "wait", "frames 100", "tap", "frames 10", "tap", "frames 200");
+			// No level-up this time: the result's tap opens the rewards.
+			ToResult();
+			string infoAgain = m_Game.Run("frames 100", "send PopupBattleResultItemUI OnClick", "frames 30", "wait", "tap", "frames 30", "show");
+			Assert.Contains("screen EventMissionInfo", infoAgain);
+			Assert.Contains("labelMissionName: Harvest Festival", infoAgain);
 			Assert.Null(Engine.LastException);
 		}
 
