@@ -232,7 +232,7 @@ namespace Game.Tests
 			Assert.Equal(Layer_Index.Smithy, SYSceneManager.Instance.nowLayerIndex);
 		}
 
-		// The daily list's Gold Cave needs more AP than the player can hold, so each start opens the AP error popup
+		// The daily list's Dragon Den needs more AP than the player can hold, so each start opens the AP error popup
 		// (ItemMissionInfo.OnMissionClick). OK uses the one AP potion (items_use); with none left it spends diamonds
 		// (potion_use_by_cash, the AP refill's idx 12); with no diamonds left it opens the diamond shop.
 		[Fact]
@@ -240,7 +240,7 @@ namespace Game.Tests
 		{
 			m_Game.Run("send TopUserInfoUI OnMenuClick", "frames 30", "send PopupMenuUI_1 OnMissionClick", "frames 60", "wait",
 				"send MissionWorldMap OnDailyClick", "frames 20", "send PopupTutorial_Ex_07 OnClick", "frames 30", "wait",
-				"send ItemMissionInfo OnMissionClick", "frames 30");
+				"send ItemMissionInfo#0 OnMissionClick", "frames 30");
 			Assert.True(HasPopup<PopupAPBPErrorUI>());
 
 			m_Game.Run("send PopupAPBPErrorUI OnOkClick", "wait", "frames 30");
@@ -249,14 +249,14 @@ namespace Game.Tests
 			Assert.False(HasPopup<PopupAPBPErrorUI>());
 			Assert.Equal("30/30", Label("TopUserInfoUI(Clone)/labelAP"));
 
-			string shown = m_Game.Run("send ItemMissionInfo OnMissionClick", "frames 30", "show");
+			string shown = m_Game.Run("send ItemMissionInfo#0 OnMissionClick", "frames 30", "show");
 			Assert.Contains("labelOk: Use diamonds", shown);
 			m_Game.Run("send PopupAPBPErrorUI OnOkClick", "wait", "frames 30");
 			Assert.Equal("12", m_Game.Server.Received["potion_use_by_cash"]["idx"]);
 			Assert.Equal(0, SYGameDataManager.Instance.getUserCash());
 			Assert.False(HasPopup<PopupAPBPErrorUI>());
 
-			m_Game.Run("send ItemMissionInfo OnMissionClick", "frames 30", "send PopupAPBPErrorUI OnOkClick", "frames 30");
+			m_Game.Run("send ItemMissionInfo#0 OnMissionClick", "frames 30", "send PopupAPBPErrorUI OnOkClick", "frames 30");
 			Assert.True(HasPopup<PopupBuyCashUI>());
 		}
 	}

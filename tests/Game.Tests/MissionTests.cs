@@ -60,28 +60,28 @@ namespace Game.Tests
 			Assert.Contains("labelMissionName: Meadow", list);
 			Assert.Contains("labelMissionName: Old Well", list);
 
-			// The daily list comes from mission_daily_list (after the one-time tip); its dungeon costs more AP than the
+			// The daily list comes from mission_daily_list (after the one-time tip); its Dragon Den costs more AP than the
 			// player has, which the row checks before anything is sent.
 			string daily = m_Game.Run("send PopupMissionListUI OnCancelClick", "frames 30", "send MissionWorldMap OnDailyClick", "frames 20",
 				"send PopupTutorial_Ex_07 OnClick", "frames 30", "wait", "show");
 			Assert.Contains("labelMissionName: Gold Cave", daily);
 			Assert.Contains("labelMissionName: Crystal Cave", daily);
-			string error = m_Game.Run("send ItemMissionInfo OnMissionClick", "frames 30", "show");
+			string error = m_Game.Run("send ItemMissionInfo#0 OnMissionClick", "frames 30", "show");
 			Assert.Contains("popup PopupAPBPErrorUI", error);
 			Assert.Contains("screen WoldMap", error);
 		}
 
-		// A daily dungeon (mission_start type 2, a mission of mission_daily_list) plays to its result, which goes back to
-		// the world map.
+		// A daily dungeon (Gold Cave: mission_start type 2 dungeon 1, its own mission of mission_daily_list) plays to its
+		// result, which goes back to the world map.
 		[Fact]
 		public void ADailyMissionPlaysToItsResultAndBackToTheWorldMap()
 		{
 			ToWorldMap();
 			m_Game.Run("send MissionWorldMap OnDailyClick", "frames 20", "send PopupTutorial_Ex_07 OnClick", "frames 30", "wait",
-				"send ItemMissionInfo#0 OnMissionClick", "frames 60", "wait", "send MissionEnterCheckUI OnOkClick", "frames 60", "wait");
+				"send ItemMissionInfo#2 OnMissionClick", "frames 60", "wait", "send MissionEnterCheckUI OnOkClick", "frames 60", "wait");
 			Assert.Equal("2", m_Game.Server.Received["mission_start"]["type"]);
 			ToPlayerTurn();
-			Assert.Equal("DD0902", Logic.DungeonID);
+			Assert.Equal("DD0901", Logic.DungeonID);
 			for (int i = 0; i < 8 && Player.Program.FindObject("EffectBattleWin") == null; i++)
 				m_Game.Run("send GameUI OnAutoClick", "frames 150", "wait");
 

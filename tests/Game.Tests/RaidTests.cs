@@ -81,8 +81,10 @@ namespace Game.Tests
 			Assert.Equal(Layer_Index.RaidList, SYSceneManager.Instance.nowLayerIndex);
 		}
 
+		// With no BP left the attack opens the BP popup, whose OK uses a BP potion (items_use): BP is 3 again and the
+		// attack goes.
 		[Fact]
-		public void AnAttackWithoutBpShowsTheBpPopup()
+		public void AnAttackWithoutBpShowsTheBpPopupWhosePotionRestoresBp()
 		{
 			JoinRaid("Fire Drake / LV.1", "Friend");
 			m_Game.Run("send RaidUI OnNormalAttackClick", "wait", "frames 600", "send RaidResultUI OnClick", "frames 100",
@@ -95,6 +97,13 @@ namespace Game.Tests
 			Assert.NotNull(SYPopupManager.Instance.m_PopupLayer.GetComponentInChildren<PopupAPBPErrorUI>());
 			Assert.False(m_Game.Server.Received.ContainsKey("raid_clear_v2"));
 			Assert.Equal(Layer_Index.Raid, SYSceneManager.Instance.nowLayerIndex);
+
+			m_Game.Run("send PopupAPBPErrorUI OnOkClick", "wait", "frames 30");
+			Assert.Equal("{\"BPP000001\":\"1\"}", m_Game.Server.Received["items_use"]["item_object"]);
+			Assert.Equal("3", SYGameDataManager.Instance.getUserInfo("bp"));
+			Assert.Equal(1, SYGameDataManager.Instance.getItemCount("BPP000001"));
+			m_Game.Run("send RaidUI OnNormalAttackClick", "wait");
+			Assert.True(m_Game.Server.Received.ContainsKey("raid_clear_v2"));
 		}
 
 		// The server's answer to an attack on a raid whose time ran out (data/raid_clear_v2@owner=U0000002.json).

@@ -281,8 +281,8 @@ namespace Game.Tests
 			Assert.Null(Popup<PopupLibratBounusUI>());
 		}
 
-		// Sell: the unmounted Rune Spear (price 150) with equipment_sell, then both Job Scrolls (20 each) with item_sell;
-		// each reply takes the pieces and sets the gold the top bar shows.
+		// Sell: the unmounted Rune Spear (price 150) with equipment_sell, then both Job Scrolls (20 each) and one Healing
+		// Potion (10) with item_sell; each reply takes the pieces sold and sets the gold the top bar shows.
 		[Fact]
 		public void SellEquipmentAndItemsForGold()
 		{
@@ -298,6 +298,10 @@ namespace Game.Tests
 			Assert.Equal(0, SYGameDataManager.Instance.getItemCount("JES000001"));
 			Assert.Equal("5190", SYGameDataManager.Instance.getUserInfo("gold"));
 			Assert.Contains("labelGold: 5,190", shown);
+
+			m_Game.Run("send itemList0#0 OnClick", "send PopupSellItemUI_2 OnSellClick", "wait");
+			Assert.Equal(4, SYGameDataManager.Instance.getItemCount("HPP000001"));
+			Assert.Equal("5200", SYGameDataManager.Instance.getUserInfo("gold"));
 		}
 
 		// A mounted piece (the Dagger, fifth in the grid) cannot be chosen for sale: selling then shows the nothing-chosen notice, and no

@@ -127,7 +127,7 @@ namespace Game.Tests
 			Assert.Null(Engine.LastException);
 		}
 
-		// The event's shop: the gold tab's item bought with gold, the event tab's with the event's points (its count
+		// The event's shop: the gold tab's item bought with gold and the event tab's with the event's points (each count
 		// left goes down), then one costing more points than are left, which sends nothing; the gold list's restock.
 		[Fact]
 		public void EventShopBuysWithGoldAndPointsAndRefusesTooFewPoints()
@@ -138,6 +138,7 @@ namespace Game.Tests
 			Assert.Equal("1", m_Game.Server.Received["event_mission_gold_shop_buy"]["index"]);
 			Assert.Equal("4500", SYGameDataManager.Instance.getUserInfo()["gold"].ToString());
 			Assert.Equal(6, SYGameDataManager.Instance.getItemCount("HPP000001"));
+			Assert.Equal(new[] { "Healing Potion 2", "Diamonds 1" }, Rows<Event_Shop_Item_Slot_1>().ConvertAll(r => r.m_labelItemName.text + " " + r.m_labelCount.text));
 
 			string points = m_Game.Run("send Event_Shop_1 onBtnShopEvent", "frames 10", "send Event_Shop_Item_Slot_1#0 onBtnBuy", "frames 30",
 				"send Event_Shop_Popup_1 OnOkClick", "frames 30", "wait", "show");
