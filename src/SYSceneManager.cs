@@ -98,13 +98,13 @@ public class SYSceneManager : MonoBehaviour {
 			return;
 		}
 
-		m_History.RemoveAt(m_History.Count - 1);
-		LayerHistory prev = m_History[m_History.Count - 1];
-		while (m_History.Count > 1 && (prev.index == Layer_Index.BattleEnterCheck || prev.index == Layer_Index.Mission || prev.index == Layer_Index.BattleResult))
+		LayerHistory prev;
+		do
 		{
 			m_History.RemoveAt(m_History.Count - 1);
 			prev = m_History[m_History.Count - 1];
 		}
+		while (m_History.Count > 1 && (prev.index == Layer_Index.BattleEnterCheck || prev.index == Layer_Index.Mission || prev.index == Layer_Index.BattleResult));
 		showLayer(prev.index, prev.data);
 	}
 
