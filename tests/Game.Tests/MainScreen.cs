@@ -79,6 +79,13 @@ namespace Game.Tests
 			return output.ToString();
 		}
 
+		// Auto battle, one turn of auto at a time (at most eight), until the win effect shows.
+		public void AutoBattleUntilWon()
+		{
+			for (int i = 0; i < 8 && Player.Program.FindObject("EffectBattleWin") == null; i++)
+				Run("send GameUI OnAutoClick", "frames 150", "wait");
+		}
+
 		// The open popup of that kind (null: none).
 		public static T Popup<T>() where T : Component
 		{

@@ -82,8 +82,7 @@ namespace Game.Tests
 			Assert.Equal("2", m_Game.Server.Received["mission_start"]["type"]);
 			ToPlayerTurn();
 			Assert.Equal("DD0901", Logic.DungeonID);
-			for (int i = 0; i < 8 && Player.Program.FindObject("EffectBattleWin") == null; i++)
-				m_Game.Run("send GameUI OnAutoClick", "frames 150", "wait");
+			m_Game.AutoBattleUntilWon();
 
 			string rewards = m_Game.Run("frames 200", "send EffectBattleWin OnClick", "frames 100", "send BattleResultUI OnClick", "frames 30",
 				"send BattleResultUI OnLevelUpClick", "frames 100", "show");
@@ -193,8 +192,7 @@ namespace Game.Tests
 			hurt.setHP(hurt.MaxHP - 60);
 			m_Game.Run("send GameUI OnItemClick", "frames 30", "send ItemButtonItemlInfo OnScrollItemClick", "frames 10", "send CHARACTER#2 OnMouseDown", "frames 60");
 			Assert.Equal("{\"HPP000001\":1}", PlayerPrefs.GetString(SYDefine.KEY_USEITEM));
-			for (int i = 0; i < 8 && Player.Program.FindObject("EffectBattleWin") == null; i++)
-				m_Game.Run("send GameUI OnAutoClick", "frames 150", "wait");
+			m_Game.AutoBattleUntilWon();
 			Assert.Equal(2, Logic.NowStage);
 
 			string result = m_Game.Run("frames 200", "send EffectBattleWin OnClick", "frames 100", "show");

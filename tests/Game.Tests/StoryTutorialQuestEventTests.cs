@@ -75,8 +75,7 @@ namespace Game.Tests
 		{
 			void ToResult()
 			{
-				for (int i = 0; i < 8 && Player.Program.FindObject("EffectBattleWin") == null; i++)
-					m_Game.Run("send GameUI OnAutoClick", "frames 150", "wait");
+				m_Game.AutoBattleUntilWon();
 				m_Game.Run("frames 200", "send EffectBattleWin OnClick", "frames 100", "send BattleResultUI OnClick", "frames 30");
 			}
 
