@@ -281,17 +281,19 @@ namespace Game.Tests
 			Assert.Null(Popup<PopupLibratBounusUI>());
 		}
 
-		// Sell: the unmounted Rune Spear (price 150) with equipment_sell, then both Job Scrolls (20 each) and one Healing
-		// Potion (10) with item_sell; each reply takes the pieces sold and sets the gold the top bar shows.
+		// Sell: the unmounted Iron Spear (price 100) with equipment_sell, which takes that piece and no other, then both Job
+		// Scrolls (20 each) and one Healing Potion (10) with item_sell; each reply takes the pieces sold and sets the gold the
+		// top bar shows.
 		[Fact]
 		public void SellEquipmentAndItemsForGold()
 		{
-			string preview = OpenSmithy("send SmithyUI OnSellClick", "frames 30", "send itemList1#0 OnClick", "show");
-			Assert.Contains("PopupSellItemUI_2(Clone)/labelGoldCost: 150", preview);
+			string preview = OpenSmithy("send SmithyUI OnSellClick", "frames 30", "send itemList0#0 OnClick", "show");
+			Assert.Contains("PopupSellItemUI_2(Clone)/labelGoldCost: 100", preview);
 
 			m_Game.Run("send PopupSellItemUI_2 OnSellClick", "wait");
-			Assert.Null(SYGameDataManager.Instance.CharacterInfo.EquipInfo.getEquipmentIdx(7));
-			Assert.Equal("5150", SYGameDataManager.Instance.getUserInfo("gold"));
+			Assert.Null(SYGameDataManager.Instance.CharacterInfo.EquipInfo.getEquipmentIdx(8));
+			Assert.NotNull(SYGameDataManager.Instance.CharacterInfo.EquipInfo.getEquipmentIdx(7));
+			Assert.Equal("5100", SYGameDataManager.Instance.getUserInfo("gold"));
 
 			string shown = m_Game.Run("send PopupSellItemUI_2 OnItemTabClick OnClick", "frames 10", "send itemList0#0 OnClick",
 				"send PopupSellItemUI_2 OnRightClick", "send PopupSellItemUI_2 OnSellClick", "wait", "frames 10", "show");

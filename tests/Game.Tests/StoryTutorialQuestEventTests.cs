@@ -104,6 +104,13 @@ namespace Game.Tests
 			Assert.DoesNotContain("m_labelCloseMessage", back);
 			Assert.Equal(40, SYGameDataManager.Instance.getEventPoint("EP01"));
 
+			// Now open, Scarecrow Hill plays its own mission, 1102 (E0102), back to the event's main screen.
+			m_Game.Run("send Event_Main_Item_2#1 onBtnEnter", "frames 60", "wait", "send MissionEnterCheckUI OnOkClick", "frames 60", "wait", "frames 100");
+			Assert.Equal("2", m_Game.Server.Received["mission_start"]["dungeon"]);
+			Assert.Equal("E0102", SYGameLogicProcess.Instance.DungeonID);
+			ToResult();
+			Assert.Contains("screen EventMissionMain", m_Game.Run("frames 100", "send PopupBattleResultItemUI OnClick", "frames 30", "show"));
+
 			// Back on the main screen, the world map's way.
 			string list = m_Game.Run("send TopUserInfoUI OnLogoClick", "frames 30", "send TopUserInfoUI OnMenuClick", "frames 30",
 				"send PopupMenuUI_1 OnMissionClick", "frames 60", "wait", "send MissionWorldMap OnEvntClick", "frames 30", "wait", "frames 30", "show");
