@@ -254,6 +254,8 @@ namespace UnityEngine
 			{ "Event_Shop_1.m_listEventTabItem", 4 },
 			// the arena chat: nine phrases a page
 			{ "ItemPageIdiom.labelList", 9 },
+			// the sell popup's bulk sale tray: two rows of five
+			{ "PopupSellItemUI.massSlot", 10 },
 		};
 
 		// "Class.field" of a number -> the value the prefab sets in the inspector.
@@ -294,10 +296,15 @@ namespace UnityEngine
 			"SYObjectMove",
 		};
 
-		// "Class.field" of a [Serializable] group of widgets, or of one widget in such a group, -> the GameObject field
-		// whose object holds them in the prefab (so hiding that panel hides them).
+		// "Class.field" of a [Serializable] group of widgets, or of one widget in such a group, or "Class" for all of that
+		// group's widgets, -> the GameObject field whose object holds them in the prefab (so hiding that panel hides them).
 		internal static readonly Dictionary<string, string> Under = new Dictionary<string, string>
 		{
+			// an item slot's widgets lie in its mainObject, which SetItemInfo(null) hides
+			{ "ItemSlotUIInfo", "mainObject" },
+			// the sell popup's gear and item previews lie in the panels TabChangeSell shows one at a time
+			{ "PopupSellItemUI.equipEnchant", "objEquipInfo" },
+			{ "PopupSellItemUI.itemSlotInfo", "objItemInfo" },
 			// an event shop tab's list lies in its page, which only the chosen tab shows
 			{ "EventShopItem.m_scrollUI", "m_mainGameObject" },
 			{ "GuildUI.guildInfo", "objGuilInfo" },

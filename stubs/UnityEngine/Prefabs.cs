@@ -175,12 +175,12 @@ namespace UnityEngine
 					o.GetType().GetField(value.Key.Substring(prefix.Length)).SetValue(o, value.Value);
 		}
 
-		// The object a group of widgets (or one widget of a group) lies under (PrefabTable.Under): that panel's child of
-		// owner, else owner.
+		// The object a group of widgets (or one widget of a group, or of a group class) lies under (PrefabTable.Under): that
+		// panel's child of owner, else owner.
 		static Transform Panel(Transform owner, string field)
 		{
 			string panel;
-			if (!PrefabTable.Under.TryGetValue(field, out panel)) return owner;
+			if (!PrefabTable.Under.TryGetValue(field, out panel) && !PrefabTable.Under.TryGetValue(field.Remove(field.IndexOf('.')), out panel)) return owner;
 			foreach (Transform c in owner.m_children) if (c.name == panel) return c;
 			return Child(owner, panel);
 		}

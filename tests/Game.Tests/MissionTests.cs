@@ -86,7 +86,7 @@ namespace Game.Tests
 
 			string rewards = m_Game.Run("frames 200", "send EffectBattleWin OnClick", "frames 100", "send BattleResultUI OnClick", "frames 30",
 				"send BattleResultUI OnLevelUpClick", "frames 100", "show");
-			Assert.Contains("restlutrSlotList0/itemSlot/labelItemName: AP Potion", rewards);
+			Assert.Contains("restlutrSlotList0/itemSlot/mainObject/labelItemName: AP Potion", rewards);
 			Assert.Equal("2", m_Game.Server.Received["mission_clear"]["type"]);
 			Assert.Contains("screen WoldMap", m_Game.Run("send PopupBattleResultItemUI OnClick", "frames 100", "wait", "show"));
 			Assert.Equal("5260", SYGameDataManager.Instance.getUserInfo()["gold"].ToString());
@@ -205,7 +205,7 @@ namespace Game.Tests
 			Assert.Equal("", PlayerPrefs.GetString(SYDefine.KEY_USEITEM));
 
 			string rewards = m_Game.Run("send BattleResultUI OnClick", "frames 30", "send BattleResultUI OnLevelUpClick", "frames 100", "show");
-			Assert.Contains("restlutrSlotList0/itemSlot/labelItemName: AP Potion", rewards);
+			Assert.Contains("restlutrSlotList0/itemSlot/mainObject/labelItemName: AP Potion", rewards);
 			string map = m_Game.Run("send PopupBattleResultItemUI OnClick", "frames 100", "wait", "show");
 			Assert.Contains("screen WoldMap", map);
 			Assert.Contains("labelGold: 5,260", map);

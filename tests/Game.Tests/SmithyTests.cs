@@ -281,9 +281,9 @@ namespace Game.Tests
 			Assert.Null(Popup<PopupLibratBounusUI>());
 		}
 
-		// Sell: the unmounted Iron Spear (price 100) with equipment_sell, which takes that piece and no other, then both Job
-		// Scrolls (20 each) and one Healing Potion (10) with item_sell; each reply takes the pieces sold and sets the gold the
-		// top bar shows.
+		// Sell: the unmounted Iron Spear (price 100) with equipment_sell, which takes that piece and no other, then one of
+		// the two Job Scrolls (20) and a Healing Potion (10) with item_sell; each reply takes the piece sold and sets the
+		// gold the top bar shows, and the item preview empties.
 		[Fact]
 		public void SellEquipmentAndItemsForGold()
 		{
@@ -296,14 +296,49 @@ namespace Game.Tests
 			Assert.Equal("5100", SYGameDataManager.Instance.getUserInfo("gold"));
 
 			string shown = m_Game.Run("send PopupSellItemUI_2 OnItemTabClick OnClick", "frames 10", "send itemList0#0 OnClick",
-				"send PopupSellItemUI_2 OnRightClick", "send PopupSellItemUI_2 OnSellClick", "wait", "frames 10", "show");
-			Assert.Equal(0, SYGameDataManager.Instance.getItemCount("JES000001"));
-			Assert.Equal("5190", SYGameDataManager.Instance.getUserInfo("gold"));
-			Assert.Contains("labelGold: 5,190", shown);
+				"send PopupSellItemUI_2 OnSellClick", "wait", "frames 10", "show");
+			Assert.Equal(1, SYGameDataManager.Instance.getItemCount("JES000001"));
+			Assert.Equal("5020", SYGameDataManager.Instance.getUserInfo("gold"));
+			Assert.Contains("labelGold: 5,020", shown);
+			Assert.DoesNotContain("labelItemName: Job Scroll", shown);
 
-			m_Game.Run("send itemList0#0 OnClick", "send PopupSellItemUI_2 OnSellClick", "wait");
+			m_Game.Run("send itemList1#0 OnClick", "send PopupSellItemUI_2 OnSellClick", "wait");
 			Assert.Equal(4, SYGameDataManager.Instance.getItemCount("HPP000001"));
+			Assert.Equal("5010", SYGameDataManager.Instance.getUserInfo("gold"));
+		}
+
+		// Bulk sale: the unmounted pieces tapped go in the tray (the mounted Dagger does not), one taken back out leaves
+		// the total, and the tray goes in one equipment_sell whose reply removes both; an empty tray shows the notice.
+		[Fact]
+		public void BulkSaleSellsTheTrayInOneRequest()
+		{
+			string tray = OpenSmithy("send SmithyUI OnSellClick", "frames 30", "send PopupSellItemUI_2 OnSellTypelClick",
+				"send itemList0#0 OnClick", "send itemList1#0 OnClick", "send itemList2#0 OnClick", "send itemList4#0 OnClick", "show");
+			Assert.Contains("labelGoldCost: 350", tray);
+			Assert.Contains("labelGoldCost: 200", m_Game.Run("send massSlot1 OnClick", "show"));
+
+			m_Game.Run("send PopupSellItemUI_2 OnSellClick", "wait");
+			Assert.Equal("[\"8\",\"6\"]", m_Game.Server.Received["equipment_sell"]["equip_idxs"]);
+			Assert.Null(SYGameDataManager.Instance.CharacterInfo.EquipInfo.getEquipmentIdx(8));
+			Assert.Null(SYGameDataManager.Instance.CharacterInfo.EquipInfo.getEquipmentIdx(6));
+			Assert.NotNull(SYGameDataManager.Instance.CharacterInfo.EquipInfo.getEquipmentIdx(7));
 			Assert.Equal("5200", SYGameDataManager.Instance.getUserInfo("gold"));
+
+			m_Game.Run("send PopupSellItemUI_2 OnSellClick", "frames 10");
+			Assert.Equal(Define.GetSYServerText(46053), Popup<PopupCommon>().label_Message.text);
+		}
+
+		// A bulk sale that would take the gold to its cap (settings' max_stack_gold) shows the notice and sends nothing.
+		[Fact]
+		public void BulkSalePastTheGoldCapShowsTheNotice()
+		{
+			OpenSmithy("send SmithyUI OnSellClick", "frames 30", "send PopupSellItemUI_2 OnSellTypelClick", "send itemList0#0 OnClick",
+				"send itemList2#0 OnClick");
+			SYGameDataManager.Instance.setUserInfo("gold", "99999800");
+
+			Assert.DoesNotContain("command=equipment_sell", m_Game.RunWithConsole("send PopupSellItemUI_2 OnSellClick", "wait"));
+			Assert.Equal(Define.GetSYServerText(46046), Popup<PopupCommon>().label_Message.text);
+			Assert.NotNull(SYGameDataManager.Instance.CharacterInfo.EquipInfo.getEquipmentIdx(8));
 		}
 
 		// A mounted piece (the Dagger, fifth in the grid) cannot be chosen for sale: selling then shows the nothing-chosen notice, and no

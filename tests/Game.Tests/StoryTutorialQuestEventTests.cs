@@ -97,19 +97,21 @@ namespace Game.Tests
 			Assert.Equal(Layer_Index.Mission, SYSceneManager.Instance.nowLayerIndex);
 
 			ToResult();
-			Assert.Contains("restlutrSlotList0/itemSlot/labelItemName: AP Potion", m_Game.Run("send BattleResultUI OnLevelUpClick", "frames 100", "show"));
+			Assert.Contains("restlutrSlotList0/itemSlot/mainObject/labelItemName: AP Potion", m_Game.Run("send BattleResultUI OnLevelUpClick", "frames 100", "show"));
 			string back = m_Game.Run("send PopupBattleResultItemUI OnClick", "frames 30", "show");
 			Assert.Contains("screen EventMissionMain", back);
 			Assert.Contains("labelDamage: +10 event points", back);
 			Assert.DoesNotContain("m_labelCloseMessage", back);
 			Assert.Equal(40, SYGameDataManager.Instance.getEventPoint("EP01"));
 
-			// Now open, Scarecrow Hill plays its own mission, 1102 (E0102), back to the event's main screen.
+			// Now open, Scarecrow Hill plays its own mission, 1102 (E0102), back to the event's main screen with its own points.
 			m_Game.Run("send Event_Main_Item_2#1 onBtnEnter", "frames 60", "wait", "send MissionEnterCheckUI OnOkClick", "frames 60", "wait", "frames 100");
 			Assert.Equal("2", m_Game.Server.Received["mission_start"]["dungeon"]);
 			Assert.Equal("E0102", SYGameLogicProcess.Instance.DungeonID);
 			ToResult();
-			Assert.Contains("screen EventMissionMain", m_Game.Run("frames 100", "send PopupBattleResultItemUI OnClick", "frames 30", "show"));
+			string backFromHill = m_Game.Run("frames 100", "send PopupBattleResultItemUI OnClick", "frames 30", "show");
+			Assert.Contains("screen EventMissionMain", backFromHill);
+			Assert.Contains("labelDamage: +20 event points", backFromHill);
 
 			// Back on the main screen, the world map's way.
 			string list = m_Game.Run("send TopUserInfoUI OnLogoClick", "frames 30", "send TopUserInfoUI OnMenuClick", "frames 30",
