@@ -819,10 +819,11 @@ public class Arena_MainUI : SYLayer
 			else
 			{
 				// With no enemies or living monsters, the point is claimed by writing this team
-				// into team_flag. This assumes the room always carries team_flag.
-				int flag = ((UserVariable)room.GetVariable("team_flag")).GetIntValue();
+				// into team_flag, which is also written when the room has no team_flag yet.
+				bool hasFlag = room.ContainsVariable("team_flag");
+				int flag = hasFlag ? ((UserVariable)room.GetVariable("team_flag")).GetIntValue() : 0;
 				
-				if( flag != SYArenaLogicProcess.Instance.MyTeam )
+				if( hasFlag == false || flag != SYArenaLogicProcess.Instance.MyTeam )
 				{
 					List<RoomVariable> roomVars = new List<RoomVariable>();
 					roomVars.Add( new SFSRoomVariable("team_flag", SYArenaLogicProcess.Instance.MyTeam) );
@@ -909,9 +910,9 @@ public class Arena_MainUI : SYLayer
 			SetRoomFlag( room );
 		}
 		
-		if ( changedVs.Contains("master") )
+		if ( changedVs.Contains("master") && room.IsJoined && room.ContainsVariable("master") )
 		{
-			if( checkBattleMonster( room ) )
+			if( ((UserVariable)room.GetVariable("master")).GetStringValue().Length > 0 && checkBattleMonster( room ) )
 			{
 				SYSceneManager.Instance.replaceLayer( Layer_Index.Arena );
 			}
