@@ -770,10 +770,9 @@ public class Arena_MainUI_2 : SYLayer
         }
         else
         {
-            // Throws if the room has no team_flag variable, since GetVariable returns null and the
-            // cast call then fails.
-            int iTeamFlag = ((UserVariable) room.GetVariable("team_flag")).GetIntValue();
-            if (iTeamFlag != SYArenaLogicProcess.Instance.MyTeam)
+            // A room without a team_flag variable is neutral and is claimed as well.
+            if (room.ContainsVariable("team_flag") == false ||
+                ((UserVariable) room.GetVariable("team_flag")).GetIntValue() != SYArenaLogicProcess.Instance.MyTeam)
             {
                 List<RoomVariable> roomVars = new List<RoomVariable>();
                 roomVars.Add(new SFSRoomVariable("team_flag", SYArenaLogicProcess.Instance.MyTeam));
@@ -840,10 +839,11 @@ public class Arena_MainUI_2 : SYLayer
             SetRoomFlag(room);
         }
 
-        // A change of master with a live monster still present starts the monster battle.
-        if (changedVars.Contains("master"))
+        // A change to a non-empty master in a joined room with a live monster still present starts
+        // the monster battle.
+        if (changedVars.Contains("master") && room.IsJoined && room.ContainsVariable("master"))
         {
-            if (checkBattleMonster(room))
+            if (((UserVariable) room.GetVariable("master")).GetStringValue().Length > 0 && checkBattleMonster(room))
             {
                 SYSceneManager.Instance.replaceLayer(Layer_Index.Arena);
             }

@@ -21,6 +21,7 @@ namespace Sfs2X.Entities
 		string GroupId { get; }
 		int MaxUsers { get; }
 		int UserCount { get; }
+		bool IsJoined { get; }
 		List<User> UserList { get; }
 		User GetUserByName(string name);
 		RoomVariable GetVariable(string name);
@@ -63,6 +64,8 @@ namespace Sfs2X.Entities
 
 		/// <summary>Users in the room as last announced (also for rooms not joined).</summary>
 		public int UserCount { get; internal set; }
+
+		public bool IsJoined { get; internal set; }
 
 		/// <summary>Filled only while the room is joined.</summary>
 		public List<User> UserList { get { return m_users; } }

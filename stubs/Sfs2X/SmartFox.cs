@@ -271,6 +271,7 @@ namespace Sfs2X
 				}
 				m_joinedRooms.Remove(room);
 				m_joinedRooms.Add(room);
+				room.IsJoined = true;
 				LastJoinedRoom = room;
 				return new SFSEvent(SFSEvent.ROOM_JOIN, new Hashtable { { "room", room } });
 			});
@@ -308,6 +309,7 @@ namespace Sfs2X
 				if (userId == m_myId)
 				{
 					m_joinedRooms.Remove(room);
+					room.IsJoined = false;
 					room.UserList.Clear();
 					LastJoinedRoom = m_joinedRooms.Count > 0 ? m_joinedRooms[m_joinedRooms.Count - 1] : null;
 				}
