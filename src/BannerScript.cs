@@ -30,6 +30,8 @@ public class BannerScript : MonoBehaviour
 	public void init (string _position)
 	{
         Dictionary<string, object> bannerInfo = GetBannerInfo(_position);
+        imageList.Clear();
+        index = 0;
 
         if (bannerInfo != null)
         {
@@ -59,7 +61,7 @@ public class BannerScript : MonoBehaviour
 
                 popup = SYDefine.convertObjectToInt(bannerInfo, "popup");
             }
-            else if (clickEvent.Equals("scene"))
+            else if (clickEvent.Equals("scene") || clickEvent.Equals("url"))
             {
                 UIScaleButton button = this.gameObject.GetComponent<UIScaleButton>();
                 if (button == null)
