@@ -153,6 +153,7 @@ public class Character_Element_Script : MonoBehaviour
         else
         {
             m_BuffIcon.gameObject.SetActive(false);
+            return;
         }
 
         SYBuff buff = buffList[index];
@@ -176,6 +177,7 @@ public class Character_Element_Script : MonoBehaviour
         else
         {
             m_DeBuffIcon.gameObject.SetActive(false);
+            return;
         }
 
         SYBuff buff = buffList[index];
