@@ -85,6 +85,7 @@ public class Define_Equip : MonoBehaviour
         foreach (string key in keys) 
         {
             // get equipment info
+            m_value_list[key] = 0;
             Dictionary<string, System.Object> eq_item = getEquipmentItem(key);
             
             // skip empty slots
@@ -99,9 +100,10 @@ public class Define_Equip : MonoBehaviour
                                 "weapon_id" 
                 );
             
-            // Every filled slot overwrites this, so the weapon type ends up from the last filled
-            // slot processed.
-            m_WeaponType = item[ "type" ].ToString ();
+            // Only the weapon slot sets this, so the weapon type comes from the equipped
+            // weapon.
+            if ( key.Equals ( "weapon" ) )
+                m_WeaponType = item[ "type" ].ToString ();
 
             m_value_list[key] = SYGameDataManager.Instance.getEquipmentItemValue ( eq_item );
         }
