@@ -154,16 +154,16 @@ public class Define_Resist : MonoBehaviour
 
     public void setResist ( Dictionary<string, System.Object> res )
     {
-        // Replaces all eight values, so equipment adjustments made in the constructor are lost
-        // once this runs.
-        m_poison = float.Parse ( res["poison"].ToString () );
-        m_panic = float.Parse ( res["panic"].ToString () );
-        m_stone = float.Parse ( res["stone"].ToString () );
-        m_shock = float.Parse ( res["shock"].ToString () );
-        m_silence = float.Parse ( res["silence"].ToString () );
-        m_blind = float.Parse ( res["blind"].ToString () );
-        m_pinch = float.Parse ( res["pinch"].ToString () );
-        m_sleep = float.Parse ( res["sleep"].ToString () );
+        // Adds the table values for all eight resistances to the equipment adjustments made
+        // in the constructor.
+        m_poison += float.Parse ( res["poison"].ToString () );
+        m_panic += float.Parse ( res["panic"].ToString () );
+        m_stone += float.Parse ( res["stone"].ToString () );
+        m_shock += float.Parse ( res["shock"].ToString () );
+        m_silence += float.Parse ( res["silence"].ToString () );
+        m_blind += float.Parse ( res["blind"].ToString () );
+        m_pinch += float.Parse ( res["pinch"].ToString () );
+        m_sleep += float.Parse ( res["sleep"].ToString () );
     }
 
     // ------------------------------
