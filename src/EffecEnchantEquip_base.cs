@@ -34,6 +34,7 @@ public class EffecEnchantEquip_base : EffectSmithy_base
     protected bool isLight;
     protected bool skip;
     protected bool isLevelAction;
+    private GameObject resultLightObj;
 
     protected int success = 1;
 
@@ -224,6 +225,7 @@ public class EffecEnchantEquip_base : EffectSmithy_base
         isLight = true;
         float startTime = Time.time;
         GameObject effectObj = SlotEffectLoad(mainEquipSlot.transform, "SHOP_GACHA_EF_OPEN_LIGHT");
+        resultLightObj = effectObj;
         while (true)
         {
             float time = Time.time - startTime;
@@ -258,7 +260,8 @@ public class EffecEnchantEquip_base : EffectSmithy_base
                 }
                 // Places the success text 105 units above the slot.
                 Vector3 localPosition = new Vector3(0f, 105f, 0f);
-                effectObj.transform.localPosition = localPosition;
+                if (effectObj != null)
+                    effectObj.transform.localPosition = localPosition;
                 break;
             }
             yield return null;
@@ -345,7 +348,7 @@ public class EffecEnchantEquip_base : EffectSmithy_base
 
     /// <summary>
     /// Ignored once skipped. Shows the main item at full size and replays the result only if
-    /// neither the result light nor the exp action has started.
+    /// the exp action has not started.
     /// </summary>
     public virtual void OnStopAllCoroutinesClick()
     {
@@ -367,7 +370,9 @@ public class EffecEnchantEquip_base : EffectSmithy_base
         mainEquipSlot.transform.localScale = Vector3.one;
         mainEquipSlot.transform.localPosition = Vector3.zero;
         mainEquipSlot.gameObject.SetActive(true);
-        if (!isLight && !isLevelAction)
+        if (resultLightObj != null)
+            DestroyImmediate(resultLightObj);
+        if (!isLevelAction)
         {
             StartCoroutine(ActionResult());
         }
