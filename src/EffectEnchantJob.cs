@@ -211,23 +211,28 @@ public class EffectEnchantJob : EffectEnchantJob_base
         } else 
         {
 
-            // This needs the table to have a key for level + 1, which is not checked in this
-            // branch.
-            int levelUpExp = int.Parse( expInfo[(jobLevleUpInfo.level + 1).ToString()].ToString());
-            int levelExp = int.Parse( expInfo[jobLevleUpInfo.level.ToString()].ToString());
+            // At the top level there is no next level in the table, so the bar keeps its last
+            // value.
+            float startValue = progressBarExp.Value;
+            float value = progressBarExp.Value;
+            if(jobLevleUpInfo.level < maxLevel)
+            {
+                int levelUpExp = int.Parse( expInfo[(jobLevleUpInfo.level + 1).ToString()].ToString());
+                int levelExp = int.Parse( expInfo[jobLevleUpInfo.level.ToString()].ToString());
 
 
-            int expNode = levelUpExp - levelExp;
-            int exp = jobLevleUpInfo.exp - levelExp;
+                int expNode = levelUpExp - levelExp;
+                int exp = jobLevleUpInfo.exp - levelExp;
 
 
-            // The bar starts at the old experience, measured against the same level's range, and
-            // ends at the new experience.
-            int startExp = jobLevleUpInfo.expOld - levelExp;
+                // The bar starts at the old experience, measured against the same level's range, and
+                // ends at the new experience.
+                int startExp = jobLevleUpInfo.expOld - levelExp;
 
 
-            float startValue = (float)startExp / (float)expNode;
-            float value = (float)exp / (float)expNode;
+                startValue = (float)startExp / (float)expNode;
+                value = (float)exp / (float)expNode;
+            }
 
             while(true)
             {
