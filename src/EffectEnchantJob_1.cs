@@ -219,6 +219,9 @@ public class EffectEnchantJob_1 : EffectEnchantJob_base
         } else 
         {
 
+            // At the top level there is no next level in the table, so the bar keeps its value.
+            if(jobLevleUpInfo.level < maxLevel)
+            {
             int levelUpExp = int.Parse( expInfo[(jobLevleUpInfo.level + 1).ToString()].ToString());
             int levelExp = int.Parse( expInfo[jobLevleUpInfo.level.ToString()].ToString());
 
@@ -246,6 +249,7 @@ public class EffectEnchantJob_1 : EffectEnchantJob_base
                     break;
                 }
                 yield return null;
+            }
             }
         }
         startTime = Time.time;
