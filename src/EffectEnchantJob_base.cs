@@ -52,6 +52,7 @@ public class EffectEnchantJob_base : EffectSmithy_base
 		
 	protected bool isLight;
 	protected bool skip;
+	private GameObject lightEffectObj;
 	protected bool isLevelAction;
 	
 	/// <summary>
@@ -251,7 +252,10 @@ public class EffectEnchantJob_base : EffectSmithy_base
 	{
 		isLight = true;
 		float startTime = Time.time;
+		if(lightEffectObj != null)
+			DestroyImmediate(lightEffectObj);
 		GameObject effectObj = SlotEffectLoad(tranChara, "SHOP_GACHA_EF_OPEN_LIGHT");
+		lightEffectObj = effectObj;
 		
 		while(true)
 		{
