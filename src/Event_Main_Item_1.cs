@@ -19,6 +19,7 @@ public class Event_Main_Item_1 : ScrollUIItem
 	
 	public UIScaleButton m_buttonEnter;		// 던젼 입장 버턴
 	public UISprite		m_spriteBtnEnter;	// 던젼 입장 버턴 스프라이트
+	private string		m_spriteBtnEnterName;
 	
 	public override void SetScrollInfo (int _index, object _obj, GameObject _targetObj)
 	{
@@ -29,6 +30,10 @@ public class Event_Main_Item_1 : ScrollUIItem
 	public void init(Dictionary<string, object> eventData, GameObject _targetObj) 
 	{
 		m_eventData = eventData;
+		
+		if (m_spriteBtnEnterName == null) {
+			m_spriteBtnEnterName = m_spriteBtnEnter.spriteName;
+		}
 		
 		m_labelNeedAP.text = SYDefine.convertObjectToString(m_eventData, "need_ap");
 		m_labelDungeonName.text = SYDefine.convertObjectToString(m_eventData, "name");
@@ -59,6 +64,9 @@ public class Event_Main_Item_1 : ScrollUIItem
 		if (isOpen) {
 			m_objectOpen.SetActive (true);
 			m_objectClose.SetActive (false);
+			
+			m_buttonEnter.enabled = true;
+			m_spriteBtnEnter.spriteName = m_spriteBtnEnterName;
 		}
 		else {
 			// 해당던젼 잠김 
@@ -70,7 +78,7 @@ public class Event_Main_Item_1 : ScrollUIItem
 			m_objectClose.SetActive (true);
 			m_objectOpen.SetActive (false);
 			
-			// The enter button is disabled only here and never re-enabled in this class.
+			// The enter button is disabled here and re-enabled when the row shows an open dungeon.
 			m_buttonEnter.enabled = false;
 			m_spriteBtnEnter.spriteName = "basebutton_04_m";
 		}
