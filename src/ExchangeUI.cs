@@ -19,6 +19,7 @@ public class ExchangeUI : SYLayer {
     public override void init() {
         banner.init("medal_shop");
         scrollUI.Clear();
+        buyCountDic.Clear();
 
         initBuyCount();
 
