@@ -209,8 +209,8 @@ public class GiftUI : SYLayer
 			this.requestIndex--;
 			if (this.requestIndex > -1)
 			{
-				this.AllReceiveRequest();
 				this.objblack.SetActive(false);
+				this.AllReceiveRequest();
 				return;
 			}
 			this.objblack.SetActive(false);
@@ -222,8 +222,8 @@ public class GiftUI : SYLayer
 			this.requestIndex--;
 			if (this.requestIndex > -1)
 			{
-				this.AllReceiveRequest();
 				this.objblack.SetActive(false);
+				this.AllReceiveRequest();
 				return;
 			}
 			this.objblack.SetActive(false);
@@ -384,8 +384,8 @@ public class GiftUI : SYLayer
 			this.requestIndex--;
 			if (this.requestIndex > -1)
 			{
-				this.AllReceiveRequest();
 				this.objblack.SetActive(false);
+				this.AllReceiveRequest();
 			}
 			else
 			{
@@ -394,6 +394,10 @@ public class GiftUI : SYLayer
 				SYEffectManager.Instance.pushEffect(Effect_Index.EffectGiftreceive);
 				this.objblack.SetActive(false);
 			}
+		}
+		else
+		{
+			this.objblack.SetActive(false);
 		}
 	}
 
