@@ -1583,31 +1583,31 @@ public class GuildUI : SYLayer
                 joinGuild.scrollUI.Clear();
 
                 // 초대 인원 검색
-                for (int i = 0; i < joinClanInfoList.Count; ++i)
+                for (int i = 0; i < invitedClanInfoList.Count; ++i)
                 {
                     // In the invited and application tabs, filtering runs locally over
-                    // joinClanInfoList. Auto-accept must match exactly, and level type 1 or 2
+                    // the tab's own list. Auto-accept must match exactly, and level type 1 or 2
                     // keeps guild levels 1-5 or 6-10. Only the JoinGuild tab asks the server
                     // again.
-                    if (joinClanInfoList[i].autoAccept == joinGuild.GetAuto())
+                    if (invitedClanInfoList[i].autoAccept == joinGuild.GetAuto())
                     {
                         if (joinGuild.GetLevelType() == 1)
                         {
-                            if (joinClanInfoList[i].level >= 1 && joinClanInfoList[i].level <= 5)
+                            if (invitedClanInfoList[i].level >= 1 && invitedClanInfoList[i].level <= 5)
                             {
-                                LoadGuildJoin(joinClanInfoList[i]);
+                                LoadGuildInvited(invitedClanInfoList[i]);
                             }
                         }
                         else if (joinGuild.GetLevelType() == 2)
                         {
-                            if (joinClanInfoList[i].level >= 6 && joinClanInfoList[i].level <= 10)
+                            if (invitedClanInfoList[i].level >= 6 && invitedClanInfoList[i].level <= 10)
                             {
-                                LoadGuildJoin(joinClanInfoList[i]);
+                                LoadGuildInvited(invitedClanInfoList[i]);
                             }
                         }
                         else
                         {
-                            LoadGuildJoin(joinClanInfoList[i]);
+                            LoadGuildInvited(invitedClanInfoList[i]);
                         }
                     }
                 }
@@ -1661,11 +1661,11 @@ public class GuildUI : SYLayer
                 joinGuild.scrollUI.Clear();
 
                 // 초대 인원 검색
-                for (int i = 0; i < joinClanInfoList.Count; ++i)
+                for (int i = 0; i < invitedClanInfoList.Count; ++i)
                 {
-                    if (joinClanInfoList[i].name.Contains(joinGuild.InputSearchName.value))
+                    if (invitedClanInfoList[i].name.Contains(joinGuild.InputSearchName.value))
                     {
-                        LoadGuildJoin(joinClanInfoList[i]);
+                        LoadGuildInvited(invitedClanInfoList[i]);
                     }
                 }
             }
@@ -1792,6 +1792,7 @@ public class GuildUI : SYLayer
         private void OnReaderClick()
         {
             // 길드위임
+            withdraw = false;
             TabChange(eGuildType.GuildDelegate);
         }
 
