@@ -110,11 +110,11 @@ public class ItemSlotUIInfo
 				labelItemCount.gameObject.SetActive(true);
 			}
 
-			// On this path labelItemNotHave is always shown when assigned; only the SetSprite(_id,
-			// bool) overload hides it.
+			// On this path labelItemNotHave is always hidden when assigned; only the SetSprite(_id,
+			// bool) overload shows it.
 			if(labelItemNotHave != null)
 			{
-				labelItemNotHave.gameObject.SetActive(true);
+				labelItemNotHave.gameObject.SetActive(false);
 			}
 		}
 		else
