@@ -50,12 +50,13 @@ public class InvenUI : SYLayer
 				if(_equipUIInfo.effectDic != null)
 				{
 					labelAddEeefct.gameObject.SetActive(true);	
-					// Only the last effect remains on the label; each entry overwrites the one
-					// before it.
+					// Each effect is shown on its own line.
+					string effectText = "";
 					foreach (KeyValuePair<string, int> pair in _equipUIInfo.effectDic)
 					{
-						labelAddEeefct.text = DefineItem.GetEquipEffectText(pair.Key, pair.Value);
+						effectText += (effectText.Length > 0 ? "\n" : "") + DefineItem.GetEquipEffectText(pair.Key, pair.Value);
 					}
+					labelAddEeefct.text = effectText;
 				}
 				else
 				{
@@ -455,9 +456,9 @@ public class InvenUI : SYLayer
 	private void SetConsumeItemInfoList()
 	{
 		consumeSlotList.Clear();
-		// Consumables and materials come from one rarity-sorted item list and are split by
+		// Consumables and materials come from one sorted item list and are split by
 		// ItemStyffType: false goes to this tab, true to materials.
-		ArrayList arr = SYSortUtility.sortItem(SYSortUtility.SortType.Rair, false);
+		ArrayList arr = SYSortUtility.sortItem(srotEquipType == SYSortUtility.SortType.None ? SYSortUtility.SortType.Rair : srotEquipType, equipisHigh);
 		foreach(object obj in arr)
 		{
 			ItemUIInfo itemInfo = new ItemUIInfo((Dictionary<string, object>) obj);
@@ -518,7 +519,7 @@ public class InvenUI : SYLayer
 	private void SetMaterialItemInfoList()
 	{
 		materialSlotList.Clear();
-		ArrayList arr = SYSortUtility.sortItem(SYSortUtility.SortType.Rair, false);
+		ArrayList arr = SYSortUtility.sortItem(srotEquipType == SYSortUtility.SortType.None ? SYSortUtility.SortType.Rair : srotEquipType, equipisHigh);
 		foreach(object obj in arr)
 		{
 			ItemUIInfo itemInfo = new ItemUIInfo((Dictionary<string, object>) obj);
@@ -864,8 +865,8 @@ public class InvenUI : SYLayer
 	}
 	private void OnSetSort(Dictionary<string, object> _dic)
 	{
-		// An unchanged sort choice skips the reload. The stored sort type is only used for
-		// equipment; the item tabs always sort by rarity.
+		// An unchanged sort choice skips the reload. The item tabs sort by rarity until a sort is
+		// chosen.
 		if((SYSortUtility.SortType) _dic["SortType"] == srotEquipType && equipisHigh == (bool) _dic["isHigh"])
 			return;
 
@@ -1055,6 +1056,7 @@ public class InvenUI : SYLayer
 			SetConsumeItemList();
 			SetConsumeMountList();
 			invenConsumeInfo.SetItemInfo(GetConsumeItem(invenConsumeInfo.getItemId));
+			selectIndex = CheckConsumeItemList(invenConsumeInfo.getItemId);
 		}
 	}
 	
@@ -1116,33 +1118,33 @@ public class InvenUI : SYLayer
 				// find the grid entry again.
 				invenConsumeInfo.consumeItemList[0].SetItem(selectIndex, consumeSlotList[selectIndex]);
 				// Appended locally so consumeItemList matches the slots without waiting for
-				// another SetItemMountList; SetItemMountList has already rebuilt it from the
-				// server list, so this can add the same id twice.
-				consumeItemList.Add(consumeSlotList[selectIndex].itmeId);
+				// another SetItemMountList; the id is only added when the server list rebuilt
+				// by SetItemMountList does not already hold it.
+				if(!consumeItemList.Contains(consumeSlotList[selectIndex].itmeId)) consumeItemList.Add(consumeSlotList[selectIndex].itmeId);
 				itemList[selectIndex].SetMount(true);
 			}
 			else if(invenConsumeInfo.consumeItemList[1].getItemUIInfo == null)
 			{
 				invenConsumeInfo.consumeItemList[1].SetItem(selectIndex, consumeSlotList[selectIndex]);
-				consumeItemList.Add(consumeSlotList[selectIndex].itmeId);
+				if(!consumeItemList.Contains(consumeSlotList[selectIndex].itmeId)) consumeItemList.Add(consumeSlotList[selectIndex].itmeId);
 				itemList[selectIndex].SetMount(true);
 			}
 			else if(invenConsumeInfo.consumeItemList[2].getItemUIInfo == null)
 			{
 				invenConsumeInfo.consumeItemList[2].SetItem(selectIndex, consumeSlotList[selectIndex]);
-				consumeItemList.Add(consumeSlotList[selectIndex].itmeId);
+				if(!consumeItemList.Contains(consumeSlotList[selectIndex].itmeId)) consumeItemList.Add(consumeSlotList[selectIndex].itmeId);
 				itemList[selectIndex].SetMount(true);
 			}
 			else if(invenConsumeInfo.consumeItemList[3].getItemUIInfo == null)
 			{
 				invenConsumeInfo.consumeItemList[3].SetItem(selectIndex, consumeSlotList[selectIndex]);
-				consumeItemList.Add(consumeSlotList[selectIndex].itmeId);
+				if(!consumeItemList.Contains(consumeSlotList[selectIndex].itmeId)) consumeItemList.Add(consumeSlotList[selectIndex].itmeId);
 				itemList[selectIndex].SetMount(true);
 			}
 			else if(invenConsumeInfo.consumeItemList[4].getItemUIInfo == null)
 			{
 				invenConsumeInfo.consumeItemList[4].SetItem(selectIndex, consumeSlotList[selectIndex]);
-				consumeItemList.Add(consumeSlotList[selectIndex].itmeId);
+				if(!consumeItemList.Contains(consumeSlotList[selectIndex].itmeId)) consumeItemList.Add(consumeSlotList[selectIndex].itmeId);
 				itemList[selectIndex].SetMount(true);
 			}
 		
