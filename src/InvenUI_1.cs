@@ -68,8 +68,10 @@ public class InvenUI_1 : SYLayer
 				if (_equipUIInfo.effectDic != null)
 				{
 					labelAddEeefct.gameObject.SetActive(true);
+					string effectText = "";
 					foreach (KeyValuePair<string, int> pair in _equipUIInfo.effectDic)
-						labelAddEeefct.text = DefineItem.GetEquipEffectText(pair.Key, pair.Value);
+						effectText += (effectText.Length > 0 ? "\n" : "") + DefineItem.GetEquipEffectText(pair.Key, pair.Value);
+					labelAddEeefct.text = effectText;
 				}
 				else
 				{
@@ -572,7 +574,7 @@ public class InvenUI_1 : SYLayer
 	{
 		consumeSlotList.Clear();
 
-		ArrayList sortList = SYSortUtility.sortItem(SYSortUtility.SortType.Rair, false);
+		ArrayList sortList = SYSortUtility.sortItem(srotEquipType == SYSortUtility.SortType.None ? SYSortUtility.SortType.Rair : srotEquipType, equipisHigh);
 		foreach (object item in sortList)
 		{
 			ItemUIInfo _info = new ItemUIInfo((Dictionary<string, object>)item);
@@ -639,7 +641,7 @@ public class InvenUI_1 : SYLayer
 	{
 		materialSlotList.Clear();
 
-		ArrayList sortList = SYSortUtility.sortItem(SYSortUtility.SortType.Rair, false);
+		ArrayList sortList = SYSortUtility.sortItem(srotEquipType == SYSortUtility.SortType.None ? SYSortUtility.SortType.Rair : srotEquipType, equipisHigh);
 		foreach (object item in sortList)
 		{
 			ItemUIInfo _info = new ItemUIInfo((Dictionary<string, object>)item);
@@ -1363,6 +1365,7 @@ public class InvenUI_1 : SYLayer
 			SetConsumeItemList();
 			SetConsumeMountList();
 			invenConsumeInfo.SetItemInfo(GetConsumeItem(invenConsumeInfo.getItemId));
+			selectIndex = CheckConsumeItemList(invenConsumeInfo.getItemId);
 		}
 	}
 
@@ -1472,6 +1475,7 @@ public class InvenUI_1 : SYLayer
 				consumeItemList.Add(consumeSlotList[selectIndex].itmeId);
 				itemList[selectIndex].SetMount(true);
 			}
+			SetItemMountList();
 
 			// 이전 index item 을 UPDATE
 			int _rowIndex = selectIndex / slotWidth;
