@@ -85,8 +85,8 @@ public class ItemBattleCharacterInfo : ItemCharacterInfo
         spriteMember.spriteName = _characterInfo.leader == 1 ? "icon_c_leader" : "icon_c_member";
         spriteMember.MakePixelPerfect();
 
-        // With old data present, the bar animates from the old exp. Without it, ActionExp reads
-        // characterOldInfo, which is null here.
+        // With old data present, the bar animates from the old exp. Without it, the bar is set
+        // directly to the current progress.
         if(characterOldInfo != null) {
             Dictionary<string, object> sm_MemberCharInfo = SYGameDataManager.Instance.CharacterInfo.getOldCharacterData (_characterInfo.id);
             Dictionary<string, object> sm_MountCharInfo = SYGameDataManager.Instance.CharacterInfo.EquipInfo.getEquipmentMountInfo (_characterInfo.id);
@@ -104,7 +104,7 @@ public class ItemBattleCharacterInfo : ItemCharacterInfo
         }
         else {
             SetCharacterInfoUI(characterInfo.level, _userScript);
-            StartCoroutine(ActionExp());
+            SetProgressBar();
         }
     }
 
@@ -206,9 +206,12 @@ public class ItemBattleCharacterInfo : ItemCharacterInfo
                 }
                 else {
                     start = 0;
-                    expNode = int.Parse(expDic[(level + 1).ToString()].ToString()) - int.Parse(expDic[level.ToString()].ToString());
-                    exp = (int)characterInfo.exp - int.Parse(expDic[level.ToString()].ToString());
-                    target = (float)exp / (float)expNode;
+                    target = 0;
+                    if(level < charaMaxLevel) {
+                        expNode = int.Parse(expDic[(level + 1).ToString()].ToString()) - int.Parse(expDic[level.ToString()].ToString());
+                        exp = (int)characterInfo.exp - int.Parse(expDic[level.ToString()].ToString());
+                        target = (float)exp / (float)expNode;
+                    }
                     // The final segment stops at the new level's progress. Its duration scales
                     // with that progress.
                     actionTime = target * endTime;
