@@ -383,6 +383,6 @@ public class ItemCharacterInfo_JobLevel : MonoBehaviour
 		// The NGUI colour tag shows the gain in red; old level 3 and new level 5 give "(+2)".
 		labelJobLevelUp.text = "[ff0000](+" + (jobLevelUp.level - jobLevelUp.oldLevel) + ")";
 		labelJobLevel.text = jobLevelUp.level.ToString();
-		SetSkillUI(jobinfo, jobLevelUp.level);
+		SetSkillUI(jobinfo, jobLevelUp.oldLevel);
 	}
 }
