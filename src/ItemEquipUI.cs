@@ -63,12 +63,13 @@ public class ItemEquipUI : ScrollUIItem
             labelItemValue2.gameObject.SetActive(false);
             if (equipInfo.effectDic != null)
             {
-                // Only the last entry is kept: each pass overwrites the same label, so an
-                // accessory with several effects shows just one.
+                // Each effect is shown on its own line.
+                string effectText = "";
                 foreach (KeyValuePair<string, int> item in equipInfo.effectDic)
                 {
-                    labelItemValue1.text = DefineItem.GetEquipEffectText(item.Key, item.Value);
+                    effectText += (effectText.Length > 0 ? "\n" : "") + DefineItem.GetEquipEffectText(item.Key, item.Value);
                 }
+                labelItemValue1.text = effectText;
             }
         }
         else
@@ -208,6 +209,7 @@ public class ItemEquipUI : ScrollUIItem
         {
             ItemValue();
             labelItemLock.gameObject.SetActive(false);
+            spriteBlack.gameObject.SetActive(false);
             objItemValueInfo.SetActive(true);
         }
     }
