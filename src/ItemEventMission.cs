@@ -33,15 +33,16 @@ public class ItemEventMission : ScrollUIItem {
 		{
 			// Only the largest non-zero unit is shown: days, else hours, else minutes; under one
 			// minute the text is empty.
-			if( d_day_time.Day > 0 )
+			System.TimeSpan remain = end_date_time - myDateTime;
+			if( remain.Days > 0 )
 			{
-				d_day_text = Define.GetSYServerText( 14005, d_day_time.Day.ToString() );				
-			} else if( d_day_time.Hour > 0 )
+				d_day_text = Define.GetSYServerText( 14005, remain.Days.ToString() );				
+			} else if( remain.Hours > 0 )
 			{
-				d_day_text = Define.GetSYServerText( 14006, d_day_time.Hour.ToString() );	
-			} else if( d_day_time.Minute > 0 )
+				d_day_text = Define.GetSYServerText( 14006, remain.Hours.ToString() );	
+			} else if( remain.Minutes > 0 )
 			{
-                d_day_text = Define.GetSYServerText( 14007, d_day_time.Minute.ToString() );	
+                d_day_text = Define.GetSYServerText( 14007, remain.Minutes.ToString() );	
 			}
 			
 			labelTextInfo.text = Define.GetSYServerText( 14002, d_day_text );
