@@ -57,6 +57,8 @@ public class ItemGiftInfo : ScrollUIItem
 			case "ITEM":
 				equipSlot.obj.SetActive(false);
 				itemSlot.objSlot.SetActive(true);
+				itemSlot.spriteLine.gameObject.SetActive(true);
+				itemSlot.spriteBg.gameObject.SetActive(true);
 				var itemInfo = SYGameInfoManager.Instance.getInfoByItemID("item_list", _mailboxUIInfo.typeSub);
 				// An unknown item id leaves the slot shown but its icon, frame and name label are
 				// not updated.
@@ -104,6 +106,7 @@ public class ItemGiftInfo : ScrollUIItem
 				{
 					equipSlot.spriteLine.spriteName = DefineItem.GetSlotEquipFrameName(rarity);
 					equipSlot.spriteLine.MakePixelPerfect();
+					equipSlot.spriteElement.gameObject.SetActive(true);
 					equipSlot.spriteElement.spriteName = DefineIcon.GetElementIcon_S(element);
 					equipSlot.spriteElement.SetDimensions(24, 24);
 				}
@@ -111,8 +114,7 @@ public class ItemGiftInfo : ScrollUIItem
 				{
 					equipSlot.spriteLine.spriteName = DefineItem.GetSlotItemFrameName(rarity);
 					equipSlot.spriteLine.MakePixelPerfect();
-					// This hides the element icon without ever showing it again in the weapon
-					// branch, so a reused row keeps it hidden.
+					// This hides the element icon; the weapon branch shows it again on reuse.
 					equipSlot.spriteElement.gameObject.SetActive(false);
 				}
 
@@ -123,7 +125,7 @@ public class ItemGiftInfo : ScrollUIItem
 			case "GOLD":
 				equipSlot.obj.SetActive(false);
 				itemSlot.objSlot.SetActive(true);
-				// Currency rewards hide the rarity frame and background, and no case shows them
+				// Currency rewards hide the rarity frame and background; the item case shows them
 				// again on reuse.
 				itemSlot.spriteLine.gameObject.SetActive(false);
 				itemSlot.spriteBg.gameObject.SetActive(false);
@@ -184,13 +186,14 @@ public class ItemGiftInfo : ScrollUIItem
 	void SetTime(int _time)
 	{
 		System.DateTime datetime = DefineTime.GetD_Day(_time, (int)(SYGameDataManager.Instance.get_Server_SyncTime));
+		System.TimeSpan remain = datetime - DefineTime.Timestamp2DateTime(0);
 		// Only the largest unit is shown: days if any, else hours, else minutes.
-		if (datetime.Day > 0)
-			labelTime.text = Define.GetSYServerText(55427, datetime.Day.ToString());
-		else if (datetime.Hour > 0)
-			labelTime.text = Define.GetSYServerText(55428, datetime.Hour.ToString());
+		if (remain.Days > 0)
+			labelTime.text = Define.GetSYServerText(55427, remain.Days.ToString());
+		else if (remain.Hours > 0)
+			labelTime.text = Define.GetSYServerText(55428, remain.Hours.ToString());
 		else
-			labelTime.text = Define.GetSYServerText(55429, datetime.Minute.ToString());
+			labelTime.text = Define.GetSYServerText(55429, remain.Minutes.ToString());
 	}
 
 	/// <summary>
