@@ -96,11 +96,11 @@ public class ItemMissionButton : ScrollMapItem_ScaleButton
 	}
 	
 	/// <summary>
-	/// init must have run first, since areaInfo is read here every frame.
+	/// areaInfo is read here every frame; nothing runs while it is null.
 	/// </summary>
 	private void Update()
 	{
-		if (areaInfo.newDungeon)
+		if (areaInfo != null && areaInfo.newDungeon)
 		{
 			float time = Time.time - startTime;
 			
