@@ -42,6 +42,8 @@ public class ItemMissionInfo : ScrollUIItem
 	{
 		objLock.SetActive(false);
 		
+		spriteMissionNew.gameObject.SetActive(true);
+		
 		dungeonId = _dungeonId;
 		
 		if(labelRewardPt != null)
