@@ -56,6 +56,7 @@ public class ItemQuest : ScrollUIItem
         equipSlot.SetEquipItem( null, true );
         itemSlot.SetItemInfo( null );
         spriteIconMoney.gameObject.SetActive( false );
+        labelReward.gameObject.SetActive( true );
 
         // State text: cleared and unclaimed, cleared and claimed, then for uncleared quests it
         // depends on whether any progress exists.
@@ -162,7 +163,7 @@ public class ItemQuest : ScrollUIItem
             equipSlot.spriteGrade.MakePixelPerfect();
             equipSlot.spriteElement.spriteName = DefineIcon.GetElementIcon_S( element );
             equipSlot.spriteElement.SetDimensions( 24, 24 ) ;
-            // This hides labelReward, and no other branch in this file turns it back on for a
+            // This hides labelReward; the reset at the top of init turns it back on for a
             // reused row.
             labelReward.gameObject.SetActive(false);
         }
