@@ -198,8 +198,8 @@ public class ItemSerialBanner : ScrollUIItem_ScaleButton
 
 		Dictionary<string, object> _info = new Dictionary<string, object>();
 		_info.Add("arg1", arg1);
-		// The popup takes only the first image2 texture.
-		_info.Add("imageList2", imageList2[0]);
+		// The popup takes only the first image2 texture, or none while none has loaded.
+		_info.Add("imageList2", imageList2 != null && imageList2.Count > 0 ? imageList2[0] : null);
 		SYPopupManager.Instance.pushPopup(Popup_Index.Etc_Campeign, _info);
 	}
 }
