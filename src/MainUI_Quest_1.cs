@@ -271,6 +271,11 @@ public class MainUI_Quest_1 : SYLayer
                 return qusetSpecialInfoList[i].clear == 1 ? true : false;
             }
         }
+        QusetUIInfo dailyInfo = GetQusetDailyInfo( _questId );
+        if( dailyInfo != null )
+        {
+            return dailyInfo.clear == 1 ? true : false;
+        }
         return false;
     }
 
