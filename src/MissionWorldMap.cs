@@ -227,6 +227,7 @@ public class MissionWorldMap : SYLayer
 			// 한번도 들어오지 않았다면, episodeIndex를 그냥 사용해서 값을 저장해줌.
 			PlayerPrefs.SetString("MissionIndex", openIndex.ToString());
 			missionButtonList[openIndex].gameObject.SetActive(true);
+			spriteRoadList[openIndex-1].gameObject.SetActive(true);
 		}
 		else
 		{
