@@ -190,16 +190,17 @@ public class PageDragUI : PageDragUIItem
 			{
 				updateMove = false;
 				localPosition.y = stepTargetPosY;
+				OnStepStop();
 			}
 			
 			if(localPosition.y - scrollAddHeight*0.5f + scrollAddPosY >= scrollBoundHeight*-0.5f)
 			{
-				OnDragEndLeftTop();
+				OnDragEndRightBottom();
 			}
 			
 			if(localPosition.y + scrollAddHeight*0.5f + scrollAddPosY <= scrollBoundHeight*0.5f)
 			{
-				OnDragEndRightBottom();
+				OnDragEndLeftTop();
 			}
 		}
 		
