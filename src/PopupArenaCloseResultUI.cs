@@ -60,13 +60,15 @@ public class PopupArenaCloseResultUI : SYLayer_Popup {
 		}
 		
 		Sfs2X.Entities.Room lobbyRoom = SYSmartFoxManager.Instance.SFS.GetRoomByName(SYArenaLogicProcess.Instance.LobbyName);
-		// Team names use room team order 0 and 1, while the player panels use own team versus
-		// other team; they match only when the player is on team 0.
-		labelTramName1.text = lobbyRoom.GetVariable("team_name_0").GetStringValue();
-		labelTramName2.text = lobbyRoom.GetVariable("team_name_1").GetStringValue();
+		// Team names follow the player panels: own team in panel 1 and the other team in panel 2.
+		bool myTeamIsOne = SYArenaLogicProcess.Instance.MyTeam == 1;
+		labelTramName1.text = lobbyRoom.GetVariable(myTeamIsOne ? "team_name_1" : "team_name_0").GetStringValue();
+		labelTramName2.text = lobbyRoom.GetVariable(myTeamIsOne ? "team_name_0" : "team_name_1").GetStringValue();
 
 		int teamOfWin = lobbyRoom.GetVariable("team_of_win").GetIntValue();
-		// Win icons also follow room order: 0 or 1 names the winner, 2 marks both teams as losing,
+		if (myTeamIsOne && (teamOfWin == 0 || teamOfWin == 1))
+			teamOfWin = 1 - teamOfWin;
+		// Win icons also follow the panels: 0 or 1 names the winning panel, 2 marks both teams as losing,
 		// and any other value leaves the icons unchanged.
 		switch(teamOfWin)
 		{
