@@ -217,6 +217,7 @@ public class PopupArenaEnterUI : SYLayer_Popup
 	{
 		base.OnCancelClick();
 
+		SYSmartFoxManager.Instance.disconnectEvent -= responseDisConnect;
 		SYSmartFoxManager.Instance.Disconnect();
 	}
 
@@ -262,6 +263,7 @@ public class PopupArenaEnterUI : SYLayer_Popup
 	void exitRoom()
 	{
 		SYPopupManager.Instance.close();
+		SYSmartFoxManager.Instance.disconnectEvent -= responseDisConnect;
 		SYSmartFoxManager.Instance.Disconnect();
 	}
 
