@@ -199,6 +199,7 @@ public class PopupArenaEnterUI_1 : SYLayer_Popup {
 
     public override void OnCancelClick() {
         base.OnCancelClick();
+        SYSmartFoxManager.Instance.clearEvent();
         SYSmartFoxManager.Instance.Disconnect();
     }
 
@@ -232,6 +233,7 @@ public class PopupArenaEnterUI_1 : SYLayer_Popup {
      */
     private void exitRoom() {
         PopupClose();
+        SYSmartFoxManager.Instance.clearEvent();
         SYSmartFoxManager.Instance.Disconnect();
 
         PopupCommon popup = PopupCommon.show();
