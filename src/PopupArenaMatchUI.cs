@@ -76,6 +76,7 @@ public class PopupArenaMatchUI : SYLayer_Popup {
 
     private void onBtnCancel() {
         base.OnCancelClick();
+        SYSmartFoxManager.Instance.clearEvent();
         SYSmartFoxManager.Instance.Disconnect();
     }
 
