@@ -507,8 +507,11 @@ public class PopupEquipEnchantUI : SYLayer_Popup {
 	}
 
 	private void OnMainEquipClick( int _index ) {
-		smithyEquipList[ mainEquipIndex ].SetSelect( false );
+		if( invenType == eInvenType.Equip ) {
+			smithyEquipList[ mainEquipIndex ].SetSelect( false );
+		}
 		mainEquipIndex = -1;
+		mainEquipItem = null;
 		StartAction();
 	}
 
@@ -720,7 +723,7 @@ public class PopupEquipEnchantUI : SYLayer_Popup {
 		// At least one material must give the main gear's element some exp. Otherwise the request
 		// is refused with notice 41235.
 		int checkCount = 0;
-		for( int i = 0 ; i < materialList.Count ; i++ ) {
+		for( int i = 0 ; mainEquipItem != null && i < materialList.Count ; i++ ) {
 			float exp = materialList[ i ].GetExp( (DefineItem.eElement)mainEquipItem.element );
 			if( exp > 0 ) {
 				checkCount++;
