@@ -67,7 +67,7 @@ public class PopupEquipGachaUI : SYLayer_Popup
 	/// </summary>
 	private int continuous = 10;
 	/// <summary>
-	/// Number of draws in a free-point batch smaller than continuous. OnGachaContinuousClick reuses
+	/// Number of draws in a free-point batch, at most continuous. OnGachaContinuousClick reuses
 	/// it for the inventory check, so it holds whatever SetGachaButton last computed.
 	/// </summary>
 	private int costContinuous;
@@ -277,6 +277,7 @@ public class PopupEquipGachaUI : SYLayer_Popup
 			if( _gachaMoney >= _cost * continuous )
 			{
 				int _continuousCost = ( _cost * continuous );
+				costContinuous = continuous;
 				
 				labelGachaDiamondInfoContinuous.text = _continuousCost.ToString();
 				
