@@ -135,15 +135,16 @@ public class PopupEquipInfoUI : SYLayer_Popup
         }
         labelEquipButton.text = Define.GetSYServerText((equip_mounting ? 2642 : 2635));
 
-        // Only the last effect in the dictionary remains in the label, because each pass
-        // overwrites the text.
+        // Each effect in the dictionary is shown in the label on its own line.
         if (equipInfo.effectDic != null)
         {
             labelEffect.gameObject.SetActive(true);
+            string effectText = "";
             foreach (var item in equipInfo.effectDic)
             {
-                labelEffect.text = DefineItem.GetEquipEffectText(item.Key, item.Value);
+                effectText += (effectText.Length > 0 ? "\n" : "") + DefineItem.GetEquipEffectText(item.Key, item.Value);
             }
+            labelEffect.text = effectText;
         }
 
         spriteRarity.spriteName = DefineIcon.GetRarityIcon((DefineItem.eRarity)equipInfo.rarity);
