@@ -216,9 +216,9 @@ public class PopupExchangeCreatUI : SYLayer_Popup
 		
 		int _itemCount = SYGameDataManager.Instance.getItemCount( itemCreatInfo.itemId );
 		SettingsUIInfo _settingsUIInfo = new SettingsUIInfo( ( Dictionary<string, object> )SYGameInfoManager.Instance.getData( "settings" ) );
-		// Compares against maxCreat rather than the chosen quantity, so this check can stop a
-		// smaller craft that would still fit.
-		if( _itemCount + maxCreat > _settingsUIInfo.item )
+		// Compares against the chosen quantity, so only a craft that would exceed the inventory
+		// limit is stopped.
+		if( _itemCount + itemCountCreat > _settingsUIInfo.item )
 		{
 			PopupCommon _popup = PopupCommon.show();
 			_popup.setTitle( Define.GetSYServerText( 43230 ) );
