@@ -348,7 +348,7 @@ public class PopupJobEnchantUI_1 : SYLayer_Popup
 	{
 		ItemSmithySource source = _obj.GetComponent<ItemSmithySource>();
 		// The index is read before SetItemInfo(-1, null) clears the source. The later
-		// UpdateScrollItem call reads source.getItemIndex again, after the clear.
+		// UpdateScrollItem call uses this saved index.
 		int index = source.getItemIndex;
 		
 		source.SetItemInfo(-1, null);
@@ -364,7 +364,7 @@ public class PopupJobEnchantUI_1 : SYLayer_Popup
 				break;
 			}
 			
-		UpdateScrollItem(source.getItemIndex);
+		UpdateScrollItem(index);
 					
 		SetEnchantResult();
 	}
