@@ -39,9 +39,8 @@ public class PopupLoginUI : SYLayer
 		if(inputEmail.value.Length != 0)
 		{
 			userId = inputEmail.value;
-            // Accepts 5 to 19 characters: a 4-character or a 20-character ID is rejected, though
-            // the message text says 4 to 20.
-            if (userId != null && userId.Length > 4 && userId.Length < 20)
+            // Accepts 4 to 20 characters, as the message text says.
+            if (userId != null && userId.Length >= 4 && userId.Length <= 20)
             {
                 SaveUserId();
                 SYMainManager.Instance.userid = userId;
