@@ -237,6 +237,7 @@ public class PopupSkillEnchantUI_1 : SYLayer_Popup
 		
 		equipEnchant.init(gameObject, false);
 		mainEquipIndex = -1;
+		sourceItemIndexList.Clear();
 		StartAction();
 		
 		for(int i=0;i<materialList.Count;i++)
@@ -586,8 +587,11 @@ public class PopupSkillEnchantUI_1 : SYLayer_Popup
 	
 	void OnMainEquipClick(int _index)
 	{
-		smithyEquipList[mainEquipIndex].SetSelect(false);
-		UpdateScrollEquip(mainEquipIndex);
+		if(invenType == eInvenType.Equip)
+		{
+			smithyEquipList[mainEquipIndex].SetSelect(false);
+			UpdateScrollEquip(mainEquipIndex);
+		}
 		mainEquipIndex = -1;
 		
 		StartAction();		
@@ -622,7 +626,7 @@ public class PopupSkillEnchantUI_1 : SYLayer_Popup
 			
 	
 			
-			UpdateScrollItem(item.getItemIndex);
+			UpdateScrollItem(index);
 		}
 		
 		SetEnchantResult();
@@ -805,8 +809,8 @@ public class PopupSkillEnchantUI_1 : SYLayer_Popup
 	
 	void OnEnchantOkClick()
 	{
-		// mainEquipIndex is read here before the check for a missing weapon further down.
-		if(smithyEquipSlotList[mainEquipIndex].skillLevel >= 5)
+		// mainEquipIndex is only read here when a weapon is chosen; a missing weapon is handled further down.
+		if(mainEquipIndex >= 0 && smithyEquipSlotList[mainEquipIndex].skillLevel >= 5)
 		{			
 			PopupCommon pc = PopupCommon.show();
 			pc.setTitle(Define.GetSYServerText(42030));
