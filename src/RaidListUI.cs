@@ -14,9 +14,9 @@ public class RaidListUI : SYLayer
 	public GameObject objInfoCreate;
 	public UILabel labelTextInfo;
 
-	List<RaidUIListInfo> raidInfoList;
-	List<RaidUIListInfo> myRaidInfoList;
-	List<RaidUIListInfo> removeRaidInfoList;
+	List<RaidUIListInfo> raidInfoList = new List<RaidUIListInfo>();
+	List<RaidUIListInfo> myRaidInfoList = new List<RaidUIListInfo>();
+	List<RaidUIListInfo> removeRaidInfoList = new List<RaidUIListInfo>();
 
 	bool userRard;
 
@@ -167,7 +167,7 @@ public class RaidListUI : SYLayer
 	{
 		scrollUI.Clear();
 		
-		if (_index > 0)
+		if (_index >= 0)
 		{
 			myRaidInfoList.Remove(myRaidInfoList[_index]);
 			
@@ -181,7 +181,7 @@ public class RaidListUI : SYLayer
 	{
 		scrollUI.Clear();
 		
-		if (_index > 0)
+		if (_index >= 0)
 		{
 			raidInfoList.Remove(raidInfoList[_index]);
 		}
