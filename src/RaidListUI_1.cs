@@ -14,9 +14,9 @@ public class RaidListUI_1 : SYLayer
 	public GameObject objInfoCreate;
 	public UILabel labelTextInfo;
 
-	List<RaidUIListInfo> raidInfoList;
-	List<RaidUIListInfo> myRaidInfoList;
-	List<RaidUIListInfo> removeRaidInfoList;
+	List<RaidUIListInfo> raidInfoList = new List<RaidUIListInfo>();
+	List<RaidUIListInfo> myRaidInfoList = new List<RaidUIListInfo>();
+	List<RaidUIListInfo> removeRaidInfoList = new List<RaidUIListInfo>();
 
 	bool userRard;
 
@@ -180,7 +180,7 @@ public class RaidListUI_1 : SYLayer
 
 	void OnItemMyRaidRemove(int _index)
 	{
-		if (_index > 0)
+		if (_index >= 0)
 		{
 			myRaidInfoList.Remove(myRaidInfoList[_index]);
 		}
@@ -190,7 +190,7 @@ public class RaidListUI_1 : SYLayer
 	
 	void OnItemRaidRemove(int _index)
 	{
-		if (_index > 0)
+		if (_index >= 0)
 		{
 			raidInfoList.Remove(raidInfoList[_index]);
 		}
