@@ -326,7 +326,7 @@ public class SYArenaLogicProcess : MonoBehaviour
 		//---------------------------------------------------------
 		m_equip_info = characterInfo.EquipInfo.getEquipmentMountInfo(character_id);
 
-		// When no mount info exists, the slot fields keep whatever values they held before.
+		// When no mount info exists, the slot fields are cleared.
 		if (m_equip_info != null)
 		{
 			m_equip_weapon = characterInfo.EquipInfo.getEquipmentItem(m_equip_info, "weapon");
@@ -334,6 +334,14 @@ public class SYArenaLogicProcess : MonoBehaviour
 			m_equip_helmet = characterInfo.EquipInfo.getEquipmentItem(m_equip_info, "helmet");
 			m_equip_armor = characterInfo.EquipInfo.getEquipmentItem(m_equip_info, "armor");
 			m_equip_accessory = characterInfo.EquipInfo.getEquipmentItem(m_equip_info, "accessory");
+		}
+		else
+		{
+			m_equip_weapon = null;
+			m_equip_shield = null;
+			m_equip_helmet = null;
+			m_equip_armor = null;
+			m_equip_accessory = null;
 		}
 
 
@@ -366,11 +374,14 @@ public class SYArenaLogicProcess : MonoBehaviour
 			{ "armor" , m_equip_armor},
 			{ "accessory" , m_equip_accessory},
 		};
-		// Empty slots are left out, so those variables are not sent at all.
+		// Empty slots are sent as null, which removes those variables.
 		foreach (KeyValuePair<string, object> equip in equipDic)
 		{
 			if (equip.Value == null)
+			{
+				list.Add(new SFSUserVariable(equip.Key, null));
 				continue;
+			}
 
 			Dictionary<string, object> itemDic = (Dictionary<string, object>)equip.Value;
 

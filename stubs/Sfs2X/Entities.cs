@@ -47,7 +47,8 @@ namespace Sfs2X.Entities
 
 		public bool ContainsVariable(string name) { return m_vars.ContainsKey(name); }
 
-		public void SetVariable(UserVariable variable) { m_vars[variable.Name] = variable; }
+		/// <summary>A variable set to null is deleted, as SmartFox deletes a user variable.</summary>
+		public void SetVariable(UserVariable variable) { if (variable.Value == null) m_vars.Remove(variable.Name); else m_vars[variable.Name] = variable; }
 	}
 
 	internal class SFSRoom : Room
