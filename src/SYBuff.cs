@@ -49,7 +49,7 @@ public class SYBuff : SYBuffBase
 		}
 
 		/// <summary>
-		/// Unknown strings map to NONE. RES_SHOCK has no case, so "RES_SHOCK" also yields NONE.
+		/// Unknown strings map to NONE.
 		/// </summary>
 		public static eBuffKind convertStringToKind (string kind)
 		{
@@ -74,6 +74,8 @@ public class SYBuff : SYBuffBase
 						return eBuffKind.RES_PANIC;
 				case "RES_STONE":
 						return eBuffKind.RES_STONE;
+				case "RES_SHOCK":
+						return eBuffKind.RES_SHOCK;
 				case "RES_SILENCE":
 						return eBuffKind.RES_SILENCE;
 				case "RES_BLIND":
