@@ -131,6 +131,8 @@ public class SYCharacterInfo {
 		Dictionary <string,object> character_info = new Dictionary<string, object>();
 		character_info["character_id"] = character_id;
 		character_info["level"] = "1";
+		character_info["idx"] = "1";
+		character_info["leader"] = "0";
 		
 		// equipment info data init
 		Dictionary <string,object> equip_info = new Dictionary<string, object>();
@@ -430,7 +432,21 @@ public class SYCharacterInfo {
 	{
 		string character_id = job_data["character_id"].ToString();
 		string job_id = job_data["job_id"].ToString();
-		Dictionary<string,object> job_info = getJobWithName(character_id, job_id);
+		Dictionary<string,object> job_info = null;
+		Dictionary<string,object> char_info = getCharacterData(character_id);
+		foreach (Dictionary<string, object> jobData in (ArrayList)char_info["job_info"])
+		{
+			if (jobData["job_id"].ToString().Equals(job_id))
+			{
+				job_info = jobData;
+				break;
+			}
+		}
+		if (job_info == null)
+		{
+			addJobData(job_data);
+			return;
+		}
 		foreach(KeyValuePair<string,object> kvPair in job_data)
 		{
 			job_info[kvPair.Key] = kvPair.Value;
