@@ -573,6 +573,10 @@ public class SYCharacterScript : SYLayer
             if(this.m_motion_info == null)
             {
                 this.m_motion_info = SYGameInfoManager.Instance.getInfoByMotion(this.m_JOB, this.m_WeaponType, this.m_Gender);
+                if (this.m_motion_info != null)
+                {
+                    this.setSlotList();
+                }
             }
         }
         else
@@ -2961,7 +2965,7 @@ public class SYCharacterScript : SYLayer
         }
         
         GameObject prefab = null;
-        if (_isFlipX && _isFlipX)
+        if (isFlipX && _isFlipX)
         {
             prefab = SYResourceManager.loadAssetGameObject("effect_battle", prefabName + "_F");
         }
