@@ -41,6 +41,7 @@ public class SYEffectManager : MonoBehaviour {
 	GameObject m_now_layer_Effect;
 	GameObject m_now_tk2dlayerBottom_Effect;
 	GameObject spriteBlack = null;
+	Color m_spriteBlackColor;
 	
 	void Update () {
 	}
@@ -58,9 +59,11 @@ public class SYEffectManager : MonoBehaviour {
 				spriteBlack = Define.Load("prefab_first/sprite_black",m_EffectLayer.transform,Vector3.zero, Vector3.one);
 				UIPanel panel = spriteBlack.GetComponent<UIPanel>();
 				panel.depth = m_EffectLayer.gameObject.GetComponent<UIPanel>().depth-10;
+				m_spriteBlackColor = spriteBlack.GetComponent<UISprite>().color;
 			}
 
 			spriteBlack.SetActive (true);
+			spriteBlack.GetComponent<UISprite>().color = m_spriteBlackColor;
 			m_EffectLayer.gameObject.SetActive(true);
 			// The top layer stays hidden unless this effect has a top prefab.
 			m_tk2dEffectTopLayer.gameObject.SetActive(false);
