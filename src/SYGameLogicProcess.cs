@@ -1826,7 +1826,7 @@ public class SYGameLogicProcess : SYBaseLogicProcess
 			// ------------------
 			// 입력이 몬스터일 경우
 			// ------------------
-			SYCharacterScript target_character = findRandomTarget_Ally(turn_character);
+			SYCharacterScript target_character = turn_character.IsEnemy ? findRandomTarget_Ally(turn_character) : findRandomTarget_Enemy(turn_character);
 			
 			// AI에서 다음에 쓸 스킬을 지정해준다 있으면 쓰고 없으면 일반공격
 			SYMonsterScript monsterScript = (SYMonsterScript)turn_character;
@@ -2602,6 +2602,7 @@ public class SYGameLogicProcess : SYBaseLogicProcess
 				
 			case "MON_ELEMENT_CHANGE":// 몬스터 속성변경류
 				int skill_element = int.Parse( skill_info["basic_value_1"].ToString() );
+				target_character = null;
 				foreach ( SYCharacterScript target in target_characters )
 				{
 					if ( (int)target.Element != skill_element )
