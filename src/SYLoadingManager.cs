@@ -178,7 +178,8 @@ public class SYLoadingManager : MonoBehaviour {
 	private IEnumerator C_prefabLoad( string bundleID, string id, Type type )
 	{
 		// Assets already held by SYResourceManager skip loading but still decrement the count, so
-		// a fully cached scene completes within a frame.
+		// a fully cached scene completes on the next frame.
+		yield return null;
 		if (!SYResourceManager.ContainsKey(bundleID, id))
 		{
 			AssetBundle bundle = DownloadManager.Instance.getAssetBundle(bundleID + ".assetBundle");
