@@ -29,9 +29,9 @@ public class SYNumber : MonoBehaviour {
 
 	public int getNumber()
 	{
-		// Only commas are stripped, so any other separator or non-digit text makes int.Parse
-		// throw.
-		return int.Parse(GetComponent<UILabel>().text.Replace(",", string.Empty));
+		// The culture group separators that setNumber writes are accepted; other non-digit text
+		// makes int.Parse throw.
+		return int.Parse(GetComponent<UILabel>().text, System.Globalization.NumberStyles.Integer | System.Globalization.NumberStyles.AllowThousands);
 	}
 
 	public int addNumber(int number)
