@@ -49,6 +49,7 @@ public class SYObjectMove : MonoBehaviour {
     {
         time = 0;
         ping = false;
+        isstart = false;
         enabled = true;
         OnEnable();
     }
