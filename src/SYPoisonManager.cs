@@ -212,6 +212,9 @@ public class SYPoisonManager
 						if (!poison.checkNextTurn ()) {
 								changed = true;
 								PoisonList.RemoveAt (ii);
+								if (poison.Kind == SYPoison.ePoisonKind.STONE) {
+										stopStone ();
+								}
 						}
        
 				}
