@@ -31,7 +31,7 @@ public class SYSortUtility {
 
 	/// <summary>
 	/// This is an exchange sort, which is not stable. Running several passes in a row still does
-	/// not promise a clean tie-break. When the first element at any point lacks SortKey, sorting
+	/// not promise a clean tie-break. When either compared element at any point lacks SortKey, sorting
 	/// stops and the list is left partly sorted. isHigh true means descending order.
 	/// </summary>
 	public static void sortListWithKey(ref ArrayList list,string SortKey,bool isHigh)
@@ -46,7 +46,7 @@ public class SYSortUtility {
 				Dictionary<string,object> data2 = (Dictionary<string,object>) list[j];
 
 
-				if (data1.ContainsKey(SortKey) == false) return;
+				if (data1.ContainsKey(SortKey) == false || data2.ContainsKey(SortKey) == false) return;
 
 				int value1 = int.Parse(data1[SortKey].ToString());
 				int value2 = int.Parse(data2[SortKey].ToString());
