@@ -216,6 +216,7 @@ public class SYTextBox : MonoBehaviour
         }
         else
         {
+            StopAllCoroutines();
             m_IsDone = false;
             m_IsSkip = false;
             m_wordIndex = 0;
@@ -282,6 +283,7 @@ public class SYTextBox : MonoBehaviour
         if (setText(title, desc) == false)
             return false;
 
+        string tempText = m_labelDescription.text;
         m_labelDescription.text = m_textDesc;
         int height = m_labelDescription.height + m_offsetTop + m_offsetBottom;
 
@@ -289,7 +291,7 @@ public class SYTextBox : MonoBehaviour
         {
             height = Mathf.Max(m_baseSprite.minHeight, height);
         }
-        m_labelDescription.text = string.Empty;
+        m_labelDescription.text = tempText;
 
         if (m_IsFlipX)
         {
@@ -317,6 +319,7 @@ public class SYTextBox : MonoBehaviour
         if (setText(desc) == false)
             return false;
 
+        string tempText = m_labelDescription.text;
         m_labelDescription.text = m_textDesc;
         int height = m_labelDescription.height + m_offsetTop + m_offsetBottom;
 
@@ -324,7 +327,7 @@ public class SYTextBox : MonoBehaviour
         {
             height = Mathf.Max(m_baseSprite.minHeight, height);
         }
-        m_labelDescription.text = string.Empty;
+        m_labelDescription.text = tempText;
 
 
         if (m_IsFlipX)
