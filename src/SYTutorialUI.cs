@@ -123,7 +123,7 @@ public class SYTutorialUI : MonoBehaviour {
 		{
 			// Pads the list with empty entries until index sub exists; e.g. Count 1 and sub 3 adds
 			// three entries.
-			for(int index=0;index <= (sub - m_ListTutorialObject.Count);index++)
+			for(int index=0, count = sub - m_ListTutorialObject.Count;index <= count;index++)
 			{
 				TutorialObject obj = new TutorialObject();
 				obj.m_ListButton = new List<GameObject>();
