@@ -264,7 +264,7 @@ public class ScrollDragUI : ScrollDragUIItem
         }
         else
         {
-            ScrollCallBackFunction(_addSize, _boundSize);
+            OnDragLeftTop();
         }
 
         return _moveAxis;
