@@ -100,7 +100,6 @@ public class ScrollMap : ScrollMapItem
 	private void StepZeroUpdate()
 	{
 		Vector3 pos = trans.localPosition;
-		pos.x += lastDelta;
 		// Rounding keeps the map on whole units while it glides.
 		pos.x = Mathf.Round(pos.x);
 		pos.y += lastDelta;
