@@ -191,7 +191,7 @@ public class ScrollableAreaUIInfo :  MonoBehaviour
 	public void SetScrollInfo(List<object> _infoList , GameObject _targetObj)
 	{
 		// This clears the previously held list object before switching to the new one.
-		if(infoList != null)
+		if(infoList != null && infoList != _infoList)
 			infoList.Clear();
 		infoList = _infoList;
 		
@@ -288,11 +288,19 @@ public class ScrollableAreaUIInfo :  MonoBehaviour
 				case eScrolUIDragDir.Horizontal:
 					if(result.x >= itemStride)
 					{
-						res.x += itemStride * maxVisibleItems;
+						res.x -= itemStride * maxVisibleItems;
+						
+						int index = -Mathf.CeilToInt(res.x / itemStride);
+						if ( index < infoList.Count )
+							CustomizeListObject(unusedContentItems[i],index);
 					}
 					else if(result.x < -(itemStride * maxVisibleItems - itemStride))
 					{
-						res.x -= itemStride * maxVisibleItems;
+						res.x += itemStride * maxVisibleItems;
+						
+						int index = -Mathf.CeilToInt(res.x / itemStride);
+						if ( index >= 0 )
+							CustomizeListObject(unusedContentItems[i],index);
 					}
 					break;
 				case eScrolUIDragDir.Vertical:
@@ -320,7 +328,7 @@ public class ScrollableAreaUIInfo :  MonoBehaviour
 					break;
 			}
 			
-			// The horizontal case moves items but does not rebind their data.
+			// Both cases move items and rebind their data for the new slot.
 			unusedContentItems[i].transform.localPosition = res;
         }
 	}
