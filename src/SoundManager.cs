@@ -305,7 +305,7 @@ public class SoundManager : MonoBehaviour
 		
 		// Enum values are offset by one into bgmAudioList, so None (0) has no clip. For example
 		// Raid (5) plays bgmAudioList[4].
-		if(index-1 >= bgmAudioList.Count)
+		if(index-1 < 0 || index-1 >= bgmAudioList.Count)
 			return;
 		
 		m_LoopCount = 0;
@@ -328,7 +328,7 @@ public class SoundManager : MonoBehaviour
 		if(!soundBgm)
 			return;
 		
-		if(index-1 >= bgmAudioList.Count)
+		if(index-1 < 0 || index-1 >= bgmAudioList.Count)
 			return;
 		
 		m_Is_Sequence = true;
