@@ -180,7 +180,7 @@ public class Status_InfoUI : SYLayer
 	{
 		if (!textOn)
 		{
-			textOn = false;
+			textOn = true;
 			if (tutorialTextIndex < tutorialTextIndexList.Length)
 			{
 				textBox.setText(Define.GetSYServerText(tutorialTextIndexList[tutorialTextIndex++]));
@@ -572,10 +572,10 @@ public class Status_InfoUI : SYLayer
 				equipUIInfo5 = GetEquip(characterUIInfo.id, equipUIInfo5, list5[m]);
 			}
 		}
-		// Runs even when no weapon qualified, so equipUIInfo5 must be non-null here; it starts
+		// Runs even when no weapon qualified, so equipUIInfo5 may be null here; it starts
 		// from the equipped weapon slot. Any weapon other than 1SWORD or DAGGER drops the shield
 		// from the result.
-		if (!equipUIInfo5.itemType.Equals("1SWORD") && !equipUIInfo5.itemType.Equals("DAGGER"))
+		if (equipUIInfo5 != null && !equipUIInfo5.itemType.Equals("1SWORD") && !equipUIInfo5.itemType.Equals("DAGGER"))
 		{
 			equipUIInfo4 = null;
 		}

@@ -208,6 +208,8 @@ namespace Game.Tests
 			Assert.Contains("screen Info", info);
 			Assert.Contains("textBox/m_labelDescription: This is the status screen.", info);
 			RunLines("tap", "frames 10", "send Status_InfoUI OnTutorialClick", "frames 30", "tap", "frames 10", "send Status_InfoUI OnTutorialClick", "frames 30");
+			Assert.Equal(Layer_Index.Info, SYSceneManager.Instance.nowLayerIndex);
+			RunLines("tap", "frames 10", "send Status_InfoUI OnTutorialClick", "frames 30");
 			Assert.Equal(Layer_Index.TutorialCompletion, SYSceneManager.Instance.nowLayerIndex);
 
 			// Its tap records the tutorial as done and ends at the main screen with the login bonus.
