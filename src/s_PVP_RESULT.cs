@@ -176,7 +176,7 @@ public class s_PVP_RESULT : SYLayer {
 	// 경험치 셋팅하기.
 	private void setScore(int score){
 		// This assumes pvp_v2_rank_list is sorted by ascending "point". The current tier is the
-		// entry before the first one whose point is above the score.
+		// entry before the first one whose point is above the score, or the last entry if none is.
 		Dictionary<string, object> beforeInfo = null;
 		Dictionary<string, object> nowInfo = null;
 		ArrayList list = SYGameInfoManager.Instance.getDataToArray("pvp_v2_rank_list");
@@ -195,6 +195,9 @@ public class s_PVP_RESULT : SYLayer {
 				break;
 			}
 		}
+		if(nowInfo == null && list.Count > 0){
+			beforeInfo = (Dictionary<string, object>)list[list.Count - 1];
+		}
 		// 계급.
 		if(beforeInfo == null){
 			// A score below the first tier's point leaves the grade, the bar and the label
@@ -205,7 +208,7 @@ public class s_PVP_RESULT : SYLayer {
 		// 현재 스코어.
 		int now_score_point = SYDefine.convertObjectToInt(beforeInfo, "point");
 		// The grade name is read from the tier before the first one whose point is above the
-		// score.
+		// score, or from the last tier if none is.
 		string gradeName = SYDefine.convertObjectToString(beforeInfo, "name");
 		int gradeClassNumber = SYDefine.convertObjectToInt(beforeInfo, "rank");
 		m_labelMyGrade.text = gradeName;
