@@ -72,15 +72,20 @@ namespace Game.Tests
 		}
 
 		// The rival joins the player's room (it fills), both press Enter, set their character and press Ready; GameStart
-		// follows and the arena map opens.
-		void ToArenaMain()
+		// follows and the arena map opens. With rivalFirst the rival takes a free room first (team 0) and the player
+		// joins it (team 1).
+		void ToArenaMain(bool rivalFirst = false)
 		{
-			OpenArena();
+			if (!rivalFirst) OpenArena();
+			// The last test's arena connection ends first, so the rival finds no room of it.
+			else if (SYSmartFoxManager.Instance != null) SYSmartFoxManager.Instance.Disconnect();
 			m_Rival.Connect("127.0.0.1", m_Game.Arena.Port);
 			m_Rival.Send(new LoginRequest("rival" + System.Guid.NewGuid().ToString("N"), string.Empty, "Arena"));
 			m_Rival.ProcessEvents();
-			Room arena = m_Rival.RoomList.Find(r => r.GroupId == "arena");
-			m_Rival.Send(new JoinRoomRequest(arena.Name));
+			Room arena = m_Rival.RoomList.Find(r => r.GroupId == "arena" && (!rivalFirst || r.UserCount < r.MaxUsers));
+			if (arena != null) m_Rival.Send(new JoinRoomRequest(arena.Name));
+			else m_Rival.Send(new CreateRoomRequest(new RoomSettings("arena_" + m_Rival.MySelf.Name) { GroupId = "arena", MaxUsers = 2 }, true));
+			if (rivalFirst) { m_Rival.ProcessEvents(); OpenArena(); }
 			Run("frames 30");
 			Assert.NotNull(Player.Program.FindObject("PopupArenaEnterUI_1"));
 
@@ -177,6 +182,20 @@ namespace Game.Tests
 			Assert.Contains("popup PopupArenaResultUI(Clone)", Run("send PopupArenaCloseResultUI OnCancelClick", "frames 30", "show"));
 			m_Rival.Disconnect();
 			Assert.Contains("screen ArenaMain", Run("frames 60", "show"));
+		}
+
+		// A player of team 1 (the rival took the room first) finds its own team's name and result in the first panel of the
+		// close result popup: the rival leaves the game, so the player's team wins.
+		[Fact]
+		public void TheCloseResultShowsTheOwnTeamFirstForAPlayerOfTeamOne()
+		{
+			ToArenaMain(true);
+			Assert.Equal(1, SYArenaLogicProcess.Instance.MyTeam);
+			m_Rival.Disconnect();
+			Run("frames 60");
+			PopupArenaCloseResultUI result = MainScreen.Popup<PopupArenaCloseResultUI>();
+			Assert.Equal("BLUE", result.labelTramName1.text);
+			Assert.Equal("icon_text_win", result.spriteIconTextWinLose1.spriteName);
 		}
 
 		// A point of the top lane holds a monster (room variable monster_1-1): the player who walks onto it is its master
