@@ -551,10 +551,12 @@ public class PopupSellItemUI : SYLayer_Popup {
 			}
 			if(_itemInfo.effectDic != null){
 				labelAddEffect.gameObject.SetActive(true);
-				// Each pass replaces the label text, so only the last effect pair stays visible.
+				// Each effect pair is shown in the label on its own line.
+				string effectText = "";
 				foreach(KeyValuePair<string, int> pair in _itemInfo.effectDic){
-					labelAddEffect.text = DefineItem.GetEquipEffectText(pair.Key, pair.Value);
+					effectText += (effectText.Length > 0 ? "\n" : "") + DefineItem.GetEquipEffectText(pair.Key, pair.Value);
 				}
+				labelAddEffect.text = effectText;
 			}else{
 				labelAddEffect.gameObject.SetActive(false);
 			}
