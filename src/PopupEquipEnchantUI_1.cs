@@ -652,7 +652,7 @@ public class PopupEquipEnchantUI_1 : SYLayer_Popup
 
 		// 교체 이펙트
 		if(this.invenType == eInvenType.Item)
-			this.UpdateScrollItem(item.getItemIndex);
+			this.UpdateScrollItem(itemIdx);
 
 		this.SetEnchantResult();
 	}
