@@ -445,7 +445,10 @@ public class PopupSkillEnchantUI : SYLayer_Popup
 	{
 		// Reached by clicking the selected main weapon, so mainEquipIndex is expected to be
 		// non-negative here.
-		smithyEquipList[mainEquipIndex].SetSelect(false);
+		if (invenType == eInvenType.Equip)
+		{
+			smithyEquipList[mainEquipIndex].SetSelect(false);
+		}
 		mainEquipIndex = -1;
 		// Restarts the slot animation that Update runs only while no weapon is selected.
 		StartAction();
