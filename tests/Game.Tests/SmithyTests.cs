@@ -184,6 +184,29 @@ namespace Game.Tests
 			Assert.Equal(2, SYGameDataManager.Instance.getItemCount("PSS000001"));
 		}
 
+		// Skill enchant confirmed with no weapon chosen: the pick-a-weapon notice, and no request.
+		[Fact]
+		public void WeaponSkillEnchantWithoutAWeaponShowsTheNotice()
+		{
+			OpenSmithy("send SmithyUI OnEquipEnchantTypeClick", "send SmithyUI OnEquipSkillEnchantClick", "frames 30", "wait",
+				"send PopupSkillEnchantUI_1 OnEnchantOkClick", "frames 30", "wait");
+
+			Assert.NotNull(Popup<PopupCommon>());
+			Assert.Equal(Define.GetSYServerText(42033), Popup<PopupCommon>().label_Message.text);
+			Assert.Equal("5000", SYGameDataManager.Instance.getUserInfo("gold"));
+		}
+
+		// The chosen weapon (the Rune Spear) tapped in the display while the stuff list shows lets it go: its skill labels
+		// clear.
+		[Fact]
+		public void WeaponSkillEnchantLetsTheWeaponGoFromTheStuffList()
+		{
+			string shown = OpenSmithy("send SmithyUI OnEquipEnchantTypeClick", "send SmithyUI OnEquipSkillEnchantClick", "frames 30", "wait",
+				"send itemList1#0 OnClick", "send PopupSkillEnchantUI_1 OnSelectSourceClick", "send equipEnchant OnClick", "show");
+
+			Assert.Contains("labelSkillName: ??", shown);
+		}
+
 		// Job enchant: the first character card opens the Knight's Swordsman job, fed a Job Scroll; the preview's 60 exp
 		// reach level 2 of job_level_list, 10% of the way to 3; job_enhance's reply raises the job level and takes the
 		// scroll, and the level-up popup shows the new level and the job's skill. The second card, the priest, gets her own
