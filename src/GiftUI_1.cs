@@ -231,8 +231,8 @@ public class GiftUI_1 : SYLayer
 			this.requestIndex--;
 			if (this.requestIndex > -1)
 			{
-				this.AllReceiveRequest();
 				this.objblack.SetActive(false);
+				this.AllReceiveRequest();
 				return;
 			}
 			this.objblack.SetActive(false);
@@ -244,8 +244,8 @@ public class GiftUI_1 : SYLayer
 			this.requestIndex--;
 			if (this.requestIndex > -1)
 			{
-				this.AllReceiveRequest();
 				this.objblack.SetActive(false);
+				this.AllReceiveRequest();
 				return;
 			}
 			this.objblack.SetActive(false);
@@ -411,8 +411,8 @@ public class GiftUI_1 : SYLayer
 			this.requestIndex--;
 			if (this.requestIndex > -1)
 			{
-				this.AllReceiveRequest();
 				this.objblack.SetActive(false);
+				this.AllReceiveRequest();
 			}
 			else
 			{
@@ -421,6 +421,10 @@ public class GiftUI_1 : SYLayer
 				SYEffectManager.Instance.pushEffect(Effect_Index.EffectGiftreceive);
 				this.objblack.SetActive(false);
 			}
+		}
+		else
+		{
+			this.objblack.SetActive(false);
 		}
 	}
 
