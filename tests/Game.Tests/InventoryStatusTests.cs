@@ -76,6 +76,19 @@ namespace Game.Tests
 			Assert.Equal("5", Label("invenConsumeInfo/consumeItemList0/lebelItemCount"));
 		}
 
+		// The potion taken off its quick slot and put on again, then the consumables tab left and opened again: the quick
+		// slots are refilled from item_mount's five entries.
+		[Fact]
+		public void ItemMountThenConsumablesTabAgain()
+		{
+			Inventory();
+			m_Game.Run("send InvenUI_1 OnConsumeClick OnClick", "send itemList3 OnClick", "send InvenUI_1 OnItemUseClick", "wait");
+			m_Game.Run("send itemList3 OnClick", "send InvenUI_1 OnItemUseClick", "wait");
+			m_Game.Run("send InvenUI_1 OnMaterialClick OnClick", "send InvenUI_1 OnConsumeClick OnClick");
+			Assert.Equal("5", Label("invenConsumeInfo/consumeItemList0/lebelItemCount"));
+			Assert.Null(Engine.LastException);
+		}
+
 		// Menu → Status lists the three characters, one row each with its stats; a row's tap opens the Info screen
 		// on that character.
 		[Fact]
