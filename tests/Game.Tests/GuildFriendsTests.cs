@@ -108,6 +108,21 @@ namespace Game.Tests
 			Assert.Contains("guildOutDelegate/labelMember: 4/10", m.Run("show"));
 		}
 
+		// The leader's leave opens the handover; backed out of, a later handover from the menu sends clan_delegate only
+		// and the player stays in the guild.
+		[Fact]
+		public void AHandoverAfterABackedOutLeaveKeepsTheGuild()
+		{
+			ToGuild();
+			MakeGuild("Knights");
+			m.Run("send GuildUI OnMenuClick", "send GuildUI OnWithdrawalClick", "send GuildUI OnHeaderBtnClick", "send GuildUI OnReaderClick");
+
+			string printed = m.RunWithConsole("send ItmeOut_DelegateUI OnOkClick", "wait");
+			Assert.Contains("command=clan_delegate", printed);
+			Assert.DoesNotContain("command=clan_withdraw", printed);
+			Assert.NotNull(SYGameDataManager.Instance.getClanInfo());
+		}
+
 		// In a guild, kick a member out: clan_kick_out, the member leaves the list.
 		[Fact]
 		public void KickAMemberOut()
