@@ -220,14 +220,15 @@ public class ScrollUI : ScrollUIItem
 			{
 				updateMove = false;
 				pos.y = stepTargetPosY;
+                OnStepStop();
 			}
 			if (pos.y - scrollAddHeight * 0.5f + scrollAddPosY >= scrollBoundHeight * -0.5f)
 			{
-				OnDragEndLeftTop();
+				OnDragEndRightBottom();
 			}
 			if (pos.y + scrollAddHeight * 0.5f + scrollAddPosY <= scrollBoundHeight * 0.5f)
 			{
-                OnDragEndRightBottom();				
+                OnDragEndLeftTop();				
 			}
 		}
 		trans.localPosition = pos;
