@@ -305,10 +305,12 @@ public class PopupLibratBounusUI : SYLayer_Popup {
 		Dictionary<string, object>	resultDic = SYDefine.convertObjectToDictionary (equipInfo, "effect");
 
 		if (resultDic != null) {
+			// Each entry of the effect table is shown on its own line.
+			string effectText = "";
 			foreach (var item in resultDic) {
-				// If the effect table has several entries, only the last one is left showing.
-				labelEffect.text = DefineItem.GetEquipEffectText (item.Key, int.Parse (item.Value.ToString ()));
+				effectText += (effectText.Length > 0 ? "\n" : "") + DefineItem.GetEquipEffectText (item.Key, int.Parse (item.Value.ToString ()));
 			}
+			labelEffect.text = effectText;
 		} else {
 			labelEffect.gameObject.SetActive (false);
 		}
