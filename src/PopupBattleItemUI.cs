@@ -34,14 +34,14 @@ public class PopupBattleItemUI : SYLayer_Popup
 			Dictionary<string, object> iteminfo = SYGameInfoManager.Instance.getInfoByItemID("item_list", itemID);
 			// The "rarity" field must be an integer string, or parsing throws.
 			int rairty = int.Parse(iteminfo["rarity"].ToString());
-			string descriptionString = iteminfo["name"].ToString();
-			string excriptString = iteminfo["description"].ToString();
+			string nameString = iteminfo["name"].ToString();
+			string descriptionString = iteminfo["description"].ToString();
 
 			GameObject itemInfo = SYResourceManager.loadAssetResourcesGameObject("popup", "ItemButtonItemlInfo");
 			scrollUI.AddDragItem(itemInfo);
 
 			ItemButtonItemInfo itemInfoUI = itemInfo.GetComponent<ItemButtonItemInfo>();
-			itemInfoUI.init(itemID, itemCount1, 0, rairty, excriptString, descriptionString);
+			itemInfoUI.init(itemID, itemCount1, 0, rairty, descriptionString, nameString);
 
 			objButton.gameObject.SetActive(false);
 			return;
@@ -63,8 +63,8 @@ public class PopupBattleItemUI : SYLayer_Popup
 					int itemCount1 = SYGameDataManager.Instance.getItemCount(itemId);
 					Dictionary<string, object> iteminfo = SYGameInfoManager.Instance.getInfoByItemID("item_list", itemId);
 					int rairty = int.Parse(iteminfo["rarity"].ToString());
-					string descriptionString = iteminfo["name"].ToString();
-					string excriptString = iteminfo["description"].ToString();
+					string nameString = iteminfo["name"].ToString();
+					string descriptionString = iteminfo["description"].ToString();
 
 					// 사용
 					GameObject itemInfo = SYResourceManager.loadAssetResourcesGameObject("popup", "ItemButtonItemlInfo");
@@ -74,11 +74,11 @@ public class PopupBattleItemUI : SYLayer_Popup
 
 					if (itemListUse.ContainsKey(itemId))
 					{
-						itemInfoUI.init(itemId, itemCount1, itemListUse[itemId], rairty, excriptString, descriptionString);
+						itemInfoUI.init(itemId, itemCount1, itemListUse[itemId], rairty, descriptionString, nameString);
 					}
 					else
 					{
-						itemInfoUI.init(itemId, itemCount1, 0, rairty, excriptString, descriptionString);
+						itemInfoUI.init(itemId, itemCount1, 0, rairty, descriptionString, nameString);
 					}
 					
 				}

@@ -41,8 +41,8 @@ public class PopupBattleItemUI_1 : SYLayer_Popup
             Dictionary<string, object> iteminfo = SYGameInfoManager.Instance.getInfoByItemID("item_list", itemID);
             // The "rarity" field must parse as an integer, or int.Parse throws.
             int rairty = int.Parse(iteminfo["rarity"].ToString());
-            string descriptionString = iteminfo["name"].ToString();
-            string excriptString = iteminfo["description"].ToString();
+            string nameString = iteminfo["name"].ToString();
+            string descriptionString = iteminfo["description"].ToString();
 
             List<object> list1 = new List<object>();
             Dictionary<string, object> dic = new Dictionary<string,object>();
@@ -50,11 +50,9 @@ public class PopupBattleItemUI_1 : SYLayer_Popup
             dic.Add("itemid", itemID);
             dic.Add("rarity", rairty);
             dic.Add("itemCount", itemCount1);
-            // "name" carries the item name despite the variable name, and "description" carries
-            // the description.
-            dic.Add("name", descriptionString);
+            dic.Add("name", nameString);
             dic.Add("UseItem", 0);
-            dic.Add("description", excriptString);
+            dic.Add("description", descriptionString);
 
             list1.Add(dic);
 
@@ -81,8 +79,8 @@ public class PopupBattleItemUI_1 : SYLayer_Popup
                     int itemCount1 = SYGameDataManager.Instance.getItemCount(itemId);
                     Dictionary<string, object> iteminfo = SYGameInfoManager.Instance.getInfoByItemID("item_list", itemId);
                     int rairty = int.Parse(iteminfo["rarity"].ToString());
-                    string descriptionString = iteminfo["name"].ToString();
-                    string excriptString = iteminfo["description"].ToString();
+                    string nameString = iteminfo["name"].ToString();
+                    string descriptionString = iteminfo["description"].ToString();
 
                     // The two branches build the same row except for the UseItem value.
                     if (itemListUse.ContainsKey(itemId))
@@ -92,9 +90,9 @@ public class PopupBattleItemUI_1 : SYLayer_Popup
                         dic.Add("itemid", itemId);
                         dic.Add("rarity", rairty);
                         dic.Add("itemCount", itemCount1);
-                        dic.Add("name",descriptionString);
+                        dic.Add("name",nameString);
                         dic.Add("UseItem", itemListUse[itemId]);
-                        dic.Add("description", excriptString);
+                        dic.Add("description", descriptionString);
 
                         mainList1.Add(dic);
                     }
@@ -105,9 +103,9 @@ public class PopupBattleItemUI_1 : SYLayer_Popup
                         dic.Add("itemid", itemId);
                         dic.Add("rarity", rairty);
                         dic.Add("itemCount", itemCount1);
-                        dic.Add("name", descriptionString);
+                        dic.Add("name", nameString);
                         dic.Add("UseItem", 0);
-                        dic.Add("description", excriptString);
+                        dic.Add("description", descriptionString);
 
                         mainList1.Add(dic);
                     }
