@@ -113,9 +113,9 @@ public class PopupLoginBonusUI : SYLayer_Popup
 		{
 			Dictionary<string, object> dicItemInfo = SYGameInfoManager.Instance.getInfoByEquipID("equipments_list", _equipId);
 
-			// The "element" value is read into grade and cast to the element enum.
-			int grade = SYDefine.convertObjectToInt(dicItemInfo, "element");
-			DefineItem.eElement element = (DefineItem.eElement)grade;
+			// The "element" value is read into elementValue and cast to the element enum.
+			int elementValue = SYDefine.convertObjectToInt(dicItemInfo, "element");
+			DefineItem.eElement element = (DefineItem.eElement)elementValue;
 			DefineItem.eRarity rarity = (DefineItem.eRarity)SYDefine.convertObjectToInt(dicItemInfo, "rarity");
 				itemName = SYDefine.convertObjectToString(dicItemInfo, "name");
 		
