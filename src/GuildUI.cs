@@ -1171,10 +1171,9 @@ public class GuildUI : SYLayer
                 {
                     // character_id 가 빈문자열이 온다 초대 리스트에서 제외 하기 위해
                     Dictionary<string, object> dicObj = (Dictionary<string, object>)obj;
-                    // Entries with no character_id are skipped, as the comment above notes. The
-                    // value is read into a variable named jobId, but it holds the character id.
-                    string jobId = SYDefine.convertObjectToString(dicObj, "character_id");
-                    if (jobId == null || jobId.Length == 0) continue;
+                    // Entries with no character_id are skipped, as the comment above notes.
+                    string characterId = SYDefine.convertObjectToString(dicObj, "character_id");
+                    if (characterId == null || characterId.Length == 0) continue;
 
                     inviteList.Add(new ClanMemberInfo(SYDefine.convertObjectToDictionary(obj)));
                 }
