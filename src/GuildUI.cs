@@ -963,7 +963,7 @@ public class GuildUI : SYLayer
             Dictionary<string, object> dicSort = new Dictionary<string, object>();
             dicSort.Add(Define.GetSYServerText(30113), 0);
 
-            int _sintType = 1;
+            int band = 1;
             int firstMinLevel = 1;
 
             // Builds one sort entry per 20-level band up to charaMaxLevel, so with a max of 50 the
@@ -972,18 +972,18 @@ public class GuildUI : SYLayer
             // so two bands that produce the same text would throw on Add.
             while (true)
             {
-                int levelMax = _sintType * charaLevelSort;
+                int levelMax = band * charaLevelSort;
                 if (levelMax >= charaMaxLevel)
                 {
                     dicSort.Add(Define.GetSYServerText(30734,
-                                        firstMinLevel.ToString(), charaMaxLevel.ToString()), _sintType);
+                                        firstMinLevel.ToString(), charaMaxLevel.ToString()), band);
                     break;
                 }
 
                 dicSort.Add(Define.GetSYServerText(30734,
-                                        firstMinLevel.ToString(), levelMax.ToString()), _sintType);
+                                        firstMinLevel.ToString(), levelMax.ToString()), band);
 
-                _sintType++;
+                band++;
                 firstMinLevel = levelMax + 1;
             }
 
@@ -1281,7 +1281,7 @@ public class GuildUI : SYLayer
             Dictionary<string, object> dicSort = new Dictionary<string, object>();
             dicSort.Add(Define.GetSYServerText(30113), 0);
 
-            int _sintType = 1;
+            int band = 1;
             int firstMinLevel = 1;
 
             // Same band layout as the confirm sort: each type N covers ((N-1)*20)+1 to min(N*20,
@@ -1289,18 +1289,18 @@ public class GuildUI : SYLayer
             // sends.
             while (true)
             {
-                int levelMax = _sintType * charaLevelSort;
+                int levelMax = band * charaLevelSort;
                 if (levelMax >= charaMaxLevel)
                 {
                     dicSort.Add(Define.GetSYServerText(30734,
-                                        firstMinLevel.ToString(), charaMaxLevel.ToString()), _sintType);
+                                        firstMinLevel.ToString(), charaMaxLevel.ToString()), band);
                     break;
                 }
 
                 dicSort.Add(Define.GetSYServerText(30734,
-                                        firstMinLevel.ToString(), levelMax.ToString()), _sintType);
+                                        firstMinLevel.ToString(), levelMax.ToString()), band);
 
-                _sintType++;
+                band++;
                 firstMinLevel = levelMax + 1;
             }
 
@@ -2084,25 +2084,25 @@ public class GuildUI : SYLayer
             Dictionary<string, object> dicSort = new Dictionary<string, object>();
             dicSort.Add(Define.GetSYServerText(30113), 0);
 
-            int _sintType = 1;
+            int band = 1;
             int firstMinLevel = 1;
 
             // Same band layout as the other level sorts. The type stored by OnOutDelegateSort is
             // turned back into a level range in OnOutDelegateSearchLevelClick.
             while (true)
             {
-                int levelMax = _sintType * charaLevelSort;
+                int levelMax = band * charaLevelSort;
                 if (levelMax >= charaMaxLevel)
                 {
                     dicSort.Add(Define.GetSYServerText(30734,
-                                        firstMinLevel.ToString(), charaMaxLevel.ToString()), _sintType);
+                                        firstMinLevel.ToString(), charaMaxLevel.ToString()), band);
                     break;
                 }
 
                 dicSort.Add(Define.GetSYServerText(30734,
-                                        firstMinLevel.ToString(), levelMax.ToString()), _sintType);
+                                        firstMinLevel.ToString(), levelMax.ToString()), band);
 
-                _sintType++;
+                band++;
                 firstMinLevel = levelMax + 1;
             }
 
