@@ -539,9 +539,9 @@ public class SYCharacterInfo {
 		
 		foreach(Dictionary<string, object> job_data in job_info)
 		{
-			string item_id = job_data["job_id"].ToString();
-			Dictionary<string, object> item_info = SYGameInfoManager.Instance.getInfoByJobID("job_list", item_id);
-			job_data["code"] = item_info["code"];
+			string job_id = job_data["job_id"].ToString();
+			Dictionary<string, object> job_row = SYGameInfoManager.Instance.getInfoByJobID("job_list", job_id);
+			job_data["code"] = job_row["code"];
 		}
 		
 		SYSortUtility.sortListWithKey(ref job_info, "code", false);
