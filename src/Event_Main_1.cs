@@ -357,10 +357,10 @@ public class Event_Main_1 : SYLayer {
 		string gp_shop_url = SYDefine.convertObjectToString(m_dataEvent, "gp_shop");
 		string ep_shop_url = SYDefine.convertObjectToString(m_dataEvent, "ep_shop");
 		string ap_reward_url = SYDefine.convertObjectToString(m_dataEvent, "ap_reward");
-		string coco_post_url = SYDefine.convertObjectToString(m_dataEvent, "rank_reward");
+		string rank_reward_url = SYDefine.convertObjectToString(m_dataEvent, "rank_reward");
 
 		// The shop screen is opened only if at least one of the four link fields is non-empty.
-		if(gp_shop_url.Length == 0 && ep_shop_url.Length == 0 && ap_reward_url.Length == 0 && coco_post_url.Length == 0)
+		if(gp_shop_url.Length == 0 && ep_shop_url.Length == 0 && ap_reward_url.Length == 0 && rank_reward_url.Length == 0)
 		{
 			Dictionary<string, object> dic = new Dictionary<string, object>();
 			dic.Add("text", Define.GetSYServerText(14012));	// CMS에 링크정보가 없습니다.
