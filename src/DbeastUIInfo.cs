@@ -48,8 +48,8 @@ public class DbeastUIInfo
 		foreach ( object boss in arrayList )
 		{
 			Dictionary<string,object> raidBoss = SYDefine.convertObjectToDictionary(boss);
-			string test = raidBoss["dbeast_id"].ToString();
-			if( test.Equals( _dbeastId ) )
+			string entryDbeastId = raidBoss["dbeast_id"].ToString();
+			if( entryDbeastId.Equals( _dbeastId ) )
 			{
 				return raidBoss;
 			}	
@@ -65,8 +65,8 @@ public class DbeastUIInfo
 		foreach ( object boss in arrayList )
 		{
 			Dictionary<string,object> raidBoss = SYDefine.convertObjectToDictionary(boss);
-			string test = raidBoss["dbeast_id"].ToString();
-			if( test.Equals( _dbeastId ) )
+			string entryDbeastId = raidBoss["dbeast_id"].ToString();
+			if( entryDbeastId.Equals( _dbeastId ) )
 			{
 				return raidBoss;
 			}	
