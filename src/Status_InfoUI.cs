@@ -79,22 +79,22 @@ public class Status_InfoUI : SYLayer
 	public override void init(Dictionary<string, object> _dic)
 	{
 		SYEffectManager.Instance.pushEffect(Effect_Index.EffectBlack);
-		string text = _dic["CharacterId"].ToString();
+		string characterId = _dic["CharacterId"].ToString();
 		GameObject obj = (GameObject)_dic["tk2dObj"];
 		Status_InfoUI_tk2d status_InfoUI_tk2d = obj.GetComponent<Status_InfoUI_tk2d>();
-		GameObject gameObject = SYResourceManager.loadAssetResourcesGameObject("spine_character", "CHARACTER");
-		gameObject.transform.parent = status_InfoUI_tk2d.tran;
-		gameObject.transform.localPosition = Vector3.zero;
-		gameObject.transform.localScale = Vector3.one;
-		SYUserScript component = gameObject.GetComponent<SYUserScript>();
+		GameObject characterObject = SYResourceManager.loadAssetResourcesGameObject("spine_character", "CHARACTER");
+		characterObject.transform.parent = status_InfoUI_tk2d.tran;
+		characterObject.transform.localPosition = Vector3.zero;
+		characterObject.transform.localScale = Vector3.one;
+		SYUserScript userScript = characterObject.GetComponent<SYUserScript>();
 		// The spawned character is shared with the tk2d layer so both drive the same model.
-		character = (status_InfoUI_tk2d.userScript = component);
+		character = (status_InfoUI_tk2d.userScript = userScript);
 		// Resets characterIndex to 0. If no entry matches the requested id, the first character is
 		// shown.
 		InitCharacterInfo();
 		for (int i = 0; i < characterInfoList.Count; i++)
 		{
-			if (characterInfoList[i].id.CompareTo(text) == 0)
+			if (characterInfoList[i].id.CompareTo(characterId) == 0)
 			{
 				characterIndex = i;
 			}
