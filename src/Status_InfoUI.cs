@@ -443,198 +443,198 @@ public class Status_InfoUI : SYLayer
 		Dictionary<string, object> infoByJobID = SYGameInfoManager.Instance.getInfoByJobID("job_list", characterUIInfo.jobId);
 		string jType = infoByJobID["type"].ToString();
 		Dictionary<string, object> mountableDic = (Dictionary<string, object>)infoByJobID["mountable_info"];
-		EquipUIInfo equipUIInfo = equipAccessoriesInfo.getEquipInfo;
-		EquipUIInfo equipUIInfo2 = equipArmorInfo.getEquipInfo;
-		EquipUIInfo equipUIInfo3 = equipCasqueInfo.getEquipInfo;
-		EquipUIInfo equipUIInfo4 = equipShieldInfo.getEquipInfo;
-		EquipUIInfo equipUIInfo5 = equipWeaponInfo.getEquipInfo;
+		EquipUIInfo bestAccessory = equipAccessoriesInfo.getEquipInfo;
+		EquipUIInfo bestArmor = equipArmorInfo.getEquipInfo;
+		EquipUIInfo bestHelmet = equipCasqueInfo.getEquipInfo;
+		EquipUIInfo bestShield = equipShieldInfo.getEquipInfo;
+		EquipUIInfo bestWeapon = equipWeaponInfo.getEquipInfo;
 		// Equipment sorted by rarity. Ties in GetEquip and GetAccessory keep the earlier
 		// candidate, so this order settles equal-value picks.
-		ArrayList arrayList = SYSortUtility.sortEquipment(SYGameDataManager.Instance.CharacterInfo.EquipInfo, SYSortUtility.SortType.Rair, true);
-		string effectType = string.Empty;
-		string effectType2 = string.Empty;
-		string empty = string.Empty;
+		ArrayList sortedEquipments = SYSortUtility.sortEquipment(SYGameDataManager.Instance.CharacterInfo.EquipInfo, SYSortUtility.SortType.Rair, true);
+		string primaryEffect = string.Empty;
+		string secondaryEffect = string.Empty;
+		string preferredWeaponType = string.Empty;
 		// Shield eligibility comes from the job's mountable table. Magician and cleric jobs then
 		// force it off whatever the table says.
-		bool flag = CheckMount("SHIELD", mountableDic);
+		bool canMountShield = CheckMount("SHIELD", mountableDic);
 		if (jType.Equals("MAGICIAN") || jType.Equals("CLERIC"))
 		{
-			effectType = "INT_UP";
-			effectType2 = "VIT_UP";
-			empty = "STAFF";
-			flag = false;
+			primaryEffect = "INT_UP";
+			secondaryEffect = "VIT_UP";
+			preferredWeaponType = "STAFF";
+			canMountShield = false;
 		}
 		else
 		{
-			effectType = "STR_UP";
-			effectType2 = "MND_UP";
+			primaryEffect = "STR_UP";
+			secondaryEffect = "MND_UP";
 			if (jType.Equals("ARCHER"))
 			{
-				empty = "BOW";
+				preferredWeaponType = "BOW";
 			}
 		}
-		List<EquipUIInfo> list = new List<EquipUIInfo>();
-		List<EquipUIInfo> list2 = new List<EquipUIInfo>();
-		List<EquipUIInfo> list3 = new List<EquipUIInfo>();
-		List<EquipUIInfo> list4 = new List<EquipUIInfo>();
-		List<EquipUIInfo> list5 = new List<EquipUIInfo>();
-		foreach (object item in arrayList)
+		List<EquipUIInfo> primaryAccessories = new List<EquipUIInfo>();
+		List<EquipUIInfo> secondaryAccessories = new List<EquipUIInfo>();
+		List<EquipUIInfo> otherAccessories = new List<EquipUIInfo>();
+		List<EquipUIInfo> preferredWeapons = new List<EquipUIInfo>();
+		List<EquipUIInfo> otherWeapons = new List<EquipUIInfo>();
+		foreach (object item in sortedEquipments)
 		{
-			EquipUIInfo equipUIInfo6 = new EquipUIInfo((Dictionary<string, object>)item);
-			if (!CheckMounting(equipUIInfo6, characterUIInfo.id))
+			EquipUIInfo candidate = new EquipUIInfo((Dictionary<string, object>)item);
+			if (!CheckMounting(candidate, characterUIInfo.id))
 			{
 				continue;
 			}
-			if (equipUIInfo6.itemType.Equals("ACCESSORY"))
+			if (candidate.itemType.Equals("ACCESSORY"))
 			{
-				if (GetAccType(equipUIInfo6).Equals(effectType))
+				if (GetAccType(candidate).Equals(primaryEffect))
 				{
-					list.Add(equipUIInfo6);
+					primaryAccessories.Add(candidate);
 				}
-				else if (GetAccType(equipUIInfo6).Equals(effectType2))
+				else if (GetAccType(candidate).Equals(secondaryEffect))
 				{
-					list2.Add(equipUIInfo6);
-				}
-				else
-				{
-					list3.Add(equipUIInfo6);
-				}
-			}
-			else if (equipUIInfo6.itemType.Equals("ARMOR"))
-			{
-				equipUIInfo2 = GetEquip(characterUIInfo.id, equipUIInfo2, equipUIInfo6);
-			}
-			else if (equipUIInfo6.itemType.Equals("HELMET"))
-			{
-				equipUIInfo3 = GetEquip(characterUIInfo.id, equipUIInfo3, equipUIInfo6);
-			}
-			else if (equipUIInfo6.itemType.Equals("SHIELD"))
-			{
-				if (flag)
-				{
-					equipUIInfo4 = GetEquip(characterUIInfo.id, equipUIInfo4, equipUIInfo6);
-				}
-			}
-			else if (CheckMount(equipUIInfo6.itemType, mountableDic))
-			{
-				if (empty.Equals(equipUIInfo6.itemType))
-				{
-					list4.Add(equipUIInfo6);
+					secondaryAccessories.Add(candidate);
 				}
 				else
 				{
-					list5.Add(equipUIInfo6);
+					otherAccessories.Add(candidate);
+				}
+			}
+			else if (candidate.itemType.Equals("ARMOR"))
+			{
+				bestArmor = GetEquip(characterUIInfo.id, bestArmor, candidate);
+			}
+			else if (candidate.itemType.Equals("HELMET"))
+			{
+				bestHelmet = GetEquip(characterUIInfo.id, bestHelmet, candidate);
+			}
+			else if (candidate.itemType.Equals("SHIELD"))
+			{
+				if (canMountShield)
+				{
+					bestShield = GetEquip(characterUIInfo.id, bestShield, candidate);
+				}
+			}
+			else if (CheckMount(candidate.itemType, mountableDic))
+			{
+				if (preferredWeaponType.Equals(candidate.itemType))
+				{
+					preferredWeapons.Add(candidate);
+				}
+				else
+				{
+					otherWeapons.Add(candidate);
 				}
 			}
 		}
 		// Accessory priority is the primary-stat effect first, then the secondary one, then
 		// anything else. Only the first non-empty group is searched, so a low-rarity INT_UP
 		// accessory beats a high-rarity other accessory.
-		if (list.Count != 0)
+		if (primaryAccessories.Count != 0)
 		{
-			equipUIInfo = list[0];
-			for (int i = 0; i < list.Count; i++)
+			bestAccessory = primaryAccessories[0];
+			for (int i = 0; i < primaryAccessories.Count; i++)
 			{
-				equipUIInfo = GetAccessory(characterUIInfo.id, equipUIInfo, list[i]);
+				bestAccessory = GetAccessory(characterUIInfo.id, bestAccessory, primaryAccessories[i]);
 			}
 		}
-		else if (list2.Count != 0)
+		else if (secondaryAccessories.Count != 0)
 		{
-			equipUIInfo = list2[0];
-			for (int j = 0; j < list2.Count; j++)
+			bestAccessory = secondaryAccessories[0];
+			for (int j = 0; j < secondaryAccessories.Count; j++)
 			{
-				equipUIInfo = GetAccessory(characterUIInfo.id, equipUIInfo, list2[j]);
+				bestAccessory = GetAccessory(characterUIInfo.id, bestAccessory, secondaryAccessories[j]);
 			}
 		}
 		else
 		{
 			// This loop has no seed from the group, so it starts from the accessory already
 			// equipped.
-			for (int k = 0; k < list3.Count; k++)
+			for (int k = 0; k < otherAccessories.Count; k++)
 			{
-				equipUIInfo = GetAccessory(characterUIInfo.id, equipUIInfo, list3[k]);
+				bestAccessory = GetAccessory(characterUIInfo.id, bestAccessory, otherAccessories[k]);
 			}
 		}
 		// Weapons of the job's preferred type (STAFF or BOW) win over all other mountable weapons
 		// when any exist. For other jobs the preferred type stays empty, so every weapon lands in
-		// list5.
-		if (list4.Count != 0)
+		// otherWeapons.
+		if (preferredWeapons.Count != 0)
 		{
-			for (int l = 0; l < list4.Count; l++)
+			for (int l = 0; l < preferredWeapons.Count; l++)
 			{
-				equipUIInfo5 = GetEquip(characterUIInfo.id, equipUIInfo5, list4[l]);
+				bestWeapon = GetEquip(characterUIInfo.id, bestWeapon, preferredWeapons[l]);
 			}
 		}
 		else
 		{
-			for (int m = 0; m < list5.Count; m++)
+			for (int m = 0; m < otherWeapons.Count; m++)
 			{
-				equipUIInfo5 = GetEquip(characterUIInfo.id, equipUIInfo5, list5[m]);
+				bestWeapon = GetEquip(characterUIInfo.id, bestWeapon, otherWeapons[m]);
 			}
 		}
-		// Runs even when no weapon qualified, so equipUIInfo5 may be null here; it starts
+		// Runs even when no weapon qualified, so bestWeapon may be null here; it starts
 		// from the equipped weapon slot. Any weapon other than 1SWORD or DAGGER drops the shield
 		// from the result.
-		if (equipUIInfo5 != null && !equipUIInfo5.itemType.Equals("1SWORD") && !equipUIInfo5.itemType.Equals("DAGGER"))
+		if (bestWeapon != null && !bestWeapon.itemType.Equals("1SWORD") && !bestWeapon.itemType.Equals("DAGGER"))
 		{
-			equipUIInfo4 = null;
+			bestShield = null;
 		}
 		// Holds only slots whose best pick differs from what is equipped now. Requests are sent
 		// one at a time, each from the previous response, so the server sees them in order.
 		bestEuqipIndexList = new List<int>();
-		if (equipUIInfo != null)
+		if (bestAccessory != null)
 		{
 			if (equipAccessoriesInfo.getEquipInfo == null)
 			{
-				bestEuqipIndexList.Add(equipUIInfo.idx);
+				bestEuqipIndexList.Add(bestAccessory.idx);
 			}
-			else if (equipAccessoriesInfo.getEquipInfo.idx != equipUIInfo.idx)
+			else if (equipAccessoriesInfo.getEquipInfo.idx != bestAccessory.idx)
 			{
-				bestEuqipIndexList.Add(equipUIInfo.idx);
+				bestEuqipIndexList.Add(bestAccessory.idx);
 			}
 		}
-		if (equipUIInfo2 != null)
+		if (bestArmor != null)
 		{
 			if (equipArmorInfo.getEquipInfo == null)
 			{
-				bestEuqipIndexList.Add(equipUIInfo2.idx);
+				bestEuqipIndexList.Add(bestArmor.idx);
 			}
-			else if (equipArmorInfo.getEquipInfo.idx != equipUIInfo2.idx)
+			else if (equipArmorInfo.getEquipInfo.idx != bestArmor.idx)
 			{
-				bestEuqipIndexList.Add(equipUIInfo2.idx);
+				bestEuqipIndexList.Add(bestArmor.idx);
 			}
 		}
-		if (equipUIInfo3 != null)
+		if (bestHelmet != null)
 		{
 			if (equipCasqueInfo.getEquipInfo == null)
 			{
-				bestEuqipIndexList.Add(equipUIInfo3.idx);
+				bestEuqipIndexList.Add(bestHelmet.idx);
 			}
-			else if (equipCasqueInfo.getEquipInfo.idx != equipUIInfo3.idx)
+			else if (equipCasqueInfo.getEquipInfo.idx != bestHelmet.idx)
 			{
-				bestEuqipIndexList.Add(equipUIInfo3.idx);
+				bestEuqipIndexList.Add(bestHelmet.idx);
 			}
 		}
-		if (equipUIInfo4 != null)
+		if (bestShield != null)
 		{
 			if (equipShieldInfo.getEquipInfo == null)
 			{
-				bestEuqipIndexList.Add(equipUIInfo4.idx);
+				bestEuqipIndexList.Add(bestShield.idx);
 			}
-			else if (equipShieldInfo.getEquipInfo.idx != equipUIInfo4.idx)
+			else if (equipShieldInfo.getEquipInfo.idx != bestShield.idx)
 			{
-				bestEuqipIndexList.Add(equipUIInfo4.idx);
+				bestEuqipIndexList.Add(bestShield.idx);
 			}
 		}
-		if (equipUIInfo5 != null)
+		if (bestWeapon != null)
 		{
 			if (equipWeaponInfo.getEquipInfo == null)
 			{
-				bestEuqipIndexList.Add(equipUIInfo5.idx);
+				bestEuqipIndexList.Add(bestWeapon.idx);
 			}
-			else if (equipWeaponInfo.getEquipInfo.idx != equipUIInfo5.idx)
+			else if (equipWeaponInfo.getEquipInfo.idx != bestWeapon.idx)
 			{
-				bestEuqipIndexList.Add(equipUIInfo5.idx);
+				bestEuqipIndexList.Add(bestWeapon.idx);
 			}
 		}
 		// Sends only the first request here; resultItemsInfo chains the rest. An empty list is
