@@ -124,11 +124,11 @@ public class GiftUI : SYLayer
 
 	private void LoadScrollItem(MailboxUIInfo _mailBoxInfo)
 	{
-		GameObject gameObject = SYResourceManager.loadAssetResourcesGameObject("ui_etc", "ItemGiftInfo");
-		this.scrollUI.AddDragItem(gameObject);
-		ItemGiftInfo component = gameObject.GetComponent<ItemGiftInfo>();
-		component.init(_mailBoxInfo, this.settingsInfo);
-		this.itemGiftInfoList.Add(component);
+		GameObject giftRow = SYResourceManager.loadAssetResourcesGameObject("ui_etc", "ItemGiftInfo");
+		this.scrollUI.AddDragItem(giftRow);
+		ItemGiftInfo giftInfo = giftRow.GetComponent<ItemGiftInfo>();
+		giftInfo.init(_mailBoxInfo, this.settingsInfo);
+		this.itemGiftInfoList.Add(giftInfo);
 	}
 
 	private void TabChange(GiftUI.eGiftType _giftType)

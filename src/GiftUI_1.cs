@@ -155,8 +155,8 @@ public class GiftUI_1 : SYLayer
 	/// </summary>
 	private void OnReceive(GameObject _obj)
 	{
-		ItemGiftInfo component = _obj.GetComponent<ItemGiftInfo>();
-		this.scrollUI.UpdateInfoList(component.index, component.GetMailboxUIInfo());
+		ItemGiftInfo giftInfo = _obj.GetComponent<ItemGiftInfo>();
+		this.scrollUI.UpdateInfoList(giftInfo.index, giftInfo.GetMailboxUIInfo());
 	}
 
 	private void LoadScrollItem(MailboxUIInfo _mailBoxInfo)
