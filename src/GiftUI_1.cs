@@ -270,48 +270,48 @@ public class GiftUI_1 : SYLayer
 		{
 		case "ITEM":
 		{
-			int num = SYGameDataManager.Instance.getItemCount(mailboxUIInfo.typeSub) + mailboxUIInfo.amount;
+			int itemCountAfter = SYGameDataManager.Instance.getItemCount(mailboxUIInfo.typeSub) + mailboxUIInfo.amount;
 			// Strictly below the limit: with a limit of 999, holding 990 and receiving 9 gives
 			// 999, so the gift is refused.
-			return num < this.settingsInfo.item;
+			return itemCountAfter < this.settingsInfo.item;
 		}
 		case "EQUIPMENT":
 		{
 			int count = SYGameDataManager.Instance.CharacterInfo.EquipInfo.getEquipmentList().Count;
 			Dictionary<string, object> userInfo = SYGameDataManager.Instance.getUserInfo();
-			int num2 = int.Parse(userInfo["inventory_count_equipments"].ToString());
+			int equipCapacity = int.Parse(userInfo["inventory_count_equipments"].ToString());
 			// Only checks that a free equipment slot exists; the gift amount is not used.
-			return count < num2;
+			return count < equipCapacity;
 		}
 		case "GOLD":
 		{
-			Dictionary<string, object> userInfo2 = SYGameDataManager.Instance.getUserInfo();
-			int num3 = int.Parse(userInfo2["gold"].ToString()) + mailboxUIInfo.amount;
-			return num3 < this.settingsInfo.gold;
+			Dictionary<string, object> userInfo = SYGameDataManager.Instance.getUserInfo();
+			int goldAfter = int.Parse(userInfo["gold"].ToString()) + mailboxUIInfo.amount;
+			return goldAfter < this.settingsInfo.gold;
 		}
 		case "CASH":
 		{
-			int num4 = SYGameDataManager.Instance.getUserCash() + mailboxUIInfo.amount;
-			return num4 < this.settingsInfo.cash;
+			int cashAfter = SYGameDataManager.Instance.getUserCash() + mailboxUIInfo.amount;
+			return cashAfter < this.settingsInfo.cash;
 		}
 		case "POINT":
 		{
-			Dictionary<string, object> userInfo3 = SYGameDataManager.Instance.getUserInfo();
-			int num5 = int.Parse(userInfo3["gacha_point"].ToString()) + mailboxUIInfo.amount;
-			return num5 < this.settingsInfo.point;
+			Dictionary<string, object> userInfo = SYGameDataManager.Instance.getUserInfo();
+			int pointAfter = int.Parse(userInfo["gacha_point"].ToString()) + mailboxUIInfo.amount;
+			return pointAfter < this.settingsInfo.point;
 		}
 		case "MEDAL_GOLD":
 		{
-			Dictionary<string, object> userInfo4 = SYGameDataManager.Instance.getUserInfo();
-			int num6 = int.Parse(userInfo4["medal_gold"].ToString()) + mailboxUIInfo.amount;
+			Dictionary<string, object> userInfo = SYGameDataManager.Instance.getUserInfo();
+			int medalGoldAfter = int.Parse(userInfo["medal_gold"].ToString()) + mailboxUIInfo.amount;
 			// Gold and silver medals use the same point limit as gacha points.
-			return num6 < this.settingsInfo.point;
+			return medalGoldAfter < this.settingsInfo.point;
 		}
 		case "MEDAL_SILVER":
 		{
-			Dictionary<string, object> userInfo5 = SYGameDataManager.Instance.getUserInfo();
-			int num7 = int.Parse(userInfo5["medal_silver"].ToString()) + mailboxUIInfo.amount;
-			return num7 < this.settingsInfo.point;
+			Dictionary<string, object> userInfo = SYGameDataManager.Instance.getUserInfo();
+			int medalSilverAfter = int.Parse(userInfo["medal_silver"].ToString()) + mailboxUIInfo.amount;
+			return medalSilverAfter < this.settingsInfo.point;
 		}
 		}
 		return true;
@@ -332,70 +332,70 @@ public class GiftUI_1 : SYLayer
 			{
 			case "ITEM":
 			{
-				Dictionary<string, object> dictionary = (Dictionary<string, object>)_result["result"];
-				ArrayList arrayList = SYDefine.convertObjectToArray(dictionary, "update");
-				ArrayList arrayList2 = SYDefine.convertObjectToArray(dictionary, "new");
-				if (arrayList != null)
+				Dictionary<string, object> reply = (Dictionary<string, object>)_result["result"];
+				ArrayList updated = SYDefine.convertObjectToArray(reply, "update");
+				ArrayList added = SYDefine.convertObjectToArray(reply, "new");
+				if (updated != null)
 				{
-					SYGameDataManager.Instance.updateItems(arrayList);
+					SYGameDataManager.Instance.updateItems(updated);
 				}
-				if (arrayList2 != null)
+				if (added != null)
 				{
-					SYGameDataManager.Instance.updateItems(arrayList2);
+					SYGameDataManager.Instance.updateItems(added);
 				}
 				break;
 			}
 			case "EQUIPMENT":
 			{
-				ArrayList arrayList3 = SYDefine.convertObjectToArray(_result, "result");
-				if (arrayList3 != null)
+				ArrayList equipments = SYDefine.convertObjectToArray(_result, "result");
+				if (equipments != null)
 				{
-					SYGameDataManager.Instance.CharacterInfo.EquipInfo.addEquipments(arrayList3);
+					SYGameDataManager.Instance.CharacterInfo.EquipInfo.addEquipments(equipments);
 				}
 				break;
 			}
 			case "GOLD":
 			{
-				Dictionary<string, object> dictionary2 = SYDefine.convertObjectToDictionary(_result, "result");
-				if (dictionary2 != null)
+				Dictionary<string, object> reply = SYDefine.convertObjectToDictionary(_result, "result");
+				if (reply != null)
 				{
-					SYGameDataManager.Instance.SetChangeUserInfo(dictionary2);
+					SYGameDataManager.Instance.SetChangeUserInfo(reply);
 				}
 				break;
 			}
 			case "CASH":
 			{
-				Dictionary<string, object> dictionary3 = SYDefine.convertObjectToDictionary(_result, "result");
-				if (dictionary3 != null)
+				Dictionary<string, object> reply = SYDefine.convertObjectToDictionary(_result, "result");
+				if (reply != null)
 				{
-					SYGameDataManager.Instance.SetChangeUserInfo(dictionary3);
+					SYGameDataManager.Instance.SetChangeUserInfo(reply);
 				}
 				break;
 			}
 			case "POINT":
 			{
-				Dictionary<string, object> dictionary4 = SYDefine.convertObjectToDictionary(_result, "result");
-				if (dictionary4 != null)
+				Dictionary<string, object> reply = SYDefine.convertObjectToDictionary(_result, "result");
+				if (reply != null)
 				{
-					SYGameDataManager.Instance.SetChangeUserInfo(dictionary4);
+					SYGameDataManager.Instance.SetChangeUserInfo(reply);
 				}
 				break;
 			}
 			case "MEDAL_GOLD":
 			{
-				Dictionary<string, object> dictionary5 = SYDefine.convertObjectToDictionary(_result, "result");
-				if (dictionary5 != null)
+				Dictionary<string, object> reply = SYDefine.convertObjectToDictionary(_result, "result");
+				if (reply != null)
 				{
-					SYGameDataManager.Instance.SetChangeUserInfo(dictionary5);
+					SYGameDataManager.Instance.SetChangeUserInfo(reply);
 				}
 				break;
 			}
 			case "MEDAL_SILVER":
 			{
-				Dictionary<string, object> dictionary6 = SYDefine.convertObjectToDictionary(_result, "result");
-				if (dictionary6 != null)
+				Dictionary<string, object> reply = SYDefine.convertObjectToDictionary(_result, "result");
+				if (reply != null)
 				{
-					SYGameDataManager.Instance.SetChangeUserInfo(dictionary6);
+					SYGameDataManager.Instance.SetChangeUserInfo(reply);
 				}
 				break;
 			}
