@@ -84,15 +84,15 @@ public class EffecEnchantEquip : EffecEnchantEquip_base
 		// Consumed equipment fills the first slots, then items continue in the following slots.
 		// soureSlotList must have at least this many entries.
 		soureItemCount	= equipInfoList.Count + itemInfoList.Count;
-		int	teum = 0;
-		for(int i=0; i<equipInfoList.Count; ++teum, ++i)
+		int	slotIndex = 0;
+		for(int i=0; i<equipInfoList.Count; ++slotIndex, ++i)
 		{
-			soureSlotList[teum].SetSoure(equipInfoList[i]);
+			soureSlotList[slotIndex].SetSoure(equipInfoList[i]);
 		}
 		
-		for(int i=0; i<itemInfoList.Count; ++teum, ++i)
+		for(int i=0; i<itemInfoList.Count; ++slotIndex, ++i)
 		{
-			soureSlotList[teum].SetSoure(itemInfoList[i]);
+			soureSlotList[slotIndex].SetSoure(itemInfoList[i]);
 		}
 
 		objUIRemove.objShopBg.SetActive( false );
