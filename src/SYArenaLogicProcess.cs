@@ -462,18 +462,17 @@ public class SYArenaLogicProcess : MonoBehaviour
 				return null;
 			int team = user.GetVariable("team").GetIntValue();
 
-			SYArenaCharacter m_character = null;
+			SYArenaCharacter character = null;
 
 			if (team == Instance.MyTeam)
 			{
-				m_character = findCharacter_Ally(id);
+				character = findCharacter_Ally(id);
 			}
 			else
 			{
-				m_character = findCharacter_Enemy(id);
+				character = findCharacter_Enemy(id);
 			}
 
-			SYArenaCharacter character = m_character;
 			// Throws if the user is in the room but not in our lists.
 			return character.CharacterScript;
 		}
