@@ -101,9 +101,9 @@ public class EffectRaidInfo : SYLayer
 		// onward it shows 0.
 		if(level_max > level)
 		{
-			int repled = level_max - level + 1;
+			int attacksLeft = level_max - level + 1;
 			
-			labelRaidCount.text = Define.GetSYServerText(22004, repled.ToString());
+			labelRaidCount.text = Define.GetSYServerText(22004, attacksLeft.ToString());
 		}
 		else
 		{
