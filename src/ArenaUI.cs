@@ -360,7 +360,7 @@ public class ArenaUI : SYLayer
         return true;
     }
     
-    public SYMonsterScript loadMonster(string id, int level, int row, int col, Dictionary<string, object> data, bool isShowAction)
+    public SYMonsterScript loadMonster(string id, int level, int pos_x, int pos_y, Dictionary<string, object> data, bool isShowAction)
     {
         // Callers passing null get default data: not a boss, no rewards.
         if (data == null)
@@ -381,7 +381,7 @@ public class ArenaUI : SYLayer
         GameObject monsterPrefab = SYResourceManager.load("prefab/character/monster/" + resource_id, string.Empty);
         GameObject obj = SYSceneManager.Instance.m_CharacterLayer.addChild(monsterPrefab, 0);
         SYMonsterScript script = obj.GetComponent<SYMonsterScript>();
-        script.init(id, level, row, col, data, monsterSize);
+        script.init(id, level, pos_x, pos_y, data, monsterSize);
         // Kept so updateScreen_Icon can build the turn icon name from it.
         script.m_ResourceID = resource_id;
 
