@@ -170,7 +170,7 @@ public class Define_Resist : MonoBehaviour
     public void setResistWithID ( string id, string table_name )
     {
         // The table row must hold a "res" record with all eight keys, or setResist throws.
-        Dictionary<string, System.Object> item = ( Dictionary<string, System.Object> ) SYGameInfoManager.Instance.getInfoByID ( table_name, id );
+        Dictionary<string, System.Object> item = SYGameInfoManager.Instance.getInfoByID ( table_name, id );
         setResist ( ( Dictionary<string, System.Object> ) item["res"] );
     }
 

@@ -180,7 +180,7 @@ public class Define_Status : MonoBehaviour
     /// </summary>
     public void setStatusWithID ( int level, string id, string table_name )
     {
-        Dictionary<string, System.Object> item = ( Dictionary<string, System.Object> ) SYGameInfoManager.Instance.getInfoByID ( table_name, id );
+        Dictionary<string, System.Object> item = SYGameInfoManager.Instance.getInfoByID ( table_name, id );
 
         float lv_max;
         float hp = 0, hp_max = 0;

@@ -137,7 +137,7 @@ public class EffectRaidInfo : SYLayer
 	/// </summary>
 	void SetTimeRemove(float _time)
 	{
-		int minute = (int)_time / (int)60;
+		int minute = (int)_time / 60;
 		int second = (int)_time - (60 * minute);
 		
 		labelTimeLimit.text = Define.GetSYServerText(22005, string.Format("{0,2}:{1,2}", minute.ToString("D2"), second.ToString("D2")));

@@ -446,14 +446,14 @@ public class PageDragUI : PageDragUIItem
 			{
 				// The bar shows only when the content is longer than the view, e.g. 640/1280 =
 				// 0.5.
-				float scrollValue = (float)scrollBoundWidth / scrollAddWidth;
+				float scrollValue = scrollBoundWidth / scrollAddWidth;
 				scrollValue = Mathf.Clamp01(scrollValue);
 				scrollBar.gameObject.SetActive(scrollValue < 1.0f);		//바의 사이즈값이 1보다 작을 때만 보인다.
 				scrollValue = scrollValue == 0.0f ? 1.0f : scrollValue;
 			}
 			else
 			{
-				float scrollValue = (float)scrollBoundHeight / scrollAddHeight;
+				float scrollValue = scrollBoundHeight / scrollAddHeight;
 				scrollValue = Mathf.Clamp01(scrollValue);
 				scrollBar.gameObject.SetActive(scrollValue < 1.0f);		//바의 사이즈값이 1보다 작을 때만 보인다.
 				scrollValue = scrollValue == 0.0f ? 1.0f : scrollValue;

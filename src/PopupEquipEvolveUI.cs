@@ -604,7 +604,7 @@ public class PopupEquipEvolveUI_1 : SYLayer_Popup
 	{
 		// Turns a flat slot index into its row and refreshes only that row. Example: index 12 is
 		// row 2, covering slots 10 to 14.
-		int lstartIndex = (int)(_index/5);
+		int lstartIndex = _index/5;
 
 		ArrayList _array= new ArrayList();
 

@@ -244,7 +244,7 @@ public class PopupSkillEnchantUI : SYLayer_Popup
 		smithyItemList.Clear();
 		// Rounds up so a partial last row of materials still gets its own row; e.g. 7 materials
 		// need 2 rows.
-		int count = (int)smithyItemSlotList.Count / 5;
+		int count = smithyItemSlotList.Count / 5;
 		count = (smithyItemSlotList.Count % 5 != 0) ? count+1 : count;
 		for (int i=0; i<count; ++i)
 		{

@@ -136,7 +136,7 @@ public class Raid_BeastUI_1 : SYLayer
 	{
 		// Ceiling division, for example 9 bosses with 4 per page gives 3 pages. An empty list
 		// gives zero pages.
-		int pageCount = (bossInfoList.Count % scrollCountWidth != 0 ? 1 : 0) + (int)(bossInfoList.Count / scrollCountWidth);
+		int pageCount = (bossInfoList.Count % scrollCountWidth != 0 ? 1 : 0) + (bossInfoList.Count / scrollCountWidth);
 
 		this.pageCount = pageCount;
 

@@ -593,7 +593,7 @@ public class SYCharacterScript : SYLayer
             this.m_BaseHPSP.gameObject.transform.localPosition = new Vector3(this.m_BaseHPSP.gameObject.transform.localPosition.x, this.m_BaseHPSP.gameObject.transform.localPosition.y, -11.0f);
             this.m_Bar_HP.gameObject.SetActive(this.m_Is_Visble_HP);
             this.m_Bar_MP.gameObject.SetActive(this.m_Is_Visble_MP);
-            GameObject effectObject = this.addChild(SYResourceManager.loadAssetGameObject("effect_battle", "Character_Element"), 0) as GameObject;
+            GameObject effectObject = this.addChild(SYResourceManager.loadAssetGameObject("effect_battle", "Character_Element"), 0);
             this.m_CharacterElement = effectObject.GetComponent<Character_Element_Script>();
             this.m_CharacterElement.transform.localPosition = this.m_BaseHPSP.transform.localPosition;
             this.m_CharacterElement.init();

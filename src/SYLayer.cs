@@ -83,7 +83,7 @@ public class SYLayer : MonoBehaviour {
 		
 		for(int i=0; i<_child.transform.childCount; i++)
 		{
-			GameObject		_obj	= (GameObject)_child.transform.GetChild(i).gameObject;
+			GameObject		_obj	= _child.transform.GetChild(i).gameObject;
 			replaceChildDepth(_obj, parent_depth);
 			
 			int childDepth	= getOriginalDepth(_obj);
@@ -185,7 +185,7 @@ public class SYLayer : MonoBehaviour {
 		
 		for(int i=0; i < _trans.childCount; i ++)
 		{
-			GameObject		_obj	= (GameObject)_trans.GetChild(i).gameObject;
+			GameObject		_obj	= _trans.GetChild(i).gameObject;
 			
 			UIPanel 	_objScript	= _obj.GetComponent<UIPanel>();
 			if (_objScript != null)
@@ -221,7 +221,7 @@ public class SYLayer : MonoBehaviour {
 		
 		for(int i=0; i < parant_trans.childCount; i++)
 		{
-			GameObject		_child	= (GameObject)parant_trans.GetChild(i).gameObject;
+			GameObject		_child	= parant_trans.GetChild(i).gameObject;
 			
 			if (_child.Equals(obj))
 			{

@@ -146,7 +146,7 @@ public sealed class SYResourceManager
         }
 
         // Resources.LoadAssetAtPath only finds assets in the editor.
-        UnityEngine.Object obj = (UnityEngine.Object)Resources.LoadAssetAtPath(path, typeof(GameObject));
+        UnityEngine.Object obj = Resources.LoadAssetAtPath(path, typeof(GameObject));
         if (obj)
         {
             m_Resources[path] = obj;

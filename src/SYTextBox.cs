@@ -409,7 +409,7 @@ public class SYTextBox : MonoBehaviour
         }
         else
         {
-            UISprite sprite = (UISprite)m_animationEmoticon.GetComponent<UISprite>();
+            UISprite sprite = m_animationEmoticon.GetComponent<UISprite>();
             m_animationEmoticon.transform.localPosition = new Vector3(sprite.width, -m_baseSprite.height);
             m_animationEmoticon.transform.localScale = new Vector3(-1, 1, 1);
         }

@@ -145,7 +145,7 @@ public class SYTutorialManager : MonoBehaviour
 		{
 			return 0;
 		}
-		return (int)m_TutorialProgressList[m_TutorialName];
+		return m_TutorialProgressList[m_TutorialName];
 	}
 	
 	public void startTutorialGame()

@@ -37,7 +37,7 @@ public class ScrollMapItem_ScaleButton : ScrollMapItem
 		{
 			if (!mStarted) Start();
 
-			TweenScale ts = TweenScale.Begin(tweenTarget.gameObject, duration, isPressed ? Vector3.Scale(mScale, pressed) : mScale) as TweenScale;
+			TweenScale ts = TweenScale.Begin(tweenTarget.gameObject, duration, isPressed ? Vector3.Scale(mScale, pressed) : mScale);
 			ts.method = UITweener.Method.EaseInOut;
 		}
 	}

@@ -59,7 +59,7 @@ public class ScrollUIItem_ScaleButton : ScrollUIItem
 				// On release, the item goes back to hover scale if still highlighted, otherwise to
 				// its rest scale.
 				TweenScale ts = TweenScale.Begin(tweenTarget.gameObject, duration, isPressed ? Vector3.Scale(mScale, pressed) :
-					(UICamera.IsHighlighted(gameObject) ? Vector3.Scale(mScale, hover) : mScale)) as TweenScale;
+					(UICamera.IsHighlighted(gameObject) ? Vector3.Scale(mScale, hover) : mScale));
 				ts.method = UITweener.Method.EaseInOut;
 			}
 		}
@@ -73,7 +73,7 @@ public class ScrollUIItem_ScaleButton : ScrollUIItem
 
 			// Unlike OnPress, there is no null check here, and tweenTarget falls back to this
 			// transform.
-			TweenScale ts = TweenScale.Begin(tweenTarget.gameObject, duration, isOver ? Vector3.Scale(mScale, hover) : mScale) as TweenScale;
+			TweenScale ts = TweenScale.Begin(tweenTarget.gameObject, duration, isOver ? Vector3.Scale(mScale, hover) : mScale);
 			ts.method = UITweener.Method.EaseInOut;
 		}
 	}

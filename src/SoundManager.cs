@@ -296,7 +296,7 @@ public class SoundManager : MonoBehaviour
 		if(reserveBgmSoundIndex == _index)
 			return;
 		
-		reserveBgmSoundIndex = (SoundBGM)_index;
+		reserveBgmSoundIndex = _index;
 		
 		int index = (int)reserveBgmSoundIndex;
 		
@@ -321,7 +321,7 @@ public class SoundManager : MonoBehaviour
 		if(reserveBgmSoundIndex == _index)
 			return;
 		
-		reserveBgmSoundIndex = (SoundBGM)_index;
+		reserveBgmSoundIndex = _index;
 		
 		int index = (int)reserveBgmSoundIndex;
 		
