@@ -264,13 +264,12 @@ public class GiftUI_1 : SYLayer
 	/// </summary>
 	public bool CheckReceive(MailboxUIInfo _mailboxUIInfo)
 	{
-		MailboxUIInfo mailboxUIInfo = _mailboxUIInfo;
-		string type = mailboxUIInfo.type;
+		string type = _mailboxUIInfo.type;
 		switch (type)
 		{
 		case "ITEM":
 		{
-			int itemCountAfter = SYGameDataManager.Instance.getItemCount(mailboxUIInfo.typeSub) + mailboxUIInfo.amount;
+			int itemCountAfter = SYGameDataManager.Instance.getItemCount(_mailboxUIInfo.typeSub) + _mailboxUIInfo.amount;
 			// Strictly below the limit: with a limit of 999, holding 990 and receiving 9 gives
 			// 999, so the gift is refused.
 			return itemCountAfter < this.settingsInfo.item;
@@ -286,31 +285,31 @@ public class GiftUI_1 : SYLayer
 		case "GOLD":
 		{
 			Dictionary<string, object> userInfo = SYGameDataManager.Instance.getUserInfo();
-			int goldAfter = int.Parse(userInfo["gold"].ToString()) + mailboxUIInfo.amount;
+			int goldAfter = int.Parse(userInfo["gold"].ToString()) + _mailboxUIInfo.amount;
 			return goldAfter < this.settingsInfo.gold;
 		}
 		case "CASH":
 		{
-			int cashAfter = SYGameDataManager.Instance.getUserCash() + mailboxUIInfo.amount;
+			int cashAfter = SYGameDataManager.Instance.getUserCash() + _mailboxUIInfo.amount;
 			return cashAfter < this.settingsInfo.cash;
 		}
 		case "POINT":
 		{
 			Dictionary<string, object> userInfo = SYGameDataManager.Instance.getUserInfo();
-			int pointAfter = int.Parse(userInfo["gacha_point"].ToString()) + mailboxUIInfo.amount;
+			int pointAfter = int.Parse(userInfo["gacha_point"].ToString()) + _mailboxUIInfo.amount;
 			return pointAfter < this.settingsInfo.point;
 		}
 		case "MEDAL_GOLD":
 		{
 			Dictionary<string, object> userInfo = SYGameDataManager.Instance.getUserInfo();
-			int medalGoldAfter = int.Parse(userInfo["medal_gold"].ToString()) + mailboxUIInfo.amount;
+			int medalGoldAfter = int.Parse(userInfo["medal_gold"].ToString()) + _mailboxUIInfo.amount;
 			// Gold and silver medals use the same point limit as gacha points.
 			return medalGoldAfter < this.settingsInfo.point;
 		}
 		case "MEDAL_SILVER":
 		{
 			Dictionary<string, object> userInfo = SYGameDataManager.Instance.getUserInfo();
-			int medalSilverAfter = int.Parse(userInfo["medal_silver"].ToString()) + mailboxUIInfo.amount;
+			int medalSilverAfter = int.Parse(userInfo["medal_silver"].ToString()) + _mailboxUIInfo.amount;
 			return medalSilverAfter < this.settingsInfo.point;
 		}
 		}

@@ -88,8 +88,7 @@ public class MainUI_Position : SYLayer {
         slotCharaList.Clear ();
         ArrayList cList = SYGameDataManager.Instance.CharacterInfo.getCharacterList ();
         foreach(Dictionary<string, object> charInfo in cList) {
-            Dictionary<string, object> sm_MemberCharInfo = (Dictionary<string, object>)charInfo;
-            CharacterUIInfo characterInfo = new CharacterUIInfo (sm_MemberCharInfo);
+            CharacterUIInfo characterInfo = new CharacterUIInfo (charInfo);
             characterInfoDic.Add (characterInfo.id, characterInfo);
         }      
 

@@ -125,11 +125,10 @@ public class PopupLibratBounusUI : SYLayer_Popup {
 		for (int i = 0; i < libraryBounusInfoList.Count; i++) {
 			//maxgrade에 맞는 버튼
 			if (ibraryUIInfo.maxGrade > i) {
-				int increase = i;
 				// Each later slot moves one step up the rarity list from the item's base rarity.
 				// For example, with a base index of 2, slot 0 reads RarityList[2] and slot 2 reads
 				// RarityList[4].
-				int rarityIndex = DefineItem.GetNowRarityIndex (_rarity) + increase;
+				int rarityIndex = DefineItem.GetNowRarityIndex (_rarity) + i;
 				int rarity = DefineItem.RarityList [rarityIndex];
 
 				//갯수에 맞는 버튼

@@ -2629,9 +2629,7 @@ public class SYCharacterScript : SYLayer
             return 0;
         }
 
-        int damage2 = this.getDamage(target, true);
-
-        return damage2;
+        return this.getDamage(target, true);
     }
     
     public void playSkillSound(Dictionary<string, object> skill_info, string key)
@@ -2803,8 +2801,7 @@ public class SYCharacterScript : SYLayer
             string effect = m_SkillInfo[effect_s].ToString();
             if (effect.Length > 1)
             {
-                string effectName = effect;
-                runEffectAutoFlipX(effectName, 5.0f);
+                runEffectAutoFlipX(effect, 5.0f);
             }
         }
         
@@ -2863,8 +2860,7 @@ public class SYCharacterScript : SYLayer
             string effect = skill_info[effect_s].ToString();
             if (effect.Length > 1)
             {
-                string effectName = effect;
-                GameObject effectObject = this.runEffect(effectName, isCharacter ? this : SYSceneManager.Instance.m_HighEffectLayer, !this.m_IsEnemy, 10);
+                GameObject effectObject = this.runEffect(effect, isCharacter ? this : SYSceneManager.Instance.m_HighEffectLayer, !this.m_IsEnemy, 10);
 
                 // For player-side casters, flag values 2 and 3 mirror the effect's x offset.
                 if (!this.m_IsEnemy)

@@ -273,8 +273,7 @@ public class SYGameInfoManager : MonoBehaviour
 		
 		PlayerPrefs.SetString( getKey(command), encryptString );
 		
-		Dictionary<string,object> info = result;
-		object itemObject = info["info"];
+		object itemObject = result["info"];
 		
 		m_InfoObject[command] = itemObject;
 		--m_RequestCount;

@@ -1372,8 +1372,7 @@ public class SYGameLogicProcess : SYBaseLogicProcess
 		if ( !IsSkip() )
 			yield return new WaitForSeconds(t);
 		
-		bool isCheckAction = checkBeforeAction;
-		nextTurn(before_character, 1, isCheckAction);
+		nextTurn(before_character, 1, checkBeforeAction);
 	} // end C_nextTurnDelay
 	
 	public void nextTurn(SYCharacterScript before_character, int removeTurnCount = 1, bool checkBeforeAction = true )

@@ -209,8 +209,7 @@ public sealed class SYResourceManager
         // key.
         if (m_Resources.ContainsKey(key))
         {
-            UnityEngine.Object tmp = m_Resources[key];
-            return tmp;
+            return m_Resources[key];
         }
 
         UnityEngine.Object obj = null;

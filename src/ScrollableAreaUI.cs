@@ -140,8 +140,7 @@ public class ScrollableAreaUI : ScrollUIItem
 		// shorter than the visible area.
 		if(scrollEnable == false) return true;
 		
-		float contain = contentContainer;
-		if(contain < visibleAreaLength)
+		if(contentContainer < visibleAreaLength)
 			return true;
 		
 		return false;
