@@ -457,7 +457,7 @@ public class CharacterSelectUI : SYLayer
 	{
 		int state = int.Parse((string)result["state"]);
 
-		if (state == 1)
+		if (state == (int)SYDefine.eRESULT.OK)
 		{
 			SYGameDataManager.Instance.login();
 		}

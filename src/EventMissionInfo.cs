@@ -181,7 +181,7 @@ public class EventMissionInfo : SYLayer {
 	{
 		int state = int.Parse( (string)result["state"] );
 		
-		if( state == 1 )
+		if( state == (int)SYDefine.eRESULT.OK )
 		{
 			ArrayList info = SYDefine.convertObjectToArray( result, "info" );
 			

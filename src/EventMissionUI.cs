@@ -34,7 +34,7 @@ public class EventMissionUI : SYLayer {
 		int state = int.Parse( (string)result["state"] );
 	
 
-		if( state == 1 ) 
+		if( state == (int)SYDefine.eRESULT.OK ) 
 		{			
 			ArrayList info = SYDefine.convertObjectToArray( result, "info" );
 

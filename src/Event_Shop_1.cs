@@ -481,7 +481,7 @@ public class Event_Shop_1 : SYLayer
 	{
 		int state = int.Parse((string)result["state"]);
 		// Any state other than 1 leaves the cache empty, and the tab stays unfilled.
-		if(state == 1)
+		if(state == (int)SYDefine.eRESULT.OK)
 		{
 			SYGameDataManager.Instance.EventBuyHistory = SYDefine.convertObjectToArray(result, "info");
 
@@ -514,7 +514,7 @@ public class Event_Shop_1 : SYLayer
 	private void resultEventGoldShopList(Dictionary<string,object> result)
 	{
 		int state = int.Parse((string)result["state"]);
-		if(state == 1)
+		if(state == (int)SYDefine.eRESULT.OK)
 		{
 			SYGameDataManager.Instance.EventGoldShopList = SYDefine.convertObjectToArray(result, "info");
 

@@ -122,7 +122,7 @@ public class Event_Shop_Popup_1 : SYLayer_Popup {
 		// state is cast straight to string, so a missing or non-string value throws here.
 		int state = int.Parse( (string)result["state"] );
 
-		if( state == 1 )
+		if( state == (int)SYDefine.eRESULT.OK )
 		{
 			// This section assumes "result" is present; ContainsKey is called on it without a null
 			// check.

@@ -39,7 +39,7 @@ public class ExchangeUI : SYLayer {
         // empty.
         int state = int.Parse((string)result["state"]);
 
-        if(state == 1) {
+        if(state == (int)SYDefine.eRESULT.OK) {
            
             ArrayList infoList = SYDefine.convertObjectToArray(result, "info");
             if(infoList != null) {

@@ -58,7 +58,7 @@ public class FriendsUI : SYLayer
 	void resultFriendList(Dictionary<string, object> result)
 	{
 		int state = SYDefine.convertObjectToInt(result["state"]);
-		if (state == 1)
+		if (state == (int)SYDefine.eRESULT.OK)
 		{
 			friendList.Clear();
 			ArrayList userList = SYDefine.convertObjectToArray(SYDefine.convertObjectToDictionary(result, "result"), "user_list");

@@ -1013,7 +1013,7 @@ public class InvenUI : SYLayer
 		// unchanged.
 		int state = int.Parse((string)_result["state"]); 
 		
-		if(state == 1)
+		if(state == (int)SYDefine.eRESULT.OK)
 		{
 			Dictionary<string, object> results = (Dictionary<string, object>)_result["results"];
 			ArrayList lstUpdata = SYDefine.convertObjectToArray(results, "updated");
@@ -1073,7 +1073,7 @@ public class InvenUI : SYLayer
 	{
 		int state = int.Parse((string)result["state"]); 
 
-		if(state == 1)
+		if(state == (int)SYDefine.eRESULT.OK)
 		{
 			ArrayList results = (ArrayList)result["results"];
 			SYGameDataManager.Instance.updateItemMountList(results);
@@ -1104,7 +1104,7 @@ public class InvenUI : SYLayer
 	{
 		int state = int.Parse((string)result["state"]); 
 
-		if(state == 1)
+		if(state == (int)SYDefine.eRESULT.OK)
 		{
 			ArrayList results = (ArrayList)result["results"];
 			SYGameDataManager.Instance.updateItemMountList(results);

@@ -1320,7 +1320,7 @@ public class InvenUI_1 : SYLayer
 		// The state arrives as a string, and only "1" is handled. Any other value leaves the
 		// screen unchanged.
 		int state = int.Parse((string)_result["state"]);
-		if(state == 1)
+		if(state == (int)SYDefine.eRESULT.OK)
 		{
 			Dictionary<string, object> _resultsDic = (Dictionary<string, object>)_result["results"];
 			ArrayList updatedItems = SYDefine.convertObjectToArray(_resultsDic, "updated");
@@ -1386,7 +1386,7 @@ public class InvenUI_1 : SYLayer
 	{
 		int state = int.Parse((string)result["state"]);
 		
-		if(state == 1)
+		if(state == (int)SYDefine.eRESULT.OK)
 		{
 			ArrayList _results = (ArrayList)result["results"];
 			SYGameDataManager.Instance.updateItemMountList(_results);
@@ -1438,7 +1438,7 @@ public class InvenUI_1 : SYLayer
 	{
 		int state = int.Parse((string)result["state"]);
 		
-		if(state == 1)
+		if(state == (int)SYDefine.eRESULT.OK)
 		{
 			ArrayList _results = (ArrayList)result["results"];
 			SYGameDataManager.Instance.updateItemMountList(_results);

@@ -194,7 +194,7 @@ public class ItemExchang : ScrollUIItem {
 	public void resultBuyPotion(Dictionary<string , object> result)
 	{
 		int resultState 	= int.Parse( (string)result[ "state" ] );
-		if(resultState == 1)
+		if(resultState == (int)SYDefine.eRESULT.OK)
 		{
 			if(result.ContainsKey("cash"))
 			{

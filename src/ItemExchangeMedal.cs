@@ -284,7 +284,7 @@ public class ItemExchangeMedal : ScrollUIItem
         // state arrives as a string; a missing key or non-string value throws before any local
         // state changes.
         int state = int.Parse((string)result["state"]);
-        if (state == 1)
+        if (state == (int)SYDefine.eRESULT.OK)
         {
             // These unconditional writes throw if either medal key is absent, so the null-checked
             // writes further down only run when both were present.

@@ -336,7 +336,7 @@ public class ItemGiftInfo : ScrollUIItem
 		// Only state 1 applies the result; any other state leaves the mail unclaimed and shows
 		// nothing.
 		int state = int.Parse((string)_result["state"]);
-		if (state == 1)
+		if (state == (int)SYDefine.eRESULT.OK)
 		{
 			switch (mailboxUIInfo.type)
 			{

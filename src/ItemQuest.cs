@@ -217,7 +217,7 @@ public class ItemQuest : ScrollUIItem
     void QuestInfoResult( Dictionary<string, object> _result )
     {
         int state = int.Parse( (string)_result["state"] );
-        if( state == 1 )
+        if( state == (int)SYDefine.eRESULT.OK )
         {
             // Marks the reward claimed locally and asks the owning screen to re-sort and redraw,
             // which also refreshes the badge counts.

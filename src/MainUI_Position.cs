@@ -391,7 +391,7 @@ public class MainUI_Position : SYLayer {
     public void resultChangePosition (Dictionary<string, object> result) {
         // The layer stays open unless state is 1.
         int state = int.Parse((string)result["state"]);
-        if(state == 1) {
+        if(state == (int)SYDefine.eRESULT.OK) {
             SYSceneManager.Instance.popLayer();
         }
     }

@@ -214,7 +214,7 @@ public class MainUI_Quest_1 : SYLayer
     void QuestInfoResult( Dictionary<string, object> _result )
     {
         int state = int.Parse( (string)_result["state"] );
-        if( state == 1 )
+        if( state == (int)SYDefine.eRESULT.OK )
         {
             string commnad = _result["command"].ToString();
             // The result is cached under its command name and read back as "quest_info" for the

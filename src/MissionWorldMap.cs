@@ -111,7 +111,7 @@ public class MissionWorldMap : SYLayer
 	public void result(Dictionary<string, object> result)
 	{
 		int state = int.Parse((string)result["state"]);
-		if (state == 1)
+		if (state == (int)SYDefine.eRESULT.OK)
 		{
 			ArrayList list = SYDefine.convertObjectToArray(result, "info");
 			string key = result["command"].ToString();

@@ -167,7 +167,7 @@ public class PopupAPBPErrorUI : SYLayer_Popup
     {
         int state = int.Parse((string)_result["state"]);
 
-        if (state == 1)
+        if (state == (int)SYDefine.eRESULT.OK)
         {
             // Cash is applied before stamina, and the popup closes only on success; on failure it
             // stays open with no message.
@@ -211,7 +211,7 @@ public class PopupAPBPErrorUI : SYLayer_Popup
 	{
 		int state = int.Parse((string)_result["state"]);
 		
-		if(state == 1)
+		if(state == (int)SYDefine.eRESULT.OK)
 		{
             Dictionary<string, object> results = (Dictionary<string, object>)_result["results"];
 			// Either list may be absent; each is applied only when present.

@@ -343,7 +343,7 @@ public class PopupAddMountItemUI : SYLayer_Popup
         // Any state other than 1 leaves the UI unchanged. The state must be a numeric string, or
         // int.Parse throws.
         int state = int.Parse((string)result["state"]);
-        if (state == 1)
+        if (state == (int)SYDefine.eRESULT.OK)
         {
             ArrayList items = (ArrayList)result["results"];
             SYGameDataManager.Instance.updateItemMountList(items);
@@ -376,7 +376,7 @@ public class PopupAddMountItemUI : SYLayer_Popup
     public void resulItemMount(Dictionary<string, object> result)
     {
         int state = int.Parse((string)result["state"]);
-        if (state == 1)
+        if (state == (int)SYDefine.eRESULT.OK)
         {
             ArrayList items = (ArrayList)result["results"];
             SYGameDataManager.Instance.updateItemMountList(items);

@@ -381,7 +381,7 @@ public class PopupAddMountItemUI_1 : SYLayer_Popup
         // Any state other than 1 leaves the UI unchanged. A non-numeric state makes int.Parse
         // throw.
         int state = int.Parse((string)result["state"]);
-        if (state == 1)
+        if (state == (int)SYDefine.eRESULT.OK)
         {
             ArrayList items = (ArrayList)result["results"];
             SYGameDataManager.Instance.updateItemMountList(items);
@@ -428,7 +428,7 @@ public class PopupAddMountItemUI_1 : SYLayer_Popup
     public void resulItemMount(Dictionary<string, object> result)
     {
         int state = int.Parse((string)result["state"]);
-        if (state == 1)
+        if (state == (int)SYDefine.eRESULT.OK)
         {
             ArrayList items = (ArrayList)result["results"];
             SYGameDataManager.Instance.updateItemMountList(items);

@@ -144,7 +144,7 @@ public class PopupAlchemyRandomUI : SYLayer_Popup {
 		
 		// Only state 1 is handled. Any other state leaves the screen as it is.
 		int state = int.Parse((string)result["state"]);
-		if(state == 1){
+		if(state == (int)SYDefine.eRESULT.OK){
 			
 			// Stored so the result popup can check the mail box after it closes.
 			SYGameDataManager.Instance.setResult(result);

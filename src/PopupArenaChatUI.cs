@@ -51,7 +51,7 @@ public class PopupArenaChatUI : SYLayer_Popup
 	{
 		// Expects "state" to be a string; a missing key or another type throws.
 		int state = int.Parse((string)result["state"]);
-		if(state == 1)
+		if(state == (int)SYDefine.eRESULT.OK)
 		{
 			System.Collections.ArrayList infoList = SYDefine.convertObjectToArray(result,"info");
 			idiomInfoList = new List<IdiomInfo>();

@@ -90,7 +90,7 @@ public class PopupBuyCashUI : SYLayer_Popup
     public void resultBuyCash( Dictionary<string,object> result )
     {
 		int state = int.Parse((string)result["state"]);
-		if(state == 1)
+		if(state == (int)COST_RESULT_ERROR.OK)
 		{
 			SYGameDataManager.Instance.setUserInfo("cash",result["cash"].ToString());
 

@@ -76,7 +76,7 @@ public class PopupCampeignUI : SYLayer_Popup
 			popup.addDoneButton(Define.GetSYServerText(51621), null);
 			
 		}
-		if (state == 1) {
+		if (state == (int)SYDefine.eRESULT.OK) {
 			PopupCommon popup = PopupCommon.show();
 			popup.setTitle( Define.GetSYServerText(54211));
 			popup.setMessage(Define.GetSYServerText(54205));

@@ -38,7 +38,7 @@ public class PopupChangeMachinesCodeInpuntUI : SYLayer_Popup
 
 	public void result(Dictionary<string,object> result){
 		int state = int.Parse((string)result ["state"]);
-		if (state == 1) {
+		if (state == (int)SYDefine.eRESULT.OK) {
 			var info = SYDefine.convertObjectToDictionary(result,"info");
 			var sub_id = SYDefine.convertObjectToString(info,"subid");
 			var uuid = SYDefine.convertObjectToString(info,"userid");

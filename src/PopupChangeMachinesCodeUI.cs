@@ -22,7 +22,7 @@ public class PopupChangeMachinesCodeUI : SYLayer_Popup
 
 	public void result(Dictionary<string,object> result){
 		int state = int.Parse((string)result ["state"]);
-		if (state == 1) {
+		if (state == (int)SYDefine.eRESULT.OK) {
 			var info = (Dictionary<string, object>)result["info"];
 			lableCode.text = info["code"].ToString();
 			int expire_day = int.Parse(info["expire_day"].ToString());

@@ -18,7 +18,7 @@ public class PopupChangeMachinesErrorUI : SYLayer_Popup
 	{
 		base.init (_dic);
 		state = int.Parse((string)_dic ["state"]);
-		if (state == 1) {
+		if (state == (int)SYDefine.eRESULT.OK) {
 						labelTitle.text = Define.GetSYServerText (1421);
 						labelMessage1.text = Define.GetSYServerText (1422);
 						labelMessage2.text = Define.GetSYServerText (1423);

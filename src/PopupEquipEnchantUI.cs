@@ -783,7 +783,7 @@ public class PopupEquipEnchantUI : SYLayer_Popup {
 		// Only state 1 counts as success. On success, the effect gets the server results, the gold
 		// shown comes from the server's value, and the popup closes. Any other state leaves the
 		// screen as it is.
-		if( state == 1 ) {
+		if( state == (int)SYDefine.eRESULT.OK ) {
 			Dictionary< string ,object > dicTemp = new Dictionary< string , object >();
 			dicTemp.Add( "results" , result[ "results" ] );
 			dicTemp.Add( "mainEquipIndex" , mainEquipItem );

@@ -518,7 +518,7 @@ public class PopupEquipEvolveUI : SYLayer_Popup
 		// screen as it is.
 		int  state = int.Parse((string)result["state"]);
 
-		if(state == 1)
+		if(state == (int)SYDefine.eRESULT.OK)
 		{
 			Dictionary<string, object> dataContainer = new Dictionary<string, object>();
 
@@ -1104,7 +1104,7 @@ public class PopupEquipEvolveUI_1 : SYLayer_Popup
 		// screen as it is.
 		int  state = int.Parse((string)result["state"]);
 		
-		if(state == 1)
+		if(state == (int)SYDefine.eRESULT.OK)
 		{
 			Dictionary<string, object> dataContainer = new Dictionary<string, object>();
 			

@@ -474,7 +474,7 @@ public class PopupEquipGachaUI : SYLayer_Popup
 	{   
 		// Any state other than 1 is ignored, so the popup stays open with no message.
 		int msg = int.Parse( ( string )result[ "state" ] );
-		if( msg == 1 )
+		if( msg == (int)SYDefine.eRESULT.OK )
 		{
 			Dictionary<string, object> _userInfo = ( Dictionary<string, object> )result[ "result_price" ];
 			// Balances are applied before the new items are added and before the result effect

@@ -270,7 +270,7 @@ public class PopupEquipInfoUI : SYLayer_Popup
     {
         int state = int.Parse((string)result["state"]);
 
-        if (state == 1)
+        if (state == (int)SYDefine.eRESULT.OK)
         {
             Dictionary<string, object> dicResult = (Dictionary<string, object>)result["results"];
             SYGameDataManager.Instance.CharacterInfo.EquipInfo.setEquip(characterInfo.id.ToString(), dicResult);

@@ -239,7 +239,7 @@ public class PopupExchangeCreatUI : SYLayer_Popup
 	{
 		int msg = int.Parse( ( string )_result[ "state" ] );
 
-		if( msg == 1 )
+		if( msg == (int)SYDefine.eRESULT.OK )
 		{
 			// Gold is updated only when the response includes it.
 			if( _result.ContainsKey( "gold" ) )

@@ -97,7 +97,7 @@ public class PopupGuildInputNameUI : SYLayer_Popup
 	{
 		int state = SYDefine.convertObjectToInt(result["state"]);
 		
-		if (state == 1)
+		if (state == (int)SYDefine.eRESULT.OK)
 		{
 			// On success the caller receives the server result through funcName before this popup
 			// closes.

@@ -165,7 +165,7 @@ public class PopupJobInfoUI : SYLayer_Popup
         // "state" must be a string; a boxed number fails this cast.
         int state = int.Parse((string)result["state"]);
 
-        if (state == 1)
+        if (state == (int)SYDefine.eRESULT.OK)
         {
             Dictionary<string, object> dicResult = (Dictionary<string, object>)result["result"];
 

@@ -171,7 +171,7 @@ public class PopupLibratBounusUI : SYLayer_Popup {
 
 		// Any state other than 1 skips marking and the banner, but the target is still notified
 		// and the info is still drawn.
-		if (_state == 1) {
+		if (_state == (int)SYDefine.eRESULT.OK) {
 
 			ArrayList aList = SYDefine.convertObjectToArray (_result, "mailbox");
 

@@ -67,7 +67,7 @@ public class PopupMessageUI : SYLayer_Popup
 		int state = SYDefine.convertObjectToInt(result["state"]);
 		
 		// 결과 처리
-		if(state == 1)
+		if(state == (int)SYDefine.eRESULT.OK)
 		{
 			ArrayList info = SYDefine.convertObjectToArray(result,"info");
 			foreach (object obj in info)
@@ -147,7 +147,7 @@ public class PopupMessageUI : SYLayer_Popup
 		int state = SYDefine.convertObjectToInt(result["state"]);
 		
 		// 결과 처리
-		if(state == 1)
+		if(state == (int)SYDefine.eRESULT.OK)
 		{
 			GameObject obj = SYResourceManager.loadAssetResourcesGameObject("popup","ItemTalkBox");
 			ItemTalkBox item = obj.GetComponent<ItemTalkBox>();

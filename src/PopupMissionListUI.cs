@@ -152,7 +152,7 @@ public class PopupMissionListUI : SYLayer_Popup
 		// no message.
 		int state = int.Parse((string)result["state"]);
 		
-		if(state == 1)
+		if(state == (int)SYDefine.eRESULT.OK)
 		{
 			ArrayList missionList = SYDefine.convertObjectToArray(result,"info");
 			string command = result["command"].ToString();

@@ -884,7 +884,7 @@ public class PopupSkillEnchantUI_1 : SYLayer_Popup
 		int resultState = int.Parse((string)_result["state"]);
 		
 		// Only state 1 is handled; other states leave the popup open and data unchanged.
-		if(resultState == 1)
+		if(resultState == (int)SYDefine.eRESULT.OK)
 		{
 			bool isSuccess = int.Parse(_result["result"].ToString()) == 0 ? false : true;
 			

@@ -59,7 +59,7 @@ public class PopupWindowsUI : SYLayer_Popup
 		int state = SYDefine.convertObjectToInt(result["state"]);
 		
 		// 결과 처리
-		if(state == 1)
+		if(state == (int)SYDefine.eRESULT.OK)
 		{
 			ArrayList info = SYDefine.convertObjectToArray(result,"info");
 			foreach (object obj in info)
@@ -131,7 +131,7 @@ public class PopupWindowsUI : SYLayer_Popup
 		int state = SYDefine.convertObjectToInt(result["state"]);
 		
 		// 결과 처리
-		if(state == 1)
+		if(state == (int)SYDefine.eRESULT.OK)
 		{
 			// On success the server returns the saved message in "info", so the time and name
 			// shown come from the server.

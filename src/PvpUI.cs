@@ -171,7 +171,7 @@ public class PvpUI : SYLayer
 		// Anything other than state 1 leaves the slots unfilled.
 		int state = int.Parse((string)result["state"]);
 
-		if (state == 1)
+		if (state == (int)SYDefine.eRESULT.OK)
 		{
 			battleInfo = SYDefine.convertObjectToDictionary(result["battle_info"]);
 			ArrayList info = SYDefine.convertObjectToArray(result["info"]);

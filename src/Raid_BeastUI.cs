@@ -34,7 +34,7 @@ public class Raid_BeastUI : SYLayer
     {
         // Only state 1 builds the pages. Any other state leaves the screen without boss slots.
         int state = int.Parse((string)_result["state"]);
-        if( state == 1 )
+        if( state == (int)SYDefine.eRESULT.OK )
         {
             ArrayList statusList = SYDefine.convertObjectToArray(_result, "info" );
             if( statusList != null )

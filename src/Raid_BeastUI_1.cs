@@ -47,7 +47,7 @@ public class Raid_BeastUI_1 : SYLayer
 	{
 		int state = int.Parse((string)_result["state"]);
 		
-		if(state == 1)
+		if(state == (int)SYDefine.eRESULT.OK)
 		{
 			ArrayList bossStatus = SYDefine.convertObjectToArray( _result ,"info");
 

@@ -167,7 +167,7 @@ public class SYGameInfoManager : MonoBehaviour
 	
 	private void resultSheetList(Dictionary<string,object> result) {
 		int state = SYDefine.convertObjectToInt(result, "state");
-		if( state == 1 ) {
+		if( state == (int)SYDefine.eRESULT.OK ) {
 			m_GameInfoCommands.Clear ();
 			
 			Dictionary<string,object> sheets_list = SYDefine.convertObjectToDictionary(result, "info");

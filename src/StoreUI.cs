@@ -197,7 +197,7 @@ public class StoreUI : SYLayer
     public void result(Dictionary<string, object> result)
     {
         int state = int.Parse((string)result["state"]);
-        if (state == 1)
+        if (state == (int)SYDefine.eRESULT.OK)
         {
 
             SYGameDataManager.Instance.setUserInfo("inventory_count_equipments", result["inventory_count_equipments"].ToString());
@@ -243,7 +243,7 @@ public class StoreUI : SYLayer
     public void resultBuyCash(Dictionary<string, object> result)
     {
         int state = int.Parse((string)result["state"]);
-        if (state == 1)
+        if (state == (int)COST_RESULT_ERROR.OK)
         {
             SYGameDataManager.Instance.setUserInfo("cash", result["cash"].ToString());
             // cash_gift is optional in this response, unlike in the expansion response where it

@@ -274,7 +274,7 @@ public class s_PVP_MAIN : SYLayer {
 	{
 		int state = int.Parse((string)result["state"]);
 
-		if(state ==1)
+		if(state == (int)SYDefine.eRESULT.OK)
 		{
 			ArrayList list = SYDefine.convertObjectToArray( result ,"info");
 			Dictionary<string, object> settings	= (Dictionary<string, object>) SYGameInfoManager.Instance.getData("settings");

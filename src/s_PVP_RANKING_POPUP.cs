@@ -143,7 +143,7 @@ public class s_PVP_RANKING_POPUP : SYLayer_Popup {
 	{
 		int state = int.Parse((string)result["state"]);
 		
-		if(state ==1)
+		if(state == (int)SYDefine.eRESULT.OK)
 		{
 			// A null info list is cached as-is. If the cache then reports a miss on the reload
 			// below, the request is sent again.
