@@ -231,7 +231,7 @@ public class WebConnector : MonoBehaviour {
 		if (command.Equals ("account_check") == false) 
 		{//신규유저 처리 불능일 경우의 예외처리
 			// State 7 is treated as the fatal state 0 for every command except account_check.
-			if(state == 7)
+			if(state == (int)SYDefine.eRESULT.ACCOUNT_CHECK_RELOAD_USERIF_UID)
 			{
 				state = 0;
 			}
