@@ -550,7 +550,7 @@ public class GuildUI : SYLayer
         // state arrives as a string here and is cast directly, so any other type throws. State 1
         // means success; every other state goes to ServerState.
         int state = int.Parse((string)result["state"]);
-        if (state == 1)
+        if (state == (int)SYDefine.ServerState.success)
         {
             clanInfo = new ClanInfo(SYDefine.convertObjectToDictionary(result["info"]));
             TabChange(eGuildType.GuildInfo);
@@ -638,7 +638,7 @@ public class GuildUI : SYLayer
             var state = SYDefine.convertObjectToInt(result["state"]);
 
             // Failure states are not passed to ServerState here, so no popup shows.
-            if (state == 1)
+            if (state == (int)SYDefine.ServerState.success)
             {
                 SYGameDataManager.Instance.setClanInfo(SYDefine.convertObjectToDictionary(result["info"]));
                 Dictionary<string, object> ClanInfo = SYGameDataManager.Instance.getClanInfo();
@@ -659,7 +659,7 @@ public class GuildUI : SYLayer
             {
                 case -1:
                     break;
-                case 60:
+                case (int)SYDefine.ServerState.already_has_clan:
                     {
                         PopupCommon popup = PopupCommon.show();
                         popup.setTitle(Define.GetSYServerText(30733));
@@ -667,7 +667,7 @@ public class GuildUI : SYLayer
                         popup.addDoneButton(Define.GetSYServerText(30206), null);
                     }
                     break;
-                case 61:
+                case (int)SYDefine.ServerState.invite_count_max_over:
                     {
                         PopupCommon popup = PopupCommon.show();
                         popup.setTitle(Define.GetSYServerText(30732));
@@ -675,7 +675,7 @@ public class GuildUI : SYLayer
                         popup.addDoneButton(Define.GetSYServerText(30206), null);
                     }
                     break;
-                case 62:
+                case (int)SYDefine.ServerState.not_found_target:
                     {
                         PopupCommon popup = PopupCommon.show();
                         popup.setTitle(Define.GetSYServerText(30732));
@@ -683,7 +683,7 @@ public class GuildUI : SYLayer
                         popup.addDoneButton(Define.GetSYServerText(30206), null);
                     }
                     break;
-                case 63:
+                case (int)SYDefine.ServerState.member_count_max_over:
                     {
                         PopupCommon popup = PopupCommon.show();
                         popup.setTitle(Define.GetSYServerText(30733));
@@ -691,7 +691,7 @@ public class GuildUI : SYLayer
                         popup.addDoneButton(Define.GetSYServerText(30206), null);
                     }
                     break;
-                case 64:
+                case (int)SYDefine.ServerState.low_clan_level:
                     {
                         PopupCommon popup = PopupCommon.show();
                         popup.setTitle(Define.GetSYServerText(30732));
@@ -699,7 +699,7 @@ public class GuildUI : SYLayer
                         popup.addDoneButton(Define.GetSYServerText(30206), null);
                     }
                     break;
-                case 65:
+                case (int)SYDefine.ServerState.already_gave_invitation:
                     {
                         PopupCommon popup = PopupCommon.show();
                         popup.setTitle(Define.GetSYServerText(30207));
@@ -707,7 +707,7 @@ public class GuildUI : SYLayer
                         popup.addDoneButton(Define.GetSYServerText(30206), null);
                     }
                     break;
-                case 66:
+                case (int)SYDefine.ServerState.not_appropriate_state:
                     {
                         PopupCommon popup = PopupCommon.show();
                         popup.setTitle(Define.GetSYServerText(30732));
@@ -829,7 +829,7 @@ public class GuildUI : SYLayer
             int state = SYDefine.convertObjectToInt(result["state"]);
             confirmInfoList.Clear();
 
-            if (state == 1)
+            if (state == (int)SYDefine.ServerState.success)
             {
                 ArrayList ar = SYDefine.convertObjectToArray(result["info"]);
                 foreach (var obj in ar)
@@ -1160,7 +1160,7 @@ public class GuildUI : SYLayer
         {
             int state = SYDefine.convertObjectToInt(result["state"]);
 
-            if (state == 1)
+            if (state == (int)SYDefine.ServerState.success)
             {
                 // Name and level searches reuse this callback, so each result replaces the whole
                 // invite list.
@@ -1427,7 +1427,7 @@ public class GuildUI : SYLayer
             joinClanInfoList.Clear();
             int state = SYDefine.convertObjectToInt(result["state"]);
 
-            if (state == 1)
+            if (state == (int)SYDefine.ServerState.success)
             {
                 ArrayList ar = SYDefine.convertObjectToArray(result["info"]);
                     foreach (var obj in ar)
@@ -1452,7 +1452,7 @@ public class GuildUI : SYLayer
             invitedClanInfoList.Clear();
             int state = SYDefine.convertObjectToInt(result["state"]);
 
-            if (state == 1)
+            if (state == (int)SYDefine.ServerState.success)
             {
                 ArrayList ar = SYDefine.convertObjectToArray(result["info"]);
                 foreach (var obj in ar)
@@ -1906,7 +1906,7 @@ public class GuildUI : SYLayer
         private void resultAuto(Dictionary<string, object> result)
         {
             int state = SYDefine.convertObjectToInt(result["state"]);
-            if (state == 1)
+            if (state == (int)SYDefine.ServerState.success)
             {
                 Dictionary<string, object> dic = new Dictionary<string, object>();
                 // Only auto_accept is passed to the data manager, as 1 or 0.
@@ -1938,7 +1938,7 @@ public class GuildUI : SYLayer
         {
             int state = SYDefine.convertObjectToInt(result["state"]);
 
-            if (state == 1)
+            if (state == (int)SYDefine.ServerState.success)
             {
                 // command is read but not used below; the lookup throws if the key is missing.
                 string command = result["command"].ToString();
@@ -1958,7 +1958,7 @@ public class GuildUI : SYLayer
         private void resultGuildName(Dictionary<string, object> result)
         {
             int state = SYDefine.convertObjectToInt(result["state"]);
-            if (state == 1)
+            if (state == (int)SYDefine.ServerState.success)
             {
                 // On success the guild fields are reloaded from "info". Other states are ignored
                 // here, with no error popup.
