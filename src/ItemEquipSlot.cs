@@ -91,7 +91,7 @@ public class ItemEquipSlot : ScrollUIItem {
                 return;
             }
 
-            SoundManager.Instance.PlayUISound(1);
+            SoundManager.Instance.PlayUISound(eUISound.Button);
 
             select = true;
 

@@ -75,7 +75,7 @@ public class ItemSmithyEquip_1 : ItemEquipSlot
 				return;
 			}
 			
-			SoundManager.Instance.PlayUISound(1);
+			SoundManager.Instance.PlayUISound(eUISound.Button);
 			// DontRequireReceiver lets a target without OnEquipClick ignore the click without an
 			// error.
 			clickRecvTarget.SendMessage("OnEquipClick", gameObject, SendMessageOptions.DontRequireReceiver);

@@ -30,6 +30,6 @@ public class ScrollMapItem : MonoBehaviour
 	
 	public virtual void OnScrollItemClick()
 	{
-		SoundManager.Instance.PlayUISound(1);
+		SoundManager.Instance.PlayUISound(eUISound.Button);
 	}
 }
