@@ -102,7 +102,7 @@ public class BattleResultUI : SYLayer {
     /// opens the reward popup.
     /// </summary>
     private void OnLevelUpClick () {
-        SoundManager.Instance.PlayEffectSoundLoopStop(49, false);
+        SoundManager.Instance.PlayEffectSoundLoopStop(SoundEffectPlayInfo.Effect_sound.CHARLIST_EXP, false);
         if (characterLevelUpList.Count > 0) {
             itemBattleLevelUpUI.SetLevelUI (characterLevelUpList[0].id);
             characterLevelUpList.Remove (characterLevelUpList[0]);
@@ -135,7 +135,7 @@ public class BattleResultUI : SYLayer {
         nextButton = true;
 
         if (SYTutorialManager.Instance.IsTutorial) {
-            SoundManager.Instance.PlayEffectSoundLoopStop(49, false);
+            SoundManager.Instance.PlayEffectSoundLoopStop(SoundEffectPlayInfo.Effect_sound.CHARLIST_EXP, false);
             SYTutorialManager.Instance.next();
         }
         else if (characterLevelUpList.Count > 0) {
@@ -143,7 +143,7 @@ public class BattleResultUI : SYLayer {
             OnLevelUp();
         }
         else {
-            SoundManager.Instance.PlayEffectSoundLoopStop(49, false);
+            SoundManager.Instance.PlayEffectSoundLoopStop(SoundEffectPlayInfo.Effect_sound.CHARLIST_EXP, false);
             SYPopupManager.Instance.pushPopup(Popup_Index.Mission_RewardItem);
         }
     }

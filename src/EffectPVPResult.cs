@@ -78,7 +78,7 @@ public class EffectPVPResult : EffectBattleUI
 	
 	protected override void FadeOut()
 	{
-		SoundManager.Instance.PlayEffectSoundLoopStop(49, false);
+		SoundManager.Instance.PlayEffectSoundLoopStop(SoundEffectPlayInfo.Effect_sound.CHARLIST_EXP, false);
 
 		SYEffectManager.Instance.closeAll();
 		SYSceneManager.Instance.pushLayer(Layer_Index.Main);
@@ -145,7 +145,7 @@ public class EffectPVPResult : EffectBattleUI
 	
 	private void OnLevelUpClick()
 	{
-		SoundManager.Instance.PlayEffectSoundLoopStop(49, false);
+		SoundManager.Instance.PlayEffectSoundLoopStop(SoundEffectPlayInfo.Effect_sound.CHARLIST_EXP, false);
 
 		if (characterLevelUpList.Count > 0)
 		{

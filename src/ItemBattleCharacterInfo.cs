@@ -110,14 +110,14 @@ public class ItemBattleCharacterInfo : ItemCharacterInfo
 
     private void CheckLevelUp() {
         if(characterInfo.level > characterOldInfo.level) {
-            SoundManager.Instance.PlayEffectSoundLoop_Retain(49, true);
+            SoundManager.Instance.PlayEffectSoundLoop_Retain(SoundEffectPlayInfo.Effect_sound.CHARLIST_EXP, true);
             StartCoroutine(ActionExpUp());
         }
         else if(characterInfo.level == charaMaxLevel) {
             SetProgressBar();
         }
         else {
-            SoundManager.Instance.PlayEffectSoundLoop_Retain(49, true);
+            SoundManager.Instance.PlayEffectSoundLoop_Retain(SoundEffectPlayInfo.Effect_sound.CHARLIST_EXP, true);
             StartCoroutine(ActionExp());
         }
     }
@@ -154,7 +154,7 @@ public class ItemBattleCharacterInfo : ItemCharacterInfo
             float time = Time.time - startTime;
             if (!Action(time, endTime, value, valueStart))
             {
-                SoundManager.Instance.PlayEffectSoundLoop_Retain(49, false);
+                SoundManager.Instance.PlayEffectSoundLoop_Retain(SoundEffectPlayInfo.Effect_sound.CHARLIST_EXP, false);
                 break;
             }
             yield return null;
@@ -192,7 +192,7 @@ public class ItemBattleCharacterInfo : ItemCharacterInfo
                     userScript.initUI (characterInfo.id, characterInfo.jobId, characterInfo.level, SYGameDataManager.Instance.CharacterInfo);
                     SetCharacterInfoUI (characterInfo.level, userScript);
                     SetCharacterLevelUpUI();
-                    SoundManager.Instance.PlayEffectSoundLoop_Retain(49, false);
+                    SoundManager.Instance.PlayEffectSoundLoop_Retain(SoundEffectPlayInfo.Effect_sound.CHARLIST_EXP, false);
                     break;
                 }
 
@@ -258,7 +258,7 @@ public class ItemBattleCharacterInfo : ItemCharacterInfo
             sliderBar.SetActive(value <= 0? false : true);
         }
 
-        SoundManager.Instance.PlayEffectSoundLoop_Retain(49, false);
+        SoundManager.Instance.PlayEffectSoundLoop_Retain(SoundEffectPlayInfo.Effect_sound.CHARLIST_EXP, false);
     }
 
     private void SetLevelUpOjbect (bool _active){

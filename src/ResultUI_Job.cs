@@ -144,7 +144,7 @@ public class ResultUI_Job : SYLayer {
         }
         nextButton = true;
 
-        SoundManager.Instance.PlayEffectSoundLoopStop(49, false);
+        SoundManager.Instance.PlayEffectSoundLoopStop(SoundEffectPlayInfo.Effect_sound.CHARLIST_EXP, false);
 
         if(characterLevelUpList.Count > 0) {
             OnLevelUp();
