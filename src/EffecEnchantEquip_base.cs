@@ -41,7 +41,7 @@ public class EffecEnchantEquip_base : EffectSmithy_base
     protected override IEnumerator ActionStart()
     {
         // jingle play
-        SoundManager.Instance.PlayJingleSound(1);
+        SoundManager.Instance.PlayJingleSound((int)BaseSoundController.SoundType.Sound.EquipEnchantResult);
         // Cleared so a skip click is accepted again for this run.
         skip = false;
         mainEquipSlot.gameObject.SetActive(true);
@@ -91,7 +91,7 @@ public class EffecEnchantEquip_base : EffectSmithy_base
 
     protected IEnumerator ActionSoureOpen(SoureSlot_tk2d _soureSlot)
     {
-        SoundManager.Instance.PlayJingleSound(0);
+        SoundManager.Instance.PlayJingleSound((int)BaseSoundController.SoundType.Sound.PlateOpJound);
         _soureSlot.gameObject.SetActive(true);
         float startTime = Time.time;
         bool up = true;
@@ -161,7 +161,7 @@ public class EffecEnchantEquip_base : EffectSmithy_base
     protected IEnumerator ActionItemCombin()
     {
         // soure combin
-        SoundManager.Instance.PlayJingleSound(4);
+        SoundManager.Instance.PlayJingleSound((int)BaseSoundController.SoundType.Sound.EquipUpSlot);
 
         float startTime = Time.time;
         float endTime = 1f;

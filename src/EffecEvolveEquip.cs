@@ -81,7 +81,7 @@ public class EffecEvolveEquip : EffecEvolveEquip_base
 		skip = true;
 		float startTime = Time.time;
 
-		SoundManager.Instance.PlayJingleSound(6);
+		SoundManager.Instance.PlayJingleSound((int)BaseSoundController.SoundType.Sound.EquipEnchantGetItemClose);
 		GameObject obj = SlotEffectLoad(mainEquipSlot.transform, "SHOP_EVOLUTION_ITEM_BREAK");
 		Vector3 Pos = obj.transform.localPosition;
 		Pos.z = -50;

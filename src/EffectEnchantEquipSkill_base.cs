@@ -49,7 +49,7 @@ public class EffectEnchantEquipSkill_base : EffectSmithy_base
 		mainEquipSlot.transform.localPosition = Vector3.zero;
 		mainEquipSlot.transform.localScale = Vector3.zero;
 		
-		SoundManager.Instance.PlayJingleSound(1);
+		SoundManager.Instance.PlayJingleSound((int)BaseSoundController.SoundType.Sound.EquipEnchantResult);
 		Transform tran = mainEquipSlot.transform;
 		float startTime = Time.time;
 		Color targetColor = Color.white;
@@ -87,7 +87,7 @@ public class EffectEnchantEquipSkill_base : EffectSmithy_base
 	
 	protected IEnumerator ActionSoureOpen(SoureSlot_tk2d _soureSlot)
 	{
-		SoundManager.Instance.PlayJingleSound(0);
+		SoundManager.Instance.PlayJingleSound((int)BaseSoundController.SoundType.Sound.PlateOpJound);
 		_soureSlot.gameObject.SetActive(true);
 		float startTime = Time.time;
 		bool up = true;
@@ -163,7 +163,7 @@ public class EffectEnchantEquipSkill_base : EffectSmithy_base
 	
 	protected IEnumerator ActionItemCombin()
 	{
-		SoundManager.Instance.PlayJingleSound(4);
+		SoundManager.Instance.PlayJingleSound((int)BaseSoundController.SoundType.Sound.EquipUpSlot);
 		float startTime = Time.time;
 		float endTime = 1f;
 		

@@ -78,7 +78,7 @@ public class EffectEnchantJob_base : EffectSmithy_base
 	protected override IEnumerator ActionStart ()
 	{
 		//preActionSetting
-		SoundManager.Instance.PlayJingleSound(1);
+		SoundManager.Instance.PlayJingleSound((int)BaseSoundController.SoundType.Sound.EquipEnchantResult);
 		
 		float startTime = Time.time;
 		sprite_white_chara.gameObject.SetActive(true);
@@ -130,7 +130,7 @@ public class EffectEnchantJob_base : EffectSmithy_base
 	
 	protected IEnumerator ActionSoureOpen(SoureSlot_tk2d _soureSlot)
 	{
-		SoundManager.Instance.PlayJingleSound(0);
+		SoundManager.Instance.PlayJingleSound((int)BaseSoundController.SoundType.Sound.PlateOpJound);
 		_soureSlot.gameObject.SetActive(true);
 		float startTime = Time.time;
 		bool up = true;
