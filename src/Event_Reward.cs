@@ -47,7 +47,7 @@ public class PopupEventMissionRewardItem: SYLayer_Popup {
 				
 				this.equipSlot.SetActive (false);
 				this.itemSlot.SetActive (true);
-				this.SetMoney (Define.GetSYServerText(1806), "icon_G", value);
+				this.SetMoney (Define.GetSYServerText(SYServerTextID.STR_DLG_PRODUCT_090), "icon_G", value);
 			}
 				break;
 			case "POINT":
@@ -56,7 +56,7 @@ public class PopupEventMissionRewardItem: SYLayer_Popup {
 				
 				this.equipSlot.SetActive (false);
 				this.itemSlot.SetActive (true);
-				this.SetMoney (Define.GetSYServerText(1807), "icon_MS", value);
+				this.SetMoney (Define.GetSYServerText(SYServerTextID.STR_DLG_PRODUCT_091), "icon_MS", value);
 			}
 				break;
 			case "CASH":
@@ -65,7 +65,7 @@ public class PopupEventMissionRewardItem: SYLayer_Popup {
 				
 				this.equipSlot.SetActive (false);
 				this.itemSlot.SetActive (true);
-				this.SetMoney (Define.GetSYServerText(1805), "icon_D", value);
+				this.SetMoney (Define.GetSYServerText(SYServerTextID.STR_DLG_PRODUCT_089), "icon_D", value);
 			}
 				break;
 			case "WEAPON":
@@ -233,7 +233,7 @@ public class PopupEventMissionRewardItem_1: SYLayer_Popup {
 				
 				this.equipSlot.SetActive (false);
 				this.itemSlot.SetActive (true);
-				this.SetMoney (Define.GetSYServerText(1806), "icon_G", value);
+				this.SetMoney (Define.GetSYServerText(SYServerTextID.STR_DLG_PRODUCT_090), "icon_G", value);
 			}
 				break;
 			case "POINT":
@@ -242,7 +242,7 @@ public class PopupEventMissionRewardItem_1: SYLayer_Popup {
 				
 				this.equipSlot.SetActive (false);
 				this.itemSlot.SetActive (true);
-				this.SetMoney (Define.GetSYServerText(1807), "icon_MS", value);
+				this.SetMoney (Define.GetSYServerText(SYServerTextID.STR_DLG_PRODUCT_091), "icon_MS", value);
 			}
 				break;
 			case "CASH":
@@ -251,7 +251,7 @@ public class PopupEventMissionRewardItem_1: SYLayer_Popup {
 				
 				this.equipSlot.SetActive (false);
 				this.itemSlot.SetActive (true);
-				this.SetMoney (Define.GetSYServerText(1805), "icon_D", value);
+				this.SetMoney (Define.GetSYServerText(SYServerTextID.STR_DLG_PRODUCT_089), "icon_D", value);
 			}
 				break;
 			case "WEAPON":

@@ -54,7 +54,7 @@ public class ItemEventRewardItem : ScrollUIItem {
 			
 			this.equipSlot.SetActive (false);
 			this.itemSlot.SetActive (true);
-			this.SetMoney (Define.GetSYServerText(1806), "icon_G", value);
+			this.SetMoney (Define.GetSYServerText(SYServerTextID.STR_DLG_PRODUCT_090), "icon_G", value);
 		}
 			break;
 		case "POINT":
@@ -63,7 +63,7 @@ public class ItemEventRewardItem : ScrollUIItem {
 			
 			this.equipSlot.SetActive (false);
 			this.itemSlot.SetActive (true);
-			this.SetMoney (Define.GetSYServerText(1807), "icon_MS", value);
+			this.SetMoney (Define.GetSYServerText(SYServerTextID.STR_DLG_PRODUCT_091), "icon_MS", value);
 		}
 			break;
 		case "CASH":
@@ -72,7 +72,7 @@ public class ItemEventRewardItem : ScrollUIItem {
 			
 			this.equipSlot.SetActive (false);
 			this.itemSlot.SetActive (true);
-			this.SetMoney (Define.GetSYServerText(1805), "icon_D", value);
+			this.SetMoney (Define.GetSYServerText(SYServerTextID.STR_DLG_PRODUCT_089), "icon_D", value);
 		}
 			break;
 		case "WEAPON":

@@ -106,15 +106,15 @@ public class ItemQuest : ScrollUIItem
         // text.
         if( qusetUIInfo.rewardType == Defien_Quest.eRewardType.GOLD )
         {
-            RewardMoney( "icon_G", Define.GetSYServerText(1806) );
+            RewardMoney( "icon_G", Define.GetSYServerText(SYServerTextID.STR_DLG_PRODUCT_090) );
         }
         else if( qusetUIInfo.rewardType == Defien_Quest.eRewardType.POINT )
         {
-            RewardMoney( "icon_MS", Define.GetSYServerText(1807) );
+            RewardMoney( "icon_MS", Define.GetSYServerText(SYServerTextID.STR_DLG_PRODUCT_091) );
         }
         else if( qusetUIInfo.rewardType == Defien_Quest.eRewardType.CASH )
         {
-            RewardMoney( "icon_D", Define.GetSYServerText(1805) );
+            RewardMoney( "icon_D", Define.GetSYServerText(SYServerTextID.STR_DLG_PRODUCT_089) );
         }
         else if( qusetUIInfo.rewardType == Defien_Quest.eRewardType.ITEM )
         {

@@ -62,21 +62,21 @@ public class PopupLoginBonusUI : SYLayer_Popup
 				equipSlot.SetActive(false);
 				itemSlot.SetActive(true);
 				SetMoney("icon_G", _loginBounsInfo.rewardValue);
-				itemName = Define.GetSYServerText(1806) + " x" + _loginBounsInfo.rewardValue;
+				itemName = Define.GetSYServerText(SYServerTextID.STR_DLG_PRODUCT_090) + " x" + _loginBounsInfo.rewardValue;
 			}
 			else if (_loginBounsInfo.type.Equals ("POINT"))
 			{
 				equipSlot.SetActive(false);
 				itemSlot.SetActive(true);
 				SetMoney("icon_MS", _loginBounsInfo.rewardValue);
-				itemName = Define.GetSYServerText(1807) + " x" + _loginBounsInfo.rewardValue;
+				itemName = Define.GetSYServerText(SYServerTextID.STR_DLG_PRODUCT_091) + " x" + _loginBounsInfo.rewardValue;
 			}
 			else if (_loginBounsInfo.type.Equals ("CASH"))
 			{
 				equipSlot.SetActive(false);
 				itemSlot.SetActive(true);
 				SetMoney("icon_D", _loginBounsInfo.rewardValue);
-				itemName = Define.GetSYServerText(1805) + " x" + _loginBounsInfo.rewardValue;
+				itemName = Define.GetSYServerText(SYServerTextID.STR_DLG_PRODUCT_089) + " x" + _loginBounsInfo.rewardValue;
 			}
 		}
 
