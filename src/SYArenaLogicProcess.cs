@@ -350,10 +350,10 @@ public class SYArenaLogicProcess : MonoBehaviour
 		// Both hp and hp_max start at the stat HP. sp, mp and their maxima are fixed starting
 		// values.
 		list.Add(new SFSUserVariable("hp_max", (int)m_Status.HP));
-		list.Add(new SFSUserVariable("sp", (int)100));
-		list.Add(new SFSUserVariable("sp_max", (int)300));
-		list.Add(new SFSUserVariable("mp", (int)0));
-		list.Add(new SFSUserVariable("mp_max", (int)20));
+		list.Add(new SFSUserVariable("sp", SYCharacterDefault.StartSP));
+		list.Add(new SFSUserVariable("sp_max", SYCharacterDefault.StartMaxSP));
+		list.Add(new SFSUserVariable("mp", SYCharacterDefault.StartMP));
+		list.Add(new SFSUserVariable("mp_max", SYCharacterDefault.StartMaxMP));
 
 		SFSObject statObj = new SFSObject();
 		statObj.PutInt("hp", (int)m_Status.HP);
