@@ -604,13 +604,13 @@ public class PopupEquipEvolveUI_1 : SYLayer_Popup
 	{
 		// Turns a flat slot index into its row and refreshes only that row. Example: index 12 is
 		// row 2, covering slots 10 to 14.
-		int lstartIndex = _index/5;
+		int lstartIndex = _index/slotWidth;
 
 		ArrayList _array= new ArrayList();
 
-		for(int i = 0; i<5; i++ )
+		for(int i = 0; i<slotWidth; i++ )
 		{
-			int lindex = lstartIndex*5+i;
+			int lindex = lstartIndex*slotWidth+i;
 			
 			if(smithyEquipList.Count>lindex)
 				_array.Add(smithyEquipList[lindex]);
@@ -755,7 +755,7 @@ public class PopupEquipEvolveUI_1 : SYLayer_Popup
 			ArrayList _slotArray = new ArrayList();
 			for(int j=0; j<slotWidth; j++)
 			{
-				int lindex = i*5+j;
+				int lindex = i*slotWidth+j;
 				if(smithyEquipSlotList.Count > lindex)
 				{
 					smithyEquipList.Add(new EquipUIInfoSlot_Smithy(lindex,  smithyEquipSlotList[lindex]));

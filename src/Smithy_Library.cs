@@ -211,8 +211,8 @@ public class Smithy_Library : MonoBehaviour {
 	void SetScrollUI(List<LibraryUIInfo> _equipInfoList)
 	{
 		scrollUI.Clear();
-		int scrollCount = _equipInfoList.Count/5;
-		scrollCount = ((_equipInfoList.Count%5) != 0) ?scrollCount+1 : scrollCount;
+		int scrollCount = _equipInfoList.Count/scrollCountWidth;
+		scrollCount = ((_equipInfoList.Count%scrollCountWidth) != 0) ?scrollCount+1 : scrollCount;
 		List<ItemLibrayEquipSlot> libraySlotList = new List<ItemLibrayEquipSlot>();
 		for(int i=0 ; i<scrollCount ; i++)
 		{

@@ -195,15 +195,15 @@ public class Smithy_Library_1 : MonoBehaviour {
 	/// </summary>
 	void SetScrollUI(List<LibraryUIInfo> _equipInfoList)
 	{
-		int scrollCount = _equipInfoList.Count/5;
-		scrollCount = ((_equipInfoList.Count%5) != 0) ?scrollCount+1 : scrollCount;
+		int scrollCount = _equipInfoList.Count/scrollCountWidth;
+		scrollCount = ((_equipInfoList.Count%scrollCountWidth) != 0) ?scrollCount+1 : scrollCount;
 		List<object> objList = new List<object>();
 		for(int i=0 ; i < scrollCount; i++)
 		{
 			ArrayList array = new ArrayList();
-			for(int j=0 ; j<5 ; j++)
+			for(int j=0 ; j<scrollCountWidth ; j++)
 			{
-				int index = i*5 + j;
+				int index = i*scrollCountWidth + j;
 				if(_equipInfoList.Count > index)
 					array.Add(_equipInfoList[index]);
 			}
@@ -218,11 +218,11 @@ public class Smithy_Library_1 : MonoBehaviour {
 	/// </summary>
 	void UpdateScrollItem(List<LibraryUIInfo> _infoList , int _index)
 	{
-		int index = _index/5;
+		int index = _index/scrollCountWidth;
 		ArrayList _list = new ArrayList();
-		for(int j=0 ; j<5 ; j++)
+		for(int j=0 ; j<scrollCountWidth ; j++)
 		{
-			int _listIndex = index*5 + j;
+			int _listIndex = index*scrollCountWidth + j;
 			if(_infoList.Count > _listIndex)
 				_list.Add(_infoList[_listIndex]);
 		}
