@@ -5,7 +5,7 @@ namespace Player
 {
 	public static class Scene
 	{
-		// The scene's objects, each filled as its prefab is (FLOW.md section 1, "What the first scene must contain").
+		// The scene's objects, each filled as its prefab is.
 		static readonly string[] s_objects = {
 			"SYSceneManager", "SYMainManager", "SYPopupManager", "SYLoadingManager", "SYEffectManager",
 			"SoundManager", "SYGameLogicProcess", "SYArenaLogicProcess", "SYTutorialManager", "SYSmartFoxManager",
