@@ -1117,34 +1117,26 @@ public class InvenUI : SYLayer
 				// selectIndex, the item's position in consumeSlotList, so later clicks on it can
 				// find the grid entry again.
 				invenConsumeInfo.consumeItemList[0].SetItem(selectIndex, consumeSlotList[selectIndex]);
-				// Appended locally so consumeItemList matches the slots without waiting for
-				// another SetItemMountList; the id is only added when the server list rebuilt
-				// by SetItemMountList does not already hold it.
-				if(!consumeItemList.Contains(consumeSlotList[selectIndex].itmeId)) consumeItemList.Add(consumeSlotList[selectIndex].itmeId);
 				itemList[selectIndex].SetMount(true);
 			}
 			else if(invenConsumeInfo.consumeItemList[1].getItemUIInfo == null)
 			{
 				invenConsumeInfo.consumeItemList[1].SetItem(selectIndex, consumeSlotList[selectIndex]);
-				if(!consumeItemList.Contains(consumeSlotList[selectIndex].itmeId)) consumeItemList.Add(consumeSlotList[selectIndex].itmeId);
 				itemList[selectIndex].SetMount(true);
 			}
 			else if(invenConsumeInfo.consumeItemList[2].getItemUIInfo == null)
 			{
 				invenConsumeInfo.consumeItemList[2].SetItem(selectIndex, consumeSlotList[selectIndex]);
-				if(!consumeItemList.Contains(consumeSlotList[selectIndex].itmeId)) consumeItemList.Add(consumeSlotList[selectIndex].itmeId);
 				itemList[selectIndex].SetMount(true);
 			}
 			else if(invenConsumeInfo.consumeItemList[3].getItemUIInfo == null)
 			{
 				invenConsumeInfo.consumeItemList[3].SetItem(selectIndex, consumeSlotList[selectIndex]);
-				if(!consumeItemList.Contains(consumeSlotList[selectIndex].itmeId)) consumeItemList.Add(consumeSlotList[selectIndex].itmeId);
 				itemList[selectIndex].SetMount(true);
 			}
 			else if(invenConsumeInfo.consumeItemList[4].getItemUIInfo == null)
 			{
 				invenConsumeInfo.consumeItemList[4].SetItem(selectIndex, consumeSlotList[selectIndex]);
-				if(!consumeItemList.Contains(consumeSlotList[selectIndex].itmeId)) consumeItemList.Add(consumeSlotList[selectIndex].itmeId);
 				itemList[selectIndex].SetMount(true);
 			}
 		

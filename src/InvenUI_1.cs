@@ -1448,34 +1448,28 @@ public class InvenUI_1 : SYLayer
 			if (invenConsumeInfo.consumeItemList[0].getItemUIInfo == null)
 			{
 				invenConsumeInfo.consumeItemList[0].SetItem(selectIndex, consumeSlotList[selectIndex]);
-				consumeItemList.Add(consumeSlotList[selectIndex].itmeId);
 				itemList[selectIndex].SetMount(true);
 			}
 			else if (invenConsumeInfo.consumeItemList[1].getItemUIInfo == null)
 			{
 				invenConsumeInfo.consumeItemList[1].SetItem(selectIndex, consumeSlotList[selectIndex]);
-				consumeItemList.Add(consumeSlotList[selectIndex].itmeId);
 				itemList[selectIndex].SetMount(true);
 			}
 			else if (invenConsumeInfo.consumeItemList[2].getItemUIInfo == null)
 			{
 				invenConsumeInfo.consumeItemList[2].SetItem(selectIndex, consumeSlotList[selectIndex]);
-				consumeItemList.Add(consumeSlotList[selectIndex].itmeId);
 				itemList[selectIndex].SetMount(true);
 			}
 			else if (invenConsumeInfo.consumeItemList[3].getItemUIInfo == null)
 			{
 				invenConsumeInfo.consumeItemList[3].SetItem(selectIndex, consumeSlotList[selectIndex]);
-				consumeItemList.Add(consumeSlotList[selectIndex].itmeId);
 				itemList[selectIndex].SetMount(true);
 			}
 			else if (invenConsumeInfo.consumeItemList[4].getItemUIInfo == null)
 			{
 				invenConsumeInfo.consumeItemList[4].SetItem(selectIndex, consumeSlotList[selectIndex]);
-				consumeItemList.Add(consumeSlotList[selectIndex].itmeId);
 				itemList[selectIndex].SetMount(true);
 			}
-			SetItemMountList();
 
 			// 이전 index item 을 UPDATE
 			int _rowIndex = selectIndex / slotWidth;
