@@ -269,7 +269,6 @@ public class GiftUI : SYLayer
 		}
 		case "CASH":
 		{
-			Dictionary<string, object> userInfo = SYGameDataManager.Instance.getUserInfo();
 			int cashAfter = SYGameDataManager.Instance.getUserCash() + _mailboxUIInfo.amount;
 			return cashAfter < this.settingsInfo.cash;
 		}
