@@ -525,9 +525,10 @@ public class PageDragUI : PageDragUIItem
 
 		if (dragDir == eScrolUIDragDir.Horizontal)
 		{
-			// Gives 0 at the clamp position B/2 - W/2 - P and 1 at the opposite clamp. Example:
-			// bound 640, width 1280, offset 0: x -320 gives 0, x 320 gives 1.
-			float wide = trans.localPosition.x - (scrollBoundWidth * 0.5f - scrollAddWidth * 0.5f - scrollAddPosX); 
+			// Gives 0 at the start clamp W/2 - B/2 - P (left end in view) and 1 at the far one, as the
+			// vertical case runs top to bottom. Example: bound 640, width 1280, offset 0: x 320 gives 0,
+			// x -320 gives 1.
+			float wide = (scrollAddWidth * 0.5f - scrollBoundWidth * 0.5f - scrollAddPosX) - trans.localPosition.x; 
 			float resultWide = wide / (scrollAddWidth - scrollBoundWidth);
 			
 			scrollBar.value = resultWide;

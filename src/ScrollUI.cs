@@ -205,9 +205,7 @@ public class ScrollUI : ScrollUIItem
 		}
 		else if (dragDir == eScrolUIDragDir.Vertical)
 		{
-			// Vertical distance held in the x component, since only its magnitude and sign are
-			// used.
-			Vector3 dir = new Vector3(stepTargetPosY - pos.y, 0, 0);
+			Vector3 dir = new Vector3(0, stepTargetPosY - pos.y, 0);
 			float dis = dir.magnitude;
 			dir.Normalize();
 			dir = dir * stepMoveSpeed * Time.deltaTime;
@@ -380,8 +378,7 @@ public class ScrollUI : ScrollUIItem
 					{
 						stepTargetIndex = step - (i + 1);
 						float dis = one * (i + 1) - one * 0.5f - diff;
-						// Speed set so the snap takes about 0.1 s whatever the distance; it is not
-						// set in the vertical branch.
+						// Speed set so the snap takes about 0.1 s whatever the distance.
 						stepMoveSpeed = Mathf.Abs(dis) / 0.1f;
 						stepTargetPosX = dis + pos.x;
 						break;
@@ -398,6 +395,7 @@ public class ScrollUI : ScrollUIItem
 					{
                         stepTargetIndex = step - (i + 1);
 						stepTargetPosY = one * (i + 1) - one * 0.5f - diff + pos.y;						
+						stepMoveSpeed = Mathf.Abs(stepTargetPosY - pos.y) / 0.1f;
 						break;
 					}
 				}
@@ -555,9 +553,9 @@ public class ScrollUI : ScrollUIItem
 		
 		if (dragDir == eScrolUIDragDir.Horizontal)
 		{			
-			// Offset from the far-end position; divided by the overflow, one end of the list maps
-			// to 1 and the other to 0.
-			float scrollPos = trans.localPosition.x - (scrollBoundWidth * 0.5f - scrollAddWidth * 0.5f - scrollAddPosX);
+			// Offset from the start position; divided by the overflow, the start maps to 0 and the
+			// far end to 1, as endPos sets it.
+			float scrollPos = (scrollAddWidth * 0.5f - scrollBoundWidth * 0.5f - scrollAddPosX) - trans.localPosition.x;
 			// When content equals the bound the divisor is zero and the result is not finite.
 			float value = scrollPos / (scrollAddWidth - scrollBoundWidth);
 			
