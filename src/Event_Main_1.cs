@@ -155,6 +155,13 @@ public class Event_Main_1 : SYLayer {
 				System.DateTime tempCloseTime = System.DateTime.Parse(strNow+closeTimeStr);
 				System.DateTime closeDateEach = tempCloseTime.AddDays(i);
 				
+				// A close time earlier than the open time means the window runs past midnight into
+				// the next day.
+				if(openDateEach > closeDateEach)
+				{
+					closeDateEach = closeDateEach.AddDays(1);
+				}
+				
 				// 클로즈 시간이 이벤트 오픈일보다 작으면 skip
 				if(closeDateEach < openDate)
 				{
@@ -177,13 +184,6 @@ public class Event_Main_1 : SYLayer {
 				if(openDateEach < openDate)
 				{
 					openDateEach = openDate;
-				}
-				
-				// A close time earlier than the open time means the window runs past midnight into
-				// the next day.
-				if(openDateEach > closeDateEach)
-				{
-					closeDateEach = closeDateEach.AddDays(1);
 				}
 				
 				m_listAllschedule.Add(new EventDateInfo(openDateEach,closeDateEach, area_id));

@@ -66,6 +66,21 @@ namespace Game.Tests
 			return m_Game.Run("send Event_Page_Object_1#1 onBtnPage", "frames 30", "wait", "show");
 		}
 
+		// A daily window that runs past midnight ends with the event: Harvest Festival (close_date 2023-11-26 12:00) with
+		// 11:00-02:00 windows shows closed at 20:00 on its last day.
+		[Fact]
+		public void OvernightWindowEndsWithTheEventOnItsLastDay()
+		{
+			foreach (object row in (System.Collections.ArrayList)SYGameInfoManager.Instance.getData("event_mission_schedule_list"))
+			{
+				System.Collections.Generic.Dictionary<string, object> schedule = (System.Collections.Generic.Dictionary<string, object>)row;
+				if (schedule["id"].ToString() == "EV01") { schedule["open_time"] = "11:00:00"; schedule["close_time"] = "02:00:00"; }
+			}
+			SYDefine.get_Server_SyncTime = SYDefine.getNowTimeStamp() - new DateTimeOffset(2023, 11, 26, 20, 0, 0, TimeSpan.Zero).ToUnixTimeSeconds();
+			ToEventMain();
+			Assert.True(((Event_Main_1)UnityEngine.Object.FindObjectOfType(typeof(Event_Main_1))).m_objectClose.activeSelf);
+		}
+
 		// The main screen's carousel opens an event's main screen, whose mission starts with its story, then the battle;
 		// its result goes back to the event's main screen with the points it brought. The world map's event button lists
 		// the events (mission_event_list); the open one's page shows the points of event_point_info and its point rewards,
