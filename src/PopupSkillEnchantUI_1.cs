@@ -810,7 +810,7 @@ public class PopupSkillEnchantUI_1 : SYLayer_Popup
 	void OnEnchantOkClick()
 	{
 		// mainEquipIndex is only read here when a weapon is chosen; a missing weapon is handled further down.
-		if(mainEquipIndex >= 0 && smithyEquipSlotList[mainEquipIndex].skillLevel >= 5)
+		if(mainEquipIndex >= 0 && smithyEquipSlotList[mainEquipIndex].skillLevel >= skillMaxLevel)
 		{			
 			PopupCommon pc = PopupCommon.show();
 			pc.setTitle(Define.GetSYServerText(42030));
