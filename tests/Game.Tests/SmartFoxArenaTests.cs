@@ -58,6 +58,7 @@ namespace Game.Tests
 			Assert.Equal(2, rival.LastJoinedRoom.UserList.Count);
 
 			rival.Send(new ExtensionRequest("Enter", new SFSObject(), rival.LastJoinedRoom));
+			rival.ProcessEvents();
 			Engine.Frame();
 			Assert.DoesNotContain("AllUserEntered", commands);
 
