@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -71,9 +73,9 @@ namespace Game.Tests
 		[Fact]
 		public void OvernightWindowEndsWithTheEventOnItsLastDay()
 		{
-			foreach (object row in (System.Collections.ArrayList)SYGameInfoManager.Instance.getData("event_mission_schedule_list"))
+			foreach (object row in (ArrayList)SYGameInfoManager.Instance.getData("event_mission_schedule_list"))
 			{
-				System.Collections.Generic.Dictionary<string, object> schedule = (System.Collections.Generic.Dictionary<string, object>)row;
+				Dictionary<string, object> schedule = (Dictionary<string, object>)row;
 				if (schedule["id"].ToString() == "EV01") { schedule["open_time"] = "11:00:00"; schedule["close_time"] = "02:00:00"; }
 			}
 			SYDefine.get_Server_SyncTime = SYDefine.getNowTimeStamp() - new DateTimeOffset(2023, 11, 26, 20, 0, 0, TimeSpan.Zero).ToUnixTimeSeconds();

@@ -111,7 +111,6 @@ namespace Game.Tests
 			Assert.Same(item, slot.GetItem());
 			Assert.Same(slotObject.transform, item.parent);
 		}
-	
 
 		// A vertical list with steps, released between slots, glides up and down only to the nearest slot and then
 		// tells the screen which slot it stopped on.
